@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class RetryPopup : ProgressTwoButtonPopup {
+    public UISprite titleIcon;
+
+    // Use this for initialization
+    void Start() {
+        int tTitleLablePos = (titleIcon.width + titleLabel.width + 5) / 2;
+
+
+        float tStartX = (float)-tTitleLablePos;
+
+        tStartX = tStartX + (float)titleIcon.width;
+        titleIcon.transform.localPosition = new Vector3(tStartX - titleIcon.width / 2, 0f);
+
+        tStartX = tStartX + 5 + (float)titleLabel.width;
+        titleLabel.transform.localPosition = new Vector3(tStartX - titleLabel.width / 2, 0f);
+
+    }
+
+    public int returnStage = 201;
+    // Update is called once per frame
+    void Update() {
+
+    }
+}

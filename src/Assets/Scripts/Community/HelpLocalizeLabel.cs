@@ -1,0 +1,34 @@
+using UnityEngine;
+
+[System.Serializable]
+public class HelpLang
+{
+	public string[] jp = {"こんにちは！エイダーです。\n何かわからないことがあれば、いつでもここに来て下さいね♪",
+		"それでは一番の基本となるゴールド         について\u0003\u0003\n説明をしますね。",
+		"何も寂しかったわけじゃないぞ。\n私は基本的に大人の魅力で世の中の女性にはモテモテで\n困っているくらいであって、君たち全員がどっかにいったから\nといって寂しいとかそういう子どもっぽい・・・\n\nなぬ？スペースがもったいないとな！\nうぬぬ・・・いたしかなたし・・・\n\nでは、私からはこの世界で使われる\n数字の桁数の省略表記法を教えよう。"};
+	
+	public string[] en = {"Hello! It is Ada.\nIf there is something you do not understand something, please come here at any time♪",
+		"Let's explain about the most basic gold."};
+}
+
+public class HelpLocalizeLabel : MonoBehaviour {
+	public UILabel 				descs;
+	public int					index;
+	private HelpLang			lang = new HelpLang();
+	
+	void Start () {
+		if(descs == null)
+			descs = GetComponent<UILabel>();
+
+		descs.text = GetLang();
+	}
+	
+	void Update () {
+
+	}
+
+	public string GetLang()
+	{
+		return lang.en[index];
+	}
+}
