@@ -1,0 +1,6 @@
+// Stand-in for NGUI's NGUIText (headless).
+
+public static class NGUIText
+{
+    public enum Alignment { Automatic, Left, Center, Right, Justified }
+}

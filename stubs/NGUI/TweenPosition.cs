@@ -1,0 +1,13 @@
+// Stand-in for NGUI's TweenPosition (headless).
+using UnityEngine;
+
+/// Moves its transform (localPosition).
+public class TweenPosition : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    public Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
+
+    protected override void OnUpdate(float factor, bool isFinished) { value = from * (1f - factor) + to * factor; }
+}

@@ -1,0 +1,5 @@
+// Stand-in for NGUI's UISlider (headless).
+
+public class UISlider : UIProgressBar
+{
+}
