@@ -1,0 +1,48 @@
+// Stand-in for Unity's Android Java bridge: there is no Java VM here, so calls do nothing and return
+// empty values (an empty AndroidJavaObject, "" or 0).
+using System;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        internal string className { get; }
+        static T Empty<T>()
+        {
+            if (typeof(T) == typeof(string)) return (T)(object)"";
+            if (typeof(AndroidJavaObject).IsAssignableFrom(typeof(T))) return (T)(object)new AndroidJavaObject("");
+            if (typeof(T).IsArray) return (T)(object)Array.CreateInstance(typeof(T).GetElementType(), 0);
+            return default;
+        }
+        public void Call(string methodName, params object[] args) { }
+        public T Call<T>(string methodName, params object[] args) => Empty<T>();
+        public void CallStatic(string methodName, params object[] args) { }
+        public T CallStatic<T>(string methodName, params object[] args) => Empty<T>();
+        public T Get<T>(string fieldName) => Empty<T>();
+        public void Set<T>(string fieldName, T val) { }
+        public T GetStatic<T>(string fieldName) => Empty<T>();
+        public void SetStatic<T>(string fieldName, T val) { }
+        public IntPtr GetRawObject() => IntPtr.Zero;
+        public IntPtr GetRawClass() => IntPtr.Zero;
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+
+    public class AndroidJavaProxy
+    {
+        public readonly AndroidJavaClass javaInterface;
+        public AndroidJavaProxy(string javaInterface) { this.javaInterface = new AndroidJavaClass(javaInterface); }
+        public virtual AndroidJavaObject Invoke(string methodName, object[] args) => null;
+    }
+
+    public static class AndroidJNI
+    {
+        public static int AttachCurrentThread() => 0;
+        public static int DetachCurrentThread() => 0;
+    }
+}

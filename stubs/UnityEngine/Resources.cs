@@ -1,0 +1,122 @@
+// Stand-in for UnityEngine.Resources. Load(path) finds, under StandInHost.ResourcesPath:
+//   <path>.prefab.json -> a GameObject prefab (see Prefabs.cs), or a component of its root;
+//   <path>.xml|.txt|.json|.bytes|.csv -> a TextAsset;
+//   anything else (art: models, effects, sounds, textures, materials, animator controllers) -> a blank
+//   placeholder of the asked type (a TextAsset that is not there stays null, as in Unity).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<(string, Type), Object> s_Cache = new Dictionary<(string, Type), Object>();
+        static readonly string[] s_TextExt = { ".xml", ".txt", ".json", ".bytes", ".csv" };
+        internal static void Reset() { lock (s_Cache) s_Cache.Clear(); }
+
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (path == null) return null;
+            var type = systemTypeInstance ?? typeof(Object);
+            path = path.Replace('\\', '/').Trim('/');
+            var key = (path, type);
+            lock (s_Cache)
+            {
+                if (s_Cache.TryGetValue(key, out var hit) && Object.IsAlive(hit)) return hit;
+                var o = LoadUncached(path, type);
+                if (o != null) s_Cache[key] = o;
+                return o;
+            }
+        }
+
+        internal static string FindFile(string path, params string[] exts)
+        {
+            string root = StandInHost.ResourcesPath;
+            if (root == null) return null;
+            foreach (var ext in exts)
+            {
+                string f = Path.Combine(root, path + ext);
+                if (File.Exists(f)) return f;
+            }
+            return null;
+        }
+
+        static Object LoadUncached(string path, Type type)
+        {
+            string leaf = path.Substring(path.LastIndexOf('/') + 1);
+            bool wantsGo = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+            if (wantsGo)
+            {
+                string pf = FindFile(path, ".prefab.json");
+                if (pf != null)
+                {
+                    var go = Prefabs.LoadFile(pf);
+                    if (type == typeof(Object) || type == typeof(GameObject)) return go;
+                    return go.GetComponent(type);
+                }
+            }
+            if (type == typeof(Object) || type == typeof(TextAsset))
+            {
+                string tf = FindFile(path, s_TextExt);
+                if (tf != null) return new TextAsset { name = leaf, m_Bytes = File.ReadAllBytes(tf) };
+                if (type == typeof(TextAsset)) return null;
+            }
+            StandInHost.BlankLoads.Add(path);
+            if (wantsGo)
+            {
+                GameObject go;
+                Engine.s_BuildingAsset++;
+                try
+                {
+                    go = new GameObject(leaf);
+                    if (typeof(Component).IsAssignableFrom(type) && type != typeof(Component) && !type.IsAbstract) go.AddComponent(type);
+                }
+                finally { Engine.s_BuildingAsset--; }
+                if (type == typeof(Object) || type == typeof(GameObject)) return go;
+                return go.GetComponent(type);
+            }
+            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null && !type.IsValueType) return null;
+            var blank = (Object)Activator.CreateInstance(type, true);
+            blank.name = leaf;
+            return blank;
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).OfType<T>().ToArray();
+        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            string root = StandInHost.ResourcesPath;
+            if (root == null) return Array.Empty<Object>();
+            string dir = Path.Combine(root, (path ?? "").Trim('/'));
+            if (!Directory.Exists(dir)) return Array.Empty<Object>();
+            var names = new SortedSet<string>(StringComparer.Ordinal);
+            foreach (var f in Directory.GetFiles(dir))
+            {
+                string n = Path.GetFileName(f);
+                if (n.EndsWith(".prefab.json")) names.Add(n.Substring(0, n.Length - ".prefab.json".Length));
+                else if (s_TextExt.Contains(Path.GetExtension(n))) names.Add(Path.GetFileNameWithoutExtension(n));
+            }
+            string rel = (path ?? "").Trim('/');
+            return names.Select(n => Load((rel.Length > 0 ? rel + "/" : "") + n, systemTypeInstance)).Where(o => o != null && systemTypeInstance.IsInstanceOfType(o)).ToArray();
+        }
+
+        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            var r = new ResourceRequest { m_Asset = Load(path, type) };
+            r.Complete();
+            return r;
+        }
+        public static T GetBuiltinResource<T>(string path) where T : Object => Load<T>(path);
+        public static Object GetBuiltinResource(Type type, string path) => Load(path, type);
+        public static void UnloadAsset(Object assetToUnload) { }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
+        public static Object[] FindObjectsOfTypeAll(Type type) => Object.FindObjectsOfTypeAll(type);
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
+    }
+}
