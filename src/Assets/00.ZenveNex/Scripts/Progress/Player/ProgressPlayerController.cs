@@ -1446,8 +1446,8 @@ public class ProgressPlayerController : MonoBehaviour {
 		costumeCriticalPower = (costumeCriticalPower * 0.01) + 1.0;
 
 		// Oop
-		criticalRatio *= (float)ProgressGlobalData.instance.oopartsManager.GetRatio_CriticalRate () * (float)costumeCriticalPower;
-		criticalPower *= (float)ProgressGlobalData.instance.oopartsManager.GetRatio_CriticalPower () * (float)costumeCriticalRatio;
+		criticalRatio *= (float)ProgressGlobalData.instance.oopartsManager.GetRatio_CriticalRate () * (float)costumeCriticalRatio;
+		criticalPower *= (float)ProgressGlobalData.instance.oopartsManager.GetRatio_CriticalPower () * (float)costumeCriticalPower;
 
 		// Check Critical
 		this.criticalRatio = criticalRatio;
@@ -1931,7 +1931,7 @@ public class ProgressPlayerController : MonoBehaviour {
 		for(int i = 0;i < 3; ++i) {
 			if(multiTargetMonster[i] >= 0)
 			{
-				target = ProgressManager.instance.GetMonster(i);
+				target = ProgressManager.instance.GetMonster(multiTargetMonster[i]);
 				break;
 			}
 		}

@@ -574,7 +574,7 @@ public class ProgressMonsterController : MonoBehaviour
         {
             if(multiTargetToPlayer[i] >= 0)
             {
-               player_target = ProgressManager.instance.GetPlayerObject(i);
+               player_target = ProgressManager.instance.GetPlayerObject(multiTargetToPlayer[i]);
                break;
             }
         }
