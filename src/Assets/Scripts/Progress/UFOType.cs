@@ -1,0 +1,5 @@
+// 황금 UFO(보물 고블린) 종류
+public enum UFOType
+{
+	Gold
+}
