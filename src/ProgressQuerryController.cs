@@ -99,7 +99,7 @@ public class ProgressQuerryController : MonoBehaviour
 		packet.version = version;
 		PacketManager.instance.Connect( pid, packet, Recv );
 	}
-	public void UserLoginQuerry(string userid, OnRecvDelegate onRecv, int platformid)
+	public void UserLoginQuerry(string userid, OnRecvDelegate onRecv, int platformid = 0)
 	{
 		if( CheckUseful( userid, false ) )
 		{

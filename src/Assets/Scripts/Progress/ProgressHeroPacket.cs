@@ -52,6 +52,7 @@ public class ProgressMaterialPacket
  
 public class ProgressHeroPacket 
 {
+	public enum HeroType { eSwordMan = 0, eSpearMan = 1, eArcher = 2, eMagician = 3 }
 	public int			job 					{get;set;}
 	public int 			level 					{get;set;}
 	public int 			hasMedal 				{get;set;}

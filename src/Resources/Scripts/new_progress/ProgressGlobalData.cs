@@ -1035,7 +1035,7 @@ public class ProgressGlobalData : MonoBehaviour
 
 	public void ResetHeroStatus(int playerID)
 	{
-		packetHeroList[playerID].InitAllStatus(getMax: true);
+		packetHeroList[playerID].InitAllStatus(true);
 		packetHeroList[playerID].RefreshRealtime();
 		packetHeroList[playerID].curHP = packetHeroList[playerID].finalHP;
 	}

@@ -1,0 +1,11 @@
+public enum ProgressEquipType
+{
+	Sword,
+	Spear,
+	Bow,
+	Wands,
+	Armor,
+	Helmet,
+	Acce,
+	Costume,
+}

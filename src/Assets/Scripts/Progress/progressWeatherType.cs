@@ -1,0 +1,6 @@
+public enum progressWeatherType
+{
+	Sunny = 0,
+	Snow = 1,
+	Rainy = 2,
+}

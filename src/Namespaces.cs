@@ -1,0 +1,8 @@
+// Namespaces that some scripts import (using) but take no type from.
+namespace MadCommons { }
+namespace MadCommons.MadString { }
+namespace MadCommons.MadUnity { }
+namespace MadCommons.MadDB { }
+namespace ObteTro { }
+namespace EvriVo { }
+namespace AssemblyCSharp { }

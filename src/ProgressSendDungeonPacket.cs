@@ -1,0 +1,4 @@
+public class ProgressSendDungeonPacket
+{
+	public string userid {get;set;}
+}

@@ -1,0 +1,5 @@
+public class ProgressSendReport
+{
+	public string userid {get;set;}
+	public string api {get;set;}
+}
