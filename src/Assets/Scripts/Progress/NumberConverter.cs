@@ -13,6 +13,7 @@ public static class NumberConverter
 		}
 
 		int unit = 0;
+		value *= 1 + 1e-12;		// 나눗셈 오차로 999.99Y 처럼 되지 않게
 		while (value >= 1000)
 		{
 			value /= 1000;
