@@ -38,6 +38,10 @@ public class ProgressBaseMenu : MonoBehaviour
 
 	void Update () 
 	{
+		if (showAllLevelUp > 0f && (showAllLevelUp -= Time.unscaledDeltaTime) <= 0f)
+			clickCount = 0;
+		if (disShowAllLevelUp > 0f && (disShowAllLevelUp -= Time.unscaledDeltaTime) <= 0f)
+			allLevelUp10.SetActive(false);
 	}
 
 	public void Init () 

@@ -156,6 +156,11 @@ public partial class ProgressTitleManager : MonoBehaviour
         }
         startNetwork();
     }
+    void startPermission(AndroidDialogResult res)
+    {
+        PermissionsManager.ActionPermissionsRequestCompleted += HandleActionPermissionsRequestCompleted;
+        PermissionsManager.Instance.RequestPermissions(AN_Permission.CAMERA, AN_Permission.WRITE_EXTERNAL_STORAGE, AN_Permission.READ_EXTERNAL_STORAGE);
+    }
 
     void OnDestroy()
     {

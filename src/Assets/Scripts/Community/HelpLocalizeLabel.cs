@@ -29,6 +29,6 @@ public class HelpLocalizeLabel : MonoBehaviour {
 
 	public string GetLang()
 	{
-		return lang.en[index];
+		return (ProgressGlobalData.instance.lang == GameLanguege.jp) ? lang.jp[index] : lang.en[index];
 	}
 }

@@ -61,7 +61,7 @@ public class TutorialManager : MonoBehaviour
                 }
             }
 
-            else if (ProgressGlobalData.instance.playInfo_CoreDungeon.lastestClearMainStage_Version3 > 100 &&
+            if (ProgressGlobalData.instance.playInfo_CoreDungeon.lastestClearMainStage_Version3 > 100 &&
                 ProgressGlobalData.instance.playingInfomation.countAcending >=0) {
                 if (isTutorial) {
                     isTutorial = false;

@@ -69,7 +69,7 @@ public static class ProgressFomulaManager
 
 
 	/// 몬스터 1마리 제압시 골드 보상
-	public static double calculateGainGoldDestroyMonster(int _monsterLevel, bool _isBoss)
+	public static double calculateGainGoldDestroyMonster(int _monsterLevel, bool _isBoss = false)
 	{
 		// 보스라면 12배 강화
 		if( _isBoss == true )

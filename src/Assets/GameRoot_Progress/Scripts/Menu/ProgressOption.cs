@@ -87,11 +87,12 @@ public class ProgressOption : MonoBehaviour
                 , "OnClickSound"
                 , "OnClickTalk"
                 , "OnClickBatterySafe"
+                , "OnClickBurninSafe"
                 , "OnClickGoogleSave"
                 , "OnClickMenual"
                 , "OnClickLogin"
             };
-            int[] indexs = new int[] { 4, 5, 21, 6, 7, 3, 13, 14, 15, 0, 22, 20 };
+            int[] indexs = new int[] { 4, 5, 21, 6, 7, 3, 13, 14, 15, 16, 0, 22, 20 };
             int removeCount = 0;
             buttons = new List<ProgressMainMenuButton>(grid.GetComponentsInChildren<ProgressMainMenuButton>());
             for (int i = 0; i < buttons.Count; i++)
@@ -146,10 +147,11 @@ public class ProgressOption : MonoBehaviour
                 , "OnClickSound"
                 , "OnClickTalk"
                 , "OnClickBatterySafe"
+                , "OnClickBurninSafe"
                 , "OnClickMenual"
                 , "OnClickLogin"
             };
-            int[] indexs = new int[] { 4, 5, 21, 3, 13, 14, 15, 22, 20 };
+            int[] indexs = new int[] { 4, 5, 21, 3, 13, 14, 15, 16, 22, 20 };
             int removeCount = 0;
             buttons = new List<ProgressMainMenuButton>(grid.GetComponentsInChildren<ProgressMainMenuButton>());
             for (int i = 0; i < buttons.Count; i++)
@@ -471,7 +473,7 @@ public class ProgressOption : MonoBehaviour
     public void OnClickBurninSafe()
     {
         ProgressGlobalData.instance.BurninSafeMode = !ProgressGlobalData.instance.BurninSafeMode;
-        buttons[15].RefreshBurnInMode();
+        buttons.Find(b => b.thisIndex == 16).RefreshBurnInMode();
 
         CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("burnin_safemode", ProgressGlobalData.instance.BurninSafeMode);
     }
