@@ -82,21 +82,18 @@ public class EventDelegate
         else { mTarget = null; mMethodName = null; mRawCallback = call; mCached = false; }
     }
 
-    // Finds the method on the target's type or a base type; sizes `parameters` from its parameters.
+    // Finds the method on the target's type or a base type; sizes `parameters` from its parameters. Prefab files name
+    // a target by its object only, so when the target's type lacks the method, another component on that object
+    // that has it becomes the target (where NGUI would only log an error).
     void Cache()
     {
         mCached = true;
         mMethod = null;
         if (mRawCallback != null || mTarget == null || string.IsNullOrEmpty(mMethodName)) return;
-        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        for (Type type = mTarget.GetType(); type != null && mMethod == null; type = type.BaseType)
-        {
-            foreach (MethodInfo m in type.GetMethods(flags))
-            {
-                if (m.Name != mMethodName) continue;
-                if (mMethod == null || (mParameters != null && m.GetParameters().Length == mParameters.Length)) mMethod = m;
-            }
-        }
+        mMethod = FindMethod(mTarget.GetType());
+        if (mMethod == null)
+            foreach (MonoBehaviour mb in mTarget.GetComponents<MonoBehaviour>())
+                if ((mMethod = FindMethod(mb.GetType())) != null) { mTarget = mb; break; }
         if (mMethod == null) { Debug.LogError("Could not find method '" + mMethodName + "' on " + mTarget.GetType()); return; }
         if (mMethod.ReturnType != typeof(void))
         {
@@ -114,6 +111,16 @@ public class EventDelegate
         for (int i = 0; i < info.Length; ++i) mParameters[i].expectedType = info[i].ParameterType;
     }
 
+    MethodInfo FindMethod(Type type)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        MethodInfo found = null;
+        for (; type != null && found == null; type = type.BaseType)
+            foreach (MethodInfo m in type.GetMethods(flags))
+                if (m.Name == mMethodName && (found == null || (mParameters != null && m.GetParameters().Length == mParameters.Length))) found = m;
+        return found;
+    }
+
     public bool Execute()
     {
         if (!mCached) Cache();
@@ -128,6 +135,7 @@ public class EventDelegate
         try { mMethod.Invoke(mTarget, args); }
         catch (ArgumentException ex)
         {
+            StandInHost.Exceptions.Add(ex);
             Debug.LogError("Failed to call " + this + ": " + ex.Message);
         }
         return true;
@@ -157,7 +165,8 @@ public class EventDelegate
         return mTarget != null ? mTarget.GetType().Name + "/" + mMethodName : null;
     }
 
-    // Runs each entry; an exception in one is logged (as NGUI does) and the rest still run. One-shot entries are removed.
+    // Runs each entry; an exception in one is logged (as NGUI does; here also kept in StandInHost.Exceptions) and the
+    // rest still run. One-shot entries are removed.
     public static void Execute(List<EventDelegate> list)
     {
         if (list == null) return;
@@ -170,7 +179,8 @@ public class EventDelegate
                 catch (Exception ex)
                 {
                     Exception inner = ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex;
-                    Debug.LogError(inner.ToString());
+                    StandInHost.Exceptions.Add(inner);
+                    Debug.LogException(inner);
                 }
                 if (i >= list.Count) break;
                 if (list[i] != del) continue;

@@ -11,7 +11,9 @@ public class UIButton : MonoBehaviour
     public static UIButton current;
 
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    public GameObject tweenTarget;
+    // The widget whose colour and sprite follow the state: the button's own (NGUI sets it so in the editor). Not
+    // serialized here, so that the prefab files' blank-reference rule does not point it at a blank child.
+    [System.NonSerialized] public GameObject tweenTarget;
     public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
     public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
     public Color disabledColor = Color.grey;
