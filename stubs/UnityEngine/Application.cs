@@ -44,7 +44,7 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static bool isFocused => true;
         public static bool isBatchMode => true;
-        [Obsolete] public static bool isWebPlayer => false;
+        public static bool isWebPlayer => false;
         public static SystemLanguage systemLanguage => StandInHost.SystemLanguage;
         public static NetworkReachability internetReachability => StandInHost.InternetReachability;
         public static string persistentDataPath => StandInHost.PersistentDataPath;
@@ -56,7 +56,7 @@ namespace UnityEngine
         public static string productName => "Nemo Heroes Progress";
         public static string companyName => "DefaultCompany";
         public static string identifier => "com.standin.progress";
-        [Obsolete] public static string bundleIdentifier => identifier;
+        public static string bundleIdentifier => identifier;
         public static string cloudProjectId => "";
         public static string absoluteURL => "";
         public static ApplicationInstallMode installMode => ApplicationInstallMode.Store;
@@ -74,16 +74,16 @@ namespace UnityEngine
         public static bool CanStreamedLevelBeLoaded(string levelName) => SceneManagement.SceneManager.IndexOf(levelName) >= 0;
         public static bool CanStreamedLevelBeLoaded(int levelIndex) => levelIndex >= 0 && levelIndex < StandInHost.SceneNames.Count;
 
-        [Obsolete] public static int loadedLevel => SceneManagement.SceneManager.GetActiveScene().buildIndex;
-        [Obsolete] public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;
-        [Obsolete] public static bool isLoadingLevel => SceneManagement.SceneManager.s_Pending.Count > 0;
-        [Obsolete] public static int levelCount => StandInHost.SceneNames.Count;
-        [Obsolete] public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
-        [Obsolete] public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
-        [Obsolete] public static AsyncOperation LoadLevelAsync(int index) => SceneManagement.SceneManager.LoadSceneAsync(index);
-        [Obsolete] public static AsyncOperation LoadLevelAsync(string name) => SceneManagement.SceneManager.LoadSceneAsync(name);
-        [Obsolete] public static void LoadLevelAdditive(string name) => SceneManagement.SceneManager.LoadScene(name, SceneManagement.LoadSceneMode.Additive);
-        [Obsolete] public static AsyncOperation LoadLevelAdditiveAsync(string name) => SceneManagement.SceneManager.LoadSceneAsync(name, SceneManagement.LoadSceneMode.Additive);
+        public static int loadedLevel => SceneManagement.SceneManager.GetActiveScene().buildIndex;
+        public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;
+        public static bool isLoadingLevel => SceneManagement.SceneManager.s_Pending.Count > 0;
+        public static int levelCount => StandInHost.SceneNames.Count;
+        public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
+        public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
+        public static AsyncOperation LoadLevelAsync(int index) => SceneManagement.SceneManager.LoadSceneAsync(index);
+        public static AsyncOperation LoadLevelAsync(string name) => SceneManagement.SceneManager.LoadSceneAsync(name);
+        public static void LoadLevelAdditive(string name) => SceneManagement.SceneManager.LoadScene(name, SceneManagement.LoadSceneMode.Additive);
+        public static AsyncOperation LoadLevelAdditiveAsync(string name) => SceneManagement.SceneManager.LoadSceneAsync(name, SceneManagement.LoadSceneMode.Additive);
 
         internal static void RaiseQuitting() { try { quitting?.Invoke(); } catch (Exception e) { Engine.ReportException(e); } }
     }

@@ -132,7 +132,7 @@ namespace UnityEngine
             foreach (var kv in source.m_Props) m_Props[kv.Key] = kv.Value;
             m_Keywords.UnionWith(source.m_Keywords);
         }
-        [Obsolete] public Material(string contents) { }
+        public Material(string contents) { }
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }

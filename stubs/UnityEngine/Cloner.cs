@@ -140,7 +140,7 @@ namespace UnityEngine
 
         /// What Unity's serializer would keep: public or [SerializeField], not [NonSerialized], not readonly.
         internal static bool IsSerialized(FieldInfo f)
-            => !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
+            => !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
                && !typeof(Delegate).IsAssignableFrom(f.FieldType);
     }
 }

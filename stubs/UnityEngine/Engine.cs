@@ -70,12 +70,17 @@ namespace UnityEngine
         }
 
         static readonly HashSet<string> s_Reported = new HashSet<string>();
+        /// Prints a script's exception to stderr as Unity logs it (message and the script's stack), once per distinct text.
         internal static void ReportException(Exception e)
         {
             if (e is TargetInvocationException tie && tie.InnerException != null) e = tie.InnerException;
             StandInHost.Exceptions.Add(e);
-            string text = e.ToString();
-            if (s_Reported.Add(text)) Console.Error.WriteLine(text);
+            var lines = (e.StackTrace ?? "").Split('\n').Select(l => l.TrimEnd('\r'))
+                .TakeWhile(l => !l.Contains(" System.Reflection.") && !l.Contains(" InvokeStub_") && !l.Contains(" UnityEngine.Engine."));
+            string text = e.GetType().FullName + ": " + e.Message + "\n" + string.Join("\n", lines);
+            if (e.InnerException != null) text += "\n ---> " + e.InnerException.GetType().FullName + ": " + e.InnerException.Message;
+            lock (s_Reported) if (!s_Reported.Add(text)) return;
+            Console.Error.WriteLine(text);
         }
 
         // ---------------- components and activation ----------------
@@ -193,7 +198,7 @@ namespace UnityEngine
                 {
                     foreach (var c in g.m_Components) KillComponent(c);
                     g.m_Destroyed = true;
-                    s_Objects.Remove(g);
+                    s_Objects.RemoveRef(g);
                 }
             }
             else if (obj is Component comp)
@@ -205,7 +210,7 @@ namespace UnityEngine
                     if (mb.m_Awoken) { mb.m_Awoken = false; Call(mb, "OnDestroy"); }
                 }
                 KillComponent(comp);
-                comp.gameObject?.m_Components.Remove(comp);
+                comp.gameObject?.m_Components.RemoveRef(comp);
             }
             else obj.m_Destroyed = true;
         }
@@ -223,7 +228,7 @@ namespace UnityEngine
             {
                 StopCoroutines(mb, _ => true);
                 CancelInvoke(mb, null);
-                s_Behaviours.Remove(mb);
+                s_Behaviours.RemoveRef(mb);
             }
         }
 
@@ -316,7 +321,13 @@ namespace UnityEngine
                 if (!more)
                 {
                     co.m_Stack.Pop();
-                    if (co.m_Stack.Count == 0) { Finish(co); return; }
+                    if (co.m_Stack.Count == 0)
+                    {
+                        Finish(co);
+                        // a coroutine that waits for this one goes on at once, as in Unity
+                        foreach (var waiter in s_Coroutines.ToArray()) if (!waiter.m_Done && waiter.m_Wait == co && Object.IsAlive(waiter.m_Owner) && waiter.m_Owner.gameObject.activeInHierarchy) Step(waiter);
+                        return;
+                    }
                     continue;
                 }
                 object y = top.Current;
@@ -422,6 +433,19 @@ namespace UnityEngine
                 if (m != null) Invoke(m, mb, new[] { arg });
                 else if ((m = FindMethod(mb.GetType(), name, 0)) != null) Invoke(m, mb, Array.Empty<object>());
             }
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    internal static class ListExtensions
+    {
+        /// Removes by identity: Unity's Object.Equals calls all destroyed objects equal.
+        internal static void RemoveRef<T>(this List<T> list, T item) where T : class
+        {
+            int i = list.FindIndex(x => ReferenceEquals(x, item));
+            if (i >= 0) list.RemoveAt(i);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace UnityEngine
         static int s_Seed;
 
         public static void InitState(int seed) { s_Seed = seed; s_Rng = new System.Random(seed); }
-        [System.Obsolete] public static int seed { get => s_Seed; set => InitState(value); }
+        public static int seed { get => s_Seed; set => InitState(value); }
         internal static void Reset() => InitState(0);
 
         public static float value => (float)s_Rng.NextDouble();

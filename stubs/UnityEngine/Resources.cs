@@ -23,12 +23,17 @@ namespace UnityEngine
             if (path == null) return null;
             var type = systemTypeInstance ?? typeof(Object);
             path = path.Replace('\\', '/').Trim('/');
-            var key = (path, type);
             lock (s_Cache)
             {
-                if (s_Cache.TryGetValue(key, out var hit) && Object.IsAlive(hit)) return hit;
-                var o = LoadUncached(path, type);
-                if (o != null) s_Cache[key] = o;
+                // one asset per file, whatever type it is asked as; blanks per asked type
+                if (s_Cache.TryGetValue((path, null), out var hit) && Object.IsAlive(hit))
+                {
+                    if (type.IsInstanceOfType(hit)) return hit;
+                    if (hit is GameObject hg && typeof(Component).IsAssignableFrom(type)) return hg.GetComponent(type);
+                }
+                if (s_Cache.TryGetValue((path, type), out hit) && Object.IsAlive(hit)) return hit;
+                var o = LoadUncached(path, type, out bool fromFile);
+                if (o != null) s_Cache[(path, fromFile ? null : type)] = o is Component c && fromFile ? c.gameObject : o;
                 return o;
             }
         }
@@ -45,8 +50,9 @@ namespace UnityEngine
             return null;
         }
 
-        static Object LoadUncached(string path, Type type)
+        static Object LoadUncached(string path, Type type, out bool fromFile)
         {
+            fromFile = true;
             string leaf = path.Substring(path.LastIndexOf('/') + 1);
             bool wantsGo = type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
             if (wantsGo)
@@ -65,6 +71,7 @@ namespace UnityEngine
                 if (tf != null) return new TextAsset { name = leaf, m_Bytes = File.ReadAllBytes(tf) };
                 if (type == typeof(TextAsset)) return null;
             }
+            fromFile = false;
             StandInHost.BlankLoads.Add(path);
             if (wantsGo)
             {

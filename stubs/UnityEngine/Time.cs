@@ -3,27 +3,29 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static float s_Time, s_UnscaledTime, s_Real, s_FixedTime, s_DeltaTime, s_Unscaled, s_LevelLoadTime;
+        static double s_Time, s_UnscaledTime, s_Real, s_FixedTime, s_LevelLoadTime;   // double: no drift over long runs
+        static float s_DeltaTime, s_Unscaled;
         static bool s_InFixed;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int captureFramerate { get; set; }
-        public static float time => s_InFixed ? s_FixedTime : s_Time;
+        public static float time => (float)(s_InFixed ? s_FixedTime : s_Time);
         public static float deltaTime => s_InFixed ? fixedDeltaTime : s_DeltaTime;
         public static float unscaledDeltaTime => s_Unscaled;
-        public static float unscaledTime => s_UnscaledTime;
+        public static float unscaledTime => (float)s_UnscaledTime;
         public static float smoothDeltaTime => s_DeltaTime;
-        public static float fixedTime => s_FixedTime;
-        public static float fixedUnscaledTime => s_FixedTime;
-        public static float realtimeSinceStartup => s_Real;
-        public static float timeSinceLevelLoad => s_Time - s_LevelLoadTime;
+        public static float fixedTime => (float)s_FixedTime;
+        public static float fixedUnscaledTime => (float)s_FixedTime;
+        public static float realtimeSinceStartup => (float)s_Real;
+        public static double timeAsDouble => s_Time;
+        public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoadTime);
         public static bool inFixedTimeStep => s_InFixed;
 
         internal static void Reset()
         {
-            s_Time = s_UnscaledTime = s_Real = s_FixedTime = s_LevelLoadTime = 0f;
+            s_Time = s_UnscaledTime = s_Real = s_FixedTime = s_LevelLoadTime = 0;
             s_DeltaTime = s_Unscaled = 0f;
             frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; s_InFixed = false;
         }
@@ -38,7 +40,7 @@ namespace UnityEngine
         }
         internal static bool NextFixedStep()
         {
-            if (fixedDeltaTime <= 0f || s_FixedTime + fixedDeltaTime > s_Time + 1e-5f) return false;
+            if (fixedDeltaTime <= 0f || s_FixedTime + fixedDeltaTime > s_Time + 1e-6) return false;
             s_FixedTime += fixedDeltaTime;
             s_InFixed = true;
             return true;

@@ -36,7 +36,7 @@ namespace UnityEngine
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
         internal void RawSetParent(Transform p)
         {
-            m_Parent?.m_Children.Remove(this);
+            m_Parent?.m_Children.RemoveRef(this);
             m_Parent = p;
             p?.m_Children.Add(this);
         }
@@ -49,7 +49,7 @@ namespace UnityEngine
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null) return;
-            var l = m_Parent.m_Children; l.Remove(this);
+            var l = m_Parent.m_Children; l.RemoveRef(this);
             l.Insert(Mathf.Clamp(index, 0, l.Count), this);
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
@@ -70,7 +70,7 @@ namespace UnityEngine
             }
             return t;
         }
-        [Obsolete] public Transform FindChild(string n) => Find(n);
+        public Transform FindChild(string n) => Find(n);
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
         // ---- local ----
