@@ -46,7 +46,16 @@ namespace UnityEngine
         public void SetReplacementShader(Shader shader, string replacementTag) { }
         public void ResetReplacementShader() { }
 
-        static IEnumerable<Camera> Enabled() => Engine.FindObjects(typeof(Camera), false).Cast<Camera>().Where(c => c.enabled);
+        static readonly List<Camera> s_All = new List<Camera>();
+        public Camera() { lock (s_All) s_All.Add(this); }
+        static IEnumerable<Camera> Enabled()
+        {
+            lock (s_All)
+            {
+                s_All.RemoveAll(c => c.m_Destroyed || c.gameObject == null || c.gameObject.m_Destroyed);
+                return s_All.Where(c => c.enabled && !c.gameObject.m_IsAsset && c.gameObject.activeInHierarchy).ToArray();
+            }
+        }
         public static Camera main => Enabled().FirstOrDefault(c => c.gameObject.CompareTag("MainCamera")) ?? Enabled().FirstOrDefault();
         public static Camera current => main;
         public static Camera[] allCameras => Enabled().ToArray();

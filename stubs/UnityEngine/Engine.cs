@@ -25,7 +25,7 @@ namespace UnityEngine
 
         internal static void ResetAll()
         {
-            foreach (var go in s_Objects.ToArray()) go.m_Destroyed = true;
+            foreach (var go in s_Objects.ToArray()) { go.m_Destroyed = true; foreach (var c in go.m_Components) c.m_Destroyed = true; }
             foreach (var mb in s_Behaviours) mb.m_Destroyed = true;
             s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
             s_PendingDestroy.Clear(); s_DelayedDestroy.Clear();
