@@ -71,7 +71,7 @@ public class RebirthPopup : ProgressTwoButtonPopup {
     }
 
     public void SetSuperRebirthLayout() {
-        slider.value = ProgressGlobalData.instance.superRebirth.GetRage();
+        slider.value = (float)ProgressGlobalData.instance.superRebirth.GetRage();
         superRebirthRateLabel.text = string.Format(ProgressStringSet.instance.GetString(530), ProgressGlobalData.instance.superRebirth.superRebirthGage, 100);
 
         rebirthGauge.SetActive(ProgressGlobalData.instance.superRebirth.isSuperRebirth);
