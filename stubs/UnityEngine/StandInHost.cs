@@ -43,11 +43,14 @@ namespace UnityEngine
         {
             string beside = Path.Combine(AppContext.BaseDirectory, "Resources");
             if (Directory.Exists(beside)) return beside;
-            for (var d = new DirectoryInfo(Directory.GetCurrentDirectory()); d != null; d = d.Parent)
-            {
-                string p = Path.Combine(d.FullName, "src", "Assets", "Resources");
-                if (Directory.Exists(p)) return p;
-            }
+            string copied = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
+            if (Directory.Exists(copied)) return copied;
+            foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+                for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+                {
+                    string p = Path.Combine(d.FullName, "src", "Assets", "Resources");
+                    if (Directory.Exists(p)) return p;
+                }
             return beside;
         }
 
