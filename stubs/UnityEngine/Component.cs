@@ -64,6 +64,8 @@ namespace UnityEngine
     {
         // life-cycle state, kept by Engine
         internal bool m_Awoken, m_OnEnabled, m_Started;
+        Engine.Hooks m_HooksCache;
+        internal Engine.Hooks m_Hooks => m_HooksCache ??= Engine.Hooks.Of(GetType());
 
         public bool useGUILayout { get; set; } = true;
         public static void print(object message) => Debug.Log(message);

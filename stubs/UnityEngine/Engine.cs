@@ -60,10 +60,29 @@ namespace UnityEngine
             catch (Exception e) { ReportException(e); return null; }
         }
 
-        /// Calls a life-cycle or message method with no arguments; an IEnumerator result becomes a coroutine.
-        internal static void Call(MonoBehaviour mb, string name)
+        /// The life-cycle methods a script type declares (found once per type).
+        internal sealed class Hooks
         {
-            var m = FindMethod(mb.GetType(), name, 0);
+            public MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy;
+            static readonly Dictionary<Type, Hooks> s_Cache = new Dictionary<Type, Hooks>();
+            internal static Hooks Of(Type t)
+            {
+                lock (s_Cache)
+                {
+                    if (s_Cache.TryGetValue(t, out var h)) return h;
+                    return s_Cache[t] = new Hooks
+                    {
+                        Awake = FindMethod(t, "Awake", 0), OnEnable = FindMethod(t, "OnEnable", 0), Start = FindMethod(t, "Start", 0),
+                        FixedUpdate = FindMethod(t, "FixedUpdate", 0), Update = FindMethod(t, "Update", 0), LateUpdate = FindMethod(t, "LateUpdate", 0),
+                        OnDisable = FindMethod(t, "OnDisable", 0), OnDestroy = FindMethod(t, "OnDestroy", 0),
+                    };
+                }
+            }
+        }
+
+        /// Calls a life-cycle method (no arguments); an IEnumerator result becomes a coroutine.
+        internal static void Call(MonoBehaviour mb, MethodInfo m)
+        {
             if (m == null) return;
             var r = Invoke(m, mb, Array.Empty<object>());
             if (r is IEnumerator e) StartCoroutine(mb, e, null);
@@ -99,7 +118,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb && s_Defer == 0 && !go.m_IsAsset && go.activeInHierarchy)
             {
                 Awaken(mb);
-                if (!mb.m_Destroyed && mb.m_Enabled && go.activeInHierarchy && !mb.m_OnEnabled) { mb.m_OnEnabled = true; Call(mb, "OnEnable"); }
+                if (!mb.m_Destroyed && mb.m_Enabled && go.activeInHierarchy && !mb.m_OnEnabled) { mb.m_OnEnabled = true; Call(mb, mb.m_Hooks.OnEnable); }
             }
             return c;
         }
@@ -115,7 +134,7 @@ namespace UnityEngine
         {
             if (mb.m_Awoken) return;
             mb.m_Awoken = true;
-            Call(mb, "Awake");
+            Call(mb, mb.m_Hooks.Awake);
         }
 
         /// Awake and OnEnable for every component of an active hierarchy that has not had them yet.
@@ -127,7 +146,7 @@ namespace UnityEngine
                 if (!(c is MonoBehaviour mb) || mb.m_Destroyed) continue;
                 if (!go.activeInHierarchy) return;
                 Awaken(mb);
-                if (!mb.m_Destroyed && mb.m_Enabled && !mb.m_OnEnabled && go.activeInHierarchy) { mb.m_OnEnabled = true; Call(mb, "OnEnable"); }
+                if (!mb.m_Destroyed && mb.m_Enabled && !mb.m_OnEnabled && go.activeInHierarchy) { mb.m_OnEnabled = true; Call(mb, mb.m_Hooks.OnEnable); }
             }
             foreach (var child in go.transform.m_Children.ToArray()) ActivateTree(child.gameObject);
         }
@@ -139,7 +158,7 @@ namespace UnityEngine
             {
                 if (!(c is MonoBehaviour mb)) continue;
                 StopCoroutines(mb, _ => true);
-                if (mb.m_OnEnabled) { mb.m_OnEnabled = false; Call(mb, "OnDisable"); }
+                if (mb.m_OnEnabled) { mb.m_OnEnabled = false; Call(mb, mb.m_Hooks.OnDisable); }
             }
             foreach (var child in go.transform.m_Children.ToArray())
                 if (child.gameObject.m_ActiveSelf) DeactivateTree(child.gameObject);
@@ -169,8 +188,8 @@ namespace UnityEngine
         {
             if (!(b is MonoBehaviour mb) || mb.gameObject == null || mb.gameObject.m_IsAsset || mb.m_Destroyed) return;
             if (!mb.gameObject.activeInHierarchy || !mb.m_Awoken) return;
-            if (mb.m_Enabled && !mb.m_OnEnabled) { mb.m_OnEnabled = true; Call(mb, "OnEnable"); }
-            else if (!mb.m_Enabled && mb.m_OnEnabled) { mb.m_OnEnabled = false; Call(mb, "OnDisable"); }
+            if (mb.m_Enabled && !mb.m_OnEnabled) { mb.m_OnEnabled = true; Call(mb, mb.m_Hooks.OnEnable); }
+            else if (!mb.m_Enabled && mb.m_OnEnabled) { mb.m_OnEnabled = false; Call(mb, mb.m_Hooks.OnDisable); }
         }
 
         // ---------------- destroy ----------------
@@ -192,7 +211,7 @@ namespace UnityEngine
                 CollectTree(go, all);
                 foreach (var g in all)
                     foreach (var c in g.m_Components.ToArray())
-                        if (c is MonoBehaviour mb && !mb.m_Destroyed) { if (mb.m_OnEnabled) { mb.m_OnEnabled = false; Call(mb, "OnDisable"); } if (mb.m_Awoken) { mb.m_Awoken = false; Call(mb, "OnDestroy"); } }
+                        if (c is MonoBehaviour mb && !mb.m_Destroyed) { if (mb.m_OnEnabled) { mb.m_OnEnabled = false; Call(mb, mb.m_Hooks.OnDisable); } if (mb.m_Awoken) { mb.m_Awoken = false; Call(mb, mb.m_Hooks.OnDestroy); } }
                 go.transform.RawSetParent(null);
                 foreach (var g in all)
                 {
@@ -206,8 +225,8 @@ namespace UnityEngine
                 if (comp is Transform) { Debug.LogError("Destroying the Transform component is not allowed."); return; }
                 if (comp is MonoBehaviour mb)
                 {
-                    if (mb.m_OnEnabled) { mb.m_OnEnabled = false; Call(mb, "OnDisable"); }
-                    if (mb.m_Awoken) { mb.m_Awoken = false; Call(mb, "OnDestroy"); }
+                    if (mb.m_OnEnabled) { mb.m_OnEnabled = false; Call(mb, mb.m_Hooks.OnDisable); }
+                    if (mb.m_Awoken) { mb.m_Awoken = false; Call(mb, mb.m_Hooks.OnDestroy); }
                 }
                 KillComponent(comp);
                 comp.gameObject?.m_Components.RemoveRef(comp);
@@ -402,20 +421,20 @@ namespace UnityEngine
 
                 foreach (var mb in s_Behaviours.ToArray())
                     if (!mb.m_Destroyed && !mb.m_Started && mb.m_Awoken && mb.m_Enabled && mb.gameObject.activeInHierarchy)
-                    { mb.m_Started = true; Call(mb, "Start"); }
+                    { mb.m_Started = true; Call(mb, mb.m_Hooks.Start); }
 
                 while (Time.NextFixedStep())
                 {
-                    foreach (var mb in s_Behaviours.ToArray()) if (Runnable(mb)) Call(mb, "FixedUpdate");
+                    foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Hooks.FixedUpdate != null && Runnable(mb)) Call(mb, mb.m_Hooks.FixedUpdate);
                     RunCoroutines(Phase.Fixed);
                 }
                 Time.EndFixed();
 
-                foreach (var mb in s_Behaviours.ToArray()) if (Runnable(mb)) Call(mb, "Update");
+                foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Hooks.Update != null && Runnable(mb)) Call(mb, mb.m_Hooks.Update);
                 RunInvokes();
                 RunCoroutines(Phase.Update);
                 Animator.TickAll(Time.deltaTime);
-                foreach (var mb in s_Behaviours.ToArray()) if (Runnable(mb)) Call(mb, "LateUpdate");
+                foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Hooks.LateUpdate != null && Runnable(mb)) Call(mb, mb.m_Hooks.LateUpdate);
                 FlushDestroys();
                 RunCoroutines(Phase.EndOfFrame);
                 FlushDestroys();
