@@ -32,17 +32,4 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string className) : base(className) { }
     }
-
-    public class AndroidJavaProxy
-    {
-        public readonly AndroidJavaClass javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = new AndroidJavaClass(javaInterface); }
-        public virtual AndroidJavaObject Invoke(string methodName, object[] args) => null;
-    }
-
-    public static class AndroidJNI
-    {
-        public static int AttachCurrentThread() => 0;
-        public static int DetachCurrentThread() => 0;
-    }
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
     public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
 
     public struct AnimatorStateInfo
     {
@@ -26,19 +25,6 @@ namespace UnityEngine
         public int tagHash => 0;
     }
 
-    public struct AnimatorClipInfo
-    {
-        public AnimationClip clip { get; internal set; }
-        public float weight { get; internal set; }
-    }
-
-    public class AnimatorControllerParameter
-    {
-        public string name { get; set; }
-        public AnimatorControllerParameterType type { get; set; }
-        public int nameHash => Animator.StringToHash(name);
-    }
-
     public sealed class Animator : Behaviour
     {
         static readonly List<WeakReference<Animator>> s_All = new List<WeakReference<Animator>>();
@@ -52,19 +38,14 @@ namespace UnityEngine
         public Animator() { lock (s_All) s_All.Add(new WeakReference<Animator>(this)); }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public Avatar avatar { get; set; }
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
         public bool keepAnimatorControllerStateOnDisable { get; set; }
         public bool isInitialized => true;
-        public bool hasBoundPlayables => false;
         public int layerCount => 1;
-        public bool isHuman => false;
         public bool fireEvents { get; set; } = true;
-        public AnimatorControllerParameter[] parameters => Array.Empty<AnimatorControllerParameter>();
-        public int parameterCount => 0;
 
         public static int StringToHash(string name)
         {
@@ -104,8 +85,6 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
             => new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = m_Time, m_Length = StandInHost.AnimationLength(m_State), m_Speed = speed };
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => Array.Empty<AnimatorClipInfo>();
-        public AnimatorClipInfo[] GetNextAnimatorClipInfo(int layerIndex) => Array.Empty<AnimatorClipInfo>();
         public bool IsInTransition(int layerIndex) => false;
         public bool HasState(int layerIndex, int stateID) => true;
         public float GetLayerWeight(int layerIndex) => layerIndex == 0 ? 1f : 0f;
@@ -155,5 +134,4 @@ namespace UnityEngine
         }
     }
 
-    public class Avatar : Object { public bool isValid => true; public bool isHuman => false; }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application, Screen, Handheld, SystemInfo and their enums.
+// Stand-in for UnityEngine.Application, Screen, Handheld and their enums.
 // Platform, language and reachability come from StandInHost; OpenURL and Quit are recorded there, not done.
 using System;
 using System.IO;
@@ -25,7 +25,6 @@ namespace UnityEngine
     public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
     public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
-    public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
     public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
     public enum iOSActivityIndicatorStyle { DontShow = -1, WhiteLarge = 0, White = 1, Gray = 2 }
 
@@ -142,26 +141,5 @@ namespace UnityEngine
         public static void StopActivityIndicator() { }
         public static bool PlayFullScreenMovie(string path) => false;
         public static bool use32BitDisplayBuffer { get; set; } = true;
-    }
-
-    public static class SystemInfo
-    {
-        public static string deviceUniqueIdentifier => "standin-device-0001";
-        public static string deviceModel => "StandIn";
-        public static string deviceName => "StandIn";
-        public static DeviceType deviceType => Application.isMobilePlatform ? DeviceType.Handheld : DeviceType.Desktop;
-        public static string operatingSystem => Application.platform == RuntimePlatform.Android ? "Android OS 8.0.0 / API-26" : "Linux";
-        public static int systemMemorySize => 4096;
-        public static int graphicsMemorySize => 1024;
-        public static int processorCount => 4;
-        public static string graphicsDeviceName => "Null";
-        public static bool supportsVibration => false;
-        public static int maxTextureSize => 4096;
-    }
-
-    public static class AudioSettings
-    {
-        public static int outputSampleRate => 44100;
-        public static double dspTime => Time.realtimeSinceStartup;
     }
 }

@@ -4,21 +4,15 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    public class Graphic : MonoBehaviour
-    {
-        public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
-    }
-    public class Text : Graphic
+    public class Text : MonoBehaviour
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
-        public Font font { get; set; }
+        public Color color { get; set; } = Color.white;
     }
-    public class Image : Graphic
+    public class Image : MonoBehaviour
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
+        public Color color { get; set; } = Color.white;
     }
     public class Button : MonoBehaviour
     {
