@@ -17,7 +17,7 @@ namespace UnityEngine
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null)
             {
-                var copy = original.ShallowCopy();
+                var copy = original is Material mat ? new Material(mat) : original.ShallowCopy();
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
@@ -29,7 +29,7 @@ namespace UnityEngine
             {
                 root = CloneTree(srcGo, map, pairs);
                 root.name = srcGo.name + "(Clone)";
-                foreach (var (src, dst) in pairs) CopyFields(src, dst, map, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
+                foreach (var (src, dst) in pairs) CopyFields(src, dst, false, map, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
                 var t = root.transform;
                 if (parent != null) Engine.Reparent(t, parent);
                 if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
@@ -70,11 +70,12 @@ namespace UnityEngine
             return go;
         }
 
-        static void CopyFields(object src, object dst, Dictionary<object, object> map, Dictionary<object, object> seen)
+        /// readonly fields keep what the new object's constructor gave them, unless it was made without one
+        static void CopyFields(object src, object dst, bool uninitialized, Dictionary<object, object> map, Dictionary<object, object> seen)
         {
             foreach (var f in SerialFields.InstanceFields(src.GetType()))
             {
-                if (f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                if ((f.IsInitOnly && !uninitialized) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
                 f.SetValue(dst, CloneValue(f.GetValue(src), SerialFields.IsSerialized(f), map, seen));
             }
         }
@@ -110,9 +111,10 @@ namespace UnityEngine
             }
             if (serialized && type.IsDefined(typeof(SerializableAttribute), false) && !(v is IEnumerable))
             {
-                object n = RuntimeHelpers.GetUninitializedObject(type);
+                var ctor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                object n = ctor != null ? ctor.Invoke(null) : RuntimeHelpers.GetUninitializedObject(type);
                 seen[v] = n;
-                CopyFields(v, n, map, seen);
+                CopyFields(v, n, ctor == null, map, seen);
                 return n;
             }
             return v;
