@@ -368,7 +368,7 @@ namespace UnityEngine
             }
             set { this = Euler(value); }
         }
-        static float Norm(float a) { a %= 360f; if (a < 0f) a += 360f; if (a >= 359.9999f) a = 0f; return a; }
+        static float Norm(float a) { a %= 360f; if (a < 0f) a += 360f; if (a >= 359.9999f) a = 0f; return a + 0f; }
         public void SetEulerAngles(Vector3 e) { this = Euler(e); }
 
         public static Quaternion AngleAxis(float angle, Vector3 axis)

@@ -73,6 +73,7 @@ namespace UnityEngine
             }
             fromFile = false;
             StandInHost.BlankLoads.Add(path);
+            Debug.LogWarning($"Resources.Load: no file for '{path}', a blank {type.Name}");
             if (wantsGo)
             {
                 GameObject go;
