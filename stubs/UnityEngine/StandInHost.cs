@@ -114,9 +114,12 @@ namespace UnityEngine
         }
 
         /// Destroys every object without callbacks and resets time, input, screen, random, scenes loaded,
-        /// Resources' cache, records; PlayerPrefs are read again from their file. Registered scenes stay.
+        /// Resources' cache, records, platform, language, reachability and frame time; PlayerPrefs are read again
+        /// from their file. Registered scenes, ResourcesPath and PersistentDataPath stay.
         public static void Reset()
         {
+            Platform = RuntimePlatform.LinuxPlayer; SystemLanguage = SystemLanguage.English;
+            InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; FrameTime = 0.02f;
             Engine.ResetAll();
             Time.Reset(); Input.Reset(); Screen.Reset(); Random.Reset(); Resources.Reset(); PlayerPrefs.Forget();
             SceneManagement.SceneManager.s_Pending.Clear();
