@@ -127,11 +127,12 @@ public class ProgressMonsterManager : MonoBehaviour
 			monster.attackAttribute = info.atkAttribute_Converted;
 			monster.hasSkill = info.has_skill_id > 0;
 
-			if (monster.etlAttack == null)
+			// 프리팹에 타임라인이 없으면 공격 속성에 맞는 것을 쓴다
+			if (monster.etlAttack == null || monster.etlAttack.isEmpty)
 			{
 				monster.etlAttack = EventTimeLine.ForMonster(info.atkAttribute_Converted, false);
 			}
-			if (monster.etlSkill_01 == null)
+			if (monster.etlSkill_01 == null || monster.etlSkill_01.isEmpty)
 			{
 				monster.etlSkill_01 = EventTimeLine.ForMonster(info.atkAttribute_Converted, true);
 			}

@@ -6,11 +6,20 @@ using UnityEngine;
 [Serializable]
 public class EventTimeLine
 {
-	public EventFrame[] eventTrack;
+	public EventFrame[] eventTrack = new EventFrame[0];
+
+	public EventTimeLine()
+	{
+	}
 
 	public EventTimeLine(params EventFrame[] _frames)
 	{
 		eventTrack = _frames;
+	}
+
+	public bool isEmpty
+	{
+		get { return eventTrack == null || eventTrack.Length == 0; }
 	}
 
 	// [_prevTime, _nowTime) 안에 들어온 프레임을 보낸다. 처음 호출(_prevTime == 0)에서는 0 의 프레임도 나간다.
