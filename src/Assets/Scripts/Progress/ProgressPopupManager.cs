@@ -184,6 +184,11 @@ public class ProgressPopupManager : MonoBehaviour
     // canBeClose 가 false 인 팝업은 버튼의 대상 메소드가 직접 닫을 수 있도록 이번 프레임 끝에 닫는다.
     void CloseByButton(ProgressNonButtonPopup popup)
     {
+        if (!popupStack.Contains(popup))
+        {
+            return;
+        }
+
         bool callback = !(popup is ProgressTwoButtonPopup);
         if (popup.canBeClose)
         {
