@@ -5,7 +5,8 @@ using UnityEngine;
 // 몬스터 표(ProgressGlobalData)에서 무리를 골라 prefab_name 의 프리팹을 만들고, 자리를 잡고, 초기화한다.
 public class ProgressMonsterManager : MonoBehaviour
 {
-	public ProgressMonsterController[] currentMonsterControllers = new ProgressMonsterController[3];
+	[System.NonSerialized]
+	public ProgressMonsterController[] currentMonsterControllers = new ProgressMonsterController[3];	// 실행 중에만 채워진다
 	public int countMonster;
 
 	public double totalHP_Max;
