@@ -13,7 +13,7 @@ public class ProgressPetController : MonoBehaviour
 
 	public void InitCharacter(bool _bFirstLoad, bool _fullCharge)
 	{
-		anim = GetComponentInChildren<Animator>();
+		anim = GetComponentInChildren<Animator>(true);
 
 		transform.position = ProgressManager.instance.PlayerCenter;
 		transform.localRotation = ProgressManager.instance.GetEntryPoint().localRotation;
