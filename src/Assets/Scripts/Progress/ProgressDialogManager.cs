@@ -11,7 +11,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 // 대화창을 누르면(OnClickNext) 다음 줄, 마지막 줄 다음에 닫힌다.
 public class ProgressDialogManager : MonoBehaviour
 {
-	public GameObject objDialogBox;
+	public GameObject objDialogBox;			// 대화창 (이 오브젝트의 자식: 매니저 자신은 켜져 있어야 딜레이를 센다)
 	public UILabel labelName;
 	public UILabel labelDesc;
 	public UISprite spritePortraitLeft;
