@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Animator: keeps the state last played and its normalized time, advanced by the
-// frame loop (a state lasts 1 s unless StandInHost.SetAnimationLength says otherwise); parameters are kept.
+// frame loop (a state lasts 1 s unless StandInHost.SetAnimationLength says otherwise, and moves on at its end where
+// StandInHost.SetAnimationExit says so); parameters are kept.
 using System;
 using System.Collections.Generic;
 
@@ -115,7 +116,12 @@ namespace UnityEngine
         public void StopPlayback() { }
         public void StartPlayback() { }
 
-        void Advance(float dt) { m_Time += dt * speed / Mathf.Max(1e-4f, StandInHost.AnimationLength(m_State)); }
+        void Advance(float dt)
+        {
+            m_Time += dt * speed / Mathf.Max(1e-4f, StandInHost.AnimationLength(m_State));
+            // the controller's transition with exit time, as the host declared it
+            if (m_Time >= 1f && StandInHost.AnimationExit(m_State) is string next) { m_State = next; m_Time = 0f; }
+        }
 
         internal static void TickAll(float dt)
         {

@@ -12,6 +12,7 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
         static readonly Dictionary<string, float> s_AnimLengths = new Dictionary<string, float>();
+        static readonly Dictionary<string, string> s_AnimExits = new Dictionary<string, string>();
         static readonly ConcurrentQueue<Action> s_Posted = new ConcurrentQueue<Action>();
         static string s_PersistentDataPath;
 
@@ -126,13 +127,16 @@ namespace UnityEngine
             SceneManagement.SceneManager.s_Active = new SceneManagement.Scene { m_Index = -1 };
             while (s_Posted.TryDequeue(out _)) { }
             OpenedUrls.Clear(); QuitCount = 0; Exceptions.Clear(); BlankLoads.Clear();
-            s_AnimLengths.Clear();
+            s_AnimLengths.Clear(); s_AnimExits.Clear();
             Application.targetFrameRate = -1;
             AudioListener.pause = false;
         }
 
         // ---------------- animation ----------------
         public static void SetAnimationLength(string stateName, float seconds) => s_AnimLengths[stateName] = seconds;
+        /// The animator controllers' transitions with exit time: a state that ends moves on to `next`.
+        public static void SetAnimationExit(string stateName, string next) => s_AnimExits[stateName] = next;
+        internal static string AnimationExit(string stateName) => s_AnimExits.TryGetValue(stateName, out var n) ? n : null;
         internal static float AnimationLength(string stateName) => stateName != null && s_AnimLengths.TryGetValue(stateName, out var l) ? l : 1f;
 
         // ---------------- input (each call queues one frame's change, applied at the start of a frame) ----------------
