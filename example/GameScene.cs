@@ -1,0 +1,69 @@
+// Scene_ProgressQuest, the game: the cameras, the tutorial, the UI, ProgressManager with the heroes and stages.
+// Start runs in the order the components are added here: the tutorial reads its prefs before the UI's Start asks it.
+using UnityEngine;
+
+public static partial class GameScene
+{
+	public const string Name = "Scene_ProgressQuest";
+
+	public static void Build()
+	{
+		Camera main = new GameObject("Main Camera").AddComponent<Camera>();
+		main.tag = "MainCamera";
+		ProgressMainCamera mainCamera = main.gameObject.AddComponent<ProgressMainCamera>();
+		main.gameObject.AddComponent<CameraPerspectiveEditor>();
+
+		TutorialManager tutorial = new GameObject("TutorialManager").AddComponent<TutorialManager>();
+		ProgressUIManager ui = BuildUI();
+		ProgressManager pm = BuildGame(ui, tutorial, mainCamera);
+		new GameObject("Progress3DResourceManager").AddComponent<Progress3DResourceManager>();
+
+		foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
+			StandInHost.FillBlankReferences(root);
+		// slots filled at run time (stages as they are entered, the summoned monsters) are sized after the blanks
+		pm.AllStagesLoaded = new GameObject[pm.AllStagesNames.Length];
+		pm.monsterManager.currentMonsterControllers = new ProgressMonsterController[3];
+	}
+
+	static ProgressManager BuildGame(ProgressUIManager ui, TutorialManager tutorial, ProgressMainCamera mainCamera)
+	{
+		GameObject go = new GameObject("ProgressManager");
+		ProgressManager pm = go.AddComponent<ProgressManager>();
+		pm.monsterManager = go.AddComponent<ProgressMonsterManager>();
+		pm.monsterManager.currentMonsterControllers = new ProgressMonsterController[0];
+		pm.AllStagesLoaded = new GameObject[0];
+		go.AddComponent<AudioSource>();
+		pm.uiManager = ui;
+		pm.tutorialManager = tutorial;
+		pm.dialogManager = BuildDialog(ui.gameObject);
+		pm.Audios = new AudioClip[System.Enum.GetValues(typeof(SFXType)).Length];   // no sounds ship here
+		pm.pivotCamera = mainCamera.target = new GameObject("CameraPivot").transform;
+		// the party by job: sword and spear in the front line, bow and wand behind them
+		pm.playerCharacters = new ProgressPlayerController[4];
+		for (int job = 0; job < 4; job++)
+		{
+			GameObject hero = new GameObject("Player_" + (ProgressPlayerJob)job);
+			ProgressPlayerController p = hero.AddComponent<ProgressPlayerController>();
+			p.myJob = (ProgressPlayerJob)job;
+			bool far = job >= 2;
+			p.fomationLine = far ? ProgressFomationLine.fomationFar : ProgressFomationLine.fomationNear;
+			p.myPosition = new Vector3(far ? -2.5f : 0f, 0f, job % 2 == 0 ? 1.2f : -1.2f);
+			p.attackType = far ? ProgressAttackType.FarOne : ProgressAttackType.NearOne;
+			p.attackAttribute = job == 2 ? ProgressAttackAttribute.PhysicalBlaster : job == 3 ? ProgressAttackAttribute.Magic : ProgressAttackAttribute.Physical;
+			p.skillIcons = new ProgressPlayerSkillIconController[2];
+			hero.AddComponent<ShaderController>();
+			hero.AddComponent<AudioSource>();
+			pm.playerCharacters[job] = p;
+		}
+		// the heroes' chat balloons, shown on the UI over each hero
+		ProgressBalloonManager balloons = new GameObject("ProgressBalloonManager").AddComponent<ProgressBalloonManager>();
+		balloons.ui = ui.gameObject;
+		balloons.balloonPrefab = Resources.Load<GameObject>("Progress Balloon");
+		foreach (ProgressPlayerController p in pm.playerCharacters) balloons.unitTransforms.Add(p.transform);
+
+		pm.AllStagesNames = new string[10];
+		for (int i = 0; i < 10; i++) pm.AllStagesNames[i] = "Stages/Stage" + (i + 1).ToString("00");
+		pm.listStage_Rotation = new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
+		return pm;
+	}
+}
