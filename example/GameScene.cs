@@ -61,6 +61,12 @@ public static partial class GameScene
 		balloons.balloonPrefab = Resources.Load<GameObject>("Progress Balloon");
 		foreach (ProgressPlayerController p in pm.playerCharacters) balloons.unitTransforms.Add(p.transform);
 
+		pm.prefab_GlobalSkillButton = Resources.Load<GameObject>("Progress Global Skill Button");
+		pm.parentGlobalSkillButtons = TitleScene.Child(ui.gameObject, "GlobalSkills");
+		pm.parentGlobalSkillButtons.AddComponent<UIGrid>();
+		pm.prefabPets = new GameObject[6];
+		for (int i = 0; i < 6; i++) pm.prefabPets[i] = Resources.Load<GameObject>("Progress Pet");
+
 		pm.AllStagesNames = new string[10];
 		for (int i = 0; i < 10; i++) pm.AllStagesNames[i] = "Stages/Stage" + (i + 1).ToString("00");
 		pm.listStage_Rotation = new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
