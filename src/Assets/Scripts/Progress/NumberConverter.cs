@@ -7,7 +7,7 @@ public static class NumberConverter
 {
 	public static string Convert(double value)
 	{
-		if (value < 1000)
+		if (value < 1000 || double.IsInfinity(value))	// 무한대는 나눠도 줄지 않는다
 		{
 			return Math.Floor(value).ToString(CultureInfo.InvariantCulture);
 		}

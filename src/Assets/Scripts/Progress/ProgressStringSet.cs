@@ -36,6 +36,6 @@ public class ProgressStringSet
 			case GameLanguege.jp: text = row.jp; break;
 			default: text = row.en; break;
 		}
-		return text ?? string.Empty;
+		return string.IsNullOrEmpty( text ) ? ( row.en ?? string.Empty ) : text;	// kr/jp 가 비어 있으면 영어
 	}
 }
