@@ -24,6 +24,9 @@ public class GameDataTests : GameTest
 			Assert.Equal(1, hero.armorList[0].level);
 			Assert.All(hero.weaponList.Skip(1), w => Assert.Equal(0, w.level));
 		}
+		data.SaveHero();	// a full save of heroes, inventory and a daily quest is read back without fault too
+		data.SaveInventory();
+		data.dailyQuestManager.CheckNewQuest("2024-05-01");
 		ObscuredPrefs.SetInt("player0_level", 5);
 		ObscuredPrefs.SetDouble("cur_has_gold", 123);
 		ObscuredPrefs.SetInt("pet1_level", 2);
@@ -37,6 +40,7 @@ public class GameDataTests : GameTest
 		Assert.Equal(123, data.curHasGold);
 		Assert.Equal(2, data.FindPetLevel(1));
 		Assert.Single(data.FindHeroPacket(0).makeWeaponList);
+		Assert.Single(data.dailyQuestManager.curListQuest);
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
