@@ -16,7 +16,6 @@ public static partial class GameScene
 		TutorialManager tutorial = new GameObject("TutorialManager").AddComponent<TutorialManager>();
 		ProgressUIManager ui = BuildUI();
 		ProgressManager pm = BuildGame(ui, tutorial, mainCamera);
-		new GameObject("Progress3DResourceManager").AddComponent<Progress3DResourceManager>();
 
 		foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
 			StandInHost.FillBlankReferences(root);
@@ -36,25 +35,8 @@ public static partial class GameScene
 		pm.uiManager = ui;
 		pm.tutorialManager = tutorial;
 		pm.dialogManager = BuildDialog(ui.gameObject);
-		pm.Audios = new AudioClip[System.Enum.GetValues(typeof(SFXType)).Length];   // no sounds ship here
 		pm.pivotCamera = mainCamera.target = new GameObject("CameraPivot").transform;
-		// the party by job: sword and spear in the front line, bow and wand behind them
-		pm.playerCharacters = new ProgressPlayerController[4];
-		for (int job = 0; job < 4; job++)
-		{
-			GameObject hero = new GameObject("Player_" + (ProgressPlayerJob)job);
-			ProgressPlayerController p = hero.AddComponent<ProgressPlayerController>();
-			p.myJob = (ProgressPlayerJob)job;
-			bool far = job >= 2;
-			p.fomationLine = far ? ProgressFomationLine.fomationFar : ProgressFomationLine.fomationNear;
-			p.myPosition = new Vector3(far ? -2.5f : 0f, 0f, job % 2 == 0 ? 1.2f : -1.2f);
-			p.attackType = far ? ProgressAttackType.FarOne : ProgressAttackType.NearOne;
-			p.attackAttribute = job == 2 ? ProgressAttackAttribute.PhysicalBlaster : job == 3 ? ProgressAttackAttribute.Magic : ProgressAttackAttribute.Physical;
-			p.skillIcons = new ProgressPlayerSkillIconController[2];
-			hero.AddComponent<ShaderController>();
-			hero.AddComponent<AudioSource>();
-			pm.playerCharacters[job] = p;
-		}
+		BuildBattle(pm, mainCamera, ui);
 		// the heroes' chat balloons, shown on the UI over each hero
 		ProgressBalloonManager balloons = new GameObject("ProgressBalloonManager").AddComponent<ProgressBalloonManager>();
 		balloons.ui = ui.gameObject;
@@ -67,9 +49,6 @@ public static partial class GameScene
 		pm.prefabPets = new GameObject[6];
 		for (int i = 0; i < 6; i++) pm.prefabPets[i] = Resources.Load<GameObject>("Progress Pet");
 
-		pm.AllStagesNames = new string[10];
-		for (int i = 0; i < 10; i++) pm.AllStagesNames[i] = "Stages/Stage" + (i + 1).ToString("00");
-		pm.listStage_Rotation = new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
 		return pm;
 	}
 }
