@@ -12,9 +12,28 @@ public static partial class GameScene
 		ui.objsourceDamageFont = ui.objsourceDamageFont2 = ui.objsourceDamageFont3 = Resources.Load<GameObject>("Progress Damage Font");
 		ui.toastMessage = Resources.Load<ProgressToastMessageController>("Progress Toast Message");
 		ui.objAddedGold = Resources.Load<GameObject>("Progress Added Gold");
+		ui.objTFX_WarningBossBig = Resources.Load<GameObject>("Progress TFX Boss Warning Big");
+		ui.objTFX_GameOver = Resources.Load<GameObject>("Progress TFX Game Over");
+		ui.objPlayerSkills = new GameObject[4];
 		ui.mainMenu = BuildMainMenu(root);
 		ui.optionMenu = BuildOptions(root);
 		return ui;
+	}
+
+	// A hero's two skill icons in the HUD (ui.objPlayerSkills holds each hero's group); a tap reserves the skill.
+	static ProgressPlayerSkillIconController[] SkillIcons(ProgressUIManager ui, ProgressPlayerJob job)
+	{
+		GameObject group = TitleScene.Child(ui.gameObject, "Skills_" + job);
+		ui.objPlayerSkills[(int)job] = group;
+		var icons = new ProgressPlayerSkillIconController[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject icon = TitleScene.Child(group, "Skill" + (i + 1));
+			icon.AddComponent<UISprite>();
+			icons[i] = icon.AddComponent<ProgressPlayerSkillIconController>();
+			EventDelegate.Add(icon.AddComponent<UIButton>().onClick, icons[i].OnClickSkill);
+		}
+		return icons;
 	}
 
 	// The story dialog: a tap on the box shows the next line, Skip ends it.
@@ -41,6 +60,7 @@ public static partial class GameScene
 		ProgressMainMenu menu = go.AddComponent<ProgressMainMenu>();
 		menu.mainTabString = new string[12];
 		menu.classSprite = new UISprite[4];   // the heroes' class icons
+		for (int i = 0; i < 4; i++) menu.classSprite[i] = TitleScene.Child(go, "Class" + i).AddComponent<UISprite>();
 
 		GameObject tabGo = TitleScene.Child(go, "Tab");
 		tabGo.AddComponent<UIPanel>();

@@ -8,6 +8,9 @@ public static partial class GameScene
 
 	public static void Build()
 	{
+		// the heroes' and monsters' animator controllers: one-shot states go back to Idle when they end
+		foreach (string state in new[] { "Attack_01", "Skill_01", "Skill_02", "Damaged" }) StandInHost.SetAnimationExit(state, "Idle");
+
 		Camera main = new GameObject("Main Camera").AddComponent<Camera>();
 		main.tag = "MainCamera";
 		ProgressMainCamera mainCamera = main.gameObject.AddComponent<ProgressMainCamera>();
@@ -20,9 +23,6 @@ public static partial class GameScene
 
 		foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
 			StandInHost.FillBlankReferences(root);
-		// slots filled at run time (stages as they are entered, the summoned monsters) are sized after the blanks
-		pm.AllStagesLoaded = new GameObject[pm.AllStagesNames.Length];
-		pm.monsterManager.currentMonsterControllers = new ProgressMonsterController[3];
 	}
 
 	static ProgressManager BuildGame(ProgressUIManager ui, TutorialManager tutorial, ProgressMainCamera mainCamera)
@@ -30,8 +30,6 @@ public static partial class GameScene
 		GameObject go = new GameObject("ProgressManager");
 		ProgressManager pm = go.AddComponent<ProgressManager>();
 		pm.monsterManager = go.AddComponent<ProgressMonsterManager>();
-		pm.monsterManager.currentMonsterControllers = new ProgressMonsterController[0];
-		pm.AllStagesLoaded = new GameObject[0];
 		go.AddComponent<AudioSource>();
 		pm.uiManager = ui;
 		pm.tutorialManager = tutorial;
@@ -50,7 +48,7 @@ public static partial class GameScene
 			p.myPosition = new Vector3(far ? -2.5f : 0f, 0f, job % 2 == 0 ? 1.2f : -1.2f);
 			p.attackType = far ? ProgressAttackType.FarOne : ProgressAttackType.NearOne;
 			p.attackAttribute = job == 2 ? ProgressAttackAttribute.PhysicalBlaster : job == 3 ? ProgressAttackAttribute.Magic : ProgressAttackAttribute.Physical;
-			p.skillIcons = new ProgressPlayerSkillIconController[2];
+			p.skillIcons = SkillIcons(ui, p.myJob);
 			hero.AddComponent<ShaderController>();
 			hero.AddComponent<AudioSource>();
 			pm.playerCharacters[job] = p;
@@ -68,6 +66,7 @@ public static partial class GameScene
 		for (int i = 0; i < 6; i++) pm.prefabPets[i] = Resources.Load<GameObject>("Progress Pet");
 
 		pm.AllStagesNames = new string[10];
+		pm.AllStagesLoaded = new GameObject[10];
 		for (int i = 0; i < 10; i++) pm.AllStagesNames[i] = "Stages/Stage" + (i + 1).ToString("00");
 		pm.listStage_Rotation = new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
 		return pm;

@@ -69,8 +69,11 @@ public class StartTests : GameTest
 	{
 		WaitForTitleButtons(StartTitle())[0].button.StandInClick();
 		Assert.True(StandInHost.RunUntil(() => StandInHost.ActiveScene == GameScene.Name, 15f));
-		StandInHost.RunSeconds(1f);
-		ProgressManager.instance.SaveGamePlayInstant(0, 7);   // what clearing stage 6 saves
+		Assert.True(StandInHost.RunUntil(() => Program.FindButton("Skip") != null, 5f));   // the opening story
+		Program.FindButton("Skip").StandInClick();
+		ProgressManager pm = ProgressManager.instance;
+		Assert.True(StandInHost.RunUntil(() => pm.curWave >= 3, 60f));   // the party clears two stages
+		int saved = pm.curWave;
 		Program.Quit();
 
 		StandInHost.Reset();
@@ -79,8 +82,8 @@ public class StartTests : GameTest
 		buttons[0].button.StandInClick();
 		Assert.True(StandInHost.RunUntil(() => StandInHost.ActiveScene == GameScene.Name, 5f));
 		StandInHost.RunSeconds(1f);
-		Assert.Equal(7, ProgressManager.instance.curWave);
-		Assert.Equal("7/10", ProgressManager.instance.uiManager.labelStageProgress.text);
+		Assert.Equal(saved, ProgressManager.instance.curWave);
+		Assert.Equal(saved + "/10", ProgressManager.instance.uiManager.labelStageProgress.text);
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
