@@ -1,15 +1,11 @@
 // Scene_ProgressQuest's battle part: ProgressManager's battle fields (heroes by job, stages and their rotation,
-// sounds, lights, projectiles), the heroes' skill icons on the HUD, the main camera's values, Progress3DResourceManager.
+// sounds, lights, projectiles), the main camera's values, Progress3DResourceManager.
 using UnityEngine;
 
 public static partial class GameScene
 {
-	// The animator controllers' transitions with exit time: these states go back to Idle when they end.
-	static readonly string[] returnToIdle = { "Attack_01", "Skill_01", "Skill_02", "Damaged" };
-
 	static void BuildBattle(ProgressManager pm, ProgressMainCamera camera, ProgressUIManager ui)
 	{
-		foreach (string state in returnToIdle) StandInHost.SetAnimationExit(state, "Idle");
 		GameObject go = pm.gameObject;
 		pm.delayNextMonster = 1f;
 		pm.Audios = new AudioClip[6];   // SFXType order; sounds are art that does not ship here
@@ -22,11 +18,11 @@ public static partial class GameScene
 
 		// stages: theme = rotation[(stage / 10) % 9]; theme 9 only at stages 990-1000; event dungeons use bg_theme - 1
 		pm.AllStagesNames = new string[10];
+		pm.AllStagesLoaded = new GameObject[10];
 		for (int i = 0; i < 10; i++) pm.AllStagesNames[i] = "Stages/Stage" + (i + 1).ToString("00");
 		pm.listStage_Rotation = new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
 
 		// heroes, index = job: the front line strikes, the back line shoots; skills hit every monster
-		GameObject icons = TitleScene.Child(ui.gameObject, "SkillIcons");
 		pm.playerCharacters = new ProgressPlayerController[4];
 		for (int job = 0; job < 4; job++)
 		{
@@ -42,14 +38,7 @@ public static partial class GameScene
 			p.attackAttribute = job == 2 ? ProgressAttackAttribute.PhysicalBlaster : job == 3 ? ProgressAttackAttribute.Magic : ProgressAttackAttribute.Physical;
 			p.skillAttribute1 = p.skillAttribute2 = p.attackAttribute;
 			p.vfxNameDefaultBlaster = job == 2 ? "VFX_Arrow_Hit" : job == 3 ? "VFX_MagicBall_Hit" : string.Empty;
-			p.skillIcons = new ProgressPlayerSkillIconController[2];
-			for (int s = 0; s < 2; s++)
-			{
-				GameObject icon = TitleScene.Child(icons, "Skill_" + (ProgressPlayerJob)job + "_" + (s + 1));
-				p.skillIcons[s] = icon.AddComponent<ProgressPlayerSkillIconController>();
-				icon.AddComponent<UISprite>();
-				EventDelegate.Add(icon.AddComponent<UIButton>().onClick, p.skillIcons[s].OnClickSkill);
-			}
+			p.skillIcons = SkillIcons(ui, p.myJob);
 			pm.playerCharacters[job] = p;
 		}
 

@@ -8,6 +8,9 @@ public static partial class GameScene
 
 	public static void Build()
 	{
+		// the heroes' and monsters' animator controllers: one-shot states go back to Idle when they end
+		foreach (string state in new[] { "Attack_01", "Skill_01", "Skill_02", "Damaged" }) StandInHost.SetAnimationExit(state, "Idle");
+
 		Camera main = new GameObject("Main Camera").AddComponent<Camera>();
 		main.tag = "MainCamera";
 		ProgressMainCamera mainCamera = main.gameObject.AddComponent<ProgressMainCamera>();
@@ -19,9 +22,6 @@ public static partial class GameScene
 
 		foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
 			StandInHost.FillBlankReferences(root);
-		// slots filled at run time (stages as they are entered, the summoned monsters) are sized after the blanks
-		pm.AllStagesLoaded = new GameObject[pm.AllStagesNames.Length];
-		pm.monsterManager.currentMonsterControllers = new ProgressMonsterController[3];
 	}
 
 	static ProgressManager BuildGame(ProgressUIManager ui, TutorialManager tutorial, ProgressMainCamera mainCamera)
@@ -29,8 +29,6 @@ public static partial class GameScene
 		GameObject go = new GameObject("ProgressManager");
 		ProgressManager pm = go.AddComponent<ProgressManager>();
 		pm.monsterManager = go.AddComponent<ProgressMonsterManager>();
-		pm.monsterManager.currentMonsterControllers = new ProgressMonsterController[0];
-		pm.AllStagesLoaded = new GameObject[0];
 		go.AddComponent<AudioSource>();
 		pm.uiManager = ui;
 		pm.tutorialManager = tutorial;
