@@ -15,6 +15,7 @@ public static partial class GameScene
 		pm.lightEnvironmentMain = TitleScene.Child(go, "LightEnvironmentMain").AddComponent<Light>();
 		pm.lightEnvironmentBack = TitleScene.Child(go, "LightEnvironmentBack").AddComponent<Light>();
 		pm.blasterManager = new GameObject("Blasters").AddComponent<ProgressBlasterGroupManager>();
+		pm.objClearDungeon = Resources.Load<GameObject>("Progress Dungeon Clear");   // the event dungeon's clear popup
 
 		// stages: theme = rotation[(stage / 10) % 9]; theme 9 only at stages 990-1000; event dungeons use bg_theme - 1
 		pm.AllStagesNames = new string[10];
