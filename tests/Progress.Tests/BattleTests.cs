@@ -153,12 +153,13 @@ public class BattleTests : GameTest
 	}
 
 	[Fact]
-	public void RebirthMovesTheTeleportedPartyToStageOneFourSecondsLaterWithTheGainedCubes()
+	public void RebirthMovesTheTeleportedPartyToStageOneFourSecondsLaterPayingTheCubes()
 	{
 		ObscuredPrefs.SetDouble("cur_gained_cube", 30);
 		ProgressManager pm = Play(150);
 		double cubes = Data.curHasCube;
 		int rebirths = Data.playingInfomation.countAcending;
+		double firstClears = Data.oopartsManager.GetBonusCube_FirstClear(pm.curWave, false);   // first-clear cubes up to the stage reached
 
 		pm.SetAcending(false);
 		Assert.Equal(ProgressGameState.eAcending, pm.gameState);
@@ -169,7 +170,7 @@ public class BattleTests : GameTest
 		StandInHost.RunSeconds(0.2f);
 		Assert.Equal(1, pm.curWave);
 		Assert.Equal(1, PlayerPrefs.GetInt("cur_play_dungeon_stage"));
-		Assert.Equal(cubes + 30, Data.curHasCube);
+		Assert.Equal(cubes + 30 + firstClears, Data.curHasCube);
 		Assert.Equal(0, ObscuredPrefs.GetDouble("cur_gained_cube", -1));
 		Assert.Equal(rebirths + 1, Data.playingInfomation.countAcending);
 		Assert.True(ProgressBuffManager.instance.GetRemainTime(17) > 0);
