@@ -11,6 +11,7 @@ public class StartTests : GameTest
 	ProgressTitleManager StartTitle()
 	{
 		Program.RegisterScenes();
+		SceneManager.sceneLoaded -= OnLoaded;
 		SceneManager.sceneLoaded += OnLoaded;
 		StandInHost.LoadScene(TitleScene.Name);
 		return Object.FindObjectOfType<ProgressTitleManager>();
@@ -26,7 +27,7 @@ public class StartTests : GameTest
 
 	static TitleMenuButton[] WaitForTitleButtons(ProgressTitleManager title)
 	{
-		Assert.True(StandInHost.RunUntil(() => title.state == ProgressTitleManager.TitleState.eWaitExit, 10f));
+		Assert.True(StandInHost.RunUntil(() => title.state == ProgressTitleManager.TitleState.eWaitExit, 15f));
 		return title.titleButtonbar.grid.GetComponentsInChildren<TitleMenuButton>();
 	}
 
@@ -85,5 +86,27 @@ public class StartTests : GameTest
 		Assert.Equal(saved, ProgressManager.instance.curWave);
 		Assert.Equal(saved + "/10", ProgressManager.instance.uiManager.labelStageProgress.text);
 		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void WithoutAnAnswerFromTheServerTheTitleTurnsOfflineAndStillOffersNewGame()
+	{
+		StandInHost.SystemLanguage = SystemLanguage.Japanese;   // jp logs in; other languages are let in at once
+		PacketManager.serverUrl = "http://127.0.0.1:1/";         // nothing listens there
+		try
+		{
+			ProgressTitleManager title = StartTitle();
+			StandInHost.RunSeconds(15f);
+			Assert.Equal(ProgressTitleManager.TitleState.eGameTitle, title.state);
+			Assert.Equal(Text(207), title.labelAnyKey.text);
+			Assert.False(title.titleButtons.activeSelf);
+
+			TitleMenuButton newGame = Assert.Single(WaitForTitleButtons(title));   // after the 20 s time-out
+			Assert.True(ProgressGlobalData.instance.isOfflineMode);
+			Assert.False(ProgressUserAccountManager.instance.isAuntificated);
+			Assert.Equal(Text(210), newGame.buttonLabel.text);
+			Assert.Empty(StandInHost.Exceptions);
+		}
+		finally { PacketManager.serverUrl = null; }
 	}
 }
