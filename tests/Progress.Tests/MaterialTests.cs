@@ -6,31 +6,13 @@ using Xunit;
 // The material screens: storage, crafting, material boxes, material gifts.
 public class MaterialTests : GameTest
 {
-	// The part of the game scene that these popups use, until the game scene builder is in main:
-	// the UI root (the popup manager's parent, with its labels and toast), the tutorial and dialog managers.
-	// ProgressManager is disabled: its Start begins the battle, which these screens do not need.
+	// The game scene as the example builds it, its first frames run.
 	static ProgressManager World()
 	{
-		var ui = new GameObject("UI Root").AddComponent<ProgressUIManager>();
-		ui.enabled = false;
-		var toast = new GameObject("Toast");
-		toast.AddComponent<TweenAlpha>();
-		new GameObject("Scale").AddComponent<TweenScale>().transform.parent = toast.transform;
-		ui.toastMessage = toast.AddComponent<ProgressToastMessageController>();
-		ui.mainMenu = new GameObject("Main Menu").AddComponent<ProgressMainMenu>();   // no page open: RefreshAll does nothing
-		StandInHost.FillBlankReferences(ui.gameObject);
-		StandInHost.FillBlankReferences(toast);
-
-		var game = new GameObject("ProgressManager");
-		var pm = game.AddComponent<ProgressManager>();
-		pm.enabled = false;
-		pm.uiManager = ui;
-		pm.tutorialManager = new GameObject("Tutorial").AddComponent<TutorialManager>();
-		pm.dialogManager = new GameObject("Dialog").AddComponent<ProgressDialogManager>();
-		StandInHost.FillBlankReferences(pm.tutorialManager.gameObject);
-		StandInHost.FillBlankReferences(pm.dialogManager.gameObject);
-		StandInHost.RunFrames(1);
-		return pm;
+		Program.RegisterScenes();
+		StandInHost.LoadScene(GameScene.Name);
+		StandInHost.RunFrames(2);
+		return ProgressManager.instance;
 	}
 
 	static string Toast() => Object.FindObjectsOfType<ProgressToastMessageController>().Last().labelDesc.text;
@@ -47,9 +29,11 @@ public class MaterialTests : GameTest
 		popup.materialGrid.GetComponentsInChildren<ProgressMaterialSlot>().Single(s => s.thisIndex == index);
 
 	[Fact]
-	public void MaterialStorageShowsCountsAndStartsItsTutorial()
+	public void MaterialStorageShowsCountsAndRunsItsTutorialOnce()
 	{
 		StandInHost.SystemLanguage = SystemLanguage.Korean;   // tutorials run for kr and jp
+		ObscuredPrefs.SetBool("is_tutorial", false);           // the opening tutorial is done
+		ObscuredPrefs.SetInt("tutorial_page", 13);
 		ObscuredPrefs.SetInt("material3_count", 7);
 		var pm = World();
 
@@ -66,12 +50,21 @@ public class MaterialTests : GameTest
 		Assert.True(Slot(popup, 3).objectSelector.activeSelf);
 		Assert.False(Slot(popup, 1).objectSelector.activeSelf);
 
-		// first open: the material tutorial (dialog 29) starts
+		// first open: the material tutorial (dialog 29); when its dialog ends the game goes on and it is done for good
 		Assert.Equal(301, pm.tutorialManager.tutorialSubPage);
 		Assert.Equal(ProgressGameState.eTutorialDialog, pm.gameState);
-		StandInHost.RunSeconds(1.1f);
-		Assert.True(pm.dialogManager.isActiveDialog());
-		Assert.True(pm.dialogManager.objDialogBox.activeSelf);
+		Assert.True(StandInHost.RunUntil(() => pm.dialogManager.objDialogBox.activeSelf, 2f));
+		Program.FindButton("Skip").StandInClick();
+		StandInHost.RunFrames(2);
+		Assert.False(ObscuredPrefs.GetBool("is_material_tutorial", true));
+		Assert.Equal(0, ObscuredPrefs.GetInt("tutorial_sub_page", -1));
+		Assert.NotEqual(ProgressGameState.eTutorialDialog, pm.gameState);
+
+		popup.closeButton.StandInClick();
+		StandInHost.RunFrames(1);
+		OpenStorage(pm);
+		Assert.Equal(0, pm.tutorialManager.tutorialSubPage);
+		Assert.False(pm.dialogManager.isActiveDialog());
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
@@ -124,6 +117,7 @@ public class MaterialTests : GameTest
 		ObscuredPrefs.SetInt("curHasMaterialBox", 1);
 		var pm = World();
 		MaterialPopup storage = OpenStorage(pm);
+		double goldBefore = ProgressGlobalData.instance.curHasGold, cashBefore = ProgressGlobalData.instance.curHasCash;
 
 		storage.transform.Find("Open Box").GetComponent<UIButton>().StandInClick();
 		Assert.Equal(0, ObscuredPrefs.GetInt("curHasMaterialBox"));
@@ -141,15 +135,15 @@ public class MaterialTests : GameTest
 		foreach (var b in boxes)
 		{
 			string kind = b.labelTitle.gameObject.activeSelf ? b.labelTitle.text : b.spriteIcon.spriteName;
-			double n = double.Parse(b.labelCount.text.TrimStart('X', ' '));
+			double n = kind == "Img_UI_Resource_Coin" ? 0 : double.Parse(b.labelCount.text.TrimStart('X', ' '));   // gold shows short notation
 			got[kind] = (got.TryGetValue(kind, out var had) ? had : 0) + n;
 			if (b.labelTitle.gameObject.activeSelf) { materials++; Assert.InRange(n, 2, 5); }
 		}
 		foreach (var (kind, n) in got)
 		{
-			if (kind == "Img_UI_Resource_Cash") Assert.Equal(n, ObscuredPrefs.GetDouble("cur_has_cash"));
+			if (kind == "Img_UI_Resource_Cash") Assert.Equal(cashBefore + n, ObscuredPrefs.GetDouble("cur_has_cash"));
 			else if (kind == "Img_UI_Resource_NyangCo") Assert.Equal(n, ObscuredPrefs.GetDouble("cur_has_nyanco"));
-			else if (kind == "Img_UI_Resource_Coin") Assert.True(ObscuredPrefs.GetDouble("cur_has_gold") > 0);
+			else if (kind == "Img_UI_Resource_Coin") Assert.True(ObscuredPrefs.GetDouble("cur_has_gold") > goldBefore);
 			else
 			{
 				xmlMaterial row = ProgressGlobalData.instance.dbMaterial.Single(m => m.name == kind);
