@@ -26,12 +26,13 @@ public class LibraryTests : GameTest
 		var go = new GameObject("Tabs");
 		go.AddComponent<UIPanel>();
 		MTab tab = go.AddComponent<MTab>();
-		StandInHost.FillBlankReferences(go);
-		tab.ItemPrefab = null;   // empty: MTab loads "MLib/MTab Item Prefab"
-		tab.selectOption.isUse = tab.deselectOption.isUse = true;   // both options in use, as the game's tabs have them
+		tab.grid = NGUITools.AddChild(go).AddComponent<UIGrid>();
+		tab.option = new MTabOption();
+		tab.selectOption = new MTabItemOption { isUse = true };   // both options in use, as the game's tabs have them
+		tab.deselectOption = new MTabItemOption { isUse = true };
 		var clicked = new List<int>();
 
-		tab.Init(3, page => clicked.Add(page), new[] { "Heroes", "Items", "Shop" });
+		tab.Init(3, page => clicked.Add(page), new[] { "Heroes", "Items", "Shop" });   // items from "MLib/MTab Item Prefab"
 		StandInHost.RunFrames(1);
 
 		Assert.Equal(3, tab.grid.transform.childCount);
