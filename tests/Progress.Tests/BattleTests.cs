@@ -109,7 +109,8 @@ public class BattleTests : GameTest
 		Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(FullHP(i), HP(i)));
 
 		// by choice: the retry popup's button
-		Assert.True(StandInHost.RunUntil(() => pm.curWave == 12 && InBattle(pm), 60));
+		KillAll(pm);
+		Assert.True(StandInHost.RunUntil(() => pm.curWave == 12 && InBattle(pm), 15));
 		pm.OpenRetry();
 		RetryPopup popup = UnityEngine.Object.FindObjectOfType<RetryPopup>();
 		popup.GetComponentsInChildren<UIButton>().First(b => b.onClick.Any(d => d.methodName == "OnClickRetry")).StandInClick();
