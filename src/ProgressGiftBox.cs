@@ -97,6 +97,7 @@ public class ProgressGiftBox : MonoBehaviour
         {
             itemCountLabel.text = itemcount;
             int itemIndex = int.Parse( itemcount );
+            count = itemIndex;
             if( prizeType == ProgressPrizeType.Pet )
             {
                 itemIconSprite.atlas = ProgressManager.instance.GetAtlas( AtlasType.ui_atlas );
@@ -198,6 +199,18 @@ public class ProgressGiftBox : MonoBehaviour
 			}
 
 		}
+        else if( prizeType == ProgressPrizeType.Pet )
+        {
+            ProgressGlobalData.instance.BuyPet( (int)count );
+        }
+        else if( prizeType == ProgressPrizeType.Helmet )
+        {
+            ProgressGlobalData.instance.BuyHelmet( (int)count );
+        }
+        else if( prizeType == ProgressPrizeType.Acce )
+        {
+            ProgressGlobalData.instance.BuyAcce( (int)count );
+        }
         else if( prizeType == ProgressPrizeType.MaterialBox )
         {
             ProgressGlobalData.instance.ChangeMaterialBox( (int)count );

@@ -506,6 +506,8 @@ public class ProgressQuerryController : MonoBehaviour
 			case HTTPRequestStates.ConnectionTimedOut:
 			case HTTPRequestStates.TimedOut:
 				Debug.Log( req.State );
+				int failed = callbackList.FindIndex( c => c.pid == pid );
+				if( failed >= 0 ) { ProgressCallback callback = callbackList[failed]; callbackList.RemoveAt( failed ); callback.onRecvCallback( pid, req.State, null ); }
 				break;
 		}
 

@@ -136,6 +136,11 @@ public class ProgressSaveManager : MonoBehaviour
 	void Recv(PID pid, HTTPRequestStates state, string jsonData)
 	{
 		SetActivityIndicator(false);
+		if( state != HTTPRequestStates.Finished )
+		{
+			loadFailed = pid == PID.PROGRESS_USER_LOAD;		// 서버가 답하지 않았다
+			return;
+		}
 		if( pid == PID.PROGRESS_USER_SAVE )
 		{
 			ProgressRecvSavePacket packet = JsonMapper.ToObject<ProgressRecvSavePacket>(jsonData);

@@ -2020,6 +2020,7 @@ public class ProgressGlobalData : MonoBehaviour
 				targetTime = new DateTime(serverTime.Year, serverTime.Month, serverTime.Day, 6, 0, 0);
 			}
 			bSyncServerTime = true;
+			bWaitServer = false;
 			bool @bool = ObscuredPrefs.GetBool("is_safetyExit");
 			if (@bool)
 			{
