@@ -5,7 +5,8 @@ using UnityEngine;
 // 몬스터 표(ProgressGlobalData)에서 무리를 골라 prefab_name 의 프리팹을 만들고, 자리를 잡고, 초기화한다.
 public class ProgressMonsterManager : MonoBehaviour
 {
-	public ProgressMonsterController[] currentMonsterControllers = new ProgressMonsterController[3];
+	[System.NonSerialized]
+	public ProgressMonsterController[] currentMonsterControllers = new ProgressMonsterController[3];	// 실행 중에만 채워진다
 	public int countMonster;
 
 	public double totalHP_Max;
@@ -127,11 +128,12 @@ public class ProgressMonsterManager : MonoBehaviour
 			monster.attackAttribute = info.atkAttribute_Converted;
 			monster.hasSkill = info.has_skill_id > 0;
 
-			if (monster.etlAttack == null)
+			// 프리팹에 타임라인이 없으면 공격 속성에 맞는 것을 쓴다
+			if (monster.etlAttack == null || monster.etlAttack.isEmpty)
 			{
 				monster.etlAttack = EventTimeLine.ForMonster(info.atkAttribute_Converted, false);
 			}
-			if (monster.etlSkill_01 == null)
+			if (monster.etlSkill_01 == null || monster.etlSkill_01.isEmpty)
 			{
 				monster.etlSkill_01 = EventTimeLine.ForMonster(info.atkAttribute_Converted, true);
 			}
