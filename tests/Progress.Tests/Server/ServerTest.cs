@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+// A game test with the game-server stand-in running on a free port; PacketManager posts to it.
+// Waiting for an answer runs frames of no game time, so the network's speed never moves the game's clocks.
+public abstract class ServerTest : GameTest
+{
+	protected readonly GameServer server = GameServer.Start();
+
+	protected ServerTest()
+	{
+		PacketManager.serverUrl = server.Url;
+	}
+
+	public override void Dispose()
+	{
+		server.Dispose();
+		PacketManager.serverUrl = null;
+		base.Dispose();
+	}
+
+	protected static void Until(Func<bool> condition, string what)
+	{
+		var clock = Stopwatch.StartNew();
+		while (!condition())
+		{
+			if (clock.Elapsed.TotalSeconds > 10) throw new TimeoutException(what);
+			StandInHost.Step(0f);
+			Thread.Sleep(1);
+		}
+	}
+
+	/// Until every request sent has had its answer handed to its callback.
+	protected static void Answered()
+	{
+		var list = (List<ProgressCallback>)typeof(ProgressQuerryController).GetField("callbackList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ProgressQuerryController.instance);
+		Until(() => list.Count == 0, "answers");
+		StandInHost.Step(0f);
+	}
+
+	/// The jp log-in as the options' Login button starts it (ProgressUserAccountManager.Connect), with the code's debug account.
+	protected static ProgressUserAccountManager LogIn()
+	{
+		ProgressUserAccountManager account = ProgressUserAccountManager.instance;
+		account.isDebug = true;
+		account.Connect();
+		Until(() => account.isAuntificated && account.userid != null, "log-in");
+		return account;
+	}
+}
