@@ -1,0 +1,52 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GameServerTests : ServerTest
+{
+	// No game scene builder yet: the least the HUD calls need, a ProgressManager with a UI manager of blanks (not started).
+	static void MinimalGame()
+	{
+		var manager = new GameObject("ProgressManager").AddComponent<ProgressManager>();
+		var ui = manager.uiManager = new GameObject("UI Root").AddComponent<ProgressUIManager>();
+		StandInHost.FillBlankReferences(ui.gameObject);
+		StandInHost.FillBlankReferences(ui.mainMenu.dungeonMenu.gameObject);
+		manager.enabled = false;
+		ui.gameObject.SetActive(false);
+	}
+
+	[Fact]
+	public void ServerClockGivesDateAndPhaseOneTicketADayAndResetsDailyBuys()
+	{
+		MinimalGame();
+		DateTime now = new DateTime(2024, 5, 1, 17, 59, 58);
+		server.Clock = () => now;
+		ProgressGlobalData data = ProgressGlobalData.instance;
+		double tickets = data.curClearTicket;
+		data.CheckTodayDungeonEnterInfo();
+		Answered();
+		Assert.Equal("2024-05-01", data.todayDateOnly);
+		Assert.Equal("2024-05-01-2", data.globalDate);
+		Assert.Equal(tickets + 1, data.curClearTicket);
+		data.SetTodayBuyMaterialBox(1);
+
+		// at 18:00 the game asks again by itself: a new phase, the same day
+		now = new DateTime(2024, 5, 1, 23, 59, 58);
+		StandInHost.RunSeconds(4f);
+		Answered();
+		Assert.Equal("2024-05-01-3", data.globalDate);
+		Assert.Equal(tickets + 1, data.curClearTicket);
+		Assert.True(data.IsTodayBuyMaterialBox(1));
+
+		// and again at midnight (not only once a session): a new day, one more ticket, the daily buys open again
+		now = new DateTime(2024, 5, 2, 0, 0, 1);
+		StandInHost.RunSeconds(4f);
+		Answered();
+		Assert.Equal("2024-05-02-0", data.globalDate);
+		Assert.Equal(tickets + 2, data.curClearTicket);
+		Assert.False(data.IsTodayBuyMaterialBox(1));
+		Assert.Equal(3, server.CountReceived("PROGRESS_USER_GETTIME"));
+		Assert.Empty(StandInHost.Exceptions);
+	}
+}
