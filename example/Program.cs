@@ -11,6 +11,8 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
+		// the game server's stand-in, on this machine at the port of the game's own setting (progress_server_url)
+		using GameServer server = GameServer.Start(new Uri(PacketManager.GetServerUrl()).Port);
 		RegisterScenes();
 		StandInHost.LoadScene(TitleScene.Name);
 		bool any = false;

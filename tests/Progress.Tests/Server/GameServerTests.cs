@@ -5,26 +5,15 @@ using Xunit;
 
 public class GameServerTests : ServerTest
 {
-	// No game scene builder yet: the least the HUD calls need, a ProgressManager with a UI manager of blanks (not started).
-	static void MinimalGame()
-	{
-		var manager = new GameObject("ProgressManager").AddComponent<ProgressManager>();
-		var ui = manager.uiManager = new GameObject("UI Root").AddComponent<ProgressUIManager>();
-		StandInHost.FillBlankReferences(ui.gameObject);
-		StandInHost.FillBlankReferences(ui.mainMenu.dungeonMenu.gameObject);
-		manager.enabled = false;
-		ui.gameObject.SetActive(false);
-	}
-
 	[Fact]
 	public void ServerClockGivesDateAndPhaseOneTicketADayAndResetsDailyBuys()
 	{
-		MinimalGame();
 		DateTime now = new DateTime(2024, 5, 1, 17, 59, 58);
 		server.Clock = () => now;
 		ProgressGlobalData data = ProgressGlobalData.instance;
 		double tickets = data.curClearTicket;
-		data.CheckTodayDungeonEnterInfo();
+		StartGame();
+		StandInHost.RunSeconds(2f);	// the game asks 2 s after its start
 		Answered();
 		Assert.Equal("2024-05-01", data.todayDateOnly);
 		Assert.Equal("2024-05-01-2", data.globalDate);

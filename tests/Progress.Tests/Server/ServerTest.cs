@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
 // A game test with the game-server stand-in running on a free port; PacketManager posts to it.
@@ -50,5 +51,17 @@ public abstract class ServerTest : GameTest
 		account.Connect();
 		Until(() => account.isAuntificated && account.userid != null, "log-in");
 		return account;
+	}
+
+	/// Logged in (language as given), then the game scene as the example builds it, started.
+	protected static ProgressManager StartGame(SystemLanguage language = SystemLanguage.Japanese, bool tutorialDone = false)
+	{
+		StandInHost.SystemLanguage = language;
+		if (tutorialDone) ObscuredPrefs.SetBool("is_tutorial", false);
+		LogIn();
+		Program.RegisterScenes();
+		StandInHost.LoadScene(GameScene.Name);
+		StandInHost.Step();
+		return ProgressManager.instance;
 	}
 }

@@ -2,15 +2,35 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
+// The title's requests (jp): the version gate, log-in or register.
 public class TitleServerTests : ServerTest
 {
-	[Fact]
-	public void JpLogInJoinsANewUserThenLogsIn()
+	static ProgressTitleManager StartTitle()
 	{
 		StandInHost.SystemLanguage = SystemLanguage.Japanese;
+		Program.RegisterScenes();
+		StandInHost.LoadScene(TitleScene.Name);
+		return Object.FindObjectOfType<ProgressTitleManager>();
+	}
+
+	[Fact]
+	public void JpTitleWithACurrentVersionLogsInOrRegistersThenGoesOn()
+	{
+		ProgressTitleManager title = StartTitle();
+		Answered();
+		Assert.True(ProgressUserAccountManager.instance.bUsefulVersion);
 		ProgressUserAccountManager account = LogIn();
+		Assert.True(StandInHost.RunUntil(() => title.state == ProgressTitleManager.TitleState.eWaitExit, 10f));
+		Assert.True(title.titleButtons.activeSelf);
+		Assert.False(ProgressGlobalData.instance.isOfflineMode);
 		Assert.Equal("user1", account.userid);
-		Assert.Equal(new[] { "PROGRESS_USER_INFO", "PROGRESS_USER_JOIN", "PROGRESS_USER_INFO" }, server.Received.Select(r => r.Key));
+		Assert.Equal(new[] { "PROGRESS_USER_VERSION", "PROGRESS_USER_INFO", "PROGRESS_USER_JOIN", "PROGRESS_USER_INFO" }, server.Received.Select(r => r.Key));
+
+		// the next start finds the account: no second join
+		StandInHost.Reset();
+		StartTitle();
+		Assert.Equal("user1", LogIn().userid);
+		Assert.Equal(1, server.CountReceived("PROGRESS_USER_JOIN"));
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
