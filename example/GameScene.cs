@@ -20,6 +20,7 @@ public static partial class GameScene
 		ProgressUIManager ui = BuildUI();
 		ProgressManager pm = BuildGame(ui, tutorial, mainCamera);
 		new GameObject("Progress3DResourceManager").AddComponent<Progress3DResourceManager>();
+		new GameObject("ProgressGCM").AddComponent<ProgressGCM>();	// push registration
 
 		foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
 			StandInHost.FillBlankReferences(root);

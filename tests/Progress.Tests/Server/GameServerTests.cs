@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
@@ -36,6 +37,46 @@ public class GameServerTests : ServerTest
 		Assert.Equal(tickets + 2, data.curClearTicket);
 		Assert.False(data.IsTodayBuyMaterialBox(1));
 		Assert.Equal(3, server.CountReceived("PROGRESS_USER_GETTIME"));
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	static string[] Toasts(ProgressManager pm) => pm.uiManager.GetComponentsInChildren<ProgressToastMessageController>().Select(t => t.labelDesc.text).ToArray();
+
+	[Fact]
+	public void LeaderboardAndAchievementButtonsWithoutSignInShowTheirToast()
+	{
+		ProgressManager pm = StartGame(SystemLanguage.English, tutorialDone: true);
+		pm.uiManager.OpenOption();
+		StandInHost.Step();
+		ProgressOption option = pm.uiManager.optionMenu.GetComponent<ProgressOption>();
+		option.buttons.Find(b => b.thisIndex == 21).button.StandInClick();	// ranking: the leaderboard
+		option.OnClickGoogleAchievement();	// wired in the scene, not in the option list
+		Assert.Equal(new[] { ProgressStringSet.instance.GetString(482), ProgressStringSet.instance.GetString(287) }, Toasts(pm));
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void PushRegistrationFailureShowsItsMessage()
+	{
+		AN_PoupsProxy.Shown.Clear();
+		StartGame();
+		ProgressGCM.RgisterDevice();
+		StandInHost.Step();
+		Assert.Contains("Reg Failed|GCM Registration failed :(", AN_PoupsProxy.Shown);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void MoneyCheckIsReportedAndAUserNotBlacklistedPlaysOn()
+	{
+		ObscuredPrefs.SetDouble("cur_has_cash", 77);
+		ProgressManager pm = StartGame();
+		Answered();
+		GameServer.User user = server.Users.Single();
+		Assert.Equal(77, (double)user.moneyReport["cash"]);
+		Assert.Equal(ProgressGlobalData.instance.playInfo_CoreDungeon.lastestClearMainStage, (int)user.moneyReport["clearstage"]);
+		Assert.Equal(0, ProgressGlobalData.instance.isBlackUser);
+		Assert.False(ProgressPopupManager.instance.bOpenedPopup);
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
