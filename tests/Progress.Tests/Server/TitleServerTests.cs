@@ -33,4 +33,31 @@ public class TitleServerTests : ServerTest
 		Assert.Equal(1, server.CountReceived("PROGRESS_USER_JOIN"));
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	public override void Dispose()
+	{
+		IOSDialog.Answer = IOSDialogResult.NO;
+		base.Dispose();
+	}
+
+	[Fact]
+	public void LoadWithoutASaveOrWithoutAnAnswerGivesTheTitleButtonsBack()
+	{
+		ProgressTitleManager title = StartTitle();
+		LogIn();
+		Assert.True(StandInHost.RunUntil(() => title.state == ProgressTitleManager.TitleState.eWaitExit, 10f));
+		IOSDialog.Answer = IOSDialogResult.YES;
+		title.LoadGame();	// no title button offers it (TitleButtonBar.Set adds none)
+		Until(() => title.state == ProgressTitleManager.TitleState.eLoading, "load confirmed");
+		Assert.False(title.titleButtons.activeSelf);
+		Until(() => title.state == ProgressTitleManager.TitleState.eWaitExit, "no save: load failed");
+		Assert.True(title.titleButtons.activeSelf);
+
+		server.Dispose();	// the server goes away: the failed request still reaches the save manager
+		title.LoadGame();
+		Until(() => title.state == ProgressTitleManager.TitleState.eLoading, "load confirmed");
+		Until(() => title.state == ProgressTitleManager.TitleState.eWaitExit, "no answer: load failed");
+		Assert.True(title.titleButtons.activeSelf);
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
