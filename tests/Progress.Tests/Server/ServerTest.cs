@@ -35,9 +35,10 @@ public abstract class ServerTest : GameTest
 		}
 	}
 
-	/// Until every request sent has had its answer handed to its callback.
+	/// A frame (starts what was just opened), then until every request sent has had its answer handed to its callback.
 	protected static void Answered()
 	{
+		StandInHost.Step(0f);
 		var list = (List<ProgressCallback>)typeof(ProgressQuerryController).GetField("callbackList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ProgressQuerryController.instance);
 		Until(() => list.Count == 0, "answers");
 		StandInHost.Step(0f);

@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+// Attendance, coupons, the gift mailbox, nickname and ranking: the game scene (jp, tutorial done) with the server stand-in.
+public class RewardServerTests : ServerTest
+{
+	DateTime now = new DateTime(2024, 5, 1, 9, 0, 0);
+
+	public RewardServerTests() { server.Clock = () => now; }
+
+	static T Popup<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
+
+	static ProgressOption Option() => ProgressManager.instance.uiManager.optionMenu.GetComponent<ProgressOption>();
+
+	static ProgressGiftBox[] GiftBoxes() => Popup<GiftBoxPopup>().boxList.ToArray();
+
+	[Fact]
+	public void AttendanceOpensAtLogInWithTodayAndItsRewardComesOnceByMail()
+	{
+		StartGame(tutorialDone: true);
+		Answered();
+		AttendPopup attend = Popup<AttendPopup>();
+		ProgressAttendSlot[] slots = attend.GetComponentsInChildren<ProgressAttendSlot>();
+		Assert.Equal(7, slots.Length);
+		Assert.Equal("1", slots[0].numberLabel.text);
+		Assert.Equal(new[] { true, false, false, false, false, false, false }, slots.Select(s => s.receiveObject.activeSelf));
+		Assert.Equal(1, ObscuredPrefs.GetInt("lastAttendDay"));
+
+		double gold = ProgressGlobalData.instance.curHasGold;
+		Program.FindButton("Gift").StandInClick();	// to the mailbox
+		Answered();
+		ProgressGiftBox reward = GiftBoxes().Single(b => b.commentLabel.text == "출석 1일차 보상");
+		reward.button.StandInClick();
+		Answered();
+		Assert.Equal(gold + 1000, ProgressGlobalData.instance.curHasGold);
+
+		// the same day again from the options: the same calendar, no second reward
+		ProgressPopupManager.instance.ClosePopupAll(true);
+		Option().OnClickAttend();
+		Answered();
+		Assert.Equal(1, ObscuredPrefs.GetInt("lastAttendDay"));
+		Assert.Equal(2, server.Users[0].mails.Count);	// the welcome gift and day 1
+
+		// the next day: day 2
+		now = now.AddDays(1);
+		ProgressPopupManager.instance.ClosePopupAll(true);
+		Option().OnClickAttend();
+		Answered();
+		Assert.Equal(new[] { true, true, false }, Popup<AttendPopup>().GetComponentsInChildren<ProgressAttendSlot>().Take(3).Select(s => s.receiveObject.activeSelf));
+		Assert.Equal(2, ObscuredPrefs.GetInt("lastAttendDay"));
+		Assert.Empty(StandInHost.Exceptions);
+	}
+}
