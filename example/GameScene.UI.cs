@@ -100,6 +100,7 @@ public static partial class GameScene
 		GameObject go = TitleScene.Child(root, "Option", false);
 		ProgressOption option = go.AddComponent<ProgressOption>();
 		option.grid = TitleScene.Child(go, "Grid").AddComponent<UIGrid>();
+		option.privacyButtons = new[] { TitleScene.Child(go, "Riyoukiyaku"), TitleScene.Child(go, "Tokutei") };   // jp, iOS
 		GameObject button = Resources.Load<GameObject>("Progress Main Menu Button");
 		for (int i = 0; i < 13; i++) NGUITools.AddChild(option.grid.gameObject, button);
 		return go;

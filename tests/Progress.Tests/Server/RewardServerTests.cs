@@ -53,4 +53,40 @@ public class RewardServerTests : ServerTest
 		Assert.Equal(2, ObscuredPrefs.GetInt("lastAttendDay"));
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	[Fact]
+	public void MailboxListsTheMailsAndOpeningOneGrantsItOnce()
+	{
+		server.Data["welcome_mails"] = System.Text.Json.Nodes.JsonNode.Parse(@"[
+			{""itemid"": 2, ""itemcount"": 30, ""comment"": ""crystals""},
+			{""itemid"": 6, ""itemcount"": 2, ""comment"": ""a pet""},
+			{""itemid"": 7, ""itemcount"": 3, ""comment"": ""a helmet""}]");
+		ProgressManager pm = StartGame(tutorialDone: true);
+		Answered();
+		ProgressPopupManager.instance.ClosePopupAll(true);	// the attendance calendar (day 1 adds a mail too)
+		pm.uiManager.OpenOption();
+		StandInHost.Step();
+		Option().buttons.Find(b => b.thisIndex == 6).button.StandInClick();	// gift box
+		Answered();
+		Assert.Equal(new[] { "crystals", "a pet", "a helmet", "출석 1일차 보상" }, GiftBoxes().Select(b => b.commentLabel.text));
+
+		ProgressGlobalData data = ProgressGlobalData.instance;
+		double cash = data.curHasCash;
+		foreach (string mail in new[] { "crystals", "a pet", "a helmet" })
+		{
+			GiftBoxes().Single(b => b.commentLabel.text == mail).button.StandInClick();
+			Answered();
+		}
+		Assert.Equal(cash + 30, data.curHasCash);
+		Assert.Equal(1, data.FindPetLevel(2));
+		Assert.Equal(1, ObscuredPrefs.GetInt("inv_helmet3_count"));
+
+		// opened mails are gone the next time
+		ProgressPopupManager.instance.ClosePopupAll(true);
+		Option().OnClickGiftBox();
+		Answered();
+		Assert.Equal(new[] { "출석 1일차 보상" }, GiftBoxes().Select(b => b.commentLabel.text));
+		Assert.Equal(cash + 30, data.curHasCash);
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
