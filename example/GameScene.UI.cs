@@ -101,6 +101,8 @@ public static partial class GameScene
 		ProgressOption option = go.AddComponent<ProgressOption>();
 		option.grid = TitleScene.Child(go, "Grid").AddComponent<UIGrid>();
 		option.privacyButtons = new[] { TitleScene.Child(go, "Riyoukiyaku"), TitleScene.Child(go, "Tokutei") };   // jp, iOS
+		option.couponPopupPrefab = Resources.Load<GameObject>("Progress Coupon Popup");
+		option.couponYTopPopupPrefab = Resources.Load<GameObject>("Progress YTop Coupon Popup");
 		GameObject button = Resources.Load<GameObject>("Progress Main Menu Button");
 		for (int i = 0; i < 13; i++) NGUITools.AddChild(option.grid.gameObject, button);
 		return go;

@@ -40,8 +40,6 @@ public class GameServerTests : ServerTest
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
-	static string[] Toasts(ProgressManager pm) => pm.uiManager.GetComponentsInChildren<ProgressToastMessageController>().Select(t => t.labelDesc.text).ToArray();
-
 	[Fact]
 	public void LeaderboardAndAchievementButtonsWithoutSignInShowTheirToast()
 	{

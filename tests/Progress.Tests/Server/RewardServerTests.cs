@@ -89,4 +89,66 @@ public class RewardServerTests : ServerTest
 		Assert.Equal(cash + 30, data.curHasCash);
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	static string Text(int index) => ProgressStringSet.instance.GetString(index);
+
+	static ProgressManager StartWithoutCalendar()
+	{
+		ProgressManager pm = StartGame(tutorialDone: true);
+		Answered();
+		ProgressPopupManager.instance.ClosePopupAll(true);
+		return pm;
+	}
+
+	[Fact]
+	public void CouponGivesItsRewardOnceAndTellsUsedOrUnknownCodes()
+	{
+		ProgressManager pm = StartWithoutCalendar();
+		Option().OnClickCoupon();
+		StandInHost.Step();
+		CouponPopup popup = Popup<CouponPopup>();
+		string Redeem(string code)
+		{
+			popup.input.value = code;
+			popup.yesButton.StandInClick();
+			Answered();
+			return popup.errorLabel.text;
+		}
+		Assert.Equal("", Redeem(""));
+		Assert.Equal(0, server.CountReceived("PROGRESS_USER_COUPON"));	// an empty field sends nothing
+		Assert.Equal(Text(119), Redeem("NOSUCHCODE"));
+		Assert.Equal("", Redeem("NEMOHEROES"));
+		Assert.Equal(Text(330), Toasts(pm).Last());
+		Assert.Equal(Text(118), Redeem("NEMOHEROES"));
+
+		Option().OnClickGiftBox();
+		Answered();
+		Assert.Contains("쿠폰 보상", GiftBoxes().Select(b => b.commentLabel.text));
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void EventCouponOfItsEventGivesItsRewardOnce()
+	{
+		StartWithoutCalendar();
+		Option().OnClickCouponTMon();
+		StandInHost.Step();
+		ytopCouponPopup popup = Popup<ytopCouponPopup>();
+		string Redeem(string code)
+		{
+			popup.input.value = code;
+			popup.yesButton.StandInClick();
+			Answered();
+			return popup.errorLabel.text;
+		}
+		Assert.Equal("", Redeem(""));
+		Assert.Equal("영문과 숫자만 입력해 주세요", Redeem("쿠폰"));
+		Assert.Equal(0, server.CountReceived("PROGRESS_USER_YTOP_COUPON"));
+		Assert.Equal("잘못된 쿠폰입니다.", Redeem("YTOP2017"));	// another event's code
+		Assert.Equal("성공. 선물함을 확인하세요.", Redeem("TMON2017"));
+		Assert.Equal("실패. 이미 사용한 쿠폰입니다.", Redeem("TMON2017"));
+		Assert.Equal("Tmon", (string)server.Received.Last().Value["eventname"]);
+		Assert.Single(server.Users[0].mails, m => m.comment == "티몬 이벤트 보상");
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }

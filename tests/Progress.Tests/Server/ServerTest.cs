@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using CodeStage.AntiCheat.ObscuredTypes;
@@ -65,4 +66,6 @@ public abstract class ServerTest : GameTest
 		StandInHost.Step();
 		return ProgressManager.instance;
 	}
+
+	protected static string[] Toasts(ProgressManager pm) => pm.uiManager.GetComponentsInChildren<ProgressToastMessageController>().Select(t => t.labelDesc.text).ToArray();
 }
