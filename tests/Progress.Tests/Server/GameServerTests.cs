@@ -65,16 +65,29 @@ public class GameServerTests : ServerTest
 	}
 
 	[Fact]
-	public void MoneyCheckIsReportedAndAUserNotBlacklistedPlaysOn()
+	public void MoneyIsReportedAndABlacklistedUserGetsTheBlockingPopup()
 	{
 		ObscuredPrefs.SetDouble("cur_has_cash", 77);
-		ProgressManager pm = StartGame();
+		StartGame();
 		Answered();
 		GameServer.User user = server.Users.Single();
 		Assert.Equal(77, (double)user.moneyReport["cash"]);
 		Assert.Equal(ProgressGlobalData.instance.playInfo_CoreDungeon.lastestClearMainStage, (int)user.moneyReport["clearstage"]);
 		Assert.Equal(0, ProgressGlobalData.instance.isBlackUser);
-		Assert.False(ProgressPopupManager.instance.bOpenedPopup);
+		Assert.False(ProgressPopupManager.instance.bOpenedPopup);	// plays on
+
+		server.Data["blacklist"]["user1"] = 2;
+		StandInHost.Reset();
+		StartGame();
+		Answered();
+		Assert.Equal(2, ProgressGlobalData.instance.isBlackUser);
+		Assert.Equal(2, ObscuredPrefs.GetInt("blackListInfo"));
+		ProgressOneButtonPopup popup = UnityEngine.Object.FindObjectOfType<ProgressOneButtonPopup>();
+		Assert.Equal("이용이 제한된 계정", popup.titleLabel.text);
+		ProgressPopupManager.instance.ClosePopup();	// the back key leaves it
+		Assert.True(ProgressPopupManager.instance.bOpenedPopup);
+		popup.closeButton.StandInClick();
+		Assert.True(StandInHost.QuitRequested);
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }

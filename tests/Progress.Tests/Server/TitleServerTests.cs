@@ -34,6 +34,28 @@ public class TitleServerTests : ServerTest
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
+	[Fact]
+	public void OutdatedVersionOpensTheStorePopupThatCannotBeClosed()
+	{
+		server.Data["playable_version"] = 72;
+		ProgressTitleManager title = StartTitle();
+		Answered();
+		ProgressOneButtonPopup popup = Object.FindObjectOfType<ProgressOneButtonPopup>();
+		Assert.Equal(ProgressStringSet.instance.GetString(250), popup.descLabel.text);
+		StandInHost.RunSeconds(8f);
+		Assert.Equal(ProgressTitleManager.TitleState.eGameTitle, title.state);
+		StandInHost.TapKey(KeyCode.Escape);	// the back key leaves it open
+		StandInHost.RunFrames(3);
+		Assert.True(ProgressPopupManager.instance.bOpenedPopup);
+		Assert.False(title.titleButtons.activeSelf);
+		Assert.False(ProgressUserAccountManager.instance.bUsefulVersion);
+
+		popup.closeButton.StandInClick();	// its only button: to the store
+		Assert.Contains(StandInHost.OpenedUrls, u => u.Contains("com.madcatgames.nemoheroes.progress"));
+		Assert.True(StandInHost.QuitRequested);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
 	public override void Dispose()
 	{
 		IOSDialog.Answer = IOSDialogResult.NO;
