@@ -56,6 +56,36 @@ public class TitleServerTests : ServerTest
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
+	[Fact]
+	public void SavedFromTheOptionsWipedAndLoadedBackAtTheTitle()
+	{
+		ProgressManager pm = StartGame(tutorialDone: true);
+		Answered();
+		ProgressPopupManager.instance.ClosePopupAll(true);	// the attendance calendar
+		ProgressGlobalData.instance.ChangeGold(12345);
+		ProgressGlobalData.instance.BuyPet(3);
+		pm.uiManager.OpenOption();
+		StandInHost.Step();
+		pm.uiManager.optionMenu.GetComponent<ProgressOption>().buttons.Find(b => b.thisIndex == 0).button.StandInClick();	// save
+		Answered();
+		Assert.Contains("\"cur_has_gold\":\"12345\"", server.Users[0].save);
+
+		PlayerPrefs.DeleteAll();	// a wiped phone
+		PlayerPrefs.Save();
+		StandInHost.Reset();
+		ProgressTitleManager title = StartTitle();
+		LogIn();
+		Assert.True(StandInHost.RunUntil(() => title.state == ProgressTitleManager.TitleState.eWaitExit, 10f));
+		Assert.Equal(0, ProgressGlobalData.instance.curHasGold);
+		IOSDialog.Answer = IOSDialogResult.YES;
+		title.LoadGame();
+		Until(() => StandInHost.ActiveScene != TitleScene.Name, "loaded: on to the game");
+		Assert.True(StandInHost.RunUntil(() => StandInHost.ActiveScene == GameScene.Name, 10f));
+		Assert.Equal(12345, ProgressGlobalData.instance.curHasGold);
+		Assert.Equal(1, ProgressGlobalData.instance.FindPetLevel(3));
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
 	public override void Dispose()
 	{
 		IOSDialog.Answer = IOSDialogResult.NO;
