@@ -153,7 +153,7 @@ public sealed class GameServer : IDisposable
 			{
 				string key = Str(p, "userkey");
 				if (string.IsNullOrEmpty(key) || Users.Exists(x => x.userkey == key)) return Error("res", "already joined");
-				var u = new User { id = Users.Count + 1, userkey = key, platform = (int)p["platform"], version = (int)p["version"] };
+				var u = new User { id = Users.Count == 0 ? 1 : Users.Max(x => x.id) + 1, userkey = key, platform = (int)p["platform"], version = (int)p["version"] };
 				u.userid = "user" + u.id;
 				foreach (JsonNode m in Data["welcome_mails"].AsArray()) u.mails.Add(MailOf(m, null));
 				Users.Add(u);

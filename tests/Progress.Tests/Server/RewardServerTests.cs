@@ -151,4 +151,33 @@ public class RewardServerTests : ServerTest
 		Assert.Single(server.Users[0].mails, m => m.comment == "티몬 이벤트 보상");
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	[Fact]
+	public void NicknameAndScoreAreSubmittedAndTheBoardAndNeighboursShown()
+	{
+		ObscuredPrefs.SetInt("Lastest_Main_Stage_ver3", 120);
+		for (int i = 1; i <= 5; i++)
+			server.Users.Add(new GameServer.User { id = 100 + i, userid = "other" + i, nick = "P" + i, icon = 1, score = 95 + 10 * i });	// 105..145
+		ProgressManager pm = StartWithoutCalendar();
+		pm.uiManager.OpenZenrovexRanking();
+		StandInHost.Step();
+		NickNameSelectPopup nick = Popup<NickNameSelectPopup>();
+		nick.input.value = "a<b";
+		nick.yesButton.StandInClick();
+		Assert.Equal("사용할 수 없는 문자가 포함되어 있습니다.", Toasts(pm).Last());
+		Assert.Equal(0, server.CountReceived("PROGRESS_USER_SINGLE_RANK_UPDATE"));
+
+		nick.input.value = "Hero";
+		nick.yesButton.StandInClick();
+		Answered();
+		Assert.Equal("Hero", ObscuredPrefs.GetString("current_profile_nickname"));
+		GameServer.User me = server.Users.Single(u => u.userid == ProgressUserAccountManager.instance.userid);
+		Assert.Equal(("Hero", 120), (me.nick, me.score));
+
+		RankListPopup ranks = Popup<RankListPopup>();
+		string[] Board(UIGrid grid) => grid.GetComponentsInChildren<rank_box_controller>().Select(b => b.labelRank.text + " " + b.labelNickname.text + " " + b.labelScore.text).ToArray();
+		Assert.Equal(new[] { "1 P5 145", "2 P4 135", "3 P3 125", "4 Hero 120", "5 P2 115", "6 P1 105" }, Board(ranks.gridRanker));
+		Assert.Equal(new[] { "2 P4 135", "3 P3 125", "4 Hero 120", "5 P2 115" }, Board(ranks.gridMyRank));
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
