@@ -20,6 +20,7 @@ public abstract class ServerTest : GameTest
 
 	public override void Dispose()
 	{
+		try { Answered(); } catch (TimeoutException) { }	// no answer left to land in the next test
 		server.Dispose();
 		PacketManager.serverUrl = null;
 		base.Dispose();

@@ -10,6 +10,7 @@ public class TitleServerTests : ServerTest
 		StandInHost.SystemLanguage = SystemLanguage.Japanese;
 		Program.RegisterScenes();
 		StandInHost.LoadScene(TitleScene.Name);
+		Answered();	// the version check
 		return Object.FindObjectOfType<ProgressTitleManager>();
 	}
 
@@ -17,7 +18,6 @@ public class TitleServerTests : ServerTest
 	public void JpTitleWithACurrentVersionLogsInOrRegistersThenGoesOn()
 	{
 		ProgressTitleManager title = StartTitle();
-		Answered();
 		Assert.True(ProgressUserAccountManager.instance.bUsefulVersion);
 		ProgressUserAccountManager account = LogIn();
 		Assert.True(StandInHost.RunUntil(() => title.state == ProgressTitleManager.TitleState.eWaitExit, 10f));
@@ -39,7 +39,6 @@ public class TitleServerTests : ServerTest
 	{
 		server.Data["playable_version"] = 72;
 		ProgressTitleManager title = StartTitle();
-		Answered();
 		ProgressOneButtonPopup popup = Object.FindObjectOfType<ProgressOneButtonPopup>();
 		Assert.Equal(ProgressStringSet.instance.GetString(250), popup.descLabel.text);
 		StandInHost.RunSeconds(8f);
