@@ -19,6 +19,7 @@ public static partial class GameScene
 		TutorialManager tutorial = new GameObject("TutorialManager").AddComponent<TutorialManager>();
 		ProgressUIManager ui = BuildUI();
 		ProgressManager pm = BuildGame(ui, tutorial, mainCamera);
+		new GameObject("ProgressGCM").AddComponent<ProgressGCM>();	// push registration
 
 		foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
 			StandInHost.FillBlankReferences(root);
