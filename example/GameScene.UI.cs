@@ -1,4 +1,5 @@
 // Scene_ProgressQuest's UI: the HUD (ProgressUIManager), the main menu with its 12 tabs and its pages, the options screen.
+using System.Linq;
 using UnityEngine;
 
 public static partial class GameScene
@@ -17,6 +18,7 @@ public static partial class GameScene
 		ui.objPlayerSkills = new GameObject[4];
 		ui.mainMenu = BuildMainMenu(root);
 		ui.optionMenu = BuildOptions(root);
+		BuildShell(ui, root);
 		return ui;
 	}
 
@@ -78,20 +80,22 @@ public static partial class GameScene
 		menu.itemMenu = Page<ProgressItemMenu>(menu, "ItemMenu");
 		menu.itemMenu.unitEquipBoxPrefab = Resources.Load<GameObject>("Progress Unit Equip Box");
 		menu.petMenu = Page<ProgressPetMenu>(menu, "PetMenu");
-		menu.totemMenu = Page<ProgressOopartsMenu>(menu, "TotemMenu");
-		menu.dungeonMenu = Page<ProgressDungeonMenu>(menu, "DungeonMenu");
-		menu.dungeonMenu.dungeonInfoPrefab = Resources.Load<GameObject>("Progress Dungeon Info");
+		menu.totemMenu = Page<ProgressOopartsMenu>(menu, "TotemMenu", "Progress Ooparts Menu");
+		menu.dungeonMenu = Page<ProgressDungeonMenu>(menu, "DungeonMenu", "Progress Dungeon Menu");
 		menu.shop = Page<ProgressShop>(menu, "Shop");
 		return menu;
 	}
 
-	static T Page<T>(ProgressMainMenu menu, string name) where T : Component
+	// A page, from its prefab file when it has one; its tween's end hides the page the menu left.
+	static T Page<T>(ProgressMainMenu menu, string name, string prefab = null) where T : Component
 	{
-		GameObject page = TitleScene.Child(menu.gameObject, name, false);
+		GameObject page = prefab == null ? TitleScene.Child(menu.gameObject, name, false) : NGUITools.AddChild(menu.gameObject, Resources.Load<GameObject>(prefab));
+		page.name = name;
+		page.SetActive(false);
 		page.AddComponent<UIPanel>();
-		page.AddComponent<TweenPosition>();
+		EventDelegate.Add(page.AddComponent<TweenPosition>().onFinished, menu.OnInactiveFinished);
 		menu.pages.Add(page);
-		return page.AddComponent<T>();
+		return page.GetComponent<T>() != null ? page.GetComponent<T>() : page.AddComponent<T>();
 	}
 
 	// The options screen, closed at start; its grid holds the 13 option buttons ProgressOption.Init wires (jp uses all).
@@ -103,5 +107,78 @@ public static partial class GameScene
 		GameObject button = Resources.Load<GameObject>("Progress Main Menu Button");
 		for (int i = 0; i < 13; i++) NGUITools.AddChild(option.grid.gameObject, button);
 		return go;
+	}
+
+	// The shell around the HUD: the popups the scene points at, the scene-wired buttons of the HUD, the hero list and
+	// the options, the resource bar's tween, the no-touch screen (hidden), the tutorial's arrow and guides.
+	static void BuildShell(ProgressUIManager ui, GameObject root)
+	{
+		ui.retryPopupPrefab = Resources.Load<GameObject>("Progress Retry Popup");
+		Button(root, "OptionButton", ui, "OpenOption");
+		Button(root, "HiddenCoupon", ui, "OnClickHiddenCoupon");
+		Button(root, "ShareButton", ui, "OnClickShare");
+		Button(root, "RankingButton", ui, "OnClickRanking");
+		Button(root, "DailyButton", ui.optionMenu.GetComponent<ProgressOption>(), "OnClickDailyPopup");
+		Button(root, "InfoButton", ui.optionMenu.GetComponent<ProgressOption>(), "OnClickInfo");
+		ui.objNoTouchModeObj = TitleScene.Child(root, "NoTouchMode", false);
+		ui.objBurnin_Screen = TitleScene.Child(ui.objNoTouchModeObj, "BurnIn", false);
+		ui.objNoTouchMode_MainGroup = TitleScene.Child(ui.objNoTouchModeObj, "MainGroup");
+		ui.labelNoTouchTime = TitleScene.Child(ui.objNoTouchMode_MainGroup, "Time").AddComponent<UILabel>();
+
+		ProgressMainMenu menu = ui.mainMenu;
+		TweenPosition resources = menu.resourceTween = TitleScene.Child(menu.gameObject, "Resources").AddComponent<TweenPosition>();
+		menu.resourcePosition = resources.transform;
+		EventDelegate.Add(resources.onFinished, menu.OnResourceFinished);
+
+		ProgressBaseMenu heroes = menu.basicMenu;
+		heroes.autoLevelUpPopupPrefab = Resources.Load<GameObject>("Progress Auto LevelUp Popup");
+		heroes.playerPopup = Resources.Load<GameObject>("Progress Player Popup");
+		UIButton autoSkill = Button(heroes.gameObject, "AutoSkill", heroes, "OnClickAutoSkill");
+		heroes.sprAutoSkillBG = autoSkill.gameObject.AddComponent<ProgressButtonChanger>();
+		heroes.sprAutoSkillBG.button = autoSkill;
+		heroes.sprAutoSkillBG.sprite = autoSkill.gameObject.AddComponent<UISprite>();
+		Button(heroes.gameObject, "AllLevelUp", heroes, "AllLevelUp");
+		heroes.allLevelUp10 = Button(heroes.gameObject, "AllLevelUp10", heroes, "OnClickAllLevelup10", false).gameObject;
+
+		ProgressPetMenu pets = menu.petMenu;
+		pets.employeeBoxPrefab = Resources.Load<GameObject>("Progress Best Employee Box");
+		pets.petBoxPrefab = Resources.Load<GameObject>("Progress Pet Box");
+		pets.skillPrefab = Resources.Load<GameObject>("Progress Company Skill Box");
+		pets.petPopupPrefab = Resources.Load<GameObject>("Progress Pet Popup");
+		menu.shop.boxPrefab = new[] { "Progress Shop Buy Box", "Progress Shop Consume Box", "Progress Shop Ad Box", "Progress Shop Buy Box" }
+			.Select(n => Resources.Load<GameObject>(n)).ToArray();
+
+		ProgressOption option = ui.optionMenu.GetComponent<ProgressOption>();
+		option.couponPopupPrefab = Resources.Load<GameObject>("Progress Coupon Popup");
+		option.couponYTopPopupPrefab = Resources.Load<GameObject>("Progress YTop Coupon Popup");
+		option.bookPopupPrefab = Resources.Load<GameObject>("Progress Monster Book Popup");
+		option.steprolPopuplPrefab = Resources.Load<GameObject>("Progress Steproll Popup");
+		option.catsPopupPrefab = Resources.Load<GameObject>("Progress Cats Popup");
+		foreach (string m in new[] { "OnClickClose", "OnClickStepRoll", "OnClickCatSaveUs", "OnClickCoupon", "OnClickCouponYTop", "OnClickCouponTMon",
+			"OnClickFacebook", "OnClickCafe", "OnClickTweetter", "OnClickReview", "OnClickGoogleAchievement" })
+			Button(option.gameObject, m.Substring(7), option, m);
+		option.privacyButton = Button(option.gameObject, "Privacy", option, "OnClickPrivarcy").gameObject;   // jp on Android
+		option.privacyButtons = new[] { Button(option.gameObject, "Riyoukiyaku", option, "OnClickRiyoukiyaku").gameObject,
+			Button(option.gameObject, "Tokutei", option, "OnClickTokutei").gameObject };
+
+		TutorialManager tutorial = Object.FindObjectOfType<TutorialManager>();
+		GameObject arrow = TitleScene.Child(root, "TutorialArrow", false);
+		tutorial.tutorialArrow = arrow.AddComponent<ProgressTutorialArrow>();
+		tutorial.tutorialArrow.sprite = arrow.AddComponent<UISprite>();
+		tutorial.tutorialArrow.isStart = true;
+		tutorial.tutorials = new[] { 1, 5, 8, 12 }.Select(page =>
+		{
+			TutorialController guide = TitleScene.Child(root, "TutorialGuide" + page, false).AddComponent<TutorialController>();
+			guide.activePage = page;
+			return guide;
+		}).ToArray();
+	}
+
+	// A scene button whose tap runs target.method (the scene's own onClick entry).
+	static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method, bool active = true)
+	{
+		UIButton button = TitleScene.Child(parent, name, active).AddComponent<UIButton>();
+		EventDelegate.Add(button.onClick, new EventDelegate(target, method));
+		return button;
 	}
 }

@@ -110,7 +110,7 @@ public class ProgressCompaySkill : MonoBehaviour {
 		{
 			group_Level.SetActive (false);
 			group_Notyet.SetActive (true);
-			group_Notyet.GetComponentInChildren<UILabel> ().text = string.Format (ProgressStringSet.instance.GetString (247), db.open_stage);
+			group_Notyet.GetComponentInChildren<UILabel> (true).text = string.Format (ProgressStringSet.instance.GetString (247), db.open_stage);
 			buttonLabel.text = ProgressStringSet.instance.GetString(166);
 		}
 		else if (boxType == BoxType.upgrade)
