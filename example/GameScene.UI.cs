@@ -93,7 +93,9 @@ public static partial class GameScene
 		page.name = name;
 		page.SetActive(false);
 		page.AddComponent<UIPanel>();
-		EventDelegate.Add(page.AddComponent<TweenPosition>().onFinished, menu.OnInactiveFinished);
+		TweenPosition tween = page.AddComponent<TweenPosition>();
+		tween.duration = 0.3f;
+		EventDelegate.Add(tween.onFinished, menu.OnInactiveFinished);
 		menu.pages.Add(page);
 		return page.GetComponent<T>() != null ? page.GetComponent<T>() : page.AddComponent<T>();
 	}
@@ -128,6 +130,7 @@ public static partial class GameScene
 		ProgressMainMenu menu = ui.mainMenu;
 		TweenPosition resources = menu.resourceTween = TitleScene.Child(menu.gameObject, "Resources").AddComponent<TweenPosition>();
 		menu.resourcePosition = resources.transform;
+		resources.duration = 0.3f;
 		EventDelegate.Add(resources.onFinished, menu.OnResourceFinished);
 
 		ProgressBaseMenu heroes = menu.basicMenu;

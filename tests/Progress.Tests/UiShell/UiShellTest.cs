@@ -1,0 +1,49 @@
+using UnityEngine;
+using Xunit;
+
+// The game scene as the example builds it, tapped the way a player does (a button by its name or path).
+public abstract class UiShellTest : GameTest
+{
+	protected static ProgressManager StartGame(SystemLanguage language = SystemLanguage.English)
+	{
+		StandInHost.SystemLanguage = language;
+		Program.RegisterScenes();
+		StandInHost.LoadScene(GameScene.Name);
+		StandInHost.RunSeconds(1f);
+		return ProgressManager.instance;
+	}
+
+	protected static string Text(int index) => ProgressStringSet.instance.GetString(index);
+
+	protected static void Tap(string nameOrPath)
+	{
+		UIButton button = Program.FindButton(nameOrPath);
+		Assert.True(button != null, "no active button " + nameOrPath);
+		button.StandInClick();
+		StandInHost.RunFrames(2);
+	}
+
+	protected static void TapTab(int tab)
+	{
+		ProgressManager.instance.uiManager.mainMenu.mainTab.GetItem(tab).button.StandInClick();
+		StandInHost.RunSeconds(0.4f);   // the pages' tweens end
+	}
+
+	// The open popup of that type (the top one when several are open).
+	protected static T Popup<T>() where T : ProgressNonButtonPopup
+	{
+		T[] open = Object.FindObjectsOfType<T>();
+		return open.Length == 0 ? null : open[open.Length - 1];
+	}
+
+	// Plays the tutorial on, skipping its dialogs, until it waits for the player on that page.
+	protected static void PlayTutorialTo(int page)
+	{
+		ProgressManager pm = ProgressManager.instance;
+		Assert.True(StandInHost.RunUntil(() =>
+		{
+			if (pm.dialogManager.objDialogBox.activeSelf) pm.dialogManager.OnClickSkip();
+			return pm.tutorialPage == page && pm.gameState == ProgressGameState.eTutorial;
+		}, 60f), "tutorial page " + pm.tutorialPage);
+	}
+}
