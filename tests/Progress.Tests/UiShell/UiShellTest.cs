@@ -46,4 +46,11 @@ public abstract class UiShellTest : GameTest
 			return pm.tutorialPage == page && pm.gameState == ProgressGameState.eTutorial;
 		}, 60f), "tutorial page " + pm.tutorialPage);
 	}
+
+	// The newest toast on the UI.
+	protected static ProgressToastMessageController LastToast()
+	{
+		ProgressToastMessageController[] toasts = ProgressManager.instance.uiManager.GetComponentsInChildren<ProgressToastMessageController>();
+		return toasts.Length == 0 ? null : toasts[toasts.Length - 1];
+	}
 }
