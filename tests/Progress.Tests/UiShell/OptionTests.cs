@@ -66,4 +66,59 @@ public class OptionTests : UiShellTest
 		Assert.Equal("00:01", pm.uiManager.labelNoTouchTime.text);   // updated once a second
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	[Fact]
+	public void ButtonsOpenTheInfoPopupsAndRecordTheMailAndLinks()
+	{
+		ProgressManager pm = StartGame();
+		OpenOptions(pm);
+		Tap(Grid + "03");
+		Assert.Equal("mailto:help@developer.example?subject=%5bSimpleKnights%201.0.0.C%5d%20I%20Have%20a%20problem.&body=", StandInHost.OpenedUrls.Last());
+		Tap("Facebook");
+		Assert.Equal("https://www.facebook.com/example-game-page/", StandInHost.OpenedUrls.Last());
+		Tap("Privacy");
+		Assert.Equal("http://publisher.example/V4/privacypolicy/", StandInHost.OpenedUrls.Last());
+		Tap(Grid + "21");   // the leaderboard, with no game service connected
+		Assert.Equal(Text(482), LastToast().labelDesc.text);
+
+		Tap(Grid + "04");
+		MonsterBookPopup book = Popup<MonsterBookPopup>();
+		Assert.Equal(Text(286), book.titleLabel.text);
+		Assert.Equal(ProgressGlobalData.instance.dbMonsters.Count, book.monsterSlotList.Count);
+		Close(book);
+		Tap(Grid + "05");
+		StoryBookPopup story = Popup<StoryBookPopup>();
+		Assert.Equal(Text(285), story.titleLabel.text);
+		Assert.Equal(string.Format(Text(325), 4), story.tab.GetItem(3).label.text);
+		Close(story);
+		Tap("StepRoll");
+		SteprollPopup steproll = Popup<SteprollPopup>();
+		Assert.Equal((Text(109), Text(125), Text(128)), (steproll.titleLabel.text, steproll.stepNameLabel.text, steproll.soundLabel.text));
+		Close(steproll);
+		Tap("CatSaveUs");
+		CatsPopup cats = Popup<CatsPopup>();
+		Assert.Equal(("100", Text(145)), (cats.textLines[2].text, cats.yesLabel.text));   // not installed: "install"
+		Close(cats);
+		Tap("Coupon");
+		Assert.Equal((Text(116), Text(117)), (Popup<CouponPopup>().titleLabel.text, Popup<CouponPopup>().descLabel.text));
+		Close(Popup<CouponPopup>());
+		Tap("CouponTMon");
+		Assert.Equal(("Tmon", "Img_UI_Mainmenu_Tmon"), (Popup<ytopCouponPopup>().eventName, Popup<ytopCouponPopup>().titleIcon.spriteName));
+		Close(Popup<ytopCouponPopup>());
+		Tap("Riyoukiyaku");
+		Assert.Equal((Text(547), Text(548)), (Popup<ProgressOneButtonPopup>().titleLabel.text, Popup<ProgressOneButtonPopup>().descLabel.text));
+		Close(Popup<ProgressOneButtonPopup>());
+		Tap("Close");
+
+		Tap("DailyButton");
+		Assert.Equal((Text(525), Text(526)), (Popup<DailyQuestPopup>().titleLabel.text, Popup<DailyQuestPopup>().descLabel.text));
+		Close(Popup<DailyQuestPopup>());
+		Tap("InfoButton");
+		TeamInfoPopup team = Popup<TeamInfoPopup>();
+		Assert.Equal(Text(10), team.titleLabel.text);
+		Assert.Equal(ProgressGlobalData.instance.packetHeroList[0].level.ToString(), team.levelLabel[0].text);
+		Close(team);
+		Assert.False(ProgressPopupManager.instance.bOpenedPopup);
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }

@@ -53,4 +53,12 @@ public abstract class UiShellTest : GameTest
 		ProgressToastMessageController[] toasts = ProgressManager.instance.uiManager.GetComponentsInChildren<ProgressToastMessageController>();
 		return toasts.Length == 0 ? null : toasts[toasts.Length - 1];
 	}
+
+	// Closes a popup with its own button (a two-button popup with its second one).
+	protected static void Close(ProgressNonButtonPopup popup)
+	{
+		if (popup is ProgressTwoButtonPopup two) two.noButton.StandInClick();
+		else ((ProgressOneButtonPopup)popup).closeButton.StandInClick();
+		StandInHost.RunFrames(2);
+	}
 }
