@@ -36,15 +36,22 @@ public abstract class UiShellTest : GameTest
 		return open.Length == 0 ? null : open[open.Length - 1];
 	}
 
-	// Plays the tutorial on, skipping its dialogs, until it waits for the player on that page.
+	// Plays on, skipping the story's dialogs, until the condition holds.
+	protected static bool PlayUntil(System.Func<bool> condition, float maxSeconds)
+	{
+		ProgressDialogManager dialog = ProgressManager.instance.dialogManager;
+		return StandInHost.RunUntil(() =>
+		{
+			if (dialog.objDialogBox.activeSelf) dialog.OnClickSkip();
+			return condition();
+		}, maxSeconds);
+	}
+
+	// Plays the tutorial on until it waits for the player on that page.
 	protected static void PlayTutorialTo(int page)
 	{
 		ProgressManager pm = ProgressManager.instance;
-		Assert.True(StandInHost.RunUntil(() =>
-		{
-			if (pm.dialogManager.objDialogBox.activeSelf) pm.dialogManager.OnClickSkip();
-			return pm.tutorialPage == page && pm.gameState == ProgressGameState.eTutorial;
-		}, 60f), "tutorial page " + pm.tutorialPage);
+		Assert.True(PlayUntil(() => pm.tutorialPage == page && pm.gameState == ProgressGameState.eTutorial, 60f), "tutorial page " + pm.tutorialPage);
 	}
 
 	// The newest toast on the UI.
