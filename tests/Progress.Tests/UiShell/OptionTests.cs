@@ -121,4 +121,24 @@ public class OptionTests : UiShellTest
 		Assert.False(ProgressPopupManager.instance.bOpenedPopup);
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	[Fact]
+	public void JapaneseOptionsHaveThirteenButtonsAndAskBeforeTheMail()
+	{
+		ObscuredPrefs.SetBool("is_tutorial", false);   // a game past the tutorial (the options stay shut during it)
+		ObscuredPrefs.SetInt("tutorial_page", 13);
+		ProgressManager pm = StartGame(SystemLanguage.Japanese);
+		ProgressOption option = OpenOptions(pm);
+		Assert.Equal(new[] { "04", "05", "21", "06", "07", "03", "13", "14", "15", "16", "00", "22", "20" }, option.buttons.Select(b => b.name));
+		Assert.Equal("1.0.5.A", option.version.text);
+		Assert.True(option.privacyButtons[0].activeSelf && !option.privacyButton.activeSelf);   // not Android
+
+		Tap(Grid + "03");
+		ProgressTwoButtonPopup ask = Popup<ProgressTwoButtonPopup>();
+		Assert.Equal(Text(98).Replace("\n", string.Empty), ask.titleLabel.text);
+		Assert.Empty(StandInHost.OpenedUrls);
+		ask.yesButton.StandInClick();
+		Assert.StartsWith("mailto:support@publisher.example?subject=", StandInHost.OpenedUrls.Last());
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
