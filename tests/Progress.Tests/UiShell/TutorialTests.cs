@@ -35,4 +35,16 @@ public class TutorialTests : UiShellTest
 		Assert.True(tutorial.tutorials[1].gameObject.activeSelf);
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	[Fact]
+	public void AVeteransSaveBeyondStage100EndsTheTutorial()
+	{
+		ObscuredPrefs.SetInt("Lastest_Main_Stage_ver3", 101);   // a save from before the tutorial existed
+		ProgressManager pm = StartGame(SystemLanguage.Korean);
+		Assert.False(pm.tutorialManager.isTutorial);
+		Assert.Equal(13, ObscuredPrefs.GetInt("tutorial_page", 0));
+		Assert.False(ObscuredPrefs.GetBool("is_first_dungeon", true));
+		Assert.True(pm.uiManager.mainMenu.mainTab.GetItem(ProgressMainMenu.SHOP).button.isEnabled);
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
