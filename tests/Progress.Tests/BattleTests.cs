@@ -19,12 +19,21 @@ public class BattleTests : GameTest
 		Program.RegisterScenes();
 		StandInHost.LoadScene(GameScene.Name);
 		ProgressManager pm = ProgressManager.instance;
-		Assert.True(StandInHost.RunUntil(() => InBattle(pm), 30));
+		Assert.True(ToBattle(pm, 30));
 		return pm;
 	}
 
 	static bool InBattle(ProgressManager pm) =>
 		pm.gameState == ProgressGameState.eBattle && pm.monsterManager.countMonster > 0 && pm.monsterManager.currentMonsterControllers[0].isAlive();
+
+	// Runs (tapping through story dialogs) until a wave (of that stage) fights. A new field starts its battle a frame
+	// before its monsters replace the last ones: one frame more.
+	static bool ToBattle(ProgressManager pm, float seconds, int wave = -1)
+	{
+		bool ok = StandInHost.RunUntil(() => { SkipDialog(pm); return InBattle(pm) && (wave < 0 || pm.curWave == wave); }, seconds);
+		StandInHost.Step();
+		return ok && InBattle(pm);
+	}
 
 	// Every monster of the wave takes a deadly blow (the hit the heroes' time lines deal).
 	static void KillAll(ProgressManager pm)
@@ -34,11 +43,10 @@ public class BattleTests : GameTest
 	}
 
 	// Taps through a story dialog when one shows.
-	static bool SkipDialog(ProgressManager pm)
+	static void SkipDialog(ProgressManager pm)
 	{
 		if (pm.dialogManager.isActiveDialog() && pm.dialogManager.objDialogBox.activeSelf)
 			pm.dialogManager.objDialogBox.transform.Find("Skip").GetComponent<UIButton>().StandInClick();
-		return false;
 	}
 
 	static double HP(int hero) => Data.GetHeroInfo(hero).curHP;
@@ -58,7 +66,7 @@ public class BattleTests : GameTest
 		Assert.Equal(3, PlayerPrefs.GetInt("cur_play_dungeon_stage"));
 		Assert.Equal(3, PlayerPrefs.GetInt("cur_Main_stage"));
 		Assert.Equal("3/10", pm.uiManager.labelStageProgress.text);
-		Assert.True(StandInHost.RunUntil(() => InBattle(pm), 10));
+		Assert.True(ToBattle(pm, 10));
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
@@ -76,7 +84,7 @@ public class BattleTests : GameTest
 		Assert.Equal(pm.bossName, warning.nameLabel.text);
 		Assert.False(string.IsNullOrEmpty(pm.bossName));
 		Assert.Equal("1", warning.rewardLabel.text);   // a first clear rolls the badge box
-		Assert.True(StandInHost.RunUntil(() => SkipDialog(pm) || InBattle(pm) && pm.curWave == 100, 30));
+		Assert.True(ToBattle(pm, 30, 100));
 		Assert.True(pm.monsterManager.currentMonsterControllers[0].isBossMonster);
 
 		int badges = Enumerable.Range(0, 4).Sum(i => Data.FindHeroPacket(i).hasCountBadge);
@@ -85,7 +93,7 @@ public class BattleTests : GameTest
 		Assert.Equal(badges + 1, Enumerable.Range(0, 4).Sum(i => Data.FindHeroPacket(i).hasCountBadge));
 		Assert.Equal(20, ObscuredPrefs.GetDouble("cur_gained_cube", 0));
 
-		Assert.True(StandInHost.RunUntil(() => InBattle(pm) && pm.curWave == 101, 20));
+		Assert.True(ToBattle(pm, 20, 101));
 		Assert.Equal(101, PlayerPrefs.GetInt("cur_Main_stage"));
 		Assert.True(PlayerPrefs.GetInt("Lastest_Main_Stage") >= 100);
 		Assert.Equal(1, pm.curTheme);
@@ -104,19 +112,19 @@ public class BattleTests : GameTest
 
 		Assert.True(StandInHost.RunUntil(() => pm.gameState == ProgressGameState.eGameOver, 2));
 		Assert.Equal(11, pm.curWave);
-		Assert.True(StandInHost.RunUntil(() => InBattle(pm), 10));
+		Assert.True(ToBattle(pm, 10));
 		Assert.Equal(11, PlayerPrefs.GetInt("cur_play_dungeon_stage"));
 		Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(FullHP(i), HP(i)));
 
 		// by choice: the retry popup's button
 		KillAll(pm);
-		Assert.True(StandInHost.RunUntil(() => pm.curWave == 12 && InBattle(pm), 15));
+		Assert.True(ToBattle(pm, 15, 12));
 		pm.OpenRetry();
 		RetryPopup popup = UnityEngine.Object.FindObjectOfType<RetryPopup>();
 		popup.GetComponentsInChildren<UIButton>().First(b => b.onClick.Any(d => d.methodName == "OnClickRetry")).StandInClick();
 		Assert.Equal(ProgressGameState.eGameOver, pm.gameState);
 		Assert.Equal(11, pm.curWave);
-		Assert.True(StandInHost.RunUntil(() => InBattle(pm), 10));
+		Assert.True(ToBattle(pm, 10));
 		Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(FullHP(i), HP(i)));
 		Assert.Empty(StandInHost.Exceptions);
 	}
@@ -135,11 +143,11 @@ public class BattleTests : GameTest
 		int waves = 0;
 		while (pm.gameState != ProgressGameState.eWaitSelection && waves < dungeon.stage_count + 2)
 		{
-			Assert.True(StandInHost.RunUntil(() => SkipDialog(pm) || InBattle(pm) && pm.curDungeonIndex == 1, 30));
+			Assert.True(ToBattle(pm, 30, waves + 1));
 			Assert.Equal(pm.curWave == dungeon.stage_count, pm.monsterManager.currentMonsterControllers[0].isBossMonster);
 			waves++;
 			KillAll(pm);
-			StandInHost.RunUntil(() => SkipDialog(pm) || pm.gameState != ProgressGameState.eBattle, 10);
+			StandInHost.RunUntil(() => pm.gameState != ProgressGameState.eBattle, 10);
 		}
 		Assert.Equal(dungeon.stage_count, waves);
 		ProgressDungeonClearPopup clear = UnityEngine.Object.FindObjectOfType<ProgressDungeonClearPopup>();
@@ -149,7 +157,7 @@ public class BattleTests : GameTest
 		Assert.Equal(0, pm.curDungeonIndex);
 		Assert.Equal(11, pm.curWave);
 		Assert.Equal(0, PlayerPrefs.GetInt("cur_play_dungeon_index"));
-		Assert.True(StandInHost.RunUntil(() => InBattle(pm), 10));
+		Assert.True(ToBattle(pm, 10));
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
@@ -175,7 +183,7 @@ public class BattleTests : GameTest
 		Assert.Equal(0, ObscuredPrefs.GetDouble("cur_gained_cube", -1));
 		Assert.Equal(rebirths + 1, Data.playingInfomation.countAcending);
 		Assert.True(ProgressBuffManager.instance.GetRemainTime(17) > 0);
-		Assert.True(StandInHost.RunUntil(() => SkipDialog(pm) || InBattle(pm), 20));
+		Assert.True(ToBattle(pm, 20));
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
