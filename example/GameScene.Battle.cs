@@ -16,7 +16,6 @@ public static partial class GameScene
 		pm.lightEnvironmentBack = TitleScene.Child(go, "LightEnvironmentBack").AddComponent<Light>();
 		pm.blasterManager = new GameObject("Blasters").AddComponent<ProgressBlasterGroupManager>();
 		pm.objClearDungeon = Resources.Load<GameObject>("Progress Dungeon Clear");   // the event dungeon's clear popup
-		ui.retryPopupPrefab = Resources.Load<GameObject>("Progress Retry Popup");     // the give-up popup (a game over by choice)
 		ui.objBuffPrefab = Resources.Load<GameObject>("Progress Buff Icon");            // the HUD's icons of running buffs
 		ui.parentBuffIcons = TitleScene.Child(ui.gameObject, "BuffIcons").AddComponent<UIGrid>();
 
