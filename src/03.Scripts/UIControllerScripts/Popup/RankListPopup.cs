@@ -112,7 +112,7 @@ public class RankListPopup : ProgressOneButtonPopup
 						
 						if( 0 > startIndex)		startIndex = 0;
 						
-						endIndex = meIndex + 2;
+						endIndex = meIndex + 3;
 						
 						if(endIndex > myRankerList.rankerlist.Count)	endIndex = myRankerList.rankerlist.Count;
 						

@@ -188,6 +188,7 @@ public class ProgressOopartsMenu : MonoBehaviour
 
     public void RefreshAllButton()
     {
+        opartsList.ForEach(box => box.Refresh(ProgressGlobalData.instance.oopartsManager.GetLevel_Ooparts(box.thisIndex), 0));
         summonBox.Refresh();
     }
 

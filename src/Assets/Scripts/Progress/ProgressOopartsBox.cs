@@ -130,7 +130,7 @@ public class ProgressOopartsBox : MonoBehaviour {
 			}
 
 			curLvEffectLabel.text = string.Format(db.desc, GetValue(curLevel));
-			if (db.max_level <= nextLevel)
+			if (db.max_level < nextLevel)
 			{
 				nextLvEffectLabel.text = ProgressStringSet.instance.GetString(275); // 최대치입니다.
 			}
@@ -169,7 +169,7 @@ public class ProgressOopartsBox : MonoBehaviour {
 			else if (db.price_type == (int)ProgressPrizeType.RedCube)//수정구
 			{
 				// 수정구가 부족할 때는 버튼 비활성화
-				if (ProgressGlobalData.instance.curHasCube < db.price)
+				if (ProgressGlobalData.instance.curHasCube < nextLvUP_Cost)
 				{
 					button.isEnabled = false;
 					buttonBgSprite.color = Color.gray;

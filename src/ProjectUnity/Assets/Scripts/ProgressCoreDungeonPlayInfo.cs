@@ -30,6 +30,7 @@ public class ProgressCoreDungeonPlayInfo
 			if( listClearDungeon[ i ].dungeonIndex == _dungeonIndex )
 			{
 				listClearDungeon[ i ].tryCount++;
+				SaveDungeonData ();
 				return;
 			}
 		}
@@ -50,6 +51,7 @@ public class ProgressCoreDungeonPlayInfo
 			if( listClearDungeon[ i ].dungeonIndex == _dungeonIndex )
 			{
 				listClearDungeon[ i ].clearCount++;
+				SaveDungeonData ();
 				return;
 			}
 		}

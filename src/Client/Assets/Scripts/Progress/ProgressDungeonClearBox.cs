@@ -120,7 +120,7 @@ public class ProgressDungeonClearBox : MonoBehaviour {
 		{
 				iconSprite.atlas = ProgressManager.instance.GetAtlas(AtlasType.item_atlas);
 			xmlProgressEquipItems mData = prizeType == ProgressPrizeType.Helmet ? ProgressGlobalData.instance.FindEquipItemInfo_Helmet ((int) value) : 
-				prizeType == ProgressPrizeType.Acce ? ProgressGlobalData.instance.FindEquipItemInfo_Helmet ((int) value) : null;
+				prizeType == ProgressPrizeType.Acce ? ProgressGlobalData.instance.FindEquipItemInfo_Acce ((int) value) : null;
 
 			if (mData != null)
 			{
