@@ -11,6 +11,7 @@ public class DungeonTests : GameTest
 	// The game scene on a saved main stage, run until its first wave stands in battle.
 	static ProgressManager Play(int stage)
 	{
+		for (int i = 0; i < 4; i++) PlayerPrefs.SetInt($"player{i}_level", stage * 3);   // a party that lasts through the waves
 		PlayerPrefs.SetInt("cur_play_dungeon_stage", stage);
 		PlayerPrefs.SetInt("cur_Main_stage", stage);
 		PlayerPrefs.SetInt("Lastest_Main_Stage", stage - 1);
@@ -77,6 +78,62 @@ public class DungeonTests : GameTest
 		Assert.Equal(data.recommend_level.ToString(), popup.stageLabel.text);
 		Assert.Equal(Data.GetMonsterGroupInfoBoss(data.boss_group).name, popup.bossNameLabel.text);
 		Assert.False(popup.firstReward.completeLabel.gameObject.activeSelf);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	// Runs a dungeon's waves until its boss falls and the clear popup shows.
+	static ProgressDungeonClearPopup FightToTheEnd(ProgressManager pm)
+	{
+		while (pm.gameState != ProgressGameState.eWaitSelection)
+		{
+			Assert.True(StandInHost.RunUntil(() => SkipDialog(pm) || InBattle(pm), 30));
+			KillAll(pm);
+			StandInHost.RunUntil(() => SkipDialog(pm) || pm.gameState != ProgressGameState.eBattle, 10);
+		}
+		return Object.FindObjectOfType<ProgressDungeonClearPopup>();
+	}
+
+	[Fact]
+	public void AnEventDungeonIsEnteredWithADailyTryClearedForItsFirstRewardsAndLeftForTheMainStage()
+	{
+		ProgressManager pm = Play(60);
+		ProgressDungeonMenu menu = OpenDungeons(pm);
+		ProgressDungeonInfo row = Assert.Single(Rows(menu));
+		xmlProgressDungeonData data = Data.FindDungeonData(3);
+
+		row.buttonEnter.StandInClick();
+		AskClearPopup ask = Object.FindObjectOfType<AskClearPopup>();
+		Assert.False(ask.groupAutoClearButton.activeSelf);   // never cleared: no sweep
+		ask.enterButton.StandInClick();
+		StandInHost.Step();
+		Assert.Null(Object.FindObjectOfType<AskClearPopup>());
+		Assert.Equal(3, pm.curDungeonIndex);
+		Assert.Equal(3, PlayerPrefs.GetInt("cur_play_dungeon_index"));
+		Assert.Equal(1, PlayerPrefs.GetInt("TodayDungeonInfo_Try0"));
+		Assert.Equal(1, PlayerPrefs.GetInt("cur_play_event_dungeon_try_0"));
+		Assert.Equal(string.Format(Text(373), data.limit_enter_number - 1), row.labelFreeEnterCount.text);
+		Assert.True(menu.pages[1].activeSelf);
+		Assert.Equal(data.dungeon_name, menu.normalNameLabel.text);
+
+		int boxes = Data.GetCountMaterialBox();
+		ProgressDungeonClearPopup clear = FightToTheEnd(pm);
+		ProgressDungeonClearBox[] prizes = clear.GetComponentsInChildren<ProgressDungeonClearBox>();
+		Assert.Equal(3, prizes.Length);   // the first-clear material boxes, the gold, the materials
+		Assert.True(prizes[0].prizeObject.activeSelf);
+		Assert.Equal(NumberConverter.Convert(data.normal_gift_min_1), prizes[1].countLabel.text);
+		Assert.Equal(boxes + data.firstclear_gift_value, Data.GetCountMaterialBox());
+		Assert.InRange(Data.GetMaterialCount(1), data.normal_gift_min_2, data.normal_gift_max_2);
+		Assert.Equal(1, Data.playInfo_CoreDungeon.GetClearCountDungeon(3));
+		Assert.Equal(1, PlayerPrefs.GetInt("cur_play_event_dungeon_clear_0"));
+
+		// OK: back to the main stage's block start; the cleared dungeon opens dungeon 4
+		clear.closeButton.StandInClick();
+		Assert.Equal(0, pm.curDungeonIndex);
+		Assert.Equal(51, pm.curWave);
+		Assert.Equal(0, PlayerPrefs.GetInt("cur_play_dungeon_index"));
+		Assert.True(menu.pages[0].activeSelf);
+		Assert.Equal(2, Rows(menu).Length);
+		Assert.True(StandInHost.RunUntil(() => SkipDialog(pm) || InBattle(pm), 10));
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
