@@ -18,7 +18,6 @@ public static partial class GameScene
 
 		TutorialManager tutorial = new GameObject("TutorialManager").AddComponent<TutorialManager>();
 		ProgressUIManager ui = BuildUI();
-		BuildDungeons(ui.mainMenu);
 		ProgressManager pm = BuildGame(ui, tutorial, mainCamera);
 
 		foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
