@@ -1,4 +1,5 @@
 using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
@@ -134,6 +135,61 @@ public class DungeonTests : GameTest
 		Assert.True(menu.pages[0].activeSelf);
 		Assert.Equal(2, Rows(menu).Length);
 		Assert.True(StandInHost.RunUntil(() => SkipDialog(pm) || InBattle(pm), 10));
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	// A save where dungeon 3 was entered and cleared once.
+	static void SaveClearedDungeon3()
+	{
+		PlayerPrefs.SetInt("cur_play_event_dungeon_count", 1);
+		PlayerPrefs.SetInt("cur_play_event_dungeon_index_0", 3);
+		PlayerPrefs.SetInt("cur_play_event_dungeon_try_0", 1);
+		PlayerPrefs.SetInt("cur_play_event_dungeon_clear_0", 1);
+	}
+
+	static T Popup<T>() where T : ProgressNonButtonPopup => Object.FindObjectsOfType<T>().LastOrDefault();
+
+	[Fact]
+	public void AClearedDungeonIsSweptWithAClearTicketAndWithoutOneTheTicketsAreOffered()
+	{
+		SaveClearedDungeon3();
+		ObscuredPrefs.SetDouble("cur_has_ticket", 1);
+		ProgressManager pm = Play(60);
+		ProgressDungeonMenu menu = OpenDungeons(pm);
+		ProgressDungeonInfo row = Rows(menu).Single(r => r.thisIndex == 3);
+		xmlProgressDungeonData data = Data.FindDungeonData(3);
+		double gold = Data.curHasGold;
+		int boxes = Data.GetCountMaterialBox();
+
+		row.buttonEnter.StandInClick();
+		AskClearPopup ask = Popup<AskClearPopup>();
+		Assert.True(ask.groupAutoClearButton.activeSelf);
+		Assert.Equal("1", ask.countLabel.text);
+		ask.useClearButton.StandInClick();
+		ProgressDungeonClearPopup clear = Popup<ProgressDungeonClearPopup>();
+		Assert.Equal(2, clear.GetComponentsInChildren<ProgressDungeonClearBox>().Length);   // no first-clear prize again
+		Assert.Equal(gold + data.normal_gift_min_1, Data.curHasGold);
+		Assert.Equal(boxes, Data.GetCountMaterialBox());
+		Assert.Equal(2, Data.playInfo_CoreDungeon.GetClearCountDungeon(3));
+		Assert.Equal(0, ObscuredPrefs.GetDouble("cur_has_ticket", -1));
+		Assert.Equal("X 0", menu.ticketBox.countLabel.text);
+		Assert.Equal(1, PlayerPrefs.GetInt("TodayDungeonInfo_Try0"));
+		Assert.Equal(0, pm.curDungeonIndex);   // no fight
+		Assert.True(pm.StopAllGame);
+		clear.closeButton.StandInClick();
+		StandInHost.Step();
+		Assert.Null(Popup<ProgressDungeonClearPopup>());
+		Assert.False(pm.StopAllGame);
+
+		// no ticket left: the sweep says so, and the ticket box offers tickets
+		row.buttonEnter.StandInClick();
+		Popup<AskClearPopup>().useClearButton.StandInClick();
+		ProgressNonButtonPopup notice = Popup<ProgressNonButtonPopup>();
+		Assert.Equal(Text(87), notice.titleLabel.text);
+		Assert.Equal(Text(449), notice.descLabel.text);
+		Assert.Equal(2, Data.playInfo_CoreDungeon.GetClearCountDungeon(3));
+		menu.ticketBox.transform.Find("BuyButton").GetComponent<UIButton>().StandInClick();
+		Assert.NotNull(Popup<BuyClearTicketPopup>());
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
