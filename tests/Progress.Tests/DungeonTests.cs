@@ -192,4 +192,48 @@ public class DungeonTests : GameTest
 		Assert.NotNull(Popup<BuyClearTicketPopup>());
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	[Fact]
+	public void WithTheDailyTriesUsedADungeonTakesAnExtraEntryForCrystalsAndARunningOneCanBeGivenUp()
+	{
+		PlayerPrefs.SetInt("TodayDungeonCount", 1);
+		PlayerPrefs.SetInt("TodayDungeonInfo_Index0", 3);
+		PlayerPrefs.SetInt("TodayDungeonInfo_Try0", 3);
+		ObscuredPrefs.SetDouble("cur_has_cash", 100);
+		ProgressManager pm = Play(60);
+		ProgressDungeonMenu menu = OpenDungeons(pm);
+		ProgressDungeonInfo row = Assert.Single(Rows(menu));
+		xmlProgressDungeonData data = Data.FindDungeonData(3);
+		Assert.Equal(Text(374), row.labelEnter.text);
+
+		// no free try left today
+		row.buttonEnter.StandInClick();
+		Assert.Equal(Text(Data.isOfflineMode ? 503 : 446), Popup<ProgressNonButtonPopup>().descLabel.text);
+		Assert.Null(Popup<AskClearPopup>());
+		Assert.Equal(0, pm.curDungeonIndex);
+		ProgressPopupManager.instance.ClosePopup();
+		StandInHost.Step();
+
+		// the crystal entry
+		GameObject cash = row.labelCashEnterPrice.transform.parent.gameObject;
+		Assert.True(cash.activeInHierarchy);
+		cash.GetComponent<UIButton>().StandInClick();
+		Assert.Equal(3, pm.curDungeonIndex);
+		Assert.Equal(100 - data.need_cash_extra_enter, Data.curHasCash);
+		Assert.Equal(4, PlayerPrefs.GetInt("TodayDungeonInfo_Try0"));
+		Assert.True(menu.pages[1].activeSelf);
+
+		// give up: the retry popup's answer leaves for the main stage
+		Assert.True(StandInHost.RunUntil(() => SkipDialog(pm) || InBattle(pm), 30));
+		menu.pages[1].transform.Find("GiveUpButton").GetComponent<UIButton>().StandInClick();
+		ProgressTwoButtonPopup retry = Popup<ProgressTwoButtonPopup>();
+		Assert.Equal(string.Format(Text(188), data.dungeon_name), retry.descLabel.text);
+		retry.yesButton.StandInClick();
+		Assert.Equal(0, pm.curDungeonIndex);
+		Assert.Equal(0, PlayerPrefs.GetInt("cur_play_dungeon_index"));
+		Assert.True(menu.pages[0].activeSelf);
+		Assert.Equal(0, Data.playInfo_CoreDungeon.GetClearCountDungeon(3));
+		Assert.True(StandInHost.RunUntil(() => SkipDialog(pm) || InBattle(pm) && pm.curWave == 51, 20));
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
