@@ -11,17 +11,19 @@ public class RebirthTests : GameTest
 	static T Popup<T>() where T : ProgressNonButtonPopup => Object.FindObjectsOfType<T>().LastOrDefault();
 
 	// A run at stage 155 with 30 cubes gained; artifacts by index and level.
-	static ProgressManager Play(double gold, double cash, params (int index, int level)[] artifacts)
+	static ProgressManager Play(double gold, double cash, params (int index, int level)[] artifacts) => Play(155, gold, cash, artifacts);
+
+	static ProgressManager Play(int stage, double gold, double cash, params (int index, int level)[] artifacts)
 	{
 		ObscuredPrefs.SetDouble("cur_gained_cube", 30);
 		ObscuredPrefs.SetDouble("cur_has_gold", gold);
 		ObscuredPrefs.SetDouble("cur_has_cash", cash);
 		foreach (var (index, level) in artifacts) PlayerPrefs.SetInt($"oparts{index}_level", level);
 		PlayerPrefs.SetString("oparts_summoned_list", string.Join(",", artifacts.Where(a => a.index > 3).Select(a => a.index)));
-		PlayerPrefs.SetInt("cur_Main_stage", 155);
-		PlayerPrefs.SetInt("cur_play_dungeon_stage", 155);
-		PlayerPrefs.SetInt("Lastest_Main_Stage", 154);
-		PlayerPrefs.SetInt("Lastest_Main_Stage_ver3", 154);
+		PlayerPrefs.SetInt("cur_Main_stage", stage);
+		PlayerPrefs.SetInt("cur_play_dungeon_stage", stage);
+		PlayerPrefs.SetInt("Lastest_Main_Stage", stage - 1);
+		PlayerPrefs.SetInt("Lastest_Main_Stage_ver3", stage - 1);
 		for (int i = 0; i < 4; i++) PlayerPrefs.SetInt($"player{i}_level", 300);
 		Program.RegisterScenes();
 		StandInHost.LoadScene(GameScene.Name);
@@ -132,6 +134,22 @@ public class RebirthTests : GameTest
 		Assert.True(pm.timeScaleBuff.isTimeScaleBuffOn);
 		Assert.InRange(pm.timeScaleBuff.timeScaleBuffTime, 295f, 300f);
 		Assert.Equal(1, pm.curWave);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void NoRebirthUpToStage100OrInsideADungeon()
+	{
+		ProgressManager pm = Play(65, 1e6, 1000);
+		OpenRebirth(pm).yesButton.StandInClick();
+		Assert.Contains(Text(329), Object.FindObjectsOfType<ProgressToastMessageController>().Select(t => t.labelDesc.text));
+		Assert.All(Object.FindObjectsOfType<ProgressTwoButtonPopup>(), p => Assert.IsType<RebirthPopup>(p));   // no confirm
+
+		pm.EnterDungeon(3, 1);   // what the dungeon's enter answer calls
+		OpenRebirth(pm).transform.Find("PremiumButton").GetComponent<UIButton>().StandInClick();
+		Assert.Contains(Text(326), Object.FindObjectsOfType<ProgressToastMessageController>().Select(t => t.labelDesc.text));
+		Assert.Equal(1000, Data.curHasCash);
+		Assert.NotEqual(ProgressGameState.eAcending, pm.gameState);
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
