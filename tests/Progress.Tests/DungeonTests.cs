@@ -190,6 +190,13 @@ public class DungeonTests : GameTest
 		Assert.Equal(2, Data.playInfo_CoreDungeon.GetClearCountDungeon(3));
 		menu.ticketBox.transform.Find("BuyButton").GetComponent<UIButton>().StandInClick();
 		Assert.NotNull(Popup<BuyClearTicketPopup>());
+		ProgressPopupManager.instance.ClosePopupAll(true);
+
+		// entering it instead saves its third try at once
+		row.buttonEnter.StandInClick();
+		Popup<AskClearPopup>().enterButton.StandInClick();
+		Assert.Equal(3, pm.curDungeonIndex);
+		Assert.Equal(3, PlayerPrefs.GetInt("cur_play_event_dungeon_try_0"));
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
