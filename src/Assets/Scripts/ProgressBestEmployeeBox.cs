@@ -77,7 +77,7 @@ public class ProgressBestEmployeeBox : MonoBehaviour
 	  if (ProgressGlobalData.instance.FindHeroPacket (targetCharacter).hasCountBadge <= 0)
 			return;
 
-	  if (ProgressGlobalData.instance.curHasCash <= 0)
+	  if (ProgressGlobalData.instance.curHasCash < 30)
 			return;
 
 	  ProgressGlobalData.instance.FindHeroPacket (thisIndex).hasCountBadge++;

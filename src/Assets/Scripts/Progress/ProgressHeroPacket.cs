@@ -696,7 +696,7 @@ public class ProgressHeroPacket
 		int premiumSwordIndex = ProgressGlobalData.instance.GetHero_PremiumEquipLv(job, ProgressEquipType.Sword);
 		int premiumArmorIndex = ProgressGlobalData.instance.GetHero_PremiumEquipLv(job, ProgressEquipType.Armor);
 		
-		double premiumMakeWeaponPower = 1 + (ProgressGlobalData.instance.GetHero_PremiumMakeEquipPower(job, ProgressEquipType.Sword) * 0.01);
+		double premiumMakeWeaponPower = 1 + (ProgressGlobalData.instance.GetHero_PremiumMakeEquipPower(job, (ProgressEquipType)job) * 0.01);
 		double premiumMakeArmorPower = 1 + (ProgressGlobalData.instance.GetHero_PremiumMakeEquipPower(job, ProgressEquipType.Armor)* 0.01);
 		
 		double premiumWeaponPower = 1;

@@ -266,7 +266,7 @@ public class ProgressItemMenu : MonoBehaviour
         else if (openEquipType == ProgressEquipType.Acce)
         {
             invEquipClassLabel.text = string.Format("[FFAD23]{0} [-]{1}", ProgressStringSet.instance.GetString(player), ProgressStringSet.instance.GetString(18));
-            invEquipCountLabel.text = string.Format("{0}/{1}", ProgressGlobalData.instance.GetCountHasAcce().ToString(), packetInventoryHelmet.Count * 4);
+            invEquipCountLabel.text = string.Format("{0}/{1}", ProgressGlobalData.instance.GetCountHasAcce().ToString(), packetInventoryAcc.Count * 4);
         }
         else if (openEquipType == ProgressEquipType.Armor)
         {
@@ -397,6 +397,7 @@ public class ProgressItemMenu : MonoBehaviour
             else if (page == 3) { openEquipType = ProgressEquipType.Wands; }
         }
         AddEquipLevelUp(page, 1);
+        AddEquipLevelUp(page, 2);
         AddEquipLevelUp(page, 3);
 
         SetUI(page);

@@ -259,7 +259,7 @@ public class ProgressItemSlot : MonoBehaviour
         }
         if (level > 0)
         {
-            price = db.price_value + db.price_value * (level + 1);
+            price = db.price_value * (level + 1);
         }
 
         var discount = 0f;

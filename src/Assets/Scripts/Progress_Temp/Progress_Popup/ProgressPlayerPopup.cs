@@ -112,7 +112,7 @@ public class ProgressPlayerPopup : ProgressOneButtonPopup {
 
         var j = ProgressGlobalData.instance.GetHeroInfo(index);
         label_numberAttacks[(int)IndexStatus.eBase].text = NumberConverter.Convert(j.baseAttackPower);
-        label_numberHPs[(int)IndexStatus.eBase].text = NumberConverter.Convert(j.baseAttackPower);
+        label_numberHPs[(int)IndexStatus.eBase].text = NumberConverter.Convert(j.baseHP);
 
         label_numberAttacks[(int)IndexStatus.eEquip].text = string.Format("+{0}%", (j.makeWeaponTotalAttack * 100).ToString("0.##"));
         label_numberAttacks[(int)IndexStatus.eCostume].text = string.Format("+{0}%", ((j.costumeMyAttack * 100) - 100).ToString("0.##"));
