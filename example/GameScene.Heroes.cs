@@ -1,22 +1,16 @@
-// Scene_ProgressQuest's hero screens: the hero list (party level-up, ×10, auto skill), the equipment pages and
-// the badge / pet / company-skill page, with the box and popup prefabs they make.
+// Scene_ProgressQuest's hero screens: the party level-up buttons' game side, and the equipment pages (the heroes'
+// slots, helmets/accessories, mastery/elite/crafting boxes, costumes) with the box prefabs they make.
 using UnityEngine;
 
 public static partial class GameScene
 {
 	static void BuildHeroes(ProgressMainMenu menu, ProgressManager pm)
 	{
-		ProgressBaseMenu basic = menu.basicMenu;
-		basic.playerPopup = Resources.Load<GameObject>("Progress Player Popup");
-		basic.autoLevelUpPopupPrefab = Resources.Load<GameObject>("Progress Auto LevelUp Popup");
-		basic.basicGrid = TitleScene.Child(basic.gameObject, "basicGrid").AddComponent<UIGrid>();
-		// a second tap on the party button within 0.6 s shows the ×10 button for 4 s
-		HeroButton(basic.gameObject, "PartyLevelUp", pm.ClickLevelUP_Party, basic.AllLevelUp);
-		basic.allLevelUp10 = HeroButton(basic.gameObject, "PartyLevelUp10", pm.ClickLevelUP_Party10, basic.OnClickAllLevelup10);
-		basic.allLevelUp10.SetActive(false);
-		HeroButton(basic.gameObject, "AutoSkill", basic.OnClickAutoSkill);
+		// the hero list's party buttons (BuildShell) also level the party: once, and ×10
+		Transform heroes = menu.basicMenu.transform;
+		EventDelegate.Add(heroes.Find("AllLevelUp").GetComponent<UIButton>().onClick, pm.ClickLevelUP_Party);
+		EventDelegate.Add(heroes.Find("AllLevelUp10").GetComponent<UIButton>().onClick, pm.ClickLevelUP_Party10);
 
-		// the equipment pages: the heroes' slots, helmets/accessories, mastery/elite/crafting, costumes
 		ProgressItemMenu item = menu.itemMenu;
 		item.equipBoxPrefab = Resources.Load<GameObject>("Progress Item Box");
 		item.itemLevelupBoxPrefab = Resources.Load<GameObject>("Progress Item Levelup Box");
@@ -26,28 +20,12 @@ public static partial class GameScene
 		for (int i = 0; i < 4; i++)
 		{
 			item.itemPages[i] = TitleScene.Child(item.gameObject, pages[i], i == 0);
-			if (i > 0) HeroButton(item.itemPages[i], "Back", item.Close);
+			if (i > 0) EventDelegate.Add(TitleScene.Child(item.itemPages[i], "Back").AddComponent<UIButton>().onClick, item.Close);
 		}
 		item.invBasicGrid = TitleScene.Child(item.itemPages[0], "Grid").AddComponent<UIGrid>();
 		item.equipScroll = TitleScene.Child(item.itemPages[1], "Scroll").AddComponent<UIScrollView>();
 		item.invEquipGrid = TitleScene.Child(item.equipScroll.gameObject, "Grid").AddComponent<UIGrid>();
 		item.invLevelUpGrid = TitleScene.Child(item.itemPages[2], "Grid").AddComponent<UIGrid>();
 		item.invenCostumeGrid = TitleScene.Child(item.itemPages[3], "Grid").AddComponent<UIGrid>();
-
-		ProgressPetMenu pet = menu.petMenu;
-		pet.petBoxPrefab = Resources.Load<GameObject>("Progress Pet Box");
-		pet.skillPrefab = Resources.Load<GameObject>("Progress Company Skill Box");
-		pet.employeeBoxPrefab = Resources.Load<GameObject>("Progress Best Employee Box");
-		pet.petPopupPrefab = Resources.Load<GameObject>("Progress Pet Popup");
-		pet.petScrollView = TitleScene.Child(pet.gameObject, "Scroll").AddComponent<UIScrollView>();
-		pet.petGrid = TitleScene.Child(pet.petScrollView.gameObject, "Grid").AddComponent<UIGrid>();
-	}
-
-	static GameObject HeroButton(GameObject parent, string name, params EventDelegate.Callback[] onClick)
-	{
-		GameObject go = TitleScene.Child(parent, name);
-		UIButton button = go.AddComponent<UIButton>();
-		foreach (EventDelegate.Callback call in onClick) EventDelegate.Add(button.onClick, call);
-		return go;
 	}
 }
