@@ -47,6 +47,29 @@ public class HeroTests : HeroGameTest
 	}
 
 	[Fact]
+	public void AutoLevelUpLevelsThePartyWhileItsBuffRuns()
+	{
+		Save("cur_has_gold", 5000);
+		StartGame();
+		pm.gameState = ProgressGameState.eBattle;
+		StandInHost.RunSeconds(2f);
+		Assert.Equal(new[] { 1, 1, 1, 1 }, Levels);
+
+		ProgressBuffManager.instance.InsertBuff(5, 3f, 3f);	// the shop's auto level-up item, for 3 s
+		StandInHost.RunSeconds(1.1f);
+		int[] levels = Levels;
+		Assert.True(levels.Min() > 1);
+		Assert.True(levels.Max() - levels.Min() <= 1);	// the lowest level first, as long as the gold lasts
+		Assert.True(data.curHasGold < 5000);
+		StandInHost.RunSeconds(3f);
+		data.ChangeGold(1e6);	// the buff has ended: gold alone levels nobody
+		levels = Levels;
+		StandInHost.RunSeconds(2f);
+		Assert.Equal(levels, Levels);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
 	public void ADeadHeroIsRevivedForTenCrystals()
 	{
 		SaveInt("cur_play_dungeon_stage", 15);
