@@ -397,8 +397,8 @@ public class ProgressItemMenu : MonoBehaviour
             else if (page == 3) { openEquipType = ProgressEquipType.Wands; }
         }
         AddEquipLevelUp(page, 1);
-        AddEquipLevelUp(page, 2);
         AddEquipLevelUp(page, 3);
+        AddEquipLevelUp(page, 2);
 
         SetUI(page);
         RefreshAllButton();

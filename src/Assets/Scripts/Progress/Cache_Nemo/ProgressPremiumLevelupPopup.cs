@@ -48,6 +48,7 @@ public class ProgressPremiumLevelupPopup : ProgressTwoButtonPopup
             data.SetHero_PremiumEquipLv(player, equipType, level + 1);
             data.GetHeroInfo(player).RefreshRealtime();
             ProgressManager.instance.RefreshEquipPremium();
+            foreach (ProgressItemLevelup box in FindObjectsOfType<ProgressItemLevelup>()) box.Refresh();   // the elite box comes after the crafting box
             ProgressManager.instance.CalculateTapAttack();
         }
 
