@@ -103,6 +103,7 @@ public class ProgressCostumeBox : MonoBehaviour {
 
 	public void RefreshButton()
 	{
+		button.isEnabled = true;	// a bought costume's box may have been grayed while it still showed its price
 		if (boxType == BoxType.equip)
 		{
 			buyLabel.text = ProgressStringSet.instance.GetString(269);

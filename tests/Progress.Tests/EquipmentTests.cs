@@ -134,4 +134,135 @@ public class EquipmentTests : HeroGameTest
 		Assert.Contains(Text(274), Toasts);
 		Assert.Empty(StandInHost.Exceptions);
 	}
+	[Fact]
+	public void CraftingTakesNyancoOrCrystalsAndMaterialsAndTheCraftedLookCanBeWorn()
+	{
+		Save("cur_has_nyanco", 150);
+		Save("cur_has_cash", 500);
+		SaveInt("material1_count", 5);
+		SaveInt("material2_count", 6);
+		SaveInt("material5_count", 3);
+		StartGame();
+		OpenTab(7);
+		Tap(Slot(0, 0));
+		Tap(LevelBox(3).button);
+		var popup = Find<MakeEquipmentPopup>();
+		Assert.Equal("100", popup.nyancoPriceLabel.text);	// the first item not crafted yet is chosen
+		Assert.Equal("[ffffff]5/5[-]", popup.materialGrid.GetComponentInChildren<ProgressMaterialSlot>().countLabel.text);
+		double attack = data.GetHeroInfo(0).finalAttackPower;
+
+		Tap("By Nyanco");
+		Yes();
+		Assert.Contains(Text(509), Toasts);
+		Assert.Equal(new[] { 1 }, data.GetHeroInfo(0).makeWeaponList.Select(m => m.index));
+		Assert.Equal((50.0, 0), (data.curHasNyanco, data.GetMaterialCount(1)));
+		Assert.Equal((1, 1), (ObscuredPrefs.GetInt("player0_make_weapon_count"), ObscuredPrefs.GetInt("player0_make_weapon0_index")));
+
+		Assert.Equal("200", popup.nyancoPriceLabel.text);	// then the next one: 200 nyanco are too many
+		Tap("By Nyanco");
+		Yes();
+		Assert.Contains(Text(515), Toasts);
+		Assert.Single(data.GetHeroInfo(0).makeWeaponList);
+		Tap("By Crystal");
+		Yes();
+		Assert.Equal(2, data.GetHeroInfo(0).makeWeaponList.Count);
+		Assert.Equal((100.0, 1, 0), (data.curHasCash, data.GetMaterialCount(2), data.GetMaterialCount(5)));
+
+		Assert.False(popup.makeNyancoButton.isEnabled);	// the third needs materials not held
+		Assert.False(popup.makeCrystalButton.isEnabled);
+		var made = popup.equipmentGrid.GetComponentsInChildren<ProgressMakeWeaponBox>();
+		Assert.Equal(new[] { true, true, false }, made.Take(3).Select(b => b.isMaked));
+		Tap(made[1].button);	// wear the look of the second crafted sword
+		Assert.Equal(3, ObscuredPrefs.GetInt("player0_newEquipWeapon"));
+		Assert.StartsWith("Prefab_Sword03", pm.playerCharacters[0].objList_EquipWeapon.Last().name);
+		Assert.Equal(Text(489), made[1].buttonLabel.text);
+
+		Tap(popup.closeButton);	// the crafting box and the hero's attack show the +15%
+		Assert.Equal("+15%", LevelBox(3).numberLabel.text);
+		data.GetHeroInfo(0).RefreshRealtime();
+		Assert.Equal(attack * 1.15, data.GetHeroInfo(0).finalAttackPower, 6);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void HelmetsAndAccessoriesAreBoughtWithNyancoUpToFourAndEquippedWithTheirOptions()
+	{
+		Save("cur_has_nyanco", 1000);
+		SaveInt("inv_helmet2_count", 3);
+		for (int i = 1; i <= 3; i++) SaveInt("player" + i + "_equipHelmet", 2);
+		StartGame();
+		OpenTab(7);
+		Tap(Slot(0, 2));
+		ProgressItemBox Box(int index) => Find<ProgressItemBox>(b => b.currentIndex == index);
+		Assert.Equal("3/" + 4 * data.packetInventoryHelmet.Count, Find<ProgressItemMenu>().invEquipCountLabel.text);
+		Assert.Equal(ProgressItemBox.BoxType.buy, Box(1).boxType);
+		Assert.Equal("100", Box(1).resourceLabel.text);
+		Assert.Equal(ProgressItemBox.BoxType.buy, Box(2).boxType);	// all three worn by the others: a fourth may be bought
+		double hp = data.GetHeroInfo(0).finalHP;
+
+		Tap(Box(1).button);
+		Yes();
+		Assert.Equal(900, data.curHasNyanco);
+		Assert.Equal((1, 1), (ObscuredPrefs.GetInt("inv_helmet1_count"), ObscuredPrefs.GetInt("player0_equipHelmet")));
+		Assert.Equal(Text(67), Box(1).buttonLabel.text);
+		Assert.StartsWith("Prefab_Helmet01", pm.playerCharacters[0].parentHead.transform.Cast<Transform>().Single().name);
+		Assert.Equal(1.08, data.GetHeroInfo(0).equipEnchantHP, 9);	// +2% HP per helmet owned (four)
+		Assert.True(data.GetHeroInfo(0).finalHP > hp);
+
+		Tap(Box(1).button);	// unequip
+		Assert.Equal(0, data.GetHeroInfo(0).equipHelmet);
+		Assert.Equal(ProgressItemBox.BoxType.equip, Box(1).boxType);
+		Tap(Box(2).button);
+		Yes();
+		Assert.Equal((4, 2), (data.packetInventoryHelmet[1].count, data.GetHeroInfo(0).equipHelmet));
+		Assert.Equal(750, data.curHasNyanco);
+		pm.EquipmentBuy(0, ProgressEquipType.Helmet, 2, 150);	// four is the most
+		Assert.Empty(Object.FindObjectsOfType<ProgressTwoButtonPopup>());
+
+		Tap("UI Root/MainMenu/ItemMenu/Equip/Back");
+		Tap(Slot(0, 3));	// accessories: the Trainer Badge takes 10% off the level-up cost
+		Assert.Equal("0/" + 4 * data.packetInventoryAcc.Count, Find<ProgressItemMenu>().invEquipCountLabel.text);
+		Tap(Box(5).button);
+		Yes();
+		Assert.Equal(5, data.GetHeroInfo(0).equipAcc);
+		Assert.Equal(0.1f, data.GetHeroInfo(0).GetEquipEnchant_DiscountLvUPCost());
+		OpenTab(6);
+		Assert.Equal(NumberConverter.Convert(20 - 20 * (double)0.1f), Find<ProgressUnitLevelUpBox>(b => b.CharacterID == 0).labelLevelUpGold.text);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void CostumesAreBoughtWornAndTakenOffAndAllOwnedOnesCount()
+	{
+		Save("cur_has_nyanco", 600);
+		Save("cur_has_cash", 600);
+		StartGame();
+		OpenTab(7);
+		Tap(Slot(0, 4));
+		ProgressCostumeBox Box(int index) => Find<ProgressCostumeBox>(b => b.thisIndex == index);
+		Assert.Equal(ProgressCostumeBox.BoxType.buy, Box(1).boxType);
+		Assert.False(Box(2).button.isEnabled);	// 800 nyanco: too many
+		double attack = data.GetHeroInfo(0).finalAttackPower;
+
+		Tap(Box(1).button);	// 500 nyanco, then worn at once
+		Yes();
+		Assert.Equal(100, data.curHasNyanco);
+		Assert.Equal(1, data.GetHeroInfo(0).equipedCostumeID);
+		Assert.Equal((1, 1), (ObscuredPrefs.GetInt("has_costume1"), ObscuredPrefs.GetInt("player0_equipedCostumeID")));
+		Assert.Equal(ProgressCostumeBox.BoxType.unequip, Box(1).boxType);
+		Assert.Equal(0, pm.playerCharacters[0].curCostumeID);
+		Assert.Equal(attack * 1.1, data.GetHeroInfo(0).finalAttackPower, 6);	// Attack +10%
+
+		Tap(Box(1).button);	// off: the option stays, it counts for every costume owned
+		Assert.Equal((-1, -1), (data.GetHeroInfo(0).equipedCostumeID, pm.playerCharacters[0].curCostumeID));
+		Assert.Equal(ProgressCostumeBox.BoxType.equip, Box(1).boxType);
+		Assert.Equal(attack * 1.1, data.GetHeroInfo(0).finalAttackPower, 6);
+
+		Tap(Box(6).button);	// a crystal one: 500 crystals
+		Yes();
+		Assert.Equal(100, data.curHasCash);
+		Assert.Equal(6, data.GetHeroInfo(0).equipedCostumeID);
+		Assert.Equal(attack * 1.25, data.GetHeroInfo(0).finalAttackPower, 6);
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
