@@ -177,4 +177,33 @@ public class HeroTests : HeroGameTest
 		Assert.Null(ProgressPlayerModelInfoManager.instance.GetModelObject(1));
 		Assert.Empty(StandInHost.Exceptions);
 	}
+	[Fact]
+	public void ThePartyInfoPopupShowsThePartysFigures()
+	{
+		SaveInt("player0_level", 12);
+		SaveInt("player2_hasCountBadge", 4);
+		SaveInt("player1_make_weapon_count", 1);
+		SaveInt("player1_make_weapon0_index", 2);
+		SaveInt("inv_accessories3_count", 1);
+		SaveInt("pet3_level", 5);
+		SaveInt("cur_globalskill_lv_1", 2);
+		StartGame();
+		Tap("InfoButton");
+		var popup = Find<TeamInfoPopup>();
+		Assert.Equal(Text(10), popup.titleLabel.text);
+		Assert.Equal(new[] { "12", "1", "1", "1" }, popup.levelLabel.Select(l => l.text));
+		Assert.Equal("X 4", popup.bageLabel[2].text);
+		Assert.Equal(Enumerable.Range(0, 4).Select(i => NumberConverter.Convert(data.GetHeroInfo(i).finalAttackPower)), popup.atkLabel.Select(l => l.text));
+		Assert.Equal(NumberConverter.Convert(data.GetHeroInfo(3).finalHP), popup.hpLabel[3].text);
+		ProgressSlot[] Slots(Component grid) => grid.GetComponentsInChildren<ProgressSlot>();
+		Assert.Equal(new[] { false, true, false }, Slots(popup.weaponGrid[1]).Take(3).Select(s => s.bHas));	// Tucker's crafted spear
+		Assert.All(Slots(popup.weaponGrid[0]), s => Assert.False(s.bHas));
+		Assert.Equal(data.FindCostumeByJob(3).Count, Slots(popup.costumeGrid[3]).Length);
+		Assert.Equal(new[] { 3 }, Slots(popup.acceGrid).Where(s => s.bHas).Select(s => s.index));
+		Assert.Equal("Lv.5", Slots(popup.petGrid).Single(s => s.index == 3).levelLabel.text);
+		Assert.Equal("Lv.2", Slots(popup.globalSkillGrid).Single(s => s.index == 2).levelLabel.text);
+		Assert.Equal((data.playInfo_CoreDungeon.lastestClearMainStage_Version3 + 1).ToString("00"), popup.topStageLabel[1].text);
+		Assert.Equal("00", popup.rebirthTimeLabel[1].text);
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
