@@ -97,9 +97,20 @@ public class EquipmentTests : HeroGameTest
 	[Fact]
 	public void EliteLevelsAreBoughtWithCrystalsUpToEleven()
 	{
-		Save("cur_has_cash", 250);
+		Save("cur_has_cash", 250 + 550);
+		SaveInt("PremiumEquipLv_Armor_2", 10);
 		StartGame();
 		OpenTab(7);
+		Tap(Slot(2, 1));	// Nuri's armor at elite level 10: the last one costs 100 + 9 × 50
+		Assert.Equal("550", LevelBox(2).upgradeGoldLabel.text);
+		Tap(LevelBox(2).button);
+		Yes();
+		Assert.Equal(11, ObscuredPrefs.GetInt("PremiumEquipLv_Armor_2"));
+		Assert.Equal("Max", LevelBox(2).levelUpLabel.text);
+		Assert.False(LevelBox(2).button.isEnabled);
+		Assert.Equal(250, data.curHasCash);
+
+		Tap("UI Root/MainMenu/ItemMenu/LevelUp/Back");
 		Tap(Slot(1, 0));
 		var elite = LevelBox(2);
 		Assert.Equal("100", elite.upgradeGoldLabel.text);
@@ -125,13 +136,6 @@ public class EquipmentTests : HeroGameTest
 		Tap(elite.button);	// 150 crystals needed: the shop is offered
 		Assert.Equal(Text(175), Find<ProgressTwoButtonPopup>().titleLabel.text);
 		No();
-
-		data.SetHero_PremiumEquipLv(1, ProgressEquipType.Spear, 11);
-		elite.Refresh();
-		elite.RefreshButton();
-		Assert.Equal("Max", elite.levelUpLabel.text);
-		elite.OnClickLevelup();
-		Assert.Contains(Text(274), Toasts);
 		Assert.Empty(StandInHost.Exceptions);
 	}
 	[Fact]
