@@ -177,7 +177,7 @@ public class RewardServerTests : ServerTest
 		RankListPopup ranks = Popup<RankListPopup>();
 		string[] Board(UIGrid grid) => grid.GetComponentsInChildren<rank_box_controller>().Select(b => b.labelRank.text + " " + b.labelNickname.text + " " + b.labelScore.text).ToArray();
 		Assert.Equal(new[] { "1 P5 145", "2 P4 135", "3 P3 125", "4 Hero 120", "5 P2 115", "6 P1 105" }, Board(ranks.gridRanker));
-		Assert.Equal(new[] { "2 P4 135", "3 P3 125", "4 Hero 120", "5 P2 115" }, Board(ranks.gridMyRank));
+		Assert.Equal(new[] { "2 P4 135", "3 P3 125", "4 Hero 120", "5 P2 115", "6 P1 105" }, Board(ranks.gridMyRank));
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
