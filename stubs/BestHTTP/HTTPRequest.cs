@@ -65,10 +65,6 @@ namespace BestHTTP
 			Callback = callback;
 		}
 
-		public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
-
-		public void Abort() => abort.Cancel();
-
 		public HTTPRequest Send()
 		{
 			State = HTTPRequestStates.Processing;

@@ -17,7 +17,6 @@ public class EventDelegate
         [NonSerialized] object mValue;
 
         public Parameter() { }
-        public Parameter(UnityEngine.Object obj, string field) { this.obj = obj; this.field = field; }
         public Parameter(object val) { mValue = val; }
 
         public object value
@@ -37,15 +36,6 @@ public class EventDelegate
                 return null;
             }
             set { mValue = value; }
-        }
-
-        public Type type
-        {
-            get
-            {
-                if (mValue != null) return mValue.GetType();
-                return obj == null ? typeof(void) : obj.GetType();
-            }
         }
     }
 
@@ -68,7 +58,6 @@ public class EventDelegate
     public string methodName { get { return mMethodName; } set { mMethodName = value; mRawCallback = null; mCached = false; } }
     public Parameter[] parameters { get { if (!mCached) Cache(); return mParameters; } }
     public bool isValid { get { return mRawCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
-    public bool isEnabled { get { return mRawCallback != null || (mTarget != null && mTarget.enabled); } }
 
     void Set(MonoBehaviour target, string methodName)
     {
@@ -141,8 +130,6 @@ public class EventDelegate
         return true;
     }
 
-    public void Clear() { mTarget = null; mMethodName = null; mRawCallback = null; mParameters = null; mCached = false; mMethod = null; }
-
     public override bool Equals(object obj)
     {
         if (obj == null) return !isValid;
@@ -190,29 +177,6 @@ public class EventDelegate
         }
     }
 
-    public static bool IsValid(List<EventDelegate> list)
-    {
-        if (list == null) return false;
-        foreach (EventDelegate del in list) if (del != null && del.isValid) return true;
-        return false;
-    }
-
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return null;
-        EventDelegate del = new EventDelegate(callback);
-        list.Clear();
-        list.Add(del);
-        return del;
-    }
-
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list == null) return;
-        list.Clear();
-        list.Add(del);
-    }
-
     public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
 
     public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
@@ -241,21 +205,5 @@ public class EventDelegate
         copy.oneShot = oneShot;
         if (ev.mParameters != null && ev.mParameters.Length > 0) copy.mParameters = (Parameter[])ev.mParameters.Clone();
         list.Add(copy);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; ++i)
-            if (list[i] != null && list[i].Equals(callback)) { list.RemoveAt(i); return true; }
-        return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null) return false;
-        for (int i = 0; i < list.Count; ++i)
-            if (list[i] != null && list[i].Equals(ev)) { list.RemoveAt(i); return true; }
-        return false;
     }
 }

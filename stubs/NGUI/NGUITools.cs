@@ -41,11 +41,6 @@ public static class NGUITools
         return depth + 1;
     }
 
-    public static void SetActive(GameObject go, bool state)
-    {
-        if (go != null) go.SetActive(state);
-    }
-
     static void Attach(GameObject go, GameObject parent)
     {
         if (parent == null) return;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// A click runs onClick. NGUI's UIButtonColor part is folded in: the state (normal, hover, pressed, disabled) sets
-/// the target widget's colour at once (NGUI tweens it over `duration`) and swaps the sprite name.
+/// the target widget's colour at once (NGUI tweens it) and swaps the sprite name.
 public class UIButton : MonoBehaviour
 {
     public enum State { Normal, Hover, Pressed, Disabled }
@@ -17,7 +17,6 @@ public class UIButton : MonoBehaviour
     public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
     public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
     public Color disabledColor = Color.grey;
-    public float duration = 0.2f;
     public string hoverSprite;
     public string pressedSprite;
     public string disabledSprite;
@@ -28,8 +27,6 @@ public class UIButton : MonoBehaviour
     [System.NonSerialized] protected UISprite mSprite;
     [System.NonSerialized] protected Color mDefaultColor = Color.white;
     [System.NonSerialized] protected string mNormalSprite;
-
-    public State state { get { return mState; } set { SetState(value, false); } }
 
     public Color defaultColor
     {

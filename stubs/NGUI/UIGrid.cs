@@ -6,7 +6,7 @@ using UnityEngine;
 public class UIGrid : MonoBehaviour
 {
     public enum Arrangement { Horizontal, Vertical, CellSnap }
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
+    public enum Sorting { None, Alphabetic, Horizontal, Vertical }
 
     public Arrangement arrangement = Arrangement.Horizontal;
     public Sorting sorting = Sorting.None;

@@ -6,8 +6,8 @@ using UnityEngine;
 /// Reposition. Cell alignment and the table pivot are top-left.
 public class UITable : MonoBehaviour
 {
-    public enum Direction { Down, Up }
-    public enum Sorting { None, Alphabetic, Horizontal, Vertical, Custom }
+    public enum Direction { Down }
+    public enum Sorting { None, Alphabetic, Horizontal, Vertical }
 
     public int columns = 0;
     public Direction direction = Direction.Down;

@@ -14,7 +14,6 @@ public abstract class UITweener : MonoBehaviour
     public float delay = 0f;
     public float duration = 1f;
     public bool ignoreTimeScale = true;
-    public int tweenGroup = 0;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     [System.NonSerialized] bool mStarted;

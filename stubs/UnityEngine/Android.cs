@@ -15,16 +15,9 @@ namespace UnityEngine
             if (typeof(T).IsArray) return (T)(object)Array.CreateInstance(typeof(T).GetElementType(), 0);
             return default;
         }
-        public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) => Empty<T>();
-        public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) => Empty<T>();
         public T Get<T>(string fieldName) => Empty<T>();
-        public void Set<T>(string fieldName, T val) { }
         public T GetStatic<T>(string fieldName) => Empty<T>();
-        public void SetStatic<T>(string fieldName, T val) { }
-        public IntPtr GetRawObject() => IntPtr.Zero;
-        public IntPtr GetRawClass() => IntPtr.Zero;
         public void Dispose() { }
     }
 

@@ -6,31 +6,20 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
+    public enum AnimatorUpdateMode { UnscaledTime = 2 }
 
     public struct AnimatorStateInfo
     {
         internal string m_Name;
         internal float m_NormalizedTime, m_Length, m_Speed;
         public bool IsName(string name) => name != null && (name == m_Name || name == "Base Layer." + m_Name || (m_Name != null && name.EndsWith("." + m_Name)));
-        public bool IsTag(string tag) => false;
-        public float normalizedTime => m_NormalizedTime;
         public float length => m_Length;
-        public float speed => m_Speed;
-        public float speedMultiplier => 1f;
-        public bool loop => false;
-        public int fullPathHash => Animator.StringToHash("Base Layer." + m_Name);
-        public int shortNameHash => Animator.StringToHash(m_Name ?? "");
-        public int nameHash => fullPathHash;
-        public int tagHash => 0;
     }
 
     public sealed class Animator : Behaviour
     {
         static readonly List<WeakReference<Animator>> s_All = new List<WeakReference<Animator>>();
         readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-        readonly Dictionary<int, int> m_Ints = new Dictionary<int, int>();
         readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
         readonly Dictionary<int, string> m_HashNames = new Dictionary<int, string>();
         string m_State = "";
@@ -40,13 +29,7 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
         public AnimatorUpdateMode updateMode { get; set; }
-        public bool keepAnimatorControllerStateOnDisable { get; set; }
-        public bool isInitialized => true;
-        public int layerCount => 1;
-        public bool fireEvents { get; set; } = true;
 
         public static int StringToHash(string name)
         {
@@ -60,7 +43,6 @@ namespace UnityEngine
         int Hash(string name) { int h = StringToHash(name); m_HashNames[h] = name; return h; }
 
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
-        public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
         public void Play(string stateName, int layer, float normalizedTime)
         {
             stateName = stateName ?? "";
@@ -70,51 +52,12 @@ namespace UnityEngine
             else m_Time = normalizedTime;
             m_State = stateName;
         }
-        public void Play(int stateNameHash) => Play(stateNameHash, -1, float.NegativeInfinity);
-        public void Play(int stateNameHash, int layer) => Play(stateNameHash, layer, float.NegativeInfinity);
-        public void Play(int stateNameHash, int layer, float normalizedTime) => Play(m_HashNames.TryGetValue(stateNameHash, out var n) ? n : stateNameHash.ToString(), layer, normalizedTime);
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = float.NegativeInfinity)
-            => Play(stateName, layer, float.IsNegativeInfinity(fixedTime) ? fixedTime : fixedTime / StandInHost.AnimationLength(stateName));
-        public void CrossFade(string stateName, float normalizedTransitionDuration) => Play(stateName, -1, float.NegativeInfinity);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer) => Play(stateName, layer, float.NegativeInfinity);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) => Play(stateName, layer, normalizedTimeOffset);
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Play(stateHashName, layer, normalizedTimeOffset);
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration) => Play(stateName, -1, float.NegativeInfinity);
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer) => Play(stateName, layer, float.NegativeInfinity);
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer, float fixedTimeOffset) => Play(stateName, layer, float.NegativeInfinity);
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
             => new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = m_Time, m_Length = StandInHost.AnimationLength(m_State), m_Speed = speed };
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
-        public bool IsInTransition(int layerIndex) => false;
-        public bool HasState(int layerIndex, int stateID) => true;
-        public float GetLayerWeight(int layerIndex) => layerIndex == 0 ? 1f : 0f;
-        public void SetLayerWeight(int layerIndex, float weight) { }
-        public string GetLayerName(int layerIndex) => "Base Layer";
-        public int GetLayerIndex(string layerName) => layerName == "Base Layer" ? 0 : -1;
 
         public void SetFloat(string name, float value) => m_Floats[Hash(name)] = value;
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => m_Floats[Hash(name)] = value;
-        public void SetFloat(int id, float value) => m_Floats[id] = value;
-        public float GetFloat(string name) => GetFloat(Hash(name));
-        public float GetFloat(int id) => m_Floats.TryGetValue(id, out var v) ? v : 0f;
-        public void SetInteger(string name, int value) => m_Ints[Hash(name)] = value;
-        public void SetInteger(int id, int value) => m_Ints[id] = value;
-        public int GetInteger(string name) => GetInteger(Hash(name));
-        public int GetInteger(int id) => m_Ints.TryGetValue(id, out var v) ? v : 0;
         public void SetBool(string name, bool value) => m_Bools[Hash(name)] = value;
-        public void SetBool(int id, bool value) => m_Bools[id] = value;
-        public bool GetBool(string name) => GetBool(Hash(name));
-        public bool GetBool(int id) => m_Bools.TryGetValue(id, out var v) && v;
-        public void SetTrigger(string name) => m_Bools[Hash(name)] = true;
-        public void SetTrigger(int id) => m_Bools[id] = true;
-        public void ResetTrigger(string name) => m_Bools[Hash(name)] = false;
-        public void ResetTrigger(int id) => m_Bools[id] = false;
-
-        public void Rebind() { m_State = ""; m_Time = 0f; }
-        public void Update(float deltaTime) => Advance(deltaTime);
-        public void StopPlayback() { }
-        public void StartPlayback() { }
 
         void Advance(float dt)
         {

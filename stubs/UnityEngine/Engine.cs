@@ -34,7 +34,6 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) { if (!go.m_IsAsset) s_Objects.Add(go); }
         internal static IEnumerable<GameObject> SceneObjects() => s_Objects.Where(g => !g.m_Destroyed).ToArray();
-        internal static int RootIndex(Transform t) => s_Objects.Where(g => g.transform.parent == null).ToList().IndexOf(t.gameObject);
 
         // ---------------- reflection ----------------
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
@@ -385,13 +384,7 @@ namespace UnityEngine
         // ---------------- Invoke ----------------
         internal sealed class Invocation { public MonoBehaviour mb; public string name; public float due, rate; }
 
-        internal static void AddInvoke(MonoBehaviour mb, string name, float delay, float rate)
-        {
-            if (FindMethod(mb.GetType(), name, 0) == null) { Debug.LogError($"Trying to Invoke method: {mb.GetType().Name}.{name} couldn't be called."); return; }
-            s_Invokes.Add(new Invocation { mb = mb, name = name, due = Time.time + Mathf.Max(0f, delay), rate = rate });
-        }
         internal static void CancelInvoke(MonoBehaviour mb, string name) => s_Invokes.RemoveAll(i => i.mb == (object)mb && (name == null || i.name == name));
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => s_Invokes.Any(i => i.mb == (object)mb && (name == null || i.name == name));
 
         internal static void RunInvokes()
         {

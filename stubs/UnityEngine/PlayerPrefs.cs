@@ -7,8 +7,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception { public PlayerPrefsException(string error) : base(error) { } }
-
     public static class PlayerPrefs
     {
         sealed class Store
@@ -42,7 +40,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { lock (s_Lock) { var d = Data; d.i.Remove(key); d.f.Remove(key); d.s[key] = value ?? ""; } }
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) { lock (s_Lock) return Data.i.TryGetValue(key, out var v) ? v : defaultValue; }
-        public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float defaultValue) { lock (s_Lock) return Data.f.TryGetValue(key, out var v) ? v : defaultValue; }
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) { lock (s_Lock) return Data.s.TryGetValue(key, out var v) ? v : defaultValue; }

@@ -92,27 +92,5 @@ namespace UnityEngine
             blank.name = leaf;
             return blank;
         }
-
-        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).OfType<T>().ToArray();
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            string root = StandInHost.ResourcesPath;
-            if (root == null) return Array.Empty<Object>();
-            string dir = Path.Combine(root, (path ?? "").Trim('/'));
-            if (!Directory.Exists(dir)) return Array.Empty<Object>();
-            var names = new SortedSet<string>(StringComparer.Ordinal);
-            foreach (var f in Directory.GetFiles(dir))
-            {
-                string n = Path.GetFileName(f);
-                if (n.EndsWith(".prefab.json")) names.Add(n.Substring(0, n.Length - ".prefab.json".Length));
-                else if (s_TextExt.Contains(Path.GetExtension(n))) names.Add(Path.GetFileNameWithoutExtension(n));
-            }
-            string rel = (path ?? "").Trim('/');
-            return names.Select(n => Load((rel.Length > 0 ? rel + "/" : "") + n, systemTypeInstance)).Where(o => o != null && systemTypeInstance.IsInstanceOfType(o)).ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
 }

@@ -8,7 +8,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
@@ -16,14 +16,8 @@ namespace UnityEngine.SceneManagement
         internal int m_Index;
         public string name => m_Name;
         public int buildIndex => m_Index;
-        public string path => m_Name == null ? null : "Assets/Scenes/" + m_Name + ".unity";
-        public bool isLoaded => m_Name != null;
         public bool IsValid() => m_Name != null;
-        public int handle => m_Index + 1;
-        public int rootCount => GetRootGameObjects().Length;
-        public bool isDirty => false;
         public GameObject[] GetRootGameObjects() => Engine.SceneObjects().Where(g => g.transform.parent == null).ToArray();
-        public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
         public static bool operator ==(Scene a, Scene b) => a.m_Name == b.m_Name;
         public static bool operator !=(Scene a, Scene b) => a.m_Name != b.m_Name;
         public override bool Equals(object o) => o is Scene s && s == this;
@@ -40,28 +34,19 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => StandInHost.SceneNames.Count;
         public static Scene GetActiveScene() => s_Active;
-        public static bool SetActiveScene(Scene scene) => scene == s_Active;
-        public static Scene GetSceneAt(int index) => s_Active;
-        public static Scene GetSceneByName(string name) => name == s_Active.m_Name ? s_Active : default;
-        public static Scene GetSceneByBuildIndex(int index) => index == s_Active.m_Index ? s_Active : default;
 
         internal static int IndexOf(string name) => StandInHost.SceneNames.IndexOf(name);
         static string NameOf(int index) => index >= 0 && index < StandInHost.SceneNames.Count ? StandInHost.SceneNames[index] : null;
 
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(int sceneBuildIndex) => LoadScene(NameOf(sceneBuildIndex) ?? sceneBuildIndex.ToString(), LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(NameOf(sceneBuildIndex) ?? sceneBuildIndex.ToString(), mode);
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (!Check(sceneName)) return;
             s_Pending.Add(new Pending { name = sceneName, mode = mode, frame = -1 });
         }
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(NameOf(sceneBuildIndex) ?? sceneBuildIndex.ToString(), LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(NameOf(sceneBuildIndex) ?? sceneBuildIndex.ToString(), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             if (!Check(sceneName)) return null;
@@ -69,8 +54,6 @@ namespace UnityEngine.SceneManagement
             s_Pending.Add(new Pending { name = sceneName, mode = mode, op = op, frame = Time.frameCount });
             return op;
         }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadSceneAsync(scene.name);
 
         static bool Check(string name)
         {

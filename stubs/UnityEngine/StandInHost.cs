@@ -81,7 +81,6 @@ namespace UnityEngine
             Engine.Frame(deltaTime);
         }
         public static void RunFrames(int frames) { for (int i = 0; i < frames; i++) Step(FrameTime); }
-        public static void RunFrames(int frames, float deltaTime) { for (int i = 0; i < frames; i++) Step(deltaTime); }
         /// Runs frames of FrameTime until `seconds` of unscaled time have passed.
         public static void RunSeconds(float seconds)
         {
@@ -144,9 +143,6 @@ namespace UnityEngine
         public static void ReleaseKey(KeyCode key) => Input.s_Queue.Enqueue(() => Input.Release(key));
         /// Key down on the next frame, up on the frame after.
         public static void TapKey(KeyCode key) { PressKey(key); ReleaseKey(key); }
-        public static void SetMousePosition(Vector2 position) => Input.SetMouse(position);
-        public static void PressMouse(int button, Vector2 position) => Input.s_Queue.Enqueue(() => { Input.SetMouse(position); Input.Press(KeyCode.Mouse0 + button); });
-        public static void ReleaseMouse(int button) => Input.s_Queue.Enqueue(() => Input.Release(KeyCode.Mouse0 + button));
         /// The touches seen from the next frame on (until changed).
         public static void SetTouches(params Touch[] touches) => Input.s_Queue.Enqueue(() => Input.SetTouches(touches));
         /// One finger down (with mouse button 0) on the next frame, up on the frame after, gone after that.

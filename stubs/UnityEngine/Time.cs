@@ -10,18 +10,11 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static int captureFramerate { get; set; }
         public static float time => (float)(s_InFixed ? s_FixedTime : s_Time);
         public static float deltaTime => s_InFixed ? fixedDeltaTime : s_DeltaTime;
         public static float unscaledDeltaTime => s_Unscaled;
         public static float unscaledTime => (float)s_UnscaledTime;
-        public static float smoothDeltaTime => s_DeltaTime;
-        public static float fixedTime => (float)s_FixedTime;
-        public static float fixedUnscaledTime => (float)s_FixedTime;
         public static float realtimeSinceStartup => (float)s_Real;
-        public static double timeAsDouble => s_Time;
-        public static float timeSinceLevelLoad => (float)(s_Time - s_LevelLoadTime);
-        public static bool inFixedTimeStep => s_InFixed;
 
         internal static void Reset()
         {
