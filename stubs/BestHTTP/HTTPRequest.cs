@@ -53,9 +53,7 @@ namespace BestHTTP
 		public TimeSpan ConnectTimeout { get; set; } = TimeSpan.FromSeconds(20);
 		public object Tag { get; set; }
 		public HTTPRequestStates State { get; private set; }
-		public HTTPResponse Response { get; private set; }
 
-		readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		readonly CancellationTokenSource abort = new CancellationTokenSource();
 
 		public HTTPRequest(Uri uri, HTTPMethods methodType, OnRequestFinishedDelegate callback)
@@ -71,8 +69,6 @@ namespace BestHTTP
 			var message = new HttpRequestMessage(MethodType == HTTPMethods.Post ? HttpMethod.Post : HttpMethod.Get, Uri);
 			if (RawData != null)
 				message.Content = new ByteArrayContent(RawData);
-			else if (fields.Count > 0)
-				message.Content = new FormUrlEncodedContent(fields);
 			message.Options.Set(ConnectTimeoutKey, ConnectTimeout);
 			TimeSpan timeout = Timeout;
 			Task.Run(async () =>
@@ -106,7 +102,6 @@ namespace BestHTTP
 				}
 				UnityEngine.StandInHost.Post(() =>
 				{
-					Response = response;
 					State = state;
 					Callback?.Invoke(this, response);
 				});

@@ -13,7 +13,6 @@ public class EventDelegate
     {
         public UnityEngine.Object obj;
         public string field;
-        [NonSerialized] public Type expectedType = typeof(void);
         [NonSerialized] object mValue;
 
         public Parameter() { }
@@ -97,7 +96,6 @@ public class EventDelegate
             mParameters = new Parameter[info.Length];
             for (int i = 0; i < info.Length; ++i) mParameters[i] = new Parameter();
         }
-        for (int i = 0; i < info.Length; ++i) mParameters[i].expectedType = info[i].ParameterType;
     }
 
     MethodInfo FindMethod(Type type)

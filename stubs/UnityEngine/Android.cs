@@ -6,8 +6,7 @@ namespace UnityEngine
 {
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-        internal string className { get; }
+        public AndroidJavaObject(string className, params object[] args) { }
         static T Empty<T>()
         {
             if (typeof(T) == typeof(string)) return (T)(object)"";

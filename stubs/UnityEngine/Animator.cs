@@ -11,7 +11,7 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string m_Name;
-        internal float m_NormalizedTime, m_Length, m_Speed;
+        internal float m_Length;
         public bool IsName(string name) => name != null && (name == m_Name || name == "Base Layer." + m_Name || (m_Name != null && name.EndsWith("." + m_Name)));
         public float length => m_Length;
     }
@@ -19,9 +19,6 @@ namespace UnityEngine
     public sealed class Animator : Behaviour
     {
         static readonly List<WeakReference<Animator>> s_All = new List<WeakReference<Animator>>();
-        readonly Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-        readonly Dictionary<int, bool> m_Bools = new Dictionary<int, bool>();
-        readonly Dictionary<int, string> m_HashNames = new Dictionary<int, string>();
         string m_State = "";
         float m_Time;
 
@@ -30,17 +27,6 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
         public AnimatorUpdateMode updateMode { get; set; }
-
-        public static int StringToHash(string name)
-        {
-            unchecked
-            {
-                int h = (int)2166136261;
-                foreach (char c in name ?? "") h = (h ^ c) * 16777619;
-                return h;
-            }
-        }
-        int Hash(string name) { int h = StringToHash(name); m_HashNames[h] = name; return h; }
 
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
         public void Play(string stateName, int layer, float normalizedTime)
@@ -54,10 +40,10 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-            => new AnimatorStateInfo { m_Name = m_State, m_NormalizedTime = m_Time, m_Length = StandInHost.AnimationLength(m_State), m_Speed = speed };
+            => new AnimatorStateInfo { m_Name = m_State, m_Length = StandInHost.AnimationLength(m_State) };
 
-        public void SetFloat(string name, float value) => m_Floats[Hash(name)] = value;
-        public void SetBool(string name, bool value) => m_Bools[Hash(name)] = value;
+        public void SetFloat(string name, float value) { }
+        public void SetBool(string name, bool value) { }
 
         void Advance(float dt)
         {

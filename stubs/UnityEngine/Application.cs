@@ -14,7 +14,6 @@ namespace UnityEngine
     {
         English = 10, Japanese = 22, Korean = 23
     }
-    public enum ScreenOrientation { Portrait = 1 }
     public enum AndroidActivityIndicatorStyle { Large = 0 }
 
     public static class Application
@@ -57,23 +56,19 @@ namespace UnityEngine
         static int s_Width = 720, s_Height = 1280;
         internal static void Reset()
         {
-            s_Width = 720; s_Height = 1280; fullScreen = true; sleepTimeout = SleepTimeout.SystemSetting;
-            orientation = ScreenOrientation.Portrait;
+            s_Width = 720; s_Height = 1280; sleepTimeout = SleepTimeout.SystemSetting;
         }
         public static int width => s_Width;
         public static int height => s_Height;
-        public static bool fullScreen { get; set; } = true;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static Resolution currentResolution => new Resolution { width = s_Width, height = s_Height, refreshRate = 60 };
         public static Resolution[] resolutions => new[] { currentResolution };
-        public static void SetResolution(int width, int height, bool fullscreen) { s_Width = width; s_Height = height; fullScreen = fullscreen; }
+        public static void SetResolution(int width, int height, bool fullscreen) { s_Width = width; s_Height = height; }
     }
 
     public static class Handheld
     {
-        static int s_Style;
-        public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { s_Style = (int)style; }
+        public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
         public static void StartActivityIndicator() { }
         public static void StopActivityIndicator() { }
     }

@@ -22,20 +22,14 @@ namespace UnityEngine
         public override string ToString() => text;
     }
 
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+    public enum TextureFormat { RGB24 = 3 }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; set; } = 4;
-        public virtual int height { get; set; } = 4;
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
         public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { this.format = format; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
         public void Apply() { }
         public void ReadPixels(Rect source, int destX, int destY) { }
     }
@@ -44,17 +38,15 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
         public Material() { }
         public Material(Material source)
         {
             if (source == null) return;
             shader = source.shader; name = source.name;
-            foreach (var kv in source.m_Props) m_Props[kv.Key] = kv.Value;
         }
         public Shader shader { get; set; }
-        public void SetColor(string name, Color value) => m_Props[name] = value;
-        public void SetFloat(string name, float value) => m_Props[name] = value;
+        public void SetColor(string name, Color value) { }
+        public void SetFloat(string name, float value) { }
     }
 
     public class Font : Object

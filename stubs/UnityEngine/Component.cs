@@ -40,7 +40,7 @@ namespace UnityEngine
         internal Engine.Hooks m_Hooks => m_HooksCache ??= Engine.Hooks.Of(GetType());
 
         // ---- coroutines ----
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {
@@ -52,7 +52,7 @@ namespace UnityEngine
             }
             var args = m.GetParameters().Length == 1 ? new[] { value } : Array.Empty<object>();
             var e = (IEnumerator)m.Invoke(this, args);
-            return Engine.StartCoroutine(this, e, methodName);
+            return Engine.StartCoroutine(this, e);
         }
     }
 }

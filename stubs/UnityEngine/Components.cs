@@ -92,11 +92,9 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float time { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null; time = 0f; }
+        public void Play() { }
         public void PlayOneShot(AudioClip clip) { }
-        public void Pause() { isPlaying = false; }
+        public void Pause() { }
     }
 
     // ---------------- colliders (nothing collides headless) ----------------

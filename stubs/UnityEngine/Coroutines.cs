@@ -10,16 +10,14 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Root;
-        internal readonly string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;
         internal int m_WaitFrame;
         internal float m_WaitUntil;
         internal bool m_Done;
-        internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator root)
         {
-            m_Owner = owner; m_Root = root; m_MethodName = methodName; m_Stack.Push(root);
+            m_Owner = owner; m_Stack.Push(root);
         }
     }
 

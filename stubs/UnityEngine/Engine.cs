@@ -16,7 +16,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        static readonly List<Invocation> s_Invokes = new List<Invocation>();
         static readonly List<Object> s_PendingDestroy = new List<Object>();
         static readonly List<(Object obj, float time)> s_DelayedDestroy = new List<(Object, float)>();
         internal static bool s_InFrame;
@@ -27,7 +26,7 @@ namespace UnityEngine
         {
             foreach (var go in s_Objects.ToArray()) { go.m_Destroyed = true; foreach (var c in go.m_Components) c.m_Destroyed = true; }
             foreach (var mb in s_Behaviours) mb.m_Destroyed = true;
-            s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
+            s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear();
             s_PendingDestroy.Clear(); s_DelayedDestroy.Clear();
             s_BuildingAsset = 0; s_Defer = 0; s_InFrame = false;
         }
@@ -84,7 +83,7 @@ namespace UnityEngine
         {
             if (m == null) return;
             var r = Invoke(m, mb, Array.Empty<object>());
-            if (r is IEnumerator e) StartCoroutine(mb, e, null);
+            if (r is IEnumerator e) StartCoroutine(mb, e);
         }
 
         static readonly HashSet<string> s_Reported = new HashSet<string>();
@@ -245,7 +244,6 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopCoroutines(mb, _ => true);
-                CancelInvoke(mb, null);
                 s_Behaviours.RemoveRef(mb);
             }
         }
@@ -294,7 +292,7 @@ namespace UnityEngine
                     if (m == null) continue;
                     found = true;
                     var r = Invoke(m, mb, args);
-                    if (r is IEnumerator e) StartCoroutine(mb, e, name);
+                    if (r is IEnumerator e) StartCoroutine(mb, e);
                 }
             }
             if (!found && options == SendMessageOptions.RequireReceiver)
@@ -305,7 +303,7 @@ namespace UnityEngine
         // ---------------- coroutines ----------------
         internal enum Phase { Update, Fixed, EndOfFrame }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) { Debug.LogError("StartCoroutine: routine is null"); return null; }
             if (!Object.IsAlive(mb) || mb.gameObject == null || !mb.gameObject.activeInHierarchy)
@@ -313,7 +311,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the the game object '{mb?.name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine(mb, routine, methodName);
+            var co = new Coroutine(mb, routine);
             s_Coroutines.Add(co);
             Step(co);
             return co;
@@ -381,25 +379,6 @@ namespace UnityEngine
             }
         }
 
-        // ---------------- Invoke ----------------
-        internal sealed class Invocation { public MonoBehaviour mb; public string name; public float due, rate; }
-
-        internal static void CancelInvoke(MonoBehaviour mb, string name) => s_Invokes.RemoveAll(i => i.mb == (object)mb && (name == null || i.name == name));
-
-        internal static void RunInvokes()
-        {
-            foreach (var inv in s_Invokes.ToArray())
-            {
-                if (!s_Invokes.Contains(inv) || inv.due > Time.time) continue;
-                if (!Object.IsAlive(inv.mb)) { s_Invokes.Remove(inv); continue; }
-                if (inv.rate > 0f) inv.due += inv.rate;
-                else if (inv.rate == 0f) inv.due = Time.time + 1e-6f;
-                else s_Invokes.Remove(inv);
-                var m = FindMethod(inv.mb.GetType(), inv.name, 0);
-                if (m != null) Invoke(m, inv.mb, Array.Empty<object>());
-            }
-        }
-
         // ---------------- the frame ----------------
         static bool Runnable(MonoBehaviour mb) => !mb.m_Destroyed && mb.m_Started && mb.m_Enabled && mb.gameObject.activeInHierarchy;
 
@@ -424,7 +403,6 @@ namespace UnityEngine
                 Time.EndFixed();
 
                 foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Hooks.Update != null && Runnable(mb)) Call(mb, mb.m_Hooks.Update);
-                RunInvokes();
                 RunCoroutines(Phase.Update);
                 Animator.TickAll(Time.deltaTime);
                 foreach (var mb in s_Behaviours.ToArray()) if (mb.m_Hooks.LateUpdate != null && Runnable(mb)) Call(mb, mb.m_Hooks.LateUpdate);

@@ -4,9 +4,8 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random s_Rng = new System.Random(0);
-        static int s_Seed;
 
-        public static void InitState(int seed) { s_Seed = seed; s_Rng = new System.Random(seed); }
+        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
         internal static void Reset() => InitState(0);
 
         public static float Range(float min, float max) => min + (float)s_Rng.NextDouble() * (max - min);

@@ -90,7 +90,6 @@ namespace UnityEngine.SceneManagement
                 if (old.IsValid()) Raise(() => sceneUnloaded?.Invoke(old));
                 s_Active = new Scene { m_Name = name, m_Index = IndexOf(name) };
             }
-            Time.LevelLoaded();
             Engine.s_Defer++;
             try { StandInHost.s_Scenes[name](); }
             catch (Exception e) { Engine.ReportException(e); }

@@ -148,8 +148,8 @@ namespace UnityEngine
         /// One finger down (with mouse button 0) on the next frame, up on the frame after, gone after that.
         public static void Tap(Vector2 position)
         {
-            Input.s_Queue.Enqueue(() => { Input.SetTouches(new[] { new Touch { fingerId = 0, position = position, rawPosition = position, phase = TouchPhase.Began, tapCount = 1 } }); Input.SetMouse(position); Input.Press(KeyCode.Mouse0); });
-            Input.s_Queue.Enqueue(() => { Input.SetTouches(new[] { new Touch { fingerId = 0, position = position, rawPosition = position, phase = TouchPhase.Ended, tapCount = 1 } }); Input.Release(KeyCode.Mouse0); });
+            Input.s_Queue.Enqueue(() => { Input.SetTouches(new[] { new Touch { position = position, phase = TouchPhase.Began } }); Input.SetMouse(position); Input.Press(KeyCode.Mouse0); });
+            Input.s_Queue.Enqueue(() => { Input.SetTouches(new[] { new Touch { position = position, phase = TouchPhase.Ended } }); Input.Release(KeyCode.Mouse0); });
             Input.s_Queue.Enqueue(() => Input.SetTouches(null));
         }
     }

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static double s_Time, s_UnscaledTime, s_Real, s_FixedTime, s_LevelLoadTime;   // double: no drift over long runs
+        static double s_Time, s_UnscaledTime, s_Real, s_FixedTime;   // double: no drift over long runs
         static float s_DeltaTime, s_Unscaled;
         static bool s_InFixed;
         public static int frameCount { get; private set; }
@@ -18,7 +18,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_Time = s_UnscaledTime = s_Real = s_FixedTime = s_LevelLoadTime = 0;
+            s_Time = s_UnscaledTime = s_Real = s_FixedTime = 0;
             s_DeltaTime = s_Unscaled = 0f;
             frameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; s_InFixed = false;
         }
@@ -39,6 +39,5 @@ namespace UnityEngine
             return true;
         }
         internal static void EndFixed() { s_InFixed = false; }
-        internal static void LevelLoaded() { s_LevelLoadTime = s_Time; }
     }
 }
