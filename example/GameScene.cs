@@ -18,6 +18,7 @@ public static partial class GameScene
 
 		TutorialManager tutorial = new GameObject("TutorialManager").AddComponent<TutorialManager>();
 		ProgressUIManager ui = BuildUI();
+		BuildShop(ui);
 		ProgressManager pm = BuildGame(ui, tutorial, mainCamera);
 		new GameObject("Progress3DResourceManager").AddComponent<Progress3DResourceManager>();
 

@@ -396,10 +396,7 @@ public class ProgressShopBuyBox : ProgressShopItemBox
 			resourceSprite.spriteName = ProgressManager.instance.GetResourceIconName(2);
 			resourceLabel.text = $"{db.count_cash}";
 			buttonLabel.text = ProgressStringSet.instance.GetString(205);
-			if (ProgressGlobalData.instance.todayInfo.GetChargeCountGold() <= 0)
-			{
-				button.isEnabled = false;
-			}
+			button.isEnabled = ProgressGlobalData.instance.todayInfo.GetChargeCountGold() > 0;
 			break;
 		}
 		case ShopItemType.crystal:

@@ -715,7 +715,7 @@ public class ProgressManager : MonoBehaviour
         switch (prizeType)
         {
             case ProgressPrizeType.Gold://골드지급
-                double _nowReward = ProgressFomulaManager.calculateGainGoldDestroyMonster(curWave, false) * 500;
+                double _nowReward = ProgressFomulaManager.calculateGainGoldDestroyMonster(ProgressGlobalData.instance.playInfo_CoreDungeon.curMainStage, false) * 500;
                 ProgressGlobalData.instance.ChangeGold(_nowReward);
                 uiManager.AddedGold(ProgressGlobalData.instance.curHasGold, _nowReward);
 

@@ -1,0 +1,23 @@
+// Scene_ProgressQuest's shop part: the shop page's package tab (the menu's tabs open its other pages), the main screen's
+// package icons (the monthly one shakes while a reward waits; SetLimitPackage shows or hides the limited offer's) and the
+// row of buff icons the buff manager puts up.
+using UnityEngine;
+
+public static partial class GameScene
+{
+	static void BuildShop(ProgressUIManager ui)
+	{
+		GameObject root = ui.gameObject;
+		EventDelegate packages = new EventDelegate(ui.mainMenu.shop, "OpenShopPage");
+		packages.parameters[0] = new EventDelegate.Parameter(1);
+		EventDelegate.Add(TitleScene.Child(ui.mainMenu.shop.gameObject, "PackageTab").AddComponent<UIButton>().onClick, packages);
+		UIButton monthly = Button(root, "MonthlyPackage", ui, "OpenMonthPackagePopup");
+		ui.monthlyIconController = monthly.gameObject.AddComponent<MonthlyPackageIconController>();
+		ui.monthlyIconController.tweenIcon = monthly.gameObject.AddComponent<TweenScale>();
+		ui.monthlyIconController.tweenIcon.enabled = false;
+		Button(root, "SpecialPackage", ui, "OpenPackagePopup");
+		ui.limitObj = Button(root, "LimitPackage", ui, "OpenLimitPackagePopup").gameObject;
+		ui.parentBuffIcons = TitleScene.Child(root, "BuffIcons").AddComponent<UIGrid>();
+		ui.objBuffPrefab = Resources.Load<GameObject>("Progress Buff Icon");
+	}
+}
