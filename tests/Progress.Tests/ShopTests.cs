@@ -85,4 +85,130 @@ public class ShopTests : GameTest
 		Assert.Equal(5, Data.todayInfo.GetChargeCountGold());
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	static T Box<T>(int shopIndex) where T : ProgressShopItemBox => Boxes<T>().Single(b => b.thisIndex == shopIndex);
+
+	[Fact]
+	public void CrystalsAndPackagesForMoneyAreGrantedOnlyOnAPaidAnswerAndOnce()
+	{
+		Play(0);
+		Tab(11);
+		Tap(Box<ProgressShopBuyBox>(3).button);   // 300 crystals + 9
+		Top<ProgressTwoButtonPopup>().yesButton.StandInClick();
+		StandInHost.RunFrames(5);
+		Assert.Equal(new[] { "progress_shop_03" }, UM_InAppPurchaseManagerClient.Requested);
+		Assert.Equal(0, Data.curHasCash);   // the store did not answer "paid"
+
+		UM_InAppPurchaseManagerClient.StandInAnswerPaid(true);
+		Tap(Box<ProgressShopBuyBox>(3).button);
+		Top<ProgressTwoButtonPopup>().yesButton.StandInClick();
+		StandInHost.RunFrames(5);
+		Assert.Equal(309, Data.curHasCash);
+		Assert.Equal(309, ObscuredPrefs.GetDouble("cur_has_cash"));
+
+		// the package tab: the beginner packs (the list's last four) can be bought once
+		Tap(ProgressManager.instance.uiManager.mainMenu.shop.transform.Find("PackageTab"));
+		Assert.Equal(new[] { 9, 10, 21, 22, 23, 11, 12, 13, 14 }, Boxes<ProgressShopBuyBox>().Select(b => b.thisIndex));
+		Tap(Box<ProgressShopBuyBox>(11).button);
+		Top<ProgressTwoButtonPopup>().yesButton.StandInClick();
+		StandInHost.RunFrames(5);
+		Assert.Equal(509, Data.curHasCash);
+		Assert.Equal(50, Data.curHasNyanco);
+		Assert.True(ObscuredPrefs.GetBool("is_only_one_0"));
+		Tab(11); Tab(11);
+		Tap(ProgressManager.instance.uiManager.mainMenu.shop.transform.Find("PackageTab"));
+		Assert.DoesNotContain(Boxes<ProgressShopBuyBox>(), b => b.thisIndex == 11);
+		StandInHost.RunSeconds(1f);
+		Assert.Equal(509, Data.curHasCash);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	static T Popup<T>(string hudButton) where T : ProgressNonButtonPopup
+	{
+		Tap(ProgressManager.instance.uiManager.transform.Find(hudButton));
+		StandInHost.Step();   // the popup's Start fills its boxes
+		return Top<T>();
+	}
+
+	static void Close(ProgressOneButtonPopup popup) { popup.closeButton.StandInClick(); StandInHost.Step(); }
+
+	[Fact]
+	public void TheDailySpecialBoxAndTheLimitedPackageAreBoughtOnAPaidAnswerOnlyDailyAndOnce()
+	{
+		ProgressManager pm = Play(0);
+		ServerTime("2024-05-01", 1);
+		PackagePopup special = Popup<PackagePopup>("SpecialPackage");
+		Assert.Equal(new[] { "120", "240", "360", "480" }, special.packageboxList.Select(b => b.crystalCountLabel.text));
+		Tap(special.packageboxList[0].transform.Find("Buy"));
+		StandInHost.RunFrames(5);
+		Assert.Equal(0, Data.curHasCash);
+		Assert.False(Data.IsTodayBuyPackageBox(1));
+
+		UM_InAppPurchaseManagerClient.StandInAnswerPaid(true);
+		Tap(special.packageboxList[0].transform.Find("Buy"));   // 100 + 20 crystals, 50 nyanco, one item, 30 minutes of the premium buff
+		StandInHost.RunFrames(5);
+		Assert.Equal((120.0, 50.0, 1), (Data.curHasCash, Data.curHasNyanco, Data.packetShop.curHasItem[0]));
+		Assert.InRange(ProgressBuffManager.instance.GetRemainTime(9), 1790, 1800);
+		Assert.True(ObscuredPrefs.GetBool("TodayBuyPackageItem_1"));
+		Tap(special.packageboxList[0].transform.Find("Buy"));   // again today: refused before the store is asked
+		Assert.Equal(Text(487), Toast());
+		Assert.Equal(2, UM_InAppPurchaseManagerClient.Requested.Count);
+		Close(special);
+		Assert.Equal(Text(490), Popup<PackagePopup>("SpecialPackage").packageboxList[0].buyLabel.text);
+		Close(Top<PackagePopup>());
+		ServerTime("2024-05-02", 0);   // a new day opens it again
+		Assert.Equal(Text(65), Popup<PackagePopup>("SpecialPackage").packageboxList[0].buyLabel.text);
+		Close(Top<PackagePopup>());
+
+		// the limited package: 10 material boxes, 100 nyanco, 5 items, 60 minutes of speed, 120 more of the premium buff; once
+		LimitPackagePopup limited = Popup<LimitPackagePopup>("LimitPackage");
+		Tap(limited.packageboxList[0].transform.Find("Buy"));
+		StandInHost.RunFrames(5);
+		Assert.Equal((10, 150.0, 6), (Data.GetCountMaterialBox(), Data.curHasNyanco, Data.packetShop.curHasItem[0]));
+		Assert.Equal(3600, pm.timeScaleBuff.timeScaleBuffTime, 0);
+		Assert.InRange(ProgressBuffManager.instance.GetRemainTime(9), 8990, 9000);
+		Assert.True(ObscuredPrefs.GetBool("BuyLimitPackageBox_1"));
+		Close(limited);
+		limited = Popup<LimitPackagePopup>("LimitPackage");
+		Assert.False(limited.packageboxList[0].GetComponentInChildren<UIButton>().isEnabled);
+		Assert.Equal(Text(490), limited.packageboxList[0].buyLabel.text);
+		Assert.True(limited.packageboxList[1].GetComponentInChildren<UIButton>().isEnabled);
+		limited.packageboxList[0].OnClickBuy();   // the guard behind the disabled button
+		StandInHost.RunFrames(5);
+		Assert.Equal(3, UM_InAppPurchaseManagerClient.Requested.Count);
+		Assert.Equal(10, Data.GetCountMaterialBox());
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void AConsumableBoughtWithCrystalsRunsItsBuffWhenUsedAndItsCountDrops()
+	{
+		ProgressManager pm = Play(60);
+		Tab(10);   // items
+		Assert.Equal(new[] { 15, 16, 17, 18, 19, 20 }, Boxes<ProgressShopComsumeBox>().Select(b => b.thisIndex));
+		ProgressShopComsumeBox speed = Box<ProgressShopComsumeBox>(15);   // attack speed x2 for 30 minutes, 50 crystals
+		Tap(speed.transform.Find("Use"));   // none owned: nothing happens
+		Assert.Equal(0, ProgressBuffManager.instance.GetRemainTime(4));
+
+		Tap(speed.transform.Find("Buy"));
+		Top<ProgressTwoButtonPopup>().yesButton.StandInClick();
+		Assert.Equal(10, Data.curHasCash);
+		Assert.Equal("1", speed.countLabel.text);
+		Assert.Equal(1, ObscuredPrefs.GetInt("cur_has_consume_item_0"));
+		StandInHost.Step();
+		Tap(speed.transform.Find("Buy"));   // 10 crystals are not enough
+		Assert.Equal(Text(175), Top<ProgressTwoButtonPopup>().titleLabel.text);
+
+		Assert.Equal(1f, pm.GetPlayerAttackSpeed_ByBuff(0));
+		Tap(speed.transform.Find("Use"));
+		Assert.Equal("0", speed.countLabel.text);
+		Assert.Equal(0, ObscuredPrefs.GetInt("cur_has_consume_item_0"));
+		Assert.Equal(2f, pm.GetPlayerAttackSpeed_ByBuff(0));
+		ProgressBuffStateIconController icon = Assert.Single(pm.uiManager.parentBuffIcons.GetComponentsInChildren<ProgressBuffStateIconController>());
+		Assert.Equal(4, icon.index);
+		StandInHost.RunSeconds(2f);
+		Assert.Equal($"{Text(292)}\n29:57", speed.useButtonLabel.text);
+		Assert.InRange(ProgressBuffManager.instance.GetRemainTime(4), 1797, 1798.1);
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
