@@ -211,4 +211,83 @@ public class ShopTests : GameTest
 		Assert.InRange(ProgressBuffManager.instance.GetRemainTime(4), 1797, 1798.1);
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	[Fact]
+	public void WithNoVideoReadyTheFreeRewardIsGivenFromAPopupThenWaitsFifteenMinutes()
+	{
+		ProgressManager pm = Play(0, 5);
+		Tab(5);   // free crystals
+		ProgressShopAdBox[] boxes = Boxes<ProgressShopAdBox>();
+		Assert.Equal(new[] { 21, 20 }, boxes.Select(b => b.thisIndex));
+		ProgressShopAdBox gold = boxes[1], crystals = boxes[0];
+		double reward = ProgressFomulaManager.calculateGainGoldDestroyMonster(5) * 60;
+		Assert.Equal(NumberConverter.Convert(reward), gold.countLabel.text);
+
+		Tap(gold.transform.Find("View"));
+		ProgressOneButtonPopup offer = Top<ProgressOneButtonPopup>();
+		Assert.Equal(Text(529), offer.descLabel.text);
+		double before = Data.curHasGold;
+		offer.closeButton.StandInClick();
+		Assert.Equal(reward, Data.curHasGold - before, 6);
+		Assert.Equal(string.Format(Text(180), NumberConverter.Convert(reward)), Toast());
+		Assert.Equal(900, ObscuredPrefs.GetFloat("movie_left_time"));   // the 15 minutes started with the tap
+		StandInHost.Step();
+		Assert.Equal("14:59", gold.timeLabel.text);
+		Assert.True(gold.timeLabel.gameObject.activeSelf);
+		Tap(gold.transform.Find("View"));   // cooling down: nothing
+		Assert.Null(Top<ProgressOneButtonPopup>());
+
+		Tap(crystals.transform.Find("View"));   // AppLovin has no video either
+		Top<ProgressOneButtonPopup>().closeButton.StandInClick();
+		Assert.Equal(10, Data.curHasCash);
+		Assert.Equal(900, ObscuredPrefs.GetFloat("movie_left_time2"));
+		StandInHost.RunFrames(91, 10f);
+		Assert.False(Data.startMovieTime);
+		Assert.False(gold.timeLabel.gameObject.activeSelf);
+		Tap(gold.transform.Find("View"));   // ready again
+		Assert.NotNull(Top<ProgressOneButtonPopup>());
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void TheMonthlyPackageGivesItsDailyRewardOnEachNewLoginDayWhileItLasts()
+	{
+		Play(0);
+		MonthlyPackageManager monthly = Data.monthlyPackageManager;
+		ServerTime("2024-05-01", 1);
+		ProgressMonthPackageBox crystals = Popup<MonthPackagePopup>("MonthlyPackage").packageboxList[0];
+		Assert.Equal(ProgressMonthPackageBox.BoxType.buy, crystals.type);
+		Tap(crystals.button);
+		StandInHost.RunFrames(5);
+		Assert.Equal((0.0, 0), (Data.curHasCash, monthly.remainDateMonthlyCrystalPack));
+
+		UM_InAppPurchaseManagerClient.StandInAnswerPaid(true);
+		Tap(crystals.button);
+		StandInHost.RunFrames(5);   // 600 at once, then 100 a day for 29 days
+		Assert.Equal((600.0, 29), (Data.curHasCash, monthly.remainDateMonthlyCrystalPack));
+		crystals = Top<MonthPackagePopup>().packageboxList[0];   // the popup opened again
+		Assert.Equal(ProgressMonthPackageBox.BoxType.completeAndWaitNextDay, crystals.type);
+		Assert.Equal(Text(469), crystals.completeLabel.text);
+		Tap(crystals.button);
+		StandInHost.RunFrames(5);
+		Assert.Equal(600, Data.curHasCash);
+		Assert.Single(UM_InAppPurchaseManagerClient.Requested.Skip(1));
+
+		foreach (int day in new[] { 2, 30 })   // a login on the 2nd, the next on the 30th
+		{
+			ServerTime($"2024-05-{day:00}", 0);
+			crystals = Popup<MonthPackagePopup>("MonthlyPackage").packageboxList[0];
+			Assert.Equal(ProgressMonthPackageBox.BoxType.recive, crystals.type);
+			Assert.Equal(Text(460), crystals.completeLabel.text);
+			Tap(crystals.button);   // a login day's reward, whatever the gap before it
+			Assert.Equal(string.Format(Text(495), 100), Toast());
+			Close(Top<MonthPackagePopup>());
+		}
+		ServerTime("2024-05-31", 0);
+		Assert.Equal(800, Data.curHasCash);
+		Assert.Equal((0, 0), (monthly.remainDateMonthlyCrystalPack, monthly.remainRewardMonthlyCrystal));   // over after the 30th day
+		Assert.Equal(ProgressMonthPackageBox.BoxType.buy, Popup<MonthPackagePopup>("MonthlyPackage").packageboxList[0].type);
+		Assert.Equal(0, ObscuredPrefs.GetInt("remainDateMonthlyCrystalPack"));
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }

@@ -64,17 +64,16 @@ public class ProgressBillingManager : MonoBehaviour
         ProgressGlobalData data = ProgressGlobalData.instance;
         int index = db.index;
 
-        if (index == 28)
+        if (index >= 28 && index <= 30) // 월정액: 첫 보상을 바로 주고, 받기 때처럼 팝업을 다시 연다
         {
-            data.monthlyPackageManager.BuyPackage_Crystal();
-        }
-        else if (index == 29)
-        {
-            data.monthlyPackageManager.BuyPackage_Nyanco();
-        }
-        else if (index == 30)
-        {
-            data.monthlyPackageManager.BuyPackage_TotalPack();
+            if (index == 28)
+                data.monthlyPackageManager.BuyPackage_Crystal();
+            else if (index == 29)
+                data.monthlyPackageManager.BuyPackage_Nyanco();
+            else
+                data.monthlyPackageManager.BuyPackage_TotalPack();
+            ProgressPopupManager.instance.ClosePopupAll(true);
+            ProgressManager.instance.uiManager.OpenMonthPackagePopup();
         }
         else
         {
