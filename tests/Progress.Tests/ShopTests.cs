@@ -290,4 +290,47 @@ public class ShopTests : GameTest
 		Assert.Equal(0, ObscuredPrefs.GetInt("remainDateMonthlyCrystalPack"));
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	static ProgressMaterialShopBox[] MaterialShop()
+	{
+		ProgressManager.instance.uiManager.OpenMaterialPopup();
+		StandInHost.Step();
+		Tap(Top<MaterialPopup>().transform.Find("Buy Box"));
+		StandInHost.Step();
+		return Top<MaterialBuyPopup>().GetComponentsInChildren<ProgressMaterialShopBox>();
+	}
+
+	[Fact]
+	public void MaterialBoxesAreBoughtWithCrystalsOneATierADay()
+	{
+		Play(600);
+		ServerTime("2024-05-01", 1);
+		ProgressMaterialShopBox[] tiers = MaterialShop();
+		Assert.Equal(new[] { "1", "10", "20", "40" }, tiers.Select(t => t.labelCount.text));
+		Tap(tiers[0]);
+		Assert.Equal(string.Format(Text(431), 1, 50), Top<ProgressTwoButtonPopup>().descLabel.text);
+		Top<ProgressTwoButtonPopup>().yesButton.StandInClick();
+		Assert.Equal((550.0, 1), (Data.curHasCash, Data.GetCountMaterialBox()));
+		Assert.True(tiers[0].labelComplete.gameObject.activeSelf);
+		Assert.Equal("1", Top<MaterialBuyPopup>().labelCurrentRemainBox.text);
+		StandInHost.Step();
+		Tap(tiers[0]);   // this tier again today
+		Assert.Equal(Text(432), Toast());
+		Tap(tiers[1]);
+		Top<ProgressTwoButtonPopup>().yesButton.StandInClick();
+		Assert.Equal((50.0, 11), (Data.curHasCash, Data.GetCountMaterialBox()));
+		StandInHost.Step();
+		Tap(tiers[2]);   // 1000 crystals for 20: too few
+		Assert.Equal(Text(350), Toast());
+		Assert.True(ObscuredPrefs.GetBool("Shop_BuyMaterialBox_1"));
+
+		ProgressPopupManager.instance.ClosePopupAll(true);
+		ServerTime("2024-05-02", 0);   // a new day
+		tiers = MaterialShop();
+		Assert.False(tiers[0].labelComplete.gameObject.activeSelf);
+		Tap(tiers[0]);
+		Top<ProgressTwoButtonPopup>().yesButton.StandInClick();
+		Assert.Equal((0.0, 12), (Data.curHasCash, Data.GetCountMaterialBox()));
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
