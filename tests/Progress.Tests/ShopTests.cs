@@ -333,4 +333,39 @@ public class ShopTests : GameTest
 		Assert.Equal((0.0, 12), (Data.curHasCash, Data.GetCountMaterialBox()));
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	static CatsPopup Cats(ProgressManager pm)
+	{
+		Tap(pm.uiManager.transform.Find("OptionButton"));
+		Tap(pm.uiManager.optionMenu.transform.Find("CatSaveUs"));
+		StandInHost.Step();
+		return Top<CatsPopup>();
+	}
+
+	[Fact]
+	public void TheCrossPromotionSendsToTheStoreAndItsRewardIsOneHundredCrystalsOnce()
+	{
+		StandInHost.Platform = RuntimePlatform.Android;
+		ProgressManager pm = Play(0);
+		CatsPopup cats = Cats(pm);
+		Assert.Equal(Text(145), cats.yesLabel.text);   // the other game is not installed: "install"
+		cats.yesButton.StandInClick();
+		Assert.Equal("https://play.google.com/store/apps/details?id=com.ceo.zenrovex.catsaveus", Assert.Single(StandInHost.OpenedUrls));
+		StandInHost.Step();
+
+		// with it installed the yes button asks for the reward (the Android stand-in lists no installed apps: the same call here)
+		for (int i = 0; i < 2; i++)
+		{
+			new EventDelegate(Cats(pm), "OnClickReceiveCompensation").Execute();
+			ProgressNonButtonPopup answer = Top<ProgressNonButtonPopup>();
+			Assert.Equal(Text(131), answer.titleLabel.text);
+			Assert.StartsWith(Text(i == 0 ? 132 : 133), answer.descLabel.text);   // "paid", then "already paid"
+			if (answer is ProgressOneButtonPopup ok) ok.closeButton.StandInClick();
+			ProgressPopupManager.instance.ClosePopupAll(true);
+			StandInHost.Step();
+		}
+		Assert.Equal(100, Data.curHasCash);
+		Assert.False(ObscuredPrefs.GetBool("canRewardCats", true));
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
