@@ -368,4 +368,29 @@ public class ShopTests : GameTest
 		Assert.False(ObscuredPrefs.GetBool("canRewardCats", true));
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	[Fact]
+	public void ClearTicketsAreBoughtInOnesFivesAndTensWithCrystals()
+	{
+		ProgressManager pm = Play(380);
+		Tab(2);   // dungeons
+		ProgressClearTicketBox ticketBox = pm.uiManager.mainMenu.dungeonMenu.ticketBox;
+		Tap(ticketBox.transform.Find("BuyButton"));
+		StandInHost.Step();
+		ProgressBuyClearTicketBox[] boxes = Top<BuyClearTicketPopup>().grid.GetComponentsInChildren<ProgressBuyClearTicketBox>();
+		Assert.Equal(new[] { (1, "30"), (5, "120"), (10, "200") }, boxes.Select(b => (b.count, b.priceLabel.text)));
+		foreach (ProgressBuyClearTicketBox box in boxes)
+		{
+			Tap(box.buyButton);
+			Assert.Equal(string.Format(Text(455), box.count, box.priceLabel.text), Top<ProgressTwoButtonPopup>().descLabel.text);
+			Top<ProgressTwoButtonPopup>().yesButton.StandInClick();
+			StandInHost.Step();
+		}
+		Assert.Equal((30.0, 16.0), (Data.curHasCash, Data.curClearTicket));
+		Assert.Equal(16, ObscuredPrefs.GetDouble("cur_has_ticket"));
+		Assert.Equal("X 16", ticketBox.countLabel.text);
+		Tap(boxes[1].buyButton);   // 120 for five: too few crystals
+		Assert.Equal(Text(175), Top<ProgressTwoButtonPopup>().titleLabel.text);
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
