@@ -91,6 +91,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void CrystalsAndPackagesForMoneyAreGrantedOnlyOnAPaidAnswerAndOnce()
 	{
+		ObscuredPrefs.SetBool("has_costume6", true);
 		Play(0);
 		Tab(11);
 		Tap(Box<ProgressShopBuyBox>(3).button);   // 300 crystals + 9
@@ -118,8 +119,15 @@ public class ShopTests : GameTest
 		Tab(11); Tab(11);
 		Tap(ProgressManager.instance.uiManager.mainMenu.shop.transform.Find("PackageTab"));
 		Assert.DoesNotContain(Boxes<ProgressShopBuyBox>(), b => b.thisIndex == 11);
+
+		// the party pack when Nemo already has the party dress: the others get theirs, his 500 crystals come back
+		Tap(Box<ProgressShopBuyBox>(9).button);
+		Top<ProgressTwoButtonPopup>().yesButton.StandInClick();
+		StandInHost.RunFrames(5);
+		Assert.All(Enumerable.Range(0, 4), job => Assert.True(Data.FindHeroPacket(job).bHasCostumeByPrefabID(5)));
+		Assert.True(ObscuredPrefs.GetBool("has_costume406"));
 		StandInHost.RunSeconds(1f);
-		Assert.Equal(509, Data.curHasCash);
+		Assert.Equal(1009, Data.curHasCash);
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
