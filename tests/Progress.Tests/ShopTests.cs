@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using BestHTTP;
 using CodeStage.AntiCheat.ObscuredTypes;
