@@ -93,7 +93,9 @@ public static partial class GameScene
 		page.name = name;
 		page.SetActive(false);
 		page.AddComponent<UIPanel>();
-		EventDelegate.Add(page.AddComponent<TweenPosition>().onFinished, menu.OnInactiveFinished);
+		TweenPosition tween = page.AddComponent<TweenPosition>();
+		tween.duration = 0.3f;
+		EventDelegate.Add(tween.onFinished, menu.OnInactiveFinished);
 		menu.pages.Add(page);
 		return page.GetComponent<T>() != null ? page.GetComponent<T>() : page.AddComponent<T>();
 	}
@@ -104,6 +106,9 @@ public static partial class GameScene
 		GameObject go = TitleScene.Child(root, "Option", false);
 		ProgressOption option = go.AddComponent<ProgressOption>();
 		option.grid = TitleScene.Child(go, "Grid").AddComponent<UIGrid>();
+		option.privacyButtons = new[] { TitleScene.Child(go, "Riyoukiyaku"), TitleScene.Child(go, "Tokutei") };   // jp, iOS
+		option.couponPopupPrefab = Resources.Load<GameObject>("Progress Coupon Popup");
+		option.couponYTopPopupPrefab = Resources.Load<GameObject>("Progress YTop Coupon Popup");
 		GameObject button = Resources.Load<GameObject>("Progress Main Menu Button");
 		for (int i = 0; i < 13; i++) NGUITools.AddChild(option.grid.gameObject, button);
 		return go;
@@ -128,6 +133,7 @@ public static partial class GameScene
 		ProgressMainMenu menu = ui.mainMenu;
 		TweenPosition resources = menu.resourceTween = TitleScene.Child(menu.gameObject, "Resources").AddComponent<TweenPosition>();
 		menu.resourcePosition = resources.transform;
+		resources.duration = 0.3f;
 		EventDelegate.Add(resources.onFinished, menu.OnResourceFinished);
 
 		ProgressBaseMenu heroes = menu.basicMenu;
