@@ -112,7 +112,7 @@ public class ProgressGiftBox : MonoBehaviour
             {
                 itemIconSprite.atlas = ProgressManager.instance.GetAtlas( AtlasType.item_atlas );
                 xmlProgressEquipItems data = prizeType == ProgressPrizeType.Helmet ? ProgressGlobalData.instance.FindEquipItemInfo_Helmet( itemIndex ) :
-                    ( prizeType == ProgressPrizeType.Acce ? ProgressGlobalData.instance.FindEquipItemInfo_Helmet( itemIndex ) : null );
+                    ( prizeType == ProgressPrizeType.Acce ? ProgressGlobalData.instance.FindEquipItemInfo_Acce( itemIndex ) : null );
                 if( data != null )
                 {
                     titleLabel.text = data.name;

@@ -99,7 +99,7 @@ public class ProgressAttendSlot : MonoBehaviour
 			}
 			else if (prizeType == ProgressPrizeType.Acce)
 			{
-				item = ProgressGlobalData.instance.FindEquipItemInfo_Helmet((int)value);
+				item = ProgressGlobalData.instance.FindEquipItemInfo_Acce((int)value);
 			}
 
 			if (item != null)

@@ -521,7 +521,7 @@ public class ProgressOption : MonoBehaviour
                         }
                         else
                         {
-                            OpenPopup(_userinfo.nth, _userinfo.rewardtable);
+                            if(_userinfo.status == "ok") OpenPopup(_userinfo.nth, _userinfo.rewardtable);
                         }
                     }
                     break;

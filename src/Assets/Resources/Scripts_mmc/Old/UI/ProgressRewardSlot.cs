@@ -123,7 +123,7 @@ public class ProgressRewardSlot : MonoBehaviour {
             }
             else if (prizeType == ProgressPrizeType.Acce)
             {
-                tmpItem = ProgressGlobalData.instance.FindEquipItemInfo_Helmet((int)value);
+                tmpItem = ProgressGlobalData.instance.FindEquipItemInfo_Acce((int)value);
             }
 
             if (tmpItem != null)
