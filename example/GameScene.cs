@@ -16,6 +16,7 @@ public static partial class GameScene
 		TutorialManager tutorial = new GameObject("TutorialManager").AddComponent<TutorialManager>();
 		ProgressUIManager ui = BuildUI();
 		ProgressManager pm = BuildGame(ui, tutorial, mainCamera);
+		BuildRewards(ui);
 		new GameObject("Progress3DResourceManager").AddComponent<Progress3DResourceManager>();
 
 		foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
