@@ -1,5 +1,6 @@
 // Scene_ProgressQuest's reward parts: the HUD's daily-quest button is the daily icon that bounces while a quest
-// waits to be claimed (ProgressUIManager.objDailyIcon, tweenDailyIcon).
+// waits to be claimed (ProgressUIManager.objDailyIcon, tweenDailyIcon); a HUD button opens the nickname popup of the
+// ranking (OpenZenrovexRanking, whose "Change Icon" opens the profile icons).
 using UnityEngine;
 
 public static partial class GameScene
@@ -11,5 +12,6 @@ public static partial class GameScene
 		bounce.to = Vector3.one * 1.2f;
 		bounce.style = UITweener.Style.PingPong;
 		bounce.enabled = false;
+		Button(ui.gameObject, "ZenrovexRanking", ui, "OpenZenrovexRanking");
 	}
 }
