@@ -73,6 +73,53 @@ public class RewardTests : GameTest
 	}
 
 	[Fact]
+	public void DailyQuestsAreCountedByPlayAndClaimedOnceFromTheDailyPopup()
+	{
+		PlayerPrefs.SetInt("dailyQuest_Count", 2);	// yesterday's quests: 500 taps (499 done, 5000 gold), 5 bosses
+		PlayerPrefs.SetString("dailyQuest_Date", "2024-04-30");
+		PlayerPrefs.SetInt("dailQuest_info_index_0", 4);
+		PlayerPrefs.SetInt("dailQuest_info_value_0", 499);
+		PlayerPrefs.SetInt("dailQuest_info_index_1", 1);
+		ProgressManager pm = Play();
+		DailyQuestManager quests = Data.dailyQuestManager;
+		Assert.False(pm.uiManager.tweenDailyIcon.enabled);
+		StandInHost.Tap(new Vector2(360, 640));
+		StandInHost.RunSeconds(2);
+		Assert.Equal(500, quests.curListQuest[0].curCountValue);
+		Assert.Equal(500, PlayerPrefs.GetInt("dailQuest_info_value_0"));
+		Assert.True(pm.uiManager.tweenDailyIcon.enabled);	// the daily button bounces
+
+		Tap("DailyButton");
+		StandInHost.RunFrames(2);
+		ProgressDailyQuestBox[] boxes = Object.FindObjectsOfType<ProgressDailyQuestBox>();
+		Assert.Equal(2, boxes.Length);
+		ProgressDailyQuestBox taps = boxes.Single(b => b.nameLabel.text == quests.GetInfo(4).name), bosses = boxes.Single(b => b != taps);
+		Assert.Equal(("500/500", Text(304)), (taps.progressLabel.text, taps.takeLabel.text));
+		Assert.Equal(("0/5", Text(305)), (bosses.progressLabel.text, bosses.takeLabel.text));
+		Assert.False(bosses.takeButton.isEnabled);
+
+		double gold = Data.curHasGold;
+		taps.takeButton.StandInClick();
+		Assert.Equal(gold + 5000, Data.curHasGold);
+		Assert.Equal(Text(303), taps.takeLabel.text);
+		Assert.True(Toasted(Text(242)));
+		Assert.True(PlayerPrefs.GetInt("dailQuest_info_isTake_0") != 0);
+		taps.OnClickTakeReward();	// claimed once
+		bosses.OnClickTakeReward();	// not done: nothing
+		Assert.Equal(gold + 5000, Data.curHasGold);
+
+		Object.FindObjectOfType<DailyQuestPopup>().closeButton.StandInClick();	// closing drops the claimed quest
+		StandInHost.RunSeconds(2);
+		Assert.Equal(1, quests.curListQuest.Single().questIndex);
+		Assert.False(pm.uiManager.tweenDailyIcon.enabled);
+		Tap("DailyButton");
+		StandInHost.RunFrames(2);
+		Assert.Single(Object.FindObjectsOfType<ProgressDailyQuestBox>());
+		Assert.False(Object.FindObjectOfType<DailyQuestPopup>().labelNoQuest.enabled);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
 	public void AKilledMonsterBecomesKnownInTheBookAndItsFirstFindCrystalsAreClaimedOnce()
 	{
 		ProgressManager pm = Play();
