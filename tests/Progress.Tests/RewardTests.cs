@@ -33,6 +33,8 @@ public class RewardTests : GameTest
 	{
 		ObscuredPrefs.SetDouble("Achieve_tapcount_total", 4999);		// row 7: 5000 taps, 30 nyanco
 		ObscuredPrefs.SetDouble("Achieve_kill_monster_total", 999);	// row 5: 1000 monsters
+		PlayerPrefs.SetInt("player0_make_weapon_count", 1);			// row 9: one item made for Nemo, costume 7
+		PlayerPrefs.SetInt("player0_make_weapon0_index", 3);
 		ProgressManager pm = Play();
 		StandInHost.Tap(new Vector2(360, 640));
 		Assert.True(StandInHost.RunUntil(() => pm.curWave == 3, 60));	// the party kills the first wave
@@ -61,6 +63,9 @@ public class RewardTests : GameTest
 		Assert.Equal(nyanco + 30, Data.curHasNyanco);
 		Assert.Equal(nyanco + 30, ObscuredPrefs.GetDouble("cur_has_nyanco"));
 		Assert.Equal(Text(305), stage.labelState.text);
+		boxes.Single(b => b.index == 9).transform.Find("Take").GetComponent<UIButton>().StandInClick();
+		Assert.Equal(7, Data.FindHeroPacket(0).equipedCostumeID);	// the costume is Nemo's and he wears it
+		Assert.True(Data.FindHeroPacket(0).hasCostumeList.Single(c => c.index == 7).hasCostume);
 
 		pm.uiManager.GetComponentInChildren<AcheivementPopup>().closeButton.StandInClick();
 		StandInHost.RunFrames(2);
