@@ -4,14 +4,15 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// The reward jobs through the game scene: achievements, the monster book, the profile icon, the party balloons.
+// The reward jobs through the game scene: achievements, the monster book, the profile icon, the party balloons
+// (daily quests: DailyQuestTests, with the server's clock).
 public class RewardTests : GameTest
 {
 	static ProgressGlobalData Data => ProgressGlobalData.instance;
 	static string Text(int index) => ProgressStringSet.instance.GetString(index);
 
 	// The game scene on main stage 2 (pet 1 summoned: taps strike), run until its first wave stands in battle.
-	static ProgressManager Play()
+	internal static ProgressManager Play()
 	{
 		PlayerPrefs.SetInt("cur_play_dungeon_stage", 2);
 		PlayerPrefs.SetInt("cur_Main_stage", 2);
@@ -25,8 +26,8 @@ public class RewardTests : GameTest
 		return pm;
 	}
 
-	static void Tap(string button) => Program.FindButton(button).StandInClick();
-	static bool Toasted(string text) => Object.FindObjectsOfType<ProgressToastMessageController>().Any(t => t.labelDesc.text == text);
+	internal static void Tap(string button) => Program.FindButton(button).StandInClick();
+	internal static bool Toasted(string text) => Object.FindObjectsOfType<ProgressToastMessageController>().Any(t => t.labelDesc.text == text);
 
 	[Fact]
 	public void AchievementsCountTapsAndKillsAndAreClaimedOnceFromTheAchievementsPopup()
@@ -74,53 +75,6 @@ public class RewardTests : GameTest
 		Tap("UI Root/MainMenu/Tab/Grid/04");
 		StandInHost.RunFrames(2);
 		Assert.Equal(Text(303), Object.FindObjectsOfType<ProgressAchivementsBox>().Single(b => b.index == 7).labelState.text);
-		Assert.Empty(StandInHost.Exceptions);
-	}
-
-	[Fact]
-	public void DailyQuestsAreCountedByPlayAndClaimedOnceFromTheDailyPopup()
-	{
-		PlayerPrefs.SetInt("dailyQuest_Count", 2);	// yesterday's quests: 500 taps (499 done, 5000 gold), 5 bosses
-		PlayerPrefs.SetString("dailyQuest_Date", "2024-04-30");
-		PlayerPrefs.SetInt("dailQuest_info_index_0", 4);
-		PlayerPrefs.SetInt("dailQuest_info_value_0", 499);
-		PlayerPrefs.SetInt("dailQuest_info_index_1", 1);
-		ProgressManager pm = Play();
-		DailyQuestManager quests = Data.dailyQuestManager;
-		Assert.False(pm.uiManager.tweenDailyIcon.enabled);
-		StandInHost.Tap(new Vector2(360, 640));
-		StandInHost.RunSeconds(2);
-		Assert.Equal(500, quests.curListQuest[0].curCountValue);
-		Assert.Equal(500, PlayerPrefs.GetInt("dailQuest_info_value_0"));
-		Assert.True(pm.uiManager.tweenDailyIcon.enabled);	// the daily button bounces
-
-		Tap("DailyButton");
-		StandInHost.RunFrames(2);
-		ProgressDailyQuestBox[] boxes = Object.FindObjectsOfType<ProgressDailyQuestBox>();
-		Assert.Equal(2, boxes.Length);
-		ProgressDailyQuestBox taps = boxes.Single(b => b.nameLabel.text == quests.GetInfo(4).name), bosses = boxes.Single(b => b != taps);
-		Assert.Equal(("500/500", Text(304)), (taps.progressLabel.text, taps.takeLabel.text));
-		Assert.Equal(("0/5", Text(305)), (bosses.progressLabel.text, bosses.takeLabel.text));
-		Assert.False(bosses.takeButton.isEnabled);
-
-		double gold = Data.curHasGold;
-		taps.takeButton.StandInClick();
-		Assert.Equal(gold + 5000, Data.curHasGold);
-		Assert.Equal(Text(303), taps.takeLabel.text);
-		Assert.True(Toasted(Text(242)));
-		Assert.True(PlayerPrefs.GetInt("dailQuest_info_isTake_0") != 0);
-		taps.OnClickTakeReward();	// claimed once
-		bosses.OnClickTakeReward();	// not done: nothing
-		Assert.Equal(gold + 5000, Data.curHasGold);
-
-		Object.FindObjectOfType<DailyQuestPopup>().closeButton.StandInClick();	// closing drops the claimed quest
-		StandInHost.RunSeconds(2);
-		Assert.Equal(1, quests.curListQuest.Single().questIndex);
-		Assert.False(pm.uiManager.tweenDailyIcon.enabled);
-		Tap("DailyButton");
-		StandInHost.RunFrames(2);
-		Assert.Single(Object.FindObjectsOfType<ProgressDailyQuestBox>());
-		Assert.False(Object.FindObjectOfType<DailyQuestPopup>().labelNoQuest.enabled);
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
