@@ -193,4 +193,24 @@ public class RewardTests : GameTest
 		Assert.True(StandInHost.RunUntil(() => balloons.balloonControllers.Any(b => b.gameObject.activeSelf), 30));
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	[Fact]
+	public void AnAccessoryPrizeShowsTheAccessoryNotTheHelmetOfTheSameIndex()
+	{
+		Program.RegisterScenes();
+		StandInHost.LoadScene(GameScene.Name);
+		StandInHost.Step();
+		GameObject ui = ProgressManager.instance.uiManager.gameObject;
+		var attend = NGUITools.AddChild(ui, Resources.Load<GameObject>("Progress Attend Slot")).GetComponent<ProgressAttendSlot>();
+		attend.Set(ProgressPrizeType.Acce, 1);
+		var mail = NGUITools.AddChild(ui, Resources.Load<GameObject>("Progress Gift Box")).GetComponent<ProgressGiftBox>();
+		mail.Init(1, ((int)ProgressPrizeType.Acce).ToString(), "gift", "1", null, null, "");
+		var reward = new GameObject("Reward").AddComponent<ProgressRewardSlot>();
+		StandInHost.FillBlankReferences(reward.gameObject);
+		reward.Set(ProgressPrizeType.Acce, 1, false);
+		string icon = "Img_UI_" + Data.FindEquipItemInfo_Acce(1).prefab_name;
+		Assert.Equal(new[] { icon, icon, icon }, new[] { attend.iconSprite.spriteName, mail.itemIconSprite.spriteName, reward.iconSprite.spriteName });
+		Assert.Equal(Data.FindEquipItemInfo_Acce(1).name, mail.titleLabel.text);
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }

@@ -4,12 +4,12 @@ using UnityEngine;
 using Xunit;
 using static RewardTests;
 
-// Daily quests through the game scene, given out by the server's date.
-public class DailyQuestTests : ServerTest
+// The reward parts that the server answers: daily quests given out by the server's date, an attendance refused.
+public class RewardsWithServerTests : ServerTest
 {
 	DateTime now = new DateTime(2024, 5, 1, 23, 59, 0);
 
-	public DailyQuestTests() { server.Clock = () => now; }
+	public RewardsWithServerTests() { server.Clock = () => now; }
 
 	static string Text(int index) => ProgressStringSet.instance.GetString(index);
 
@@ -68,6 +68,26 @@ public class DailyQuestTests : ServerTest
 		Tap("DailyButton");
 		StandInHost.RunFrames(2);
 		Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<ProgressDailyQuestBox>().Length);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void AnAttendanceTheServerRefusesOpensNoCalendarAndCanBeAskedAgain()
+	{
+		Program.RegisterScenes();
+		StandInHost.LoadScene(GameScene.Name);
+		StandInHost.Step();
+		Answered();	// the attendance the game asks once at start
+		UnityEngine.Object.FindObjectOfType<AttendPopup>()?.GetComponent<ProgressNonButtonPopup>().onClose();
+		ProgressUserAccountManager.instance.userid = "nobody";	// a user the server does not know: "error"
+		ProgressOption option = ProgressManager.instance.uiManager.optionMenu.GetComponent<ProgressOption>();
+		int asked = server.CountReceived("PROGRESS_USER_LOGIN");
+		option.OnClickAttend();
+		Answered();
+		Assert.Null(UnityEngine.Object.FindObjectOfType<AttendPopup>());
+		option.OnClickAttend();
+		Answered();
+		Assert.Equal(asked + 2, server.CountReceived("PROGRESS_USER_LOGIN"));
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
