@@ -19,6 +19,7 @@ public static partial class GameScene
 		TutorialManager tutorial = new GameObject("TutorialManager").AddComponent<TutorialManager>();
 		ProgressUIManager ui = BuildUI();
 		ProgressManager pm = BuildGame(ui, tutorial, mainCamera);
+		BuildHeroes(ui.mainMenu, pm);
 		BuildRewards(ui);
 		new GameObject("ProgressGCM").AddComponent<ProgressGCM>();	// push registration
 
