@@ -1,6 +1,5 @@
-// Scene_ProgressQuest's shop part: the shop page's package tab (the menu's tabs open its other pages), the main screen's
-// package icons (the monthly one shakes while a reward waits; SetLimitPackage shows or hides the limited offer's) and the
-// row of buff icons the buff manager puts up.
+// Scene_ProgressQuest's shop part: the shop page's package tab (the menu's tabs open its other pages) and the main screen's
+// package icons (the monthly one shakes while a reward waits; SetLimitPackage shows or hides the limited offer's).
 using UnityEngine;
 
 public static partial class GameScene
@@ -17,7 +16,5 @@ public static partial class GameScene
 		ui.monthlyIconController.tweenIcon.enabled = false;
 		Button(root, "SpecialPackage", ui, "OpenPackagePopup");
 		ui.limitObj = Button(root, "LimitPackage", ui, "OpenLimitPackagePopup").gameObject;
-		ui.parentBuffIcons = TitleScene.Child(root, "BuffIcons").AddComponent<UIGrid>();
-		ui.objBuffPrefab = Resources.Load<GameObject>("Progress Buff Icon");
 	}
 }
