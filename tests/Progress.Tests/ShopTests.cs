@@ -377,9 +377,14 @@ public class ShopTests : GameTest
 	}
 
 	[Fact]
-	public void ClearTicketsAreBoughtInOnesFivesAndTensWithCrystals()
+	public void ClearTicketsAreBoughtInOnesFivesAndTensWithCrystalsAndOneSweepsAClearedDungeon()
 	{
-		ProgressManager pm = Play(380);
+		PlayerPrefs.SetInt("cur_play_event_dungeon_count", 1);   // dungeon 3 (open from stage 50) entered and cleared once
+		PlayerPrefs.SetInt("cur_play_event_dungeon_index_0", 3);
+		PlayerPrefs.SetInt("cur_play_event_dungeon_try_0", 1);
+		PlayerPrefs.SetInt("cur_play_event_dungeon_clear_0", 1);
+		PlayerPrefs.SetInt("Lastest_Main_Stage", 59);
+		ProgressManager pm = Play(380, 60);
 		Tab(2);   // dungeons
 		ProgressClearTicketBox ticketBox = pm.uiManager.mainMenu.dungeonMenu.ticketBox;
 		Tap(ticketBox.transform.Find("BuyButton"));
@@ -398,6 +403,16 @@ public class ShopTests : GameTest
 		Assert.Equal("X 16", ticketBox.countLabel.text);
 		Tap(boxes[1].buyButton);   // 120 for five: too few crystals
 		Assert.Equal(Text(175), Top<ProgressTwoButtonPopup>().titleLabel.text);
+		ProgressPopupManager.instance.ClosePopupAll(true);
+		StandInHost.Step();
+
+		ProgressDungeonInfo dungeon = pm.uiManager.mainMenu.dungeonMenu.GetComponentsInChildren<ProgressDungeonInfo>().Single(d => d.thisIndex == 3);
+		Tap(dungeon.buttonEnter);
+		Tap(Top<AskClearPopup>().useClearButton);
+		Assert.NotNull(Top<ProgressDungeonClearPopup>());
+		Assert.Equal(15, Data.curClearTicket);
+		Assert.Equal("X 15", ticketBox.countLabel.text);
+		Assert.Equal(2, Data.playInfo_CoreDungeon.GetClearCountDungeon(3));
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
