@@ -35,6 +35,7 @@ public static partial class GameScene
 		pm.dialogManager = BuildDialog(ui.gameObject);
 		pm.pivotCamera = mainCamera.target = new GameObject("CameraPivot").transform;
 		BuildBattle(pm, mainCamera, ui);
+		BuildExtras(pm, ui);
 		// the heroes' chat balloons, shown on the UI over each hero
 		ProgressBalloonManager balloons = new GameObject("ProgressBalloonManager").AddComponent<ProgressBalloonManager>();
 		balloons.ui = ui.gameObject;

@@ -492,7 +492,7 @@ public class ProgressUIManager : MonoBehaviour
 	}
 	public void SetBuffIcon(int _type, float _curTime, float _maxTime)
 	{
-		string text = string.Empty;
+		string text = ProgressGlobalData.instance.FindBuffIconInfo(_type).icon_name;
 		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.objBuffPrefab);
 		gameObject.GetComponent<ProgressBuffStateIconController>().SetBuffState(text, _type, _curTime, _maxTime);
 		gameObject.transform.parent = this.parentBuffIcons.transform;

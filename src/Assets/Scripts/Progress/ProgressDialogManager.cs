@@ -16,6 +16,8 @@ public class ProgressDialogManager : MonoBehaviour
 	public UILabel labelDesc;
 	public UISprite spritePortraitLeft;
 	public UISprite spritePortraitRight;
+	public ProgressEmotionController emotionLeft;	// 말하는 쪽 초상화 위의 감정 말풍선 (emotion 열: ProgressEmotion)
+	public ProgressEmotionController emotionRight;
 
 	const string STORY_TABLE = "progressStoryData";
 	const string TUTORIAL_TYPE = "tutorial";
@@ -214,6 +216,9 @@ public class ProgressDialogManager : MonoBehaviour
 		}
 		speakerSprite.color = Color.white;
 		otherSprite.color = Color.gray;
+
+		(isRight ? emotionRight : emotionLeft).SetEmotion((ProgressEmotion)line.emotion);
+		(isRight ? emotionLeft : emotionRight).HideEmotion();
 	}
 
 	void EndDialog()
