@@ -101,4 +101,150 @@ public class ExtrasTests : GameTest
 		Assert.Equal(1, pm.GetCompanySkill_CriticalRate());
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	// A restart: quit (the prefs are written), then a new start of the game scene.
+	static ProgressManager Restart(int stage, int cleared = -1)
+	{
+		Program.Quit();
+		StandInHost.Reset();
+		return Play(stage, cleared);
+	}
+
+	static double Gold(int stage) => ProgressFomulaManager.calculateGainGoldDestroyMonster(stage, false);
+
+	[Fact]
+	public void ATapWithTheTapPetHitsTheFirstLiveMonsterAndCountsWithoutAPetATapDoesNothing()
+	{
+		ProgressManager pm = Play(2);
+		ProgressMonsterController first = Monsters(pm)[0];
+		double hp = first.curHP;
+		StandInHost.Tap(new Vector2(300, 600));
+		StandInHost.RunFrames(3);
+		Assert.Equal(hp, first.curHP);
+		Assert.Equal(0, Data.playingInfomation.totalTabCount);
+
+		PlayerPrefs.SetInt("pet1_level", 1);
+		PlayerPrefs.SetInt("cur_summoned_pet", 1);
+		pm = Restart(2);
+		double tap = pm.totalHeroAttack * 0.1;   // the corgi's passive: 10 % of the party's attack at level 1
+		Assert.Equal(tap, pm.tapAttack_PerOne, 6);
+		Monsters(pm)[0].curHP = 0;               // the first monster is down: the tap goes to the next
+		first = Monsters(pm)[1];
+		hp = first.curHP;
+		StandInHost.Tap(new Vector2(300, 600));
+		StandInHost.Step();
+		Assert.InRange(hp - first.curHP, tap * 0.9, tap * 2.2);   // ±10 %, or a double critical
+		Assert.Equal(1, Data.playingInfomation.totalTabCount);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void TheGoldUFOFliesInAfter90SecondsAndTenTapsOnItPayGoldByItsSpeed()
+	{
+		ProgressManager pm = Play(11);
+		StandInHost.FrameTime = 0.1f;
+		ProgressUFOGiftController ufo = pm.giftControllerGold;
+		StandInHost.RunSeconds(88f);
+		Assert.False(ufo.gameObject.activeSelf);
+		Assert.True(StandInHost.RunUntil(() => ufo.gameObject.activeSelf, 3));
+
+		double gold = Data.curHasGold;
+		double expected = Gold(Data.playInfo_CoreDungeon.curMainStage) * new[] { 15, 20, 30 }[ufo.speedType - 1];
+		for (int i = 0; i < 9; i++) ufo.GetComponent<UIButton>().StandInClick();
+		Assert.Equal(gold, Data.curHasGold);
+		Assert.Equal(0.1f, ufo.sliderHPGauge.value, 3);
+		ufo.GetComponent<UIButton>().StandInClick();
+		Assert.Equal(gold + expected, Data.curHasGold, 6);
+		Assert.False(ufo.gameObject.activeSelf);
+		Assert.True(StandInHost.RunUntil(() => ufo.gameObject.activeSelf, 91));   // the next within 60-90 s
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void MoreThanFiveMinutesAwayPaysOfflineGoldWithAToastFiveMinutesOrLessPaysNothing()
+	{
+		DateTime quit = new DateTime(2024, 5, 1, 10, 0, 0);
+		ProgressManager pm = Play(5);
+		ServerTime(quit);
+		Data.SaveCurrentTime();   // what quitting through the quit popup saves
+
+		pm = Restart(5);
+		double gold = Data.curHasGold;
+		ServerTime(quit.AddHours(1));
+		Assert.Equal(gold + Gold(5) * 60 * 2, Data.curHasGold, 6);
+		Assert.Contains("Offline Earnings\nYou earned " + NumberConverter.Convert(Gold(5) * 120) + " gold while away.",
+			UnityEngine.Object.FindObjectsOfType<ProgressToastMessageController>().Select(t => t.labelDesc.text));
+
+		Data.SaveCurrentTime();
+		gold = Data.curHasGold;
+		ServerTime(quit.AddHours(1).AddSeconds(300));
+		Assert.Equal(gold, Data.curHasGold);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	// The game server's answer to the time request.
+	static void ServerTime(DateTime date) =>
+		Data.Recv(PID.PROGRESS_USER_GETTIME, BestHTTP.HTTPRequestStates.Finished, "{\"date\":\"" + date.ToString("yyyy-MM-dd HH:mm:ss") + "\",\"phase\":1}");
+
+	[Fact]
+	public void FiveUntouchedMinutesStartTheNoTouchModeWithFivePercentMoreAttackAndHPATouchEndsIt()
+	{
+		ProgressManager pm = Play(11);
+		StandInHost.FrameTime = 0.1f;
+		ProgressHeroPacket hero = Data.FindHeroPacket(0);
+		double attack = hero.finalAttackPower, hp = hero.finalHP;
+		StandInHost.RunSeconds(298f);
+		Assert.False(pm.isNoTouchMode);
+		Assert.True(StandInHost.RunUntil(() => pm.isNoTouchMode, 3));
+		Assert.Equal(attack * 1.05, hero.finalAttackPower, 6);
+		Assert.Equal(hp * 1.05, hero.finalHP, 6);
+		Assert.True(pm.uiManager.objNoTouchModeObj.activeSelf);
+		Assert.Equal("+05%", pm.uiManager.labelNoTouchAtk.text);
+		Assert.Equal("+05%", pm.uiManager.labelNoTouchHP.text);
+
+		StandInHost.Tap(new Vector2(300, 600));
+		StandInHost.RunFrames(2);
+		Assert.False(pm.isNoTouchMode);
+		Assert.False(pm.uiManager.objNoTouchModeObj.activeSelf);
+		Assert.Equal(attack, hero.finalAttackPower, 6);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void AStageScriptStopsTheBattleForItsDialogAndTheStoryBookReplaysItOnceRead()
+	{
+		PlayerPrefs.SetInt("cur_play_dungeon_stage", 1);
+		PlayerPrefs.SetInt("cur_Main_stage", 1);
+		Program.RegisterScenes();
+		StandInHost.LoadScene(GameScene.Name);
+		ProgressManager pm = ProgressManager.instance;
+		ProgressDialogManager dialog = pm.dialogManager;
+		Assert.False(pm.RunMainScript(2));   // the story book: a script not read yet stays locked
+		Assert.True(StandInHost.RunUntil(() => dialog.objDialogBox.activeSelf, 10));
+		Assert.Equal(ProgressGameState.eDialog, pm.gameState);
+		Assert.Equal("In a small town, four friends open a monster-hunting company.", dialog.labelDesc.text);
+
+		UIButton next = dialog.objDialogBox.GetComponent<UIButton>();
+		next.StandInClick();
+		next.StandInClick();
+		Assert.Equal("Tucker", dialog.labelName.text);
+		Assert.Equal("Img_Portrait_Tucker", dialog.spritePortraitRight.spriteName);
+		Assert.True(dialog.emotionRight.EmotionList[(int)ProgressEmotion.Exclamation - 1].activeSelf);
+		StandInHost.RunSeconds(2f);
+		Assert.Equal(ProgressGameState.eDialog, pm.gameState);   // the battle waits
+		next.StandInClick();
+		next.StandInClick();
+		Assert.False(dialog.isActiveDialog());
+		Assert.True(StandInHost.RunUntil(() => InBattle(pm), 10));
+		Assert.Equal("1", PlayerPrefs.GetString("read_main_script_ids"));
+
+		Assert.True(pm.RunMainScript(1));    // the story book's box of a read script
+		Assert.True(pm.StopAllGame);
+		Assert.True(StandInHost.RunUntil(() => dialog.objDialogBox.activeSelf, 2));
+		dialog.objDialogBox.transform.Find("Skip").GetComponent<UIButton>().StandInClick();
+		StandInHost.Step();
+		Assert.Equal(ProgressGameState.eBattle, pm.gameState);
+		Assert.False(pm.StopAllGame);
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
