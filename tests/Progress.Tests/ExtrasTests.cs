@@ -247,4 +247,94 @@ public class ExtrasTests : GameTest
 		Assert.False(pm.StopAllGame);
 		Assert.Empty(StandInHost.Exceptions);
 	}
+
+	[Fact]
+	public void ConsumableBuffsDoubleAttackSpeedHPAttackAndGoldLevelUpByThemselvesShowTheirIconsAndLastOverARestart()
+	{
+		ProgressManager pm = Play(2);
+		ProgressHeroPacket hero = Data.FindHeroPacket(0);
+		double attack = hero.finalAttackPower, hp = hero.finalHP;
+		foreach (int buff in new[] { 4, 6, 7, 8 }) Buffs.InsertBuff(buff, 1800, 1800);   // the shop's Use buttons of items 15, 17-19
+		Assert.Equal(2f, pm.GetPlayerAttackSpeed_ByBuff(0));
+		Assert.Equal(attack * 2, hero.finalAttackPower, 6);
+		Assert.Equal(hp * 2, hero.finalHP, 6);
+		double gold = Data.curHasGold;
+		int killed = pm.monsterManager.countMonster;
+		for (int i = 0; i < killed; i++)
+			pm.HitMonsterAtTarget(0, ProgressAttackType.NearOne, ProgressAttackAttribute.Physical, i, 1e30, false, false);
+		Assert.Equal(gold + killed * Gold(2) * 2, Data.curHasGold, 6);
+
+		Data.ChangeGold(1e6);
+		int level = hero.level;
+		Buffs.InsertBuff(5, 1800, 1800);   // item 16: the heroes level up by themselves while the battle goes on
+		Assert.True(StandInHost.RunUntil(() => InBattle(pm) && hero.level > level, 15));
+		Assert.True(Data.curHasGold < 1e6);
+		Assert.Equal(new[] { "Img_UI_Buff_AttackSpeed", "Img_UI_Buff_AutoLevelUp", "Img_UI_Buff_HPUp", "Img_UI_Buff_PowerUp", "Img_UI_Buff_GoldUp" },
+			new[] { 4, 5, 6, 7, 8 }.Select(b => BuffIcon(pm, b).sprite_Main.spriteName));
+		Assert.Equal((float)Buffs.GetRemainTime(8), BuffIcon(pm, 8).curTime, 1);
+		Assert.True(BuffIcon(pm, 8).progress.value < 1);
+
+		double left = Buffs.GetRemainTime(8);   // saved with the stage
+		pm = Restart(3);
+		Assert.InRange(Buffs.GetRemainTime(8), left - 1, left + 20);
+		Assert.Equal(5, pm.uiManager.parentBuffIcons.GetComponentsInChildren<ProgressBuffStateIconController>().Length);
+		Assert.Equal(2f, pm.GetPlayerAttackSpeed_ByBuff(0));
+
+		Buffs.InsertBuff(16, 1800, 1800);   // item 20: the heroes use their skills by themselves
+		ProgressPlayerSkillIconController[] icons = pm.playerCharacters.SelectMany(p => p.skillIcons).ToArray();
+		Assert.True(StandInHost.RunUntil(() => icons.All(i => !i.IsReadySkill()), 20));
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	// The speed buff's popup (no code names it: the HUD's speed button opens it in the game).
+	static BuyTimeBuffPopup OpenSpeedPopup()
+	{
+		var popup = (BuyTimeBuffPopup)ProgressPopupManager.instance.OpenPopup("Progress Buy Time Buff Popup", "", "", null, "");
+		StandInHost.Step();
+		return popup;
+	}
+
+	[Fact]
+	public void TheSpeedBuffIsBoughtForCrystalsOnceADayEachAndRunsTheGameAtOneAndAHalfSpeedWhileItLasts()
+	{
+		ObscuredPrefs.SetDouble("cur_has_cash", 2800);
+		ProgressManager pm = Play(2);
+		ServerTime(new DateTime(2024, 5, 1, 10, 0, 0));
+		Assert.Equal(1f, Time.timeScale);
+		BuyTimeBuffPopup popup = OpenSpeedPopup();
+		Assert.True(popup.buttons[0].isEnabled);
+
+		popup.buttons[0].StandInClick();   // 30 minutes for 350
+		UnityEngine.Object.FindObjectOfType<ProgressTwoButtonPopup>().yesButton.StandInClick();
+		Assert.Equal(2450, Data.curHasCash);
+		Assert.False(popup.buttons[0].isEnabled);
+		Assert.True(popup.buttons[1].isEnabled);
+		Assert.True(ObscuredPrefs.GetBool("buyTimeBuff_1"));
+		Assert.Equal("2024-05-01", ObscuredPrefs.GetString("buyTimeScaleDate"));
+		StandInHost.Step();
+		Assert.Equal(1.5f, Time.timeScale);
+
+		pm = Restart(2);                   // kept over a restart; bought today: off until the next day
+		Assert.Equal(1.5f, Time.timeScale);
+		Assert.False(OpenSpeedPopup().buttons[0].isEnabled);
+		StandInHost.FrameTime = 1f;
+		Assert.True(StandInHost.RunUntil(() => Time.timeScale == 1f, 30 * 60 + 5));
+		Assert.False(pm.timeScaleBuff.isTimeScaleBuffOn);
+
+		ServerTime(new DateTime(2024, 5, 2, 10, 0, 0));
+		popup = OpenSpeedPopup();
+		Assert.True(popup.buttons[0].isEnabled);
+		popup.buttons[1].StandInClick();   // 900 minutes for 2400
+		UnityEngine.Object.FindObjectsOfType<ProgressTwoButtonPopup>().Last().yesButton.StandInClick();
+		Assert.Equal(50, Data.curHasCash);
+		Assert.False(popup.buttons[1].isEnabled);
+		Assert.Equal(900 * 60, pm.timeScaleBuff.timeScaleBuffTime);
+		StandInHost.Step();
+		Assert.Equal(1.5f, Time.timeScale);
+
+		popup.buttons[0].StandInClick();   // 50 crystals left: the shop is offered instead
+		Assert.Equal("Not Enough Crystals", UnityEngine.Object.FindObjectsOfType<ProgressTwoButtonPopup>().Last().titleLabel.text);
+		Assert.Equal(50, Data.curHasCash);
+		Assert.Empty(StandInHost.Exceptions);
+	}
 }
