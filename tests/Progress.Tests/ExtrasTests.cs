@@ -36,6 +36,37 @@ public class ExtrasTests : GameTest
 	static ProgressBuffStateIconController BuffIcon(ProgressManager pm, int index) =>
 		pm.uiManager.parentBuffIcons.GetComponentsInChildren<ProgressBuffStateIconController>().SingleOrDefault(i => i.index == index);
 
+	// A restart: quit (the prefs are written), then a new start of the game scene.
+	static ProgressManager Restart(int stage, int cleared = -1)
+	{
+		Program.Quit();
+		StandInHost.Reset();
+		return Play(stage, cleared);
+	}
+
+	static double Gold(int stage) => ProgressFomulaManager.calculateGainGoldDestroyMonster(stage, false);
+
+	// The game server's answer to the time request.
+	static void ServerTime(DateTime date) =>
+		Data.Recv(PID.PROGRESS_USER_GETTIME, BestHTTP.HTTPRequestStates.Finished, "{\"date\":\"" + date.ToString("yyyy-MM-dd HH:mm:ss") + "\",\"phase\":1}");
+
+	// A menu tab opens its page, or shuts it when open.
+	static void Tab(ProgressManager pm, int tab)
+	{
+		pm.uiManager.mainMenu.mainTab.GetItem(tab).button.StandInClick();
+		StandInHost.RunSeconds(0.4f);
+	}
+
+	static void Use(ProgressShopComsumeBox item) => item.transform.Find("Use").GetComponent<UIButton>().StandInClick();
+
+	// The speed buff's popup (no code names it: the HUD's speed button opens it in the game).
+	static BuyTimeBuffPopup OpenSpeedPopup()
+	{
+		var popup = (BuyTimeBuffPopup)ProgressPopupManager.instance.OpenPopup("Progress Buy Time Buff Popup", "", "", null, "");
+		StandInHost.Step();
+		return popup;
+	}
+
 	[Fact]
 	public void ATappedReadySkillIsQueuedAndPlayedAndItsCooldownRestartsTheAutoSkillToggleFiresThemAll()
 	{
@@ -49,11 +80,13 @@ public class ExtrasTests : GameTest
 		Assert.True(StandInHost.RunUntil(() => lancer.state == progressPlayerState.skills, 10));
 		Assert.False(icon.IsReadySkill());
 		Assert.InRange(icon.GetCooltime(), icon.maxCooltime - 0.1f, icon.maxCooltime);
-		Assert.NotNull(UnityEngine.Object.FindObjectOfType<AutoDestroy>());   // the second skill's cut-in
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<AutoDestroy>(), a => a.transform.parent == pm.uiManager.transform);   // the cut-in
 		icon.GetComponent<UIButton>().StandInClick();                         // cooling down: not queued
 		Assert.False(icon.objReserved.activeSelf);
 
-		pm.uiManager.mainMenu.basicMenu.OnClickAutoSkill();   // the hero page's auto-skill toggle
+		Tab(pm, ProgressMainMenu.CHARACTER);   // the hero page's auto-skill toggle (from clear stage 200)
+		Program.FindButton("AutoSkill").StandInClick();
+		Tab(pm, ProgressMainMenu.CHARACTER);
 		Assert.True(pm.isToggleAutoSkill);
 		ProgressPlayerSkillIconController[] icons = pm.playerCharacters.SelectMany(p => p.skillIcons).ToArray();
 		Assert.True(StandInHost.RunUntil(() => icons.All(i => !i.IsReadySkill()), 20));
@@ -77,7 +110,7 @@ public class ExtrasTests : GameTest
 		StandInHost.RunSeconds(1.6f);
 		Assert.All(monsters, m => Assert.InRange(damage * 100 - m.curHP, damage * 0.9, damage * 1.3));
 
-		// 2, 3: critical and skill buffs for active_time; 5: the owl's skill, buff 9 + pet for its activatedtime
+		// 2, 3: critical and skill buffs for active_time; 5: the owl's skill, buff 9 + pet 2 for its activatedtime
 		foreach (int i in new[] { 2, 3, 5 }) SkillButton(pm, i).GetComponent<UIButton>().StandInClick();
 		StandInHost.RunFrames(2);
 		Assert.InRange(Buffs.GetRemainTime(2), 29, 30);
@@ -101,16 +134,6 @@ public class ExtrasTests : GameTest
 		Assert.Equal(1, pm.GetCompanySkill_CriticalRate());
 		Assert.Empty(StandInHost.Exceptions);
 	}
-
-	// A restart: quit (the prefs are written), then a new start of the game scene.
-	static ProgressManager Restart(int stage, int cleared = -1)
-	{
-		Program.Quit();
-		StandInHost.Reset();
-		return Play(stage, cleared);
-	}
-
-	static double Gold(int stage) => ProgressFomulaManager.calculateGainGoldDestroyMonster(stage, false);
 
 	[Fact]
 	public void ATapWithTheTapPetHitsTheFirstLiveMonsterAndCountsWithoutAPetATapDoesNothing()
@@ -182,10 +205,6 @@ public class ExtrasTests : GameTest
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
-	// The game server's answer to the time request.
-	static void ServerTime(DateTime date) =>
-		Data.Recv(PID.PROGRESS_USER_GETTIME, BestHTTP.HTTPRequestStates.Finished, "{\"date\":\"" + date.ToString("yyyy-MM-dd HH:mm:ss") + "\",\"phase\":1}");
-
 	[Fact]
 	public void FiveUntouchedMinutesStartTheNoTouchModeWithFivePercentMoreAttackAndHPATouchEndsIt()
 	{
@@ -219,7 +238,6 @@ public class ExtrasTests : GameTest
 		StandInHost.LoadScene(GameScene.Name);
 		ProgressManager pm = ProgressManager.instance;
 		ProgressDialogManager dialog = pm.dialogManager;
-		Assert.False(pm.RunMainScript(2));   // the story book: a script not read yet stays locked
 		Assert.True(StandInHost.RunUntil(() => dialog.objDialogBox.activeSelf, 10));
 		Assert.Equal(ProgressGameState.eDialog, pm.gameState);
 		Assert.Equal("In a small town, four friends open a monster-hunting company.", dialog.labelDesc.text);
@@ -238,11 +256,18 @@ public class ExtrasTests : GameTest
 		Assert.True(StandInHost.RunUntil(() => InBattle(pm), 10));
 		Assert.Equal("1", PlayerPrefs.GetString("read_main_script_ids"));
 
-		Assert.True(pm.RunMainScript(1));    // the story book's box of a read script
+		Program.FindButton("OptionButton").StandInClick();   // the options' story book lists the scripts read
+		StandInHost.Step();
+		Program.FindButton("UI Root/Option/Grid/05").StandInClick();
+		StandInHost.Step();
+		ProgressStoryBox box = Assert.Single(UnityEngine.Object.FindObjectOfType<StoryBookPopup>().boxList);
+		box.GetComponentInChildren<UIButton>().StandInClick();
 		Assert.True(pm.StopAllGame);
 		Assert.True(StandInHost.RunUntil(() => dialog.objDialogBox.activeSelf, 2));
+		Assert.Equal("In a small town, four friends open a monster-hunting company.", dialog.labelDesc.text);
 		dialog.objDialogBox.transform.Find("Skip").GetComponent<UIButton>().StandInClick();
 		StandInHost.Step();
+		Assert.True(pm.uiManager.optionMenu.activeSelf);   // back where the replay was asked for
 		Assert.Equal(ProgressGameState.eBattle, pm.gameState);
 		Assert.False(pm.StopAllGame);
 		Assert.Empty(StandInHost.Exceptions);
@@ -251,10 +276,18 @@ public class ExtrasTests : GameTest
 	[Fact]
 	public void ConsumableBuffsDoubleAttackSpeedHPAttackAndGoldLevelUpByThemselvesShowTheirIconsAndLastOverARestart()
 	{
+		for (int i = 0; i < 6; i++) ObscuredPrefs.SetInt("cur_has_consume_item_" + i, 1);
 		ProgressManager pm = Play(2);
 		ProgressHeroPacket hero = Data.FindHeroPacket(0);
 		double attack = hero.finalAttackPower, hp = hero.finalHP;
-		foreach (int buff in new[] { 4, 6, 7, 8 }) Buffs.InsertBuff(buff, 1800, 1800);   // the shop's Use buttons of items 15, 17-19
+		Tab(pm, ProgressMainMenu.ITEM);
+		ProgressShopComsumeBox[] items = pm.uiManager.mainMenu.shop.GetComponentsInChildren<ProgressShopComsumeBox>().OrderBy(b => b.thisIndex).ToArray();
+		Assert.Equal(6, items.Length);
+		foreach (int item in new[] { 0, 2, 3, 4 }) Use(items[item]);   // attack speed, HP, attack, rewards: buffs 4, 6, 7, 8
+		Assert.Equal("0", items[0].countLabel.text);
+		Assert.Equal(0, ObscuredPrefs.GetInt("cur_has_consume_item_0"));
+		StandInHost.Step();
+		Assert.Equal("Active\n29:59", items[0].useButtonLabel.text);
 		Assert.Equal(2f, pm.GetPlayerAttackSpeed_ByBuff(0));
 		Assert.Equal(attack * 2, hero.finalAttackPower, 6);
 		Assert.Equal(hp * 2, hero.finalHP, 6);
@@ -266,7 +299,7 @@ public class ExtrasTests : GameTest
 
 		Data.ChangeGold(1e6);
 		int level = hero.level;
-		Buffs.InsertBuff(5, 1800, 1800);   // item 16: the heroes level up by themselves while the battle goes on
+		Use(items[1]);   // auto level-up: the heroes level up by themselves while the battle goes on
 		Assert.True(StandInHost.RunUntil(() => InBattle(pm) && hero.level > level, 15));
 		Assert.True(Data.curHasGold < 1e6);
 		Assert.Equal(new[] { "Img_UI_Buff_AttackSpeed", "Img_UI_Buff_AutoLevelUp", "Img_UI_Buff_HPUp", "Img_UI_Buff_PowerUp", "Img_UI_Buff_GoldUp" },
@@ -280,18 +313,13 @@ public class ExtrasTests : GameTest
 		Assert.Equal(5, pm.uiManager.parentBuffIcons.GetComponentsInChildren<ProgressBuffStateIconController>().Length);
 		Assert.Equal(2f, pm.GetPlayerAttackSpeed_ByBuff(0));
 
-		Buffs.InsertBuff(16, 1800, 1800);   // item 20: the heroes use their skills by themselves
+		Tab(pm, ProgressMainMenu.ITEM);
+		Use(pm.uiManager.mainMenu.shop.GetComponentsInChildren<ProgressShopComsumeBox>().Single(b => b.thisIndex == 20));   // auto skill: buff 16
+		Assert.True(Buffs.GetRemainTime(16) > 0);
+		Tab(pm, ProgressMainMenu.ITEM);     // the page shut, the heroes use their skills by themselves
 		ProgressPlayerSkillIconController[] icons = pm.playerCharacters.SelectMany(p => p.skillIcons).ToArray();
 		Assert.True(StandInHost.RunUntil(() => icons.All(i => !i.IsReadySkill()), 20));
 		Assert.Empty(StandInHost.Exceptions);
-	}
-
-	// The speed buff's popup (no code names it: the HUD's speed button opens it in the game).
-	static BuyTimeBuffPopup OpenSpeedPopup()
-	{
-		var popup = (BuyTimeBuffPopup)ProgressPopupManager.instance.OpenPopup("Progress Buy Time Buff Popup", "", "", null, "");
-		StandInHost.Step();
-		return popup;
 	}
 
 	[Fact]
