@@ -230,7 +230,7 @@ public class ExtrasTests : GameTest
 	}
 
 	[Fact]
-	public void AStageScriptStopsTheBattleForItsDialogAndTheStoryBookReplaysItOnceRead()
+	public void AStageScriptStopsTheBattleForItsDialogWhichGoesOnAfterItAndIsSavedAsRead()
 	{
 		PlayerPrefs.SetInt("cur_play_dungeon_stage", 1);
 		PlayerPrefs.SetInt("cur_Main_stage", 1);
@@ -254,22 +254,7 @@ public class ExtrasTests : GameTest
 		next.StandInClick();
 		Assert.False(dialog.isActiveDialog());
 		Assert.True(StandInHost.RunUntil(() => InBattle(pm), 10));
-		Assert.Equal("1", PlayerPrefs.GetString("read_main_script_ids"));
-
-		Program.FindButton("OptionButton").StandInClick();   // the options' story book lists the scripts read
-		StandInHost.Step();
-		Program.FindButton("UI Root/Option/Grid/05").StandInClick();
-		StandInHost.Step();
-		ProgressStoryBox box = Assert.Single(UnityEngine.Object.FindObjectOfType<StoryBookPopup>().boxList);
-		box.GetComponentInChildren<UIButton>().StandInClick();
-		Assert.True(pm.StopAllGame);
-		Assert.True(StandInHost.RunUntil(() => dialog.objDialogBox.activeSelf, 2));
-		Assert.Equal("In a small town, four friends open a monster-hunting company.", dialog.labelDesc.text);
-		dialog.objDialogBox.transform.Find("Skip").GetComponent<UIButton>().StandInClick();
-		StandInHost.Step();
-		Assert.True(pm.uiManager.optionMenu.activeSelf);   // back where the replay was asked for
-		Assert.Equal(ProgressGameState.eBattle, pm.gameState);
-		Assert.False(pm.StopAllGame);
+		Assert.Equal("1", PlayerPrefs.GetString("read_main_script_ids"));   // for the story book (StoryBookTests)
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
