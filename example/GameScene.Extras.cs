@@ -8,6 +8,7 @@ public static partial class GameScene
 	{
 		pm.timeScaleBuff = TitleScene.Child(pm.gameObject, "TimeScaleBuff").AddComponent<ProgressTimeScaleBuff>();
 		GameObject ufo = NGUITools.AddChild(ui.gameObject, Resources.Load<GameObject>("Progress Gold UFO"));
+		ufo.name = "GoldUFO";
 		ufo.SetActive(false);
 		pm.giftControllerGold = ufo.GetComponent<ProgressUFOGiftController>();
 
