@@ -18,8 +18,10 @@ public static partial class GameScene
 
 		TutorialManager tutorial = new GameObject("TutorialManager").AddComponent<TutorialManager>();
 		ProgressUIManager ui = BuildUI();
+		BuildShop(ui);
 		ProgressManager pm = BuildGame(ui, tutorial, mainCamera);
 		BuildHeroes(ui.mainMenu, pm);
+		BuildRewards(ui);
 		new GameObject("ProgressGCM").AddComponent<ProgressGCM>();	// push registration
 
 		foreach (GameObject root in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects())
@@ -37,6 +39,7 @@ public static partial class GameScene
 		pm.dialogManager = BuildDialog(ui.gameObject);
 		pm.pivotCamera = mainCamera.target = new GameObject("CameraPivot").transform;
 		BuildBattle(pm, mainCamera, ui);
+		BuildExtras(pm, ui);
 		// the heroes' chat balloons, shown on the UI over each hero
 		ProgressBalloonManager balloons = new GameObject("ProgressBalloonManager").AddComponent<ProgressBalloonManager>();
 		balloons.ui = ui.gameObject;
