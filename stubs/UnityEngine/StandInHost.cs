@@ -81,6 +81,7 @@ namespace UnityEngine
             Engine.Frame(deltaTime);
         }
         public static void RunFrames(int frames) { for (int i = 0; i < frames; i++) Step(FrameTime); }
+        public static void RunFrames(int frames, float deltaTime) { for (int i = 0; i < frames; i++) Step(deltaTime); }
         /// Runs frames of FrameTime until `seconds` of unscaled time have passed.
         public static void RunSeconds(float seconds)
         {
