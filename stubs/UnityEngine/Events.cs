@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.Events: UnityAction and UnityEvent (listeners added from code).
-// Only the generic UnityAction delegates (SceneManager's events) are used.
+// Stand-in for UnityEngine.Events: the generic UnityAction delegates (SceneManager's events).
 
 namespace UnityEngine.Events
 {

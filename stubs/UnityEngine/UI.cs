@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.UI (uGUI). The game imports the namespace but builds its UI with NGUI;
-// nothing of uGUI is used: Text is kept only so that the namespace exists.
+// Stand-in for UnityEngine.UI (uGUI): src imports the namespace and builds its UI with NGUI; Text only makes the namespace exist.
 namespace UnityEngine.UI
 {
     public class Text : MonoBehaviour { }
