@@ -40,20 +40,7 @@ namespace UnityEngine
         /// Resources paths that found no file and gave a blank placeholder.
         public static List<string> BlankLoads { get; } = new List<string>();
 
-        static string DefaultResourcesPath()
-        {
-            string beside = Path.Combine(AppContext.BaseDirectory, "Resources");
-            if (Directory.Exists(beside)) return beside;
-            string copied = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources");
-            if (Directory.Exists(copied)) return copied;
-            foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
-                for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
-                {
-                    string p = Path.Combine(d.FullName, "src", "Assets", "Resources");
-                    if (Directory.Exists(p)) return p;
-                }
-            return beside;
-        }
+        static string DefaultResourcesPath() => Path.Combine(AppContext.BaseDirectory, "Resources");
 
         // ---------------- scenes ----------------
         public static void RegisterScene(string name, Action build)
