@@ -8,7 +8,6 @@ using Xunit;
 // an event dungeon run and the rebirth transition.
 public class BattleTests : GameTest
 {
-	static ProgressGlobalData Data => ProgressGlobalData.instance;
 
 	// The game scene on a saved main stage, run until its first wave stands in battle.
 	static ProgressManager Play(int stage)

@@ -6,8 +6,6 @@ using Xunit;
 // The dungeon screens through the game scene: the list, a dungeon's details, entering, clearing, giving up, sweeping.
 public class DungeonTests : GameTest
 {
-	static ProgressGlobalData Data => ProgressGlobalData.instance;
-	static string Text(int index) => ProgressStringSet.instance.GetString(index);
 
 	// The game scene on a saved main stage, run until its first wave stands in battle.
 	static ProgressManager Play(int stage)
@@ -147,7 +145,6 @@ public class DungeonTests : GameTest
 		PlayerPrefs.SetInt("cur_play_event_dungeon_clear_0", 1);
 	}
 
-	static T Popup<T>() where T : ProgressNonButtonPopup => Object.FindObjectsOfType<T>().LastOrDefault();
 
 	[Fact]
 	public void AClearedDungeonIsSweptWithAClearTicketAndWithoutOneTheTicketsAreOffered()

@@ -8,7 +8,6 @@ using Xunit;
 // the gold UFO, offline gold, the no-touch mode and the story dialogs.
 public class ExtrasTests : GameTest
 {
-	static ProgressGlobalData Data => ProgressGlobalData.instance;
 	static ProgressBuffManager Buffs => ProgressBuffManager.instance;
 
 	// The game scene on a saved main stage (clear record: the stage before, or `cleared`), run until its wave fights.

@@ -17,6 +17,16 @@ public abstract class GameTest : IDisposable
 		UnityEngine.Random.InitState(1);
 	}
 
+	protected static ProgressGlobalData Data => ProgressGlobalData.instance;
+	protected static string Text(int index) => ProgressStringSet.instance.GetString(index);
+
+	// The open popup of that type (the top one when several are open).
+	protected static T Popup<T>() where T : ProgressNonButtonPopup
+	{
+		T[] open = UnityEngine.Object.FindObjectsOfType<T>();
+		return open.Length == 0 ? null : open[open.Length - 1];
+	}
+
 	public virtual void Dispose()
 	{
 		StandInHost.Reset();

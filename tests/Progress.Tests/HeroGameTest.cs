@@ -50,6 +50,5 @@ public abstract class HeroGameTest : GameTest
 	protected static void Yes() => Tap(Find<ProgressTwoButtonPopup>().yesButton);
 	protected static void No() => Tap(Find<ProgressTwoButtonPopup>().noButton);
 
-	protected static string Text(int index) => ProgressStringSet.instance.GetString(index);
 	protected static string[] Toasts => UnityEngine.Object.FindObjectsOfType<ProgressToastMessageController>().Select(t => t.labelDesc.text).ToArray();
 }

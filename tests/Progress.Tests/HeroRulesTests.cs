@@ -6,7 +6,7 @@ using Xunit;
 // (from the hero's own weapon table), passives and badges.
 public class HeroRulesTests : GameTest
 {
-	static ProgressGlobalData Data()
+	static ProgressGlobalData DataWithManager()
 	{
 		new GameObject("ProgressManager").AddComponent<ProgressManager>();	// RefreshRealtime reads its no-touch factors
 		return ProgressGlobalData.instance;
@@ -15,7 +15,7 @@ public class HeroRulesTests : GameTest
 	[Fact]
 	public void AttackFollowsEliteLevelCraftedItemsOfTheHerosOwnWeaponPassivesAndBadges()
 	{
-		var data = Data();
+		var data = DataWithManager();
 		var spearman = data.GetHeroInfo(1);
 		spearman.RefreshRealtime();
 		double attack = spearman.finalAttackPower, hp = spearman.finalHP;

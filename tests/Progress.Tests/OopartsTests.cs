@@ -6,10 +6,7 @@ using Xunit;
 // Artifacts (ooparts) through the game scene's artifact page: summon, re-roll, buy and level up, reset; their rules.
 public class OopartsTests : GameTest
 {
-	static ProgressGlobalData Data => ProgressGlobalData.instance;
 	static ProgressOopartsManager Ooparts => Data.oopartsManager;
-	static string Text(int index) => ProgressStringSet.instance.GetString(index);
-	static T Popup<T>() where T : ProgressNonButtonPopup => Object.FindObjectsOfType<T>().LastOrDefault();
 
 	static ProgressManager Play(double cubes, double cash)
 	{

@@ -6,9 +6,6 @@ using Xunit;
 // Rebirth and super rebirth through the rebirth tab's popup and the 4-second rebirth transition.
 public class RebirthTests : GameTest
 {
-	static ProgressGlobalData Data => ProgressGlobalData.instance;
-	static string Text(int index) => ProgressStringSet.instance.GetString(index);
-	static T Popup<T>() where T : ProgressNonButtonPopup => Object.FindObjectsOfType<T>().LastOrDefault();
 
 	// A run at stage 155 with 30 cubes gained; artifacts by index and level.
 	static ProgressManager Play(double gold, double cash, params (int index, int level)[] artifacts) => Play(155, gold, cash, artifacts);

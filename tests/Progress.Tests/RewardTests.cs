@@ -8,8 +8,6 @@ using Xunit;
 // (daily quests: DailyQuestTests, with the server's clock).
 public class RewardTests : GameTest
 {
-	static ProgressGlobalData Data => ProgressGlobalData.instance;
-	static string Text(int index) => ProgressStringSet.instance.GetString(index);
 
 	// The game scene on main stage 2 (pet 1 summoned: taps strike), run until its first wave stands in battle.
 	internal static ProgressManager Play()

@@ -11,7 +11,6 @@ public class RewardsWithServerTests : ServerTest
 
 	public RewardsWithServerTests() { server.Clock = () => now; }
 
-	static string Text(int index) => ProgressStringSet.instance.GetString(index);
 
 	[Fact]
 	public void DailyQuestsAreGivenOutEachDayCountedByPlayAndClaimedOnceFromTheDailyPopup()

@@ -8,8 +8,6 @@ using Xunit;
 // go through the store stand-in (unpaid unless a test says otherwise), daily resets through the server's time answer.
 public class ShopTests : GameTest
 {
-	static ProgressGlobalData Data => ProgressGlobalData.instance;
-	static string Text(int index) => ProgressStringSet.instance.GetString(index);
 
 	public override void Dispose()
 	{

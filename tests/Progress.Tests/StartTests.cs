@@ -31,7 +31,6 @@ public class StartTests : GameTest
 		return title.titleButtonbar.grid.GetComponentsInChildren<TitleMenuButton>();
 	}
 
-	static string Text(int index) => ProgressStringSet.instance.GetString(index);
 
 	[Fact]
 	public void NewGameShowsTheLogosThenPlaysThePrologueAndLoadsTheGame()

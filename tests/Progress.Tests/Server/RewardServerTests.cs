@@ -11,7 +11,7 @@ public class RewardServerTests : ServerTest
 
 	public RewardServerTests() { server.Clock = () => now; }
 
-	static T Popup<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
+	new static T Popup<T>() where T : Component => UnityEngine.Object.FindObjectOfType<T>();
 
 	static ProgressOption Option() => ProgressManager.instance.uiManager.optionMenu.GetComponent<ProgressOption>();
 
@@ -90,7 +90,6 @@ public class RewardServerTests : ServerTest
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
-	static string Text(int index) => ProgressStringSet.instance.GetString(index);
 
 	static ProgressManager StartWithoutCalendar()
 	{

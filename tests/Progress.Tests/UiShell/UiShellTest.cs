@@ -13,7 +13,6 @@ public abstract class UiShellTest : GameTest
 		return ProgressManager.instance;
 	}
 
-	protected static string Text(int index) => ProgressStringSet.instance.GetString(index);
 
 	protected static void Tap(string nameOrPath)
 	{
@@ -27,13 +26,6 @@ public abstract class UiShellTest : GameTest
 	{
 		ProgressManager.instance.uiManager.mainMenu.mainTab.GetItem(tab).button.StandInClick();
 		StandInHost.RunSeconds(0.4f);   // the pages' tweens end
-	}
-
-	// The open popup of that type (the top one when several are open).
-	protected static T Popup<T>() where T : ProgressNonButtonPopup
-	{
-		T[] open = Object.FindObjectsOfType<T>();
-		return open.Length == 0 ? null : open[open.Length - 1];
 	}
 
 	// Plays on, skipping the story's dialogs, until the condition holds.
