@@ -64,17 +64,22 @@ public class ProgressBlasterController : MonoBehaviour
 	{
 		bActive = false;
 
-		if (owner != null)
-		{
-			BlasterData data = new BlasterData();
-			data.curPosition = transform.position;
-			data.foward = _direction.normalized;
-			data.destObject = target;
-			data.id = id;
-			data.ratioDamage = 1.0;
-			owner.SendMessage("BlasterHit", data);
-		}
+		SendHit(owner, transform.position, _direction, target, id);
 
 		Destroy(gameObject);
+	}
+
+	// 맞았음을 쏜 쪽에 알린다 (유도탄도 같이 쓴다)
+	public static void SendHit(GameObject owner, Vector3 position, Vector3 direction, GameObject target, int id)
+	{
+		if (owner == null)
+			return;
+		BlasterData data = new BlasterData();
+		data.curPosition = position;
+		data.foward = direction.normalized;
+		data.destObject = target;
+		data.id = id;
+		data.ratioDamage = 1.0;
+		owner.SendMessage("BlasterHit", data);
 	}
 }

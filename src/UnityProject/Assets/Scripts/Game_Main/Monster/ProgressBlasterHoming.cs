@@ -67,16 +67,7 @@ public class ProgressBlasterHoming : MonoBehaviour
 	{
 		bActive = false;
 
-		if (owner != null)
-		{
-			BlasterData data = new BlasterData();
-			data.curPosition = transform.position;
-			data.foward = _direction.normalized;
-			data.destObject = target;
-			data.id = id;
-			data.ratioDamage = 1.0;
-			owner.SendMessage("BlasterHit", data);
-		}
+		ProgressBlasterController.SendHit(owner, transform.position, _direction, target, id);
 
 		Destroy(gameObject);
 	}
