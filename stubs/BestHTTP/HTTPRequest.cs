@@ -54,6 +54,10 @@ namespace BestHTTP
 		public object Tag { get; set; }
 		public HTTPRequestStates State { get; private set; }
 
+		static int s_InFlight;
+		/// The host's reading (not BestHTTP's): requests sent whose answer has not come back yet.
+		public static int InFlight => s_InFlight;
+
 		readonly CancellationTokenSource abort = new CancellationTokenSource();
 
 		public HTTPRequest(Uri uri, HTTPMethods methodType, OnRequestFinishedDelegate callback)
@@ -66,6 +70,7 @@ namespace BestHTTP
 		public HTTPRequest Send()
 		{
 			State = HTTPRequestStates.Processing;
+			Interlocked.Increment(ref s_InFlight);
 			var message = new HttpRequestMessage(MethodType == HTTPMethods.Post ? HttpMethod.Post : HttpMethod.Get, Uri);
 			if (RawData != null)
 				message.Content = new ByteArrayContent(RawData);
@@ -100,6 +105,7 @@ namespace BestHTTP
 				{
 					state = HTTPRequestStates.Error;
 				}
+				Interlocked.Decrement(ref s_InFlight);
 				UnityEngine.StandInHost.Post(() =>
 				{
 					State = state;

@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets' GameCenterManager and GK_Player (never signed in: Player is null).
+// Stand-in for Stan's Assets' GameCenterManager and GK_Player (Player is set by the sign-in stand-in, UM_GameServiceManager.Connect).
 public class GK_Player
 {
 	public string Id;

@@ -1,4 +1,5 @@
-// Stand-in for Stan's Assets' GooglePlayConnection, GooglePlayConnectionResult and GooglePlayManager (never signed in: no account, no event).
+// Stand-in for Stan's Assets' GooglePlayConnection, GooglePlayConnectionResult and GooglePlayManager: the result and the
+// account come from the sign-in stand-in (UM_GameServiceManager.Connect).
 using System;
 
 public class GooglePlayConnectionResult
@@ -9,6 +10,10 @@ public class GooglePlayConnectionResult
 public static class GooglePlayConnection
 {
 	public static event Action<GooglePlayConnectionResult> ActionConnectionResultReceived;
+
+	static GooglePlayConnection() => UnityEngine.StandInHost.Resetting += () => ActionConnectionResultReceived = null;
+
+	internal static void RaiseResult(GooglePlayConnectionResult result) => ActionConnectionResultReceived?.Invoke(result);
 }
 
 public class GooglePlayManager : SA.Common.Pattern.Singleton<GooglePlayManager>

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -21,7 +22,11 @@ namespace UnityEngine
         /// Length of one frame, in seconds (Time.unscaledDeltaTime of every frame that RunFrames/RunSeconds run).
         public static float FrameTime { get; set; } = 0.02f;
         public static RuntimePlatform Platform { get; set; } = RuntimePlatform.LinuxPlayer;
-        public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.English;
+        /// The machine's locale at the start (ja: Japanese, ko: Korean, else English); English after Reset.
+        public static SystemLanguage SystemLanguage { get; set; } = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
+        {
+            "ja" => SystemLanguage.Japanese, "ko" => SystemLanguage.Korean, _ => SystemLanguage.English
+        };
         public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         /// Where Resources.Load looks (default: the Resources folder beside the program, else src/Assets/Resources above it).
         public static string ResourcesPath { get; set; } = DefaultResourcesPath();
@@ -101,6 +106,9 @@ namespace UnityEngine
             Engine.SendToAll(message, argument);
         }
 
+        /// The other products' stand-ins in this assembly forget their state here on Reset.
+        internal static event Action Resetting;
+
         /// Destroys every object without callbacks and resets time, input, screen, random, scenes loaded,
         /// Resources' cache, records, platform, language, reachability and frame time; PlayerPrefs are read again
         /// from their file. Registered scenes, ResourcesPath and PersistentDataPath stay.
@@ -115,6 +123,7 @@ namespace UnityEngine
             while (s_Posted.TryDequeue(out _)) { }
             OpenedUrls.Clear(); QuitCount = 0; Exceptions.Clear(); BlankLoads.Clear();
             s_AnimLengths.Clear(); s_AnimExits.Clear();
+            Resetting?.Invoke();
             Application.targetFrameRate = -1;
             AudioListener.pause = false;
         }

@@ -47,9 +47,24 @@ public class GameServerTests : ServerTest
 		pm.uiManager.OpenOption();
 		StandInHost.Step();
 		ProgressOption option = pm.uiManager.optionMenu.GetComponent<ProgressOption>();
+		int toasts = Toasts(pm).Length;	// en does not log in: the start's requests find no user
 		option.buttons.Find(b => b.thisIndex == 21).button.StandInClick();	// ranking: the leaderboard
 		option.OnClickGoogleAchievement();	// wired in the scene, not in the option list
-		Assert.Equal(new[] { ProgressStringSet.instance.GetString(482), ProgressStringSet.instance.GetString(287) }, Toasts(pm));
+		Assert.Equal(new[] { ProgressStringSet.instance.GetString(482), ProgressStringSet.instance.GetString(287) }, Toasts(pm).Skip(toasts));
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void SignedInTheRankingButtonSubmitsTheTopStageAndShowsTheLeaderboards()
+	{
+		ObscuredPrefs.SetInt("Lastest_Main_Stage", 120);
+		ObscuredPrefs.SetInt("core_play_dungeon_version", 3);
+		StartGame(tutorialDone: true);
+		Program.FindButton("RankingButton").StandInClick();
+		StandInHost.Step();	// the score's answer
+		Assert.Equal(120, UM_GameServiceManager.Instance.Scores["LeaderBoard_TopStage"]);
+		Assert.Equal(1, UM_GameServiceManager.Instance.LeaderBoardsShown);
+		Assert.DoesNotContain(AndroidMessage.Shown, m => m.StartsWith("Score submission failed"));
 		Assert.Empty(StandInHost.Exceptions);
 	}
 

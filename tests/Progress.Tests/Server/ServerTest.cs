@@ -46,22 +46,23 @@ public abstract class ServerTest : GameTest
 		StandInHost.Step(0f);
 	}
 
-	/// The jp log-in as the options' Login button starts it (ProgressUserAccountManager.Connect), with the code's debug account.
+	/// The jp log-in as the title starts it (ProgressUserAccountManager.Init) on an Android phone: the phone's player
+	/// signs in (the sign-in stand-in), then the account is found or joined on the server.
 	protected static ProgressUserAccountManager LogIn()
 	{
+		StandInHost.Platform = RuntimePlatform.Android;
 		ProgressUserAccountManager account = ProgressUserAccountManager.instance;
-		account.isDebug = true;
-		account.Connect();
+		account.Init();
 		Until(() => account.isAuntificated && account.userid != null, "log-in");
 		return account;
 	}
 
-	/// Logged in (language as given), then the game scene as the example builds it, started.
+	/// Logged in (jp; other languages do not log in), then the game scene as the example builds it, started.
 	protected static ProgressManager StartGame(SystemLanguage language = SystemLanguage.Japanese, bool tutorialDone = false)
 	{
 		StandInHost.SystemLanguage = language;
 		if (tutorialDone) ObscuredPrefs.SetBool("is_tutorial", false);
-		LogIn();
+		if (language == SystemLanguage.Japanese) LogIn();
 		Program.RegisterScenes();
 		StandInHost.LoadScene(GameScene.Name);
 		StandInHost.Step();

@@ -2,34 +2,41 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The title's requests (jp): the version gate, log-in or register.
+// The title's requests (jp, on an Android phone): the permission request, the version gate, sign-in and log-in or register.
 public class TitleServerTests : ServerTest
 {
+	/// The title until the version check and the log-in it starts have had their answers.
 	static ProgressTitleManager StartTitle()
 	{
 		StandInHost.SystemLanguage = SystemLanguage.Japanese;
+		StandInHost.Platform = RuntimePlatform.Android;
 		Program.RegisterScenes();
 		StandInHost.LoadScene(TitleScene.Name);
-		Answered();	// the version check
+		Until(() => ProgressUserAccountManager.instance.userid != null || ProgressPopupManager.instance.bOpenedPopup, "log-in or the store popup");
+		Answered();
 		return Object.FindObjectOfType<ProgressTitleManager>();
 	}
 
 	[Fact]
-	public void JpTitleWithACurrentVersionLogsInOrRegistersThenGoesOn()
+	public void JpTitleAsksForPermissionsSignsInAndLogsInOrRegistersThenGoesOn()
 	{
+		AndroidDialog.Shown.Clear();
 		ProgressTitleManager title = StartTitle();
+		Assert.Equal(new[] { Text(214) + "|" + Text(215) }, AndroidDialog.Shown);	// asked; refused, the title goes on
 		Assert.True(ProgressUserAccountManager.instance.bUsefulVersion);
-		ProgressUserAccountManager account = LogIn();
 		Assert.True(StandInHost.RunUntil(() => title.state == ProgressTitleManager.TitleState.eWaitExit, 10f));
 		Assert.True(title.titleButtons.activeSelf);
 		Assert.False(ProgressGlobalData.instance.isOfflineMode);
+		ProgressUserAccountManager account = ProgressUserAccountManager.instance;
 		Assert.Equal("user1", account.userid);
-		Assert.Equal(new[] { "PROGRESS_USER_VERSION", "PROGRESS_USER_INFO", "PROGRESS_USER_JOIN", "PROGRESS_USER_INFO" }, server.Received.Select(r => r.Key));
+		Assert.True(account.googleLoginSuccess);
+		Assert.Equal(new[] { "PROGRESS_USER_INFO", "PROGRESS_USER_INFO", "PROGRESS_USER_JOIN", "PROGRESS_USER_VERSION" }, server.Received.Select(r => r.Key).Order());
+		Assert.Equal((UM_GameServiceManager.LocalPlayerId, 2), (server.Users[0].userkey, server.Users[0].platform));
 
 		// the next start finds the account: no second join
 		StandInHost.Reset();
 		StartTitle();
-		Assert.Equal("user1", LogIn().userid);
+		Assert.Equal("user1", ProgressUserAccountManager.instance.userid);
 		Assert.Equal(1, server.CountReceived("PROGRESS_USER_JOIN"));
 		Assert.Empty(StandInHost.Exceptions);
 	}
@@ -73,10 +80,9 @@ public class TitleServerTests : ServerTest
 		PlayerPrefs.Save();
 		StandInHost.Reset();
 		ProgressTitleManager title = StartTitle();
-		LogIn();
 		Assert.True(StandInHost.RunUntil(() => title.state == ProgressTitleManager.TitleState.eWaitExit, 10f));
 		Assert.Equal(0, ProgressGlobalData.instance.curHasGold);
-		IOSDialog.Answer = IOSDialogResult.YES;
+		AndroidDialog.Answer = AndroidDialogResult.YES;
 		title.LoadGame();
 		Until(() => StandInHost.ActiveScene != TitleScene.Name, "loaded: on to the game");
 		Assert.True(StandInHost.RunUntil(() => StandInHost.ActiveScene == GameScene.Name, 10f));
@@ -87,7 +93,7 @@ public class TitleServerTests : ServerTest
 
 	public override void Dispose()
 	{
-		IOSDialog.Answer = IOSDialogResult.NO;
+		AndroidDialog.Answer = AndroidDialogResult.NO;
 		base.Dispose();
 	}
 
@@ -95,9 +101,8 @@ public class TitleServerTests : ServerTest
 	public void LoadWithoutASaveOrWithoutAnAnswerGivesTheTitleButtonsBack()
 	{
 		ProgressTitleManager title = StartTitle();
-		LogIn();
 		Assert.True(StandInHost.RunUntil(() => title.state == ProgressTitleManager.TitleState.eWaitExit, 10f));
-		IOSDialog.Answer = IOSDialogResult.YES;
+		AndroidDialog.Answer = AndroidDialogResult.YES;
 		title.LoadGame();	// no title button offers it (TitleButtonBar.Set adds none)
 		Until(() => title.state == ProgressTitleManager.TitleState.eLoading, "load confirmed");
 		Assert.False(title.titleButtons.activeSelf);
