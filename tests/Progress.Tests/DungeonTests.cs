@@ -103,6 +103,7 @@ public class DungeonTests : GameTest
 		row.buttonEnter.StandInClick();
 		AskClearPopup ask = Object.FindObjectOfType<AskClearPopup>();
 		Assert.False(ask.groupAutoClearButton.activeSelf);   // never cleared: no sweep
+		Assert.False(ask.useClearButton.gameObject.activeInHierarchy);
 		ask.enterButton.StandInClick();
 		StandInHost.Step();
 		Assert.Null(Object.FindObjectOfType<AskClearPopup>());
