@@ -36,6 +36,8 @@ public class HudTests : UiShellTest
 		pm.ShowToastMessage("up there", 1);
 		Assert.Equal(("up there", 450f), (LastToast().labelDesc.text, LastToast().transform.localPosition.y));
 		Assert.True(LastToast().GetComponent<TweenAlpha>().enabled);
+		StandInHost.RunSeconds(3);
+		Assert.Empty(Object.FindObjectsOfType<ProgressToastMessageController>());   // gone a few seconds later
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
