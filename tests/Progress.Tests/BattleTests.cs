@@ -83,6 +83,7 @@ public class BattleTests : GameTest
 		Assert.Equal(pm.bossName, warning.nameLabel.text);
 		Assert.False(string.IsNullOrEmpty(pm.bossName));
 		Assert.Equal("1", warning.rewardLabel.text);   // a first clear rolls the badge box
+		Assert.Equal("Img_UI_Bedge", warning.rewardSprite.spriteName);
 		Assert.True(ToBattle(pm, 30, 100));
 		Assert.True(pm.monsterManager.currentMonsterControllers[0].isBossMonster);
 

@@ -16,11 +16,24 @@ public class ProgressBossWarningController : MonoBehaviour
     public void SetBossText(string name, string desc, int attribute, int rewardType, int rewardIndex, double rewardCount)
     {
         SetText(name, desc, attribute);
-        rewardSprite.spriteName = ProgressManager.instance.GetResourceIconName(rewardType);
+        rewardSprite.spriteName = RewardIconName(rewardType, rewardIndex);
         rewardLabel.text = NumberConverter.Convert(rewardCount);
         bool hasReward = rewardCount > 0;
         rewardSprite.gameObject.SetActive(hasReward);
         rewardLabel.gameObject.SetActive(hasReward);
+    }
+
+    // rewardType은 CategoryRewardType: 상자는 영웅의 뱃지, 재료는 그 재료의 아이콘
+    static string RewardIconName(int rewardType, int rewardIndex)
+    {
+        switch ((CategoryRewardType)rewardType)
+        {
+            case CategoryRewardType.Box: return ProgressManager.instance.GetResourceIconName((int)ProgressPrizeType.Badge);
+            case CategoryRewardType.Gold: return ProgressManager.instance.GetResourceIconName((int)ProgressPrizeType.Gold);
+            case CategoryRewardType.Nyanco: return ProgressManager.instance.GetResourceIconName((int)ProgressPrizeType.Nyanco);
+            case CategoryRewardType.Material: return ProgressGlobalData.instance.FindMaterial(rewardIndex).icon_name;
+        }
+        return string.Empty;
     }
 
     // 보상이 뱃지(메달)인 보스
