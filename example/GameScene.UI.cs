@@ -151,7 +151,7 @@ public static partial class GameScene
 		pets.petBoxPrefab = Resources.Load<GameObject>("Progress Pet Box");
 		pets.skillPrefab = Resources.Load<GameObject>("Progress Company Skill Box");
 		pets.petPopupPrefab = Resources.Load<GameObject>("Progress Pet Popup");
-		menu.shop.boxPrefab = new[] { "Progress Shop Buy Box", "Progress Shop Consume Box", "Progress Shop Ad Box", "Progress Shop Buy Box" }
+		menu.shop.boxPrefab = new[] { "Progress Shop Buy Box", "Progress Shop Consume Box", "Progress Shop Ad Box", "Progress Shop Buff Box" }
 			.Select(n => Resources.Load<GameObject>(n)).ToArray();
 
 		ProgressOption option = ui.optionMenu.GetComponent<ProgressOption>();

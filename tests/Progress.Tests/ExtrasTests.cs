@@ -58,7 +58,7 @@ public class ExtrasTests : GameTest
 
 	static void Use(ProgressShopComsumeBox item) => item.transform.Find("Use").GetComponent<UIButton>().StandInClick();
 
-	// The speed buff's popup (no code names it: the HUD's speed button opens it in the game).
+	// The speed buff's popup, as the store's row 33 opens it.
 	static BuyTimeBuffPopup OpenSpeedPopup()
 	{
 		var popup = (BuyTimeBuffPopup)ProgressPopupManager.instance.OpenPopup("Progress Buy Time Buff Popup", "", "", null, "");
@@ -313,7 +313,12 @@ public class ExtrasTests : GameTest
 		ProgressManager pm = Play(2);
 		ServerTime(new DateTime(2024, 5, 1, 10, 0, 0));
 		Assert.Equal(1f, Time.timeScale);
-		BuyTimeBuffPopup popup = OpenSpeedPopup();
+		Tab(pm, ProgressMainMenu.SHOP);    // the store's row 33 shows its text and opens the popup
+		ProgressShopAdBox row = pm.uiManager.mainMenu.shop.GetComponentsInChildren<ProgressShopAdBox>().Single(b => b.thisIndex == 33);
+		Assert.Equal(Data.FindShopItem(33).desc, row.descLabel.text);
+		row.transform.Find("Buy").GetComponent<UIButton>().StandInClick();
+		BuyTimeBuffPopup popup = Popup<BuyTimeBuffPopup>();
+		StandInHost.Step();
 		Assert.True(popup.buttons[0].isEnabled);
 
 		popup.buttons[0].StandInClick();   // 30 minutes for 350

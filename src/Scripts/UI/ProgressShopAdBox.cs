@@ -233,6 +233,10 @@ public class ProgressShopAdBox : ProgressShopItemBox
 			}
 			ShowAd();
 		}
+		else if (itemType == ShopItemType.buff)
+		{
+			ProgressPopupManager.instance.OpenPopup("Progress Buy Time Buff Popup", db.name, string.Empty, null, ProgressStringSet.instance.GetString(150));
+		}
 	}
 
 	public void OnClickRecive()
