@@ -119,7 +119,8 @@ public class BattleTests : GameTest
 		// by choice: the retry popup's button
 		KillAll(pm);
 		Assert.True(ToBattle(pm, 15, 12));
-		pm.OpenRetry();
+		pm.uiManager.mainMenu.mainTab.GetItem(ProgressMainMenu.DUNGEON).button.StandInClick();   // the dungeon tab's main-stage page
+		pm.uiManager.mainMenu.dungeonMenu.pages[0].transform.Find("GiveUpButton").GetComponent<UIButton>().StandInClick();
 		RetryPopup popup = UnityEngine.Object.FindObjectOfType<RetryPopup>();
 		popup.GetComponentsInChildren<UIButton>().First(b => b.onClick.Any(d => d.methodName == "OnClickRetry")).StandInClick();
 		Assert.Equal(ProgressGameState.eGameOver, pm.gameState);
