@@ -125,6 +125,8 @@ public static partial class GameScene
 		Button(root, "RankingButton", ui, "OnClickRanking");
 		Button(root, "DailyButton", ui.optionMenu.GetComponent<ProgressOption>(), "OnClickDailyPopup");
 		Button(root, "InfoButton", ui.optionMenu.GetComponent<ProgressOption>(), "OnClickInfo");
+		ui.labelStageName = TitleScene.Child(root, "labelStageName").AddComponent<UILabel>();
+		ui.labelStageName.text = ProgressStringSet.instance.GetString(185);	// the scene's text until a dungeon's name replaces it
 		ui.objNoTouchModeObj = TitleScene.Child(root, "NoTouchMode", false);
 		ui.objBurnin_Screen = TitleScene.Child(ui.objNoTouchModeObj, "BurnIn", false);
 		ui.objNoTouchMode_MainGroup = TitleScene.Child(ui.objNoTouchModeObj, "MainGroup");

@@ -12,6 +12,7 @@ public class HudTests : UiShellTest
 		ProgressUIManager ui = pm.uiManager;
 		ProgressGlobalData data = ProgressGlobalData.instance;
 		Assert.Equal("1/10", ui.labelStageProgress.text);
+		Assert.Equal(ProgressStringSet.instance.GetString(185), ui.labelStageName.text);
 		Assert.Equal($"{NumberConverter.Convert(pm.monsterManager.totalHP_Max)}/{NumberConverter.Convert(pm.monsterManager.totalHP_Max)}", ui.labelMonsterHP.text);
 
 		double gold = data.curHasGold;
