@@ -14,6 +14,9 @@ public class TutorialTests : UiShellTest
 		Assert.Equal(1, tutorial.tutorialPage);
 		Assert.True(tutorial.tutorials[0].gameObject.activeSelf);
 		Assert.False(tutorial.tutorials[1].gameObject.activeSelf);
+		Assert.True(StandInHost.RunUntil(() => pm.dialogManager.objDialogBox.activeSelf, 10));   // the story's lines, in Korean
+		pm.dialogManager.objDialogBox.GetComponent<UIButton>().StandInClick();
+		Assert.Equal(("네모", "첫날이야! 골드를 벌어 보자."), (pm.dialogManager.labelName.text, pm.dialogManager.labelDesc.text));
 
 		PlayTutorialTo(4);   // two fights and their talks; then the hand points at the heroes' tab
 		Assert.Equal(4, ObscuredPrefs.GetInt("tutorial_page", 0));
