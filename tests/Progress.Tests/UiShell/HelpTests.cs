@@ -15,7 +15,7 @@ public class HelpTests : UiShellTest
 		Assert.Equal(("1/5", "About Gold"), (help.pageLabel.text, help.smallTitleLabel.text));
 		Assert.True(help.locals[2].pages[0].activeSelf);
 		Assert.Equal(new HelpLang().en[0], help.locals[2].pages[0].GetComponent<UILabel>().text);
-		for (int page = 2; page <= 5; page++) Tap("Next");
+		for (int page = 2; page <= 5; page++) { Tap("Next"); Assert.NotEmpty(help.locals[2].pages[page - 1].GetComponent<UILabel>().text); }
 		Assert.Equal(("5/5", "About the notation of numbers"), (help.pageLabel.text, help.smallTitleLabel.text));
 		Assert.True(help.locals[2].pages[4].activeSelf);
 		Assert.False(help.locals[2].pages[3].activeSelf);
