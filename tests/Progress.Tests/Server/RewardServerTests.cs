@@ -148,6 +148,11 @@ public class RewardServerTests : ServerTest
 		Assert.Equal("실패. 이미 사용한 쿠폰입니다.", Redeem("TMON2017"));
 		Assert.Equal("Tmon", (string)server.Received.Last().Value["eventname"]);
 		Assert.Single(server.Users[0].mails, m => m.comment == "티몬 이벤트 보상");
+		popup.noButton.StandInClick();
+		Option().OnClickCouponYTop();	// the YTop popup holds its own event
+		StandInHost.Step();
+		popup = Popup<ytopCouponPopup>();
+		Assert.Equal("성공. 선물함을 확인하세요.", Redeem("YTOP2017"));
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
