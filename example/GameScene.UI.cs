@@ -125,6 +125,8 @@ public static partial class GameScene
 		Button(root, "RankingButton", ui, "OnClickRanking");
 		Button(root, "DailyButton", ui.optionMenu.GetComponent<ProgressOption>(), "OnClickDailyPopup");
 		Button(root, "InfoButton", ui.optionMenu.GetComponent<ProgressOption>(), "OnClickInfo");
+		ui.labelStageName = TitleScene.Child(root, "labelStageName").AddComponent<UILabel>();
+		ui.labelStageName.text = ProgressStringSet.instance.GetString(185);	// the scene's text until a dungeon's name replaces it
 		ui.objNoTouchModeObj = TitleScene.Child(root, "NoTouchMode", false);
 		ui.objBurnin_Screen = TitleScene.Child(ui.objNoTouchModeObj, "BurnIn", false);
 		ui.objNoTouchMode_MainGroup = TitleScene.Child(ui.objNoTouchModeObj, "MainGroup");
@@ -151,7 +153,7 @@ public static partial class GameScene
 		pets.petBoxPrefab = Resources.Load<GameObject>("Progress Pet Box");
 		pets.skillPrefab = Resources.Load<GameObject>("Progress Company Skill Box");
 		pets.petPopupPrefab = Resources.Load<GameObject>("Progress Pet Popup");
-		menu.shop.boxPrefab = new[] { "Progress Shop Buy Box", "Progress Shop Consume Box", "Progress Shop Ad Box", "Progress Shop Buy Box" }
+		menu.shop.boxPrefab = new[] { "Progress Shop Buy Box", "Progress Shop Consume Box", "Progress Shop Ad Box", "Progress Shop Buff Box" }
 			.Select(n => Resources.Load<GameObject>(n)).ToArray();
 
 		ProgressOption option = ui.optionMenu.GetComponent<ProgressOption>();

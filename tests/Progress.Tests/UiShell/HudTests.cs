@@ -12,6 +12,7 @@ public class HudTests : UiShellTest
 		ProgressUIManager ui = pm.uiManager;
 		ProgressGlobalData data = ProgressGlobalData.instance;
 		Assert.Equal("1/10", ui.labelStageProgress.text);
+		Assert.Equal(ProgressStringSet.instance.GetString(185), ui.labelStageName.text);
 		Assert.Equal($"{NumberConverter.Convert(pm.monsterManager.totalHP_Max)}/{NumberConverter.Convert(pm.monsterManager.totalHP_Max)}", ui.labelMonsterHP.text);
 
 		double gold = data.curHasGold;
@@ -36,6 +37,8 @@ public class HudTests : UiShellTest
 		pm.ShowToastMessage("up there", 1);
 		Assert.Equal(("up there", 450f), (LastToast().labelDesc.text, LastToast().transform.localPosition.y));
 		Assert.True(LastToast().GetComponent<TweenAlpha>().enabled);
+		StandInHost.RunSeconds(3);
+		Assert.Empty(Object.FindObjectsOfType<ProgressToastMessageController>());   // gone a few seconds later
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
