@@ -130,7 +130,12 @@ public static partial class GameScene
 		ui.objNoTouchModeObj = TitleScene.Child(root, "NoTouchMode", false);
 		ui.objBurnin_Screen = TitleScene.Child(ui.objNoTouchModeObj, "BurnIn", false);
 		ui.objNoTouchMode_MainGroup = TitleScene.Child(ui.objNoTouchModeObj, "MainGroup");
-		ui.labelNoTouchTime = TitleScene.Child(ui.objNoTouchMode_MainGroup, "Time").AddComponent<UILabel>();
+		UILabel NoTouchLabel(string name) => TitleScene.Child(ui.objNoTouchMode_MainGroup, name).AddComponent<UILabel>();
+		ui.labelNoTouchTime = NoTouchLabel("Time");
+		ui.labelNoTouchAtk = NoTouchLabel("Atk"); ui.labelNoTouchHP = NoTouchLabel("HP");
+		ui.labelNoTouchModeTitle = NoTouchLabel("Title"); ui.labelNoTouchModeDesc = NoTouchLabel("Desc");
+		ui.labelNoTouchModeAtkUP_Text = NoTouchLabel("AtkUP"); ui.labelNoTouchModeHPUP_Text = NoTouchLabel("HPUP");
+		ui.labelNoTouchModeDuration_Text = NoTouchLabel("Duration");
 
 		ProgressMainMenu menu = ui.mainMenu;
 		TweenPosition resources = menu.resourceTween = TitleScene.Child(menu.gameObject, "Resources").AddComponent<TweenPosition>();

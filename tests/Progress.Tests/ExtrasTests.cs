@@ -224,6 +224,7 @@ public class ExtrasTests : GameTest
 		StandInHost.RunFrames(2);
 		Assert.False(pm.isNoTouchMode);
 		Assert.False(pm.uiManager.objNoTouchModeObj.activeSelf);
+		Assert.False(pm.uiManager.labelNoTouchAtk.gameObject.activeInHierarchy);   // the mode's labels go with it
 		Assert.Equal(attack, hero.finalAttackPower, 6);
 		Assert.Empty(StandInHost.Exceptions);
 	}
