@@ -149,6 +149,7 @@ public class RewardTests : GameTest
 		ProgressProfileIconController owned = select.listIcons.Single(i => i.thisIndex == 3), locked = select.listIcons.Single(i => i.thisIndex == 5);
 		Assert.True(select.listIcons.Single(i => i.thisIndex == 1).sprSelector.enabled);
 		Assert.True(locked.labelNotYet.enabled);
+		Assert.NotEmpty(locked.labelNotYet.text);
 		locked.GetComponent<UIButton>().StandInClick();		// not owned: ignored
 		Assert.Equal(1, profile.curProfile_Index);
 		owned.GetComponent<UIButton>().StandInClick();
@@ -166,9 +167,12 @@ public class RewardTests : GameTest
 	[Fact]
 	public void PartyBalloonsShowTheHeroesLinesInTurnWhileTheOptionIsOn()
 	{
+		StandInHost.SystemLanguage = SystemLanguage.Korean;   // the rows hold English only: Korean shows it
+		PlayerPrefs.SetInt("is_tutorial", 0);
 		ProgressManager pm = Play();
 		ProgressBalloonManager balloons = ProgressBalloonManager.instance;
 		var lines = new HashSet<string>(balloons.xmlBalloonLists.Take(5).SelectMany(l => l).Select(e => e.desc));
+		Assert.DoesNotContain("", lines);
 		var seen = new List<string>();
 		StandInHost.RunUntil(() =>
 		{

@@ -25,5 +25,7 @@ public class xmlBalloonEvent
             desc = desc_kr;
         else
             desc = desc_en;
+        if (string.IsNullOrEmpty(desc))
+            desc = desc_en;     // kr/jp 가 비어 있으면 영어 (문자열 테이블처럼)
     }
 }
