@@ -15,6 +15,7 @@ public class HelpTests : UiShellTest
 		Assert.Equal(("1/5", "About Gold"), (help.pageLabel.text, help.smallTitleLabel.text));
 		Assert.True(help.locals[2].pages[0].activeSelf);
 		Assert.Equal(new HelpLang().en[0], help.locals[2].pages[0].GetComponent<UILabel>().text);
+		Assert.Equal(new HelpLang().en[1], help.locals[2].pages[0].transform.Find("Gold").GetComponent<UILabel>().text);
 		for (int page = 2; page <= 5; page++) { Tap("Next"); Assert.NotEmpty(help.locals[2].pages[page - 1].GetComponent<UILabel>().text); }
 		Assert.Equal(("5/5", "About the notation of numbers"), (help.pageLabel.text, help.smallTitleLabel.text));
 		Assert.True(help.locals[2].pages[4].activeSelf);
@@ -27,8 +28,16 @@ public class HelpTests : UiShellTest
 		StandInHost.RunFrames(2);
 		help = Popup<HelpPopup>();
 		Assert.Equal(("しくじり勇者の遊び方", "ゴールドについて"), (help.titleLabel.text, help.smallTitleLabel.text));
-		for (int page = 2; page <= 5; page++) Tap("Next");
+		Assert.Equal(new HelpLang().jp[1], help.locals[1].pages[0].transform.Find("Gold").GetComponent<UILabel>().text);
+		for (int page = 2; page <= 5; page++) { Tap("Next"); Assert.NotEmpty(help.locals[1].pages[page - 1].GetComponent<UILabel>().text); }
 		Assert.Equal(new HelpLang().jp[2], help.locals[1].pages[4].GetComponent<UILabel>().text);   // the third Japanese text
+		Tap("Next");
+
+		ProgressGlobalData.instance.ChangeLang(GameLanguege.kr);   // Korean: five texts of its own
+		ProgressPopupManager.instance.OpenPopup("Progress Help Popup", string.Empty, string.Empty, null, string.Empty, string.Empty, true);
+		StandInHost.RunFrames(2);
+		help = Popup<HelpPopup>();
+		for (int page = 1; page <= 5; page++) { Assert.NotEmpty(help.locals[0].pages[page - 1].GetComponent<UILabel>().text); Tap("Next"); }
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }
