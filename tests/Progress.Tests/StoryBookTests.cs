@@ -26,12 +26,14 @@ public class StoryBookTests : GameTest
 		var rows = ProgressGlobalData.instance.FindStoryBookByChapter(1).Where(r => r.target_index == 1 || r.target_index == 3).ToList();
 		Assert.Equal(rows.Select(r => r.name), book.boxList.Select(b => b.nameLabel.text));
 		Assert.Equal($"STAGE [00FF8A]{rows[1].stage}", book.boxList[1].stageLabel.text);
+		Assert.Equal("Img_UI_Achievement_Story_01", book.boxList[0].iconSprite.spriteName);
 		Assert.False(book.guideObject.activeSelf);
 
 		// chapter 2: coming soon; back to chapter 1
 		book.tab.GetItem(1).button.StandInClick();
 		Assert.Empty(book.boxList);
 		Assert.True(book.guideObject.activeSelf);
+		Assert.NotNull(book.guideObject.GetComponent<UISprite>());
 		book.tab.GetItem(0).button.StandInClick();
 		Assert.Equal(2, book.boxList.Count);
 
@@ -45,6 +47,7 @@ public class StoryBookTests : GameTest
 		Assert.True(StandInHost.RunUntil(() => pm.dialogManager.objDialogBox.activeSelf, 3));
 		xmlProgressStoryData line = MonoXmlParser.Read<xmlProgressStoryData>("progressStoryData").Where(l => l.script_id == 3).OrderBy(l => l.index).First();
 		Assert.Equal(line.desc, pm.dialogManager.labelDesc.text);
+		Assert.False(book.grid.gameObject.activeInHierarchy);   // the book's content is hidden meanwhile
 
 		// its end goes back to the fight and the book
 		pm.dialogManager.objDialogBox.transform.Find("Skip").GetComponent<UIButton>().StandInClick();
