@@ -6,6 +6,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -28,6 +29,8 @@ namespace UnityEngine
             "ja" => SystemLanguage.Japanese, "ko" => SystemLanguage.Korean, _ => SystemLanguage.English
         };
         public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
+        /// The Android packages installed on the phone: STANDIN_ANDROID_PACKAGES (names, comma-separated) at the start; none after Reset.
+        public static List<string> InstalledPackages { get; } = (Environment.GetEnvironmentVariable("STANDIN_ANDROID_PACKAGES") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
         /// Where Resources.Load looks (default: the Resources folder beside the program, else src/Assets/Resources above it).
         public static string ResourcesPath { get; set; } = DefaultResourcesPath();
         /// Application.persistentDataPath; changing it makes PlayerPrefs read that folder's file afresh.
@@ -110,12 +113,12 @@ namespace UnityEngine
         internal static event Action Resetting;
 
         /// Destroys every object without callbacks and resets time, input, screen, random, scenes loaded,
-        /// Resources' cache, records, platform, language, reachability and frame time; PlayerPrefs are read again
+        /// Resources' cache, records, platform, language, reachability, installed packages and frame time; PlayerPrefs are read again
         /// from their file. Registered scenes, ResourcesPath and PersistentDataPath stay.
         public static void Reset()
         {
             Platform = RuntimePlatform.LinuxPlayer; SystemLanguage = SystemLanguage.English;
-            InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; FrameTime = 0.02f;
+            InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; FrameTime = 0.02f; InstalledPackages.Clear();
             Engine.ResetAll();
             Time.Reset(); Input.Reset(); Screen.Reset(); Random.Reset(); Resources.Reset(); PlayerPrefs.Forget();
             SceneManagement.SceneManager.s_Pending.Clear();

@@ -317,6 +317,7 @@ public class ShopTests : GameTest
 		Top<ProgressTwoButtonPopup>().yesButton.StandInClick();
 		Assert.Equal((550.0, 1), (Data.curHasCash, Data.GetCountMaterialBox()));
 		Assert.True(tiers[0].labelComplete.gameObject.activeSelf);
+		Assert.NotEmpty(tiers[0].labelComplete.text);
 		Assert.Equal("1", Top<MaterialBuyPopup>().labelCurrentRemainBox.text);
 		StandInHost.Step();
 		Tap(tiers[0]);   // this tier again today
@@ -358,10 +359,13 @@ public class ShopTests : GameTest
 		Assert.Equal("https://play.google.com/store/apps/details?id=com.ceo.zenrovex.catsaveus", Assert.Single(StandInHost.OpenedUrls));
 		StandInHost.Step();
 
-		// with it installed the yes button asks for the reward (the Android stand-in lists no installed apps: the same call here)
+		// with it installed the yes button asks for the reward
+		StandInHost.InstalledPackages.Add("com.ceo.zenrovex.catsaveus");
 		for (int i = 0; i < 2; i++)
 		{
-			new EventDelegate(Cats(pm), "OnClickReceiveCompensation").Execute();
+			cats = Cats(pm);
+			Assert.Equal(Text(142), cats.yesLabel.text);
+			cats.yesButton.StandInClick();
 			ProgressNonButtonPopup answer = Top<ProgressNonButtonPopup>();
 			Assert.Equal(Text(131), answer.titleLabel.text);
 			Assert.StartsWith(Text(i == 0 ? 132 : 133), answer.descLabel.text);   // "paid", then "already paid"
