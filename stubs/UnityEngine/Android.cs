@@ -2,7 +2,6 @@
 // empty values (an empty AndroidJavaObject, "" or 0), but for the phone's API level (Build.VERSION.SDK_INT, 26)
 // and its package manager's installed packages (StandInHost.InstalledPackages: getInstalledPackages, size, get, packageName).
 using System;
-using System.Linq;
 
 namespace UnityEngine
 {

@@ -23,21 +23,24 @@ public class HelpTests : UiShellTest
 		Tap("Next");
 		Assert.False(ProgressPopupManager.instance.bOpenedPopup);
 
-		ProgressGlobalData.instance.ChangeLang(GameLanguege.jp);
-		ProgressPopupManager.instance.OpenPopup("Progress Help Popup", string.Empty, string.Empty, null, string.Empty, string.Empty, true);
-		StandInHost.RunFrames(2);
-		help = Popup<HelpPopup>();
+		help = OpenIn(GameLanguege.jp);
 		Assert.Equal(("しくじり勇者の遊び方", "ゴールドについて"), (help.titleLabel.text, help.smallTitleLabel.text));
 		Assert.Equal(new HelpLang().jp[1], help.locals[1].pages[0].transform.Find("Gold").GetComponent<UILabel>().text);
 		for (int page = 2; page <= 5; page++) { Tap("Next"); Assert.NotEmpty(help.locals[1].pages[page - 1].GetComponent<UILabel>().text); }
 		Assert.Equal(new HelpLang().jp[2], help.locals[1].pages[4].GetComponent<UILabel>().text);   // the third Japanese text
 		Tap("Next");
 
-		ProgressGlobalData.instance.ChangeLang(GameLanguege.kr);   // Korean: five texts of its own
-		ProgressPopupManager.instance.OpenPopup("Progress Help Popup", string.Empty, string.Empty, null, string.Empty, string.Empty, true);
-		StandInHost.RunFrames(2);
-		help = Popup<HelpPopup>();
+		help = OpenIn(GameLanguege.kr);   // Korean: five texts of its own
 		for (int page = 1; page <= 5; page++) { Assert.NotEmpty(help.locals[0].pages[page - 1].GetComponent<UILabel>().text); Tap("Next"); }
 		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	// The help popup opened again after the language is changed.
+	static HelpPopup OpenIn(GameLanguege lang)
+	{
+		ProgressGlobalData.instance.ChangeLang(lang);
+		ProgressPopupManager.instance.OpenPopup("Progress Help Popup", string.Empty, string.Empty, null, string.Empty, string.Empty, true);
+		StandInHost.RunFrames(2);
+		return Popup<HelpPopup>();
 	}
 }
