@@ -23,13 +23,7 @@ public class LibraryTests : GameTest
 	[Fact]
 	public void MTabMakesItemsAndCallsBackWithTheClickedNumber()
 	{
-		var go = new GameObject("Tabs");
-		go.AddComponent<UIPanel>();
-		MTab tab = go.AddComponent<MTab>();
-		tab.grid = NGUITools.AddChild(go).AddComponent<UIGrid>();
-		tab.option = new MTabOption();
-		tab.selectOption = new MTabItemOption { isUse = true };   // both options in use, as the game's tabs have them
-		tab.deselectOption = new MTabItemOption { isUse = true };
+		MTab tab = Tabs(new MTabOption(), true);   // both options in use, as the game's tabs have them
 		var clicked = new List<int>();
 
 		tab.Init(3, page => clicked.Add(page), new[] { "Heroes", "Items", "Shop" });   // items from "MLib/MTab Item Prefab"
@@ -54,5 +48,42 @@ public class LibraryTests : GameTest
 		tab.selectPage = -1;   // the main menu closes its page so
 		Assert.False(tab.GetItem(2).isSelected);
 		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	[Fact]
+	public void MTabTakesItsCallbackAfterInitAndFitsItsCells()
+	{
+		// options not in use, the callback set after Init as the comments advise
+		MTab tab = Tabs(new MTabOption { screenW = 100, cellMarginX = 5 }, false);
+		var clicked = new List<int>();
+		tab.Init(3, null, new[] { "Heroes", "Items", "Shop" });
+		tab.SetCallback(page => clicked.Add(page));
+		tab.GetItem(2).button.StandInClick();
+		Assert.Equal(new[] { 2 }, clicked);
+		Assert.Equal(2, tab.selectPage);
+		Assert.Equal(26, tab.GetItem(0).width);   // (100 - 4 margins of 5) / 3 tabs
+
+		tab = Tabs(new MTabOption { maxPerLine = 4 }, true);   // three tabs on one line of four: the line takes the height
+		tab.Init(3, null, new[] { "Heroes", "Items", "Shop" });
+		Assert.Equal(60, tab.GetItem(0).height);
+
+		tab = Tabs(new MTabOption { arrangement = UIGrid.Arrangement.Vertical }, true);
+		tab.Init(3, null, new[] { "Heroes", "Items", "Shop" });
+		tab.gameObject.SetActive(false);
+		tab.gameObject.SetActive(true);   // re-enabled: the items keep the cell width
+		Assert.Equal(100, tab.GetItem(1).width);
+		Assert.Empty(StandInHost.Exceptions);
+	}
+
+	static MTab Tabs(MTabOption option, bool useOptions)
+	{
+		var go = new GameObject("Tabs");
+		go.AddComponent<UIPanel>();
+		MTab tab = go.AddComponent<MTab>();
+		tab.grid = NGUITools.AddChild(go).AddComponent<UIGrid>();
+		tab.option = option;
+		tab.selectOption = new MTabItemOption { isUse = useOptions };
+		tab.deselectOption = new MTabItemOption { isUse = useOptions };
+		return tab;
 	}
 }

@@ -8,7 +8,8 @@ public class HelpLang
 		"何も寂しかったわけじゃないぞ。\n私は基本的に大人の魅力で世の中の女性にはモテモテで\n困っているくらいであって、君たち全員がどっかにいったから\nといって寂しいとかそういう子どもっぽい・・・\n\nなぬ？スペースがもったいないとな！\nうぬぬ・・・いたしかなたし・・・\n\nでは、私からはこの世界で使われる\n数字の桁数の省略表記法を教えよう。"};
 	
 	public string[] en = {"Hello! It is Ada.\nIf there is something you do not understand something, please come here at any time♪",
-		"Let's explain about the most basic gold."};
+		"Let's explain about the most basic gold.",
+		"It's not like I was lonely or anything.\nThanks to my grown-up charm I am so popular with the ladies of this world\nthat it's a real bother, so just because all of you went off somewhere\ndoesn't mean I was lonely, that would be so childish...\n\nWhat? I'm wasting space?!\nUgh... it can't be helped...\n\nThen let me teach you how the digits of\nthe numbers used in this world are written in short."};
 }
 
 public class HelpLocalizeLabel : MonoBehaviour {

@@ -98,7 +98,7 @@ public class TeamInfoPopup : ProgressOneButtonPopup
 		this.achievementLabel [1].text = string.Format ("{0:00}", num3);
 		this.achievementLabel [2].text = "%";
 		this.SetLabelsPosition (this.achievementLabel [0].transform, this.icons [2].transform, this.icons [2].width / 2 + 1);
-		this.SetLabelsPosition (this.achievementLabel [1].transform, this.topStageLabel [0].transform, this.icons [2].width / 2 + this.topStageLabel [0].width + 9);
+		this.SetLabelsPosition (this.achievementLabel [1].transform, this.achievementLabel [0].transform, this.icons [2].width / 2 + this.achievementLabel [0].width + 9);
         this.SetLabelsPosition(this.achievementLabel[2].transform, this.achievementLabel[1].transform, this.achievementLabel[1].width + 5);
 	}
 

@@ -28,7 +28,7 @@ public class MTabOption {
 	public Vector3 imgPosition;	// sprite 이미지 위치 조절을 위한 값
 	public Vector3 labelPosition;
 
-	public Color disableColor;	// disable 시 text 색상
+	public Color disableColor = Color.gray;	// disable 시 text 색상
 }
 
 public class MTab : MonoBehaviour {
@@ -76,7 +76,7 @@ public class MTab : MonoBehaviour {
 						num = val;
 					}
 					if(option.cellMarginX > 0) {
-						val = option.screenW/option.number - option.cellMarginX * (option.number+1);
+						val = (option.screenW - option.cellMarginX * (option.number+1)) / option.number;
 						cellWidth = val;
 						num = val;
 					}
@@ -101,7 +101,7 @@ public class MTab : MonoBehaviour {
 						num = val;
 					}
 					if(option.cellMarginX > 0) {
-						val = option.screenW/maxPerLine - option.cellMarginX * (maxPerLine+1);
+						val = (option.screenW - option.cellMarginX * (maxPerLine+1)) / maxPerLine;
 						cellWidth = val;
 						num = val;
 					}
@@ -148,14 +148,14 @@ public class MTab : MonoBehaviour {
 						num = val;
 					}
 					if(option.cellMarginY > 0) {
-						val = option.screenH/option.number - option.cellMarginY * (option.number+1);
+						val = (option.screenH - option.cellMarginY * (option.number+1)) / option.number;
 						cellHeight = val;
 						num = val;
 					}
 				}
 			}else{
 				if(option.arrangement == UIGrid.Arrangement.Horizontal){
-					int maxPerLine = option.number / option.maxPerLine;
+					int maxPerLine = (option.number + option.maxPerLine - 1) / option.maxPerLine;
 					if(option.cellHeight == 0) {
 						val = screenH / maxPerLine;
 						cellHeight = val;
@@ -173,7 +173,7 @@ public class MTab : MonoBehaviour {
 						num = val;
 					}
 					if(option.cellMarginY > 0) {
-						val = option.screenH/option.number - option.cellMarginY * (option.number+1);
+						val = (option.screenH - option.cellMarginY * (option.number+1)) / option.number;
 						cellHeight = val;
 						num = val;
 					}
@@ -248,8 +248,8 @@ public class MTab : MonoBehaviour {
 					mTabList[i].cellWidth = cw;
 				}
 			}else if(option.arrangement == UIGrid.Arrangement.Vertical){
-				if(mTabList[i].cellWidth != ch){
-					mTabList[i].cellWidth = ch;
+				if(mTabList[i].cellWidth != cw){
+					mTabList[i].cellWidth = cw;
 				}
 			}
 		}
@@ -258,7 +258,7 @@ public class MTab : MonoBehaviour {
 	// set callback
 	public void SetCallback (MTabItem.OnClickPageDelegate callback) {
 		for(int i=0 ;i<mTabList.Count;i++){
-			mTabList[i].onClickPageCallback = callback;
+			mTabList[i].onClickPageCallback = new MTabItem.OnClickPageDelegate (OnClickPage) + callback;
 			selectPage = option.selectTabNumber;
 		}
 	}
@@ -305,8 +305,8 @@ public class MTab : MonoBehaviour {
 			if(selectOption.width == 0) selectOption.width = cw;
 			if(selectOption.height == 0) selectOption.height = ch;
 
-			if(selectOption.isUse) insChild.selectOption = selectOption;
-			if(deselectOption.isUse) insChild.deselectOption = deselectOption;
+			insChild.selectOption = selectOption;
+			insChild.deselectOption = deselectOption;
 			
 			mTabList.Add(insChild);
 		}
@@ -361,7 +361,7 @@ public class MTab : MonoBehaviour {
 				SetFontColor(index,deselectOption.fontColor);
 			}
 		}else{
-			SetFontColor(index, Color.gray);
+			SetFontColor(index, option.disableColor);
 		}
 		mTabList[index].button.isEnabled = value;
 	}
