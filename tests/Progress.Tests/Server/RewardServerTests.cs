@@ -44,6 +44,12 @@ public class RewardServerTests : ServerTest
 		Assert.Equal(1, ObscuredPrefs.GetInt("lastAttendDay"));
 		Assert.Equal(2, server.Users[0].mails.Count);	// the welcome gift and day 1
 
+		// no network: the tap fails, and the next tap is not ignored
+		PacketManager.serverUrl = "http://127.0.0.1:1/";
+		Option().OnClickAttend();
+		Answered();
+		PacketManager.serverUrl = server.Url;
+
 		// the next day: day 2
 		now = now.AddDays(1);
 		ProgressPopupManager.instance.ClosePopupAll(true);

@@ -499,7 +499,7 @@ public class ProgressOption : MonoBehaviour
 
     private void Recv(PID pid, BestHTTP.HTTPRequestStates state, string jsonData)
     {
-        if (state == BestHTTP.HTTPRequestStates.ConnectionTimedOut || state == BestHTTP.HTTPRequestStates.TimedOut)
+        if (state != BestHTTP.HTTPRequestStates.Finished)
         {
             isLogining = false;
         }
