@@ -38,6 +38,7 @@ public class ProgressQuerryController : MonoBehaviour
 	}
 
 	private List< ProgressCallback > callbackList = new List< ProgressCallback >();
+	private ProgressCallback reConnectCallback = null;	// the failed request's callback, back in the list when ReConnect sends it again
 
 	#region Progress_Querry
 
@@ -446,6 +447,8 @@ public class ProgressQuerryController : MonoBehaviour
 	
 	void ReConnect()
 	{
+		if( reConnectCallback != null ) callbackList.Add( reConnectCallback );
+		reConnectCallback = null;
 		PacketManager.instance.ReConnect();
 	}
 
@@ -463,6 +466,8 @@ public class ProgressQuerryController : MonoBehaviour
 			case HTTPRequestStates.Finished:
 				if (!resp.IsSuccess)
 				{
+					int stale = callbackList.FindIndex( c => c.pid == pid );
+					if( stale >= 0 ) { reConnectCallback = callbackList[stale]; callbackList.RemoveAt( stale ); reConnectCallback.onRecvCallback( pid, HTTPRequestStates.Error, null ); }
 					if (resp.StatusCode == 500)
 					{
 						if (reConnectCount < 4)
@@ -497,7 +502,7 @@ public class ProgressQuerryController : MonoBehaviour
 								break;
 							}
 						}
-						callbackList.RemoveAt( index );
+						if( index >= 0 ) callbackList.RemoveAt( index );
 					}
 				}
 				break;

@@ -87,8 +87,14 @@ public class RewardServerTests : ServerTest
 		Assert.Equal(1, data.FindPetLevel(2));
 		Assert.Equal(1, ObscuredPrefs.GetInt("inv_helmet3_count"));
 
-		// opened mails are gone the next time
+		// opened mails are gone the next time; a list the server failed to give (HTTP 400) is not handed to the next box
 		ProgressPopupManager.instance.ClosePopupAll(true);
+		var mails = server.Users[0].mails;
+		server.Users[0].mails = null;
+		Option().OnClickGiftBox();
+		Answered();
+		server.Users[0].mails = mails;
+		ProgressPopupManager.instance.ClosePopupAll(true);	// the box and the "could not connect" popup
 		Option().OnClickGiftBox();
 		Answered();
 		Assert.Equal(new[] { "출석 1일차 보상" }, GiftBoxes().Select(b => b.commentLabel.text));

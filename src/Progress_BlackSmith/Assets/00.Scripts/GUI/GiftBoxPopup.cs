@@ -98,7 +98,7 @@ public class GiftBoxPopup : ProgressOneButtonPopup
 	{
 		if(pid == PID.PROGRESS_USER_MAIL_CHECK)
 		{
-			ProgressMsgPacket recv = JsonMapper.ToObject<ProgressMsgPacket>(jsonData);
+			ProgressMsgPacket recv = state == HTTPRequestStates.Finished ? JsonMapper.ToObject<ProgressMsgPacket>(jsonData) : new ProgressMsgPacket();
 			if(recv.status == "ok") 
 			{
 				string originData = jsonData.Replace("\\", string.Empty).Replace("\"{", "{").Replace("}\"", "}");
@@ -115,7 +115,7 @@ public class GiftBoxPopup : ProgressOneButtonPopup
 		}
 		else if(pid == PID.PROGRESS_USER_MAIL_OPEN)
 		{
-			ProgressMsgPacket recv = JsonMapper.ToObject<ProgressMsgPacket>(jsonData);				
+			ProgressMsgPacket recv = state == HTTPRequestStates.Finished ? JsonMapper.ToObject<ProgressMsgPacket>(jsonData) : new ProgressMsgPacket();				
 			if(recv.status == "ok") 
 			{
                 ProgressGiftBox _box = boxList.Find((box) => box.slotNumber == sendSlotNumber);
@@ -125,16 +125,16 @@ public class GiftBoxPopup : ProgressOneButtonPopup
                     boxList.Remove(_box);				    
                     _box.Remove();
 				}
-                for (int i = 0; i < boxList.Count; i++)
-                {
-                    if (boxList[i].button.enabled == false)
-                    {
-                        boxList[i].button.enabled = true;
-                    }
-                }
-                grid.Reposition();
-                scrollView.ResetPosition();
 			}
+            for (int i = 0; i < boxList.Count; i++)
+            {
+                if (boxList[i].button.enabled == false)
+                {
+                    boxList[i].button.enabled = true;
+                }
+            }
+            grid.Reposition();
+            scrollView.ResetPosition();
 		}
 	}
 	#endregion
