@@ -29,7 +29,7 @@ public sealed class GameServer : IDisposable
 		public JsonNode moneyReport;
 	}
 
-	// Unescaped non-ASCII: GiftBoxPopup strips every backslash from the mail answer.
+	// Non-ASCII unescaped: the answers stay readable.
 	static readonly JsonSerializerOptions Out = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
 	readonly HttpListener listener = new HttpListener();

@@ -101,7 +101,7 @@ public class GiftBoxPopup : ProgressOneButtonPopup
 			ProgressMsgPacket recv = state == HTTPRequestStates.Finished ? JsonMapper.ToObject<ProgressMsgPacket>(jsonData) : new ProgressMsgPacket();
 			if(recv.status == "ok") 
 			{
-				string originData = jsonData.Replace("\\", string.Empty).Replace("\"{", "{").Replace("}\"", "}");
+				string originData = jsonData.Contains("\"data\":\"") ? "{\"data\":" + JsonMapper.ToObject<ProgressCommonMsgPacket>(jsonData).data + "}" : jsonData;
 				ProgressMailBoxPacket getData = JsonMapper.ToObject<ProgressMailBoxPacket>(originData);
 				if (getData.data.count >0)
 				{
