@@ -349,6 +349,7 @@ public class ProgressUserAccountManager : MonoBehaviour {
 			if(pid == PID.PROGRESS_USER_INFO)
 			{
                 SetActivityIndicatorStyle(false);
+                loginCheckStart = false;
 				ProgressMsgPacket msgPacket = JsonMapper.ToObject<ProgressMsgPacket>(jsonData);	
 				
 				if(msgPacket.status =="ok")
@@ -363,10 +364,10 @@ public class ProgressUserAccountManager : MonoBehaviour {
                 {
                     SendUserJoin();
                 }
-                loginCheckStart = false;
 			} 
 			else if(pid == PID.PROGRESS_USER_JOIN)
 			{
+                loginCheckStart = false;
 				ProgressMsgPacket msgPacket = JsonMapper.ToObject<ProgressMsgPacket>(jsonData);
 
 				if(msgPacket.status=="ok")
@@ -377,7 +378,6 @@ public class ProgressUserAccountManager : MonoBehaviour {
 				{
 					isAuntificated = true;
 				}
-                loginCheckStart = false;
 
 			} 
 			else if(pid == PID.PROGRESS_USER_LOGIN)
@@ -396,10 +396,10 @@ public class ProgressUserAccountManager : MonoBehaviour {
 			} else if(pid == PID.PROGRESS_USER_VERSION)
             {
                 SetActivityIndicatorStyle(false);
-                versionCheckStart = false;
                 ProgressVersionPacket msgPacket = JsonMapper.ToObject<ProgressVersionPacket>(jsonData);
 
                 if (msgPacket.status == "ok") {
+                      versionCheckStart = false;
                       if(version >= msgPacket.data.playable_version)
                         {
                             bUsefulVersion = true;
