@@ -26,6 +26,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static long GetLong(string key, long defaultValue = 0)
 			=> PlayerPrefs.HasKey(key) ? long.Parse(PlayerPrefs.GetString(key), CultureInfo.InvariantCulture) : defaultValue;
 
+		public static bool HasKey(string key) => PlayerPrefs.HasKey(key);
+		public static void DeleteKey(string key) => PlayerPrefs.DeleteKey(key);
+
 		public static void Save() => PlayerPrefs.Save();
 	}
 }

@@ -117,7 +117,7 @@ public class ProgressSaveManager : MonoBehaviour
 		Dictionary<string, string> data = new Dictionary<string, string>();
 		foreach( KeyValuePair<string, char> key in AllKeys() )
 		{
-			if( PlayerPrefs.HasKey( key.Key ) )
+			if( ObscuredPrefs.HasKey( key.Key ) )
 				data[key.Key] = GetValue( key.Key, key.Value );
 		}
 
@@ -157,8 +157,8 @@ public class ProgressSaveManager : MonoBehaviour
 					string value;
 					if( data.TryGetValue( key.Key, out value ) )
 						SetValue( key.Key, key.Value, value );
-					else if( PlayerPrefs.HasKey( key.Key ) )
-						PlayerPrefs.DeleteKey( key.Key );		// 세이브에 없는 진행 값은 지운다
+					else if( ObscuredPrefs.HasKey( key.Key ) )
+						ObscuredPrefs.DeleteKey( key.Key );		// 세이브에 없는 진행 값은 지운다
 				}
 				ObscuredPrefs.Save();
 				ProgressGlobalData.instance.Init();		// 불러온 값으로 게임 데이터를 다시 만든다
