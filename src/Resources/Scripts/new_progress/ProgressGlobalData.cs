@@ -1990,6 +1990,11 @@ public class ProgressGlobalData : MonoBehaviour
 	{
 		if (status != BestHTTP.HTTPRequestStates.Finished)
 		{
+			if (pid == PID.PROGRESS_USER_GETTIME && bWaitServer)
+			{
+				bWaitServer = false;
+				bSyncServerTime = true;
+			}
 			return;
 		}
 		if (pid == PID.PROGRESS_USER_GETTIME)
@@ -2001,7 +2006,7 @@ public class ProgressGlobalData : MonoBehaviour
 			serverTime = DateTime.Parse(progressServerTimePacket.date);
 			TimeZone currentTimeZone = TimeZone.CurrentTimeZone;
 			TimeSpan utcOffset = currentTimeZone.GetUtcOffset(DateTime.Now);
-			serverTime = serverTime.AddHours(-utcOffset.Hours);
+			serverTime = serverTime.AddHours(-utcOffset.TotalHours);
 			if (serverTime.Hour >= 18)
 			{
 				targetTime = new DateTime(serverTime.Year, serverTime.Month, serverTime.Day, 0, 0, 0);
