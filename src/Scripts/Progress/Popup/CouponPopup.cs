@@ -77,5 +77,9 @@ public class CouponPopup : ProgressTwoButtonPopup
 					break;
 			}
 		}
+		else
+		{
+			errorLabel.text = ProgressStringSet.instance.GetString(479);	//서버에 연결할 수 없습니다.
+		}
 	}
 }
