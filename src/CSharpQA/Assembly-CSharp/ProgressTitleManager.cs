@@ -164,6 +164,7 @@ public partial class ProgressTitleManager : MonoBehaviour
 
     void OnDestroy()
     {
+        PermissionsManager.ActionPermissionsRequestCompleted -= HandleActionPermissionsRequestCompleted;
         if (imgCompanyLogo != null)
         {
             DestroyObject(imgCompanyLogo);
