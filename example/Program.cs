@@ -20,7 +20,7 @@ public static class Program
 		StandInHost.LoadScene(TitleScene.Name);
 		bool any = false;
 		for (string line; !StandInHost.QuitRequested && (line = Console.ReadLine()) != null;)
-			if (line.Trim().Length > 0) { any = true; if (!Run(line.Trim())) break; }
+			if (line.Trim().Length > 0) { any = true; if (!Run(line.Trim())) return; }
 		if (!any) { Run("wait 10"); Run("screen"); }
 		Run("quit");
 	}
