@@ -31,11 +31,13 @@ public class HeroRulesTests : GameTest
 		Assert.Equal(attack * 1.2 * 1.07, spearman.finalAttackPower, 6);
 		Assert.Equal(1.2 * 1.07 * 1.2, spearman.weaponRatio, 9);	// Wooden Spear 1.2 × crafted × elite
 
+		spearman.curHP = hp;	// at full HP
 		data.LevelUpPassive(5, 2);	// Tucker's Sharpness at level 2: +15%
 		data.LevelUpPassive(8, 1);	// Toughness: HP +10%
 		spearman.RefreshRealtime();
 		Assert.Equal(attack * 1.2 * 1.07 * 1.15, spearman.finalAttackPower, 6);
 		Assert.Equal(hp * 1.1, spearman.finalHP, 6);
+		Assert.Equal(spearman.finalHP, spearman.curHP, 6);	// and it gains the added maximum
 		Assert.Equal(2, ObscuredPrefs.GetInt("player1_passiveSkill1"));
 
 		spearman.hasCountBadge = 10;	// 10 badges count 11, at 2% each

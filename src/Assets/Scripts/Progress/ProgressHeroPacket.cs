@@ -808,7 +808,7 @@ public class ProgressHeroPacket
  
 		finalHP = baseHP * armorRatio * realHPMultiFlag * elementHPRatio * ProgressGlobalData.instance.oopartsManager.GetPlayerHPUP_Ratio() * costumeMyHP * ProgressManager.instance.curHPUP_NoTouchMode * badgePowerHP * ProcessPassive_MyHPIncrease() * ProcessPassive_AllHPUP();
  
-		if(updateHP_ElementHP < baseHP)
+		if(updateHP_ElementHP < finalHP)
 		{
 			if(updateHP_ElementCurHP > 0)
 				curHP += (finalHP - updateHP_ElementHP);		//기존 HP 대비 변화된 HP를 적용한다
