@@ -156,8 +156,10 @@ public class DungeonTests : GameTest
 		ProgressDungeonMenu menu = OpenDungeons(pm);
 		ProgressDungeonInfo row = Rows(menu).Single(r => r.thisIndex == 3);
 		xmlProgressDungeonData data = Data.FindDungeonData(3);
-		double gold = Data.curHasGold;
+		double gold = Data.curHasGold, cubes = Data.curHasCube;
 		int boxes = Data.GetCountMaterialBox();
+		data.normal_gift_type_3 = 3;   // a third regular gift: 7 cubes
+		data.normal_gift_min_3 = data.normal_gift_max_3 = 7;
 
 		row.buttonEnter.StandInClick();
 		AskClearPopup ask = Popup<AskClearPopup>();
@@ -165,8 +167,9 @@ public class DungeonTests : GameTest
 		Assert.Equal("1", ask.countLabel.text);
 		ask.useClearButton.StandInClick();
 		ProgressDungeonClearPopup clear = Popup<ProgressDungeonClearPopup>();
-		Assert.Equal(2, clear.GetComponentsInChildren<ProgressDungeonClearBox>().Length);   // no first-clear prize again
+		Assert.Equal(3, clear.GetComponentsInChildren<ProgressDungeonClearBox>().Length);   // no first-clear prize again
 		Assert.Equal(gold + data.normal_gift_min_1, Data.curHasGold);
+		Assert.Equal(cubes + 7, Data.curHasCube);
 		Assert.Equal(boxes, Data.GetCountMaterialBox());
 		Assert.Equal(2, Data.playInfo_CoreDungeon.GetClearCountDungeon(3));
 		Assert.Equal(0, ObscuredPrefs.GetDouble("cur_has_ticket", -1));

@@ -90,6 +90,11 @@ public class ProgressDungeonClearPopup : ProgressOneButtonPopup {
                 AddBox(data.normal_gift_type_2, giftValue2);
                 AddPrize(data.normal_gift_type_2, giftValue2);
             }
+
+            if (data.normal_gift_type_3 > 0 && giftValue3 > 0) {
+                AddBox(data.normal_gift_type_3, giftValue3);
+                AddPrize(data.normal_gift_type_3, giftValue3);
+            }
         }
 
         grid.Reposition();
