@@ -226,9 +226,11 @@ public class EquipmentTests : HeroGameTest
 		Tap("UI Root/MainMenu/ItemMenu/Equip/Back");
 		Tap(Slot(0, 3));	// accessories: the Trainer Badge takes 10% off the level-up cost
 		Assert.Equal("0/" + 4 * data.packetInventoryAcc.Count, Find<ProgressItemMenu>().invEquipCountLabel.text);
+		data.ChangeNyanco(-300);	// 450: less than the price (300) is left after the buy
 		Tap(Box(5).button);
 		Yes();
 		Assert.Equal(5, data.GetHeroInfo(0).equipAcc);
+		Assert.True(Box(5).button.isEnabled);	// it can still be taken off
 		Assert.Equal(0.1f, data.GetHeroInfo(0).GetEquipEnchant_DiscountLvUPCost());
 		OpenTab(6);
 		Assert.Equal(NumberConverter.Convert(20 - 20 * (double)0.1f), Find<ProgressUnitLevelUpBox>(b => b.CharacterID == 0).labelLevelUpGold.text);

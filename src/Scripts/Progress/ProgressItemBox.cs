@@ -185,6 +185,7 @@ public class ProgressItemBox : MonoBehaviour
 	
 	public void RefreshButton()
 	{
+		button.enabled = true;
 		if( boxType == BoxType.equip )
 		{
 			buttonLabel.text = ProgressStringSet.instance.GetString( 66 );
