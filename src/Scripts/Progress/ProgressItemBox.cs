@@ -213,6 +213,8 @@ public class ProgressItemBox : MonoBehaviour
 		else if( boxType == BoxType.buy )
 		{
 			buttonLabel.text = ProgressStringSet.instance.GetString( 65 );
+			resourceIconSprite.gameObject.SetActive( true );
+			resourceLabel.gameObject.SetActive( true );
 			resourceIconSprite.spriteName = ProgressManager.instance.GetResourceIconName( _item.price_type );
 			resourceIconSprite.keepAspectRatio = UIWidget.AspectRatioSource.Free;
 			resourceIconSprite.MakePixelPerfect();
