@@ -263,7 +263,7 @@ public class ProgressItemBox : MonoBehaviour
 	{
 		for( int i = 0; i < 4; i++ )
 		{
-			if( i < packet.count )
+			if( packet != null && i < packet.count )
 			{
 				jobIconList[i].gameObject.SetActive( true );
 				if( i < equipList.Count )
