@@ -249,6 +249,8 @@ public class ProgressItemLevelup : MonoBehaviour {
                 levelUpMultiGoldSprite.gameObject.SetActive(false);
                 levelUpMultiGoldLabel.gameObject.SetActive(false);
 
+                button.isEnabled = false;
+                levelUpMultiButton.isEnabled = false;
             }
             else
             {
