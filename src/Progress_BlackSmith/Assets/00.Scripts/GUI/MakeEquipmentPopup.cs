@@ -251,10 +251,14 @@ public class MakeEquipmentPopup : ProgressOneButtonPopup {
 			}
 			if (requireMaterialTypes[1] > 0 && requireMaterialCounts[1] > 0)
 			{
+				requireMaterialTypes[validMaterialCount]	= requireMaterialTypes[1];
+				requireMaterialCounts[validMaterialCount]	= requireMaterialCounts[1];
 				validMaterialCount++;
 			}
 			if (requireMaterialTypes[2] > 0 && requireMaterialCounts[2] > 0)
 			{
+				requireMaterialTypes[validMaterialCount]	= requireMaterialTypes[2];
+				requireMaterialCounts[validMaterialCount]	= requireMaterialCounts[2];
 				validMaterialCount++;
 			}
 			bool makeEnable	= false;
