@@ -185,6 +185,7 @@ public class ProgressItemBox : MonoBehaviour
 	
 	public void RefreshButton()
 	{
+		button.enabled = true;
 		if( boxType == BoxType.equip )
 		{
 			buttonLabel.text = ProgressStringSet.instance.GetString( 66 );
@@ -212,6 +213,8 @@ public class ProgressItemBox : MonoBehaviour
 		else if( boxType == BoxType.buy )
 		{
 			buttonLabel.text = ProgressStringSet.instance.GetString( 65 );
+			resourceIconSprite.gameObject.SetActive( true );
+			resourceLabel.gameObject.SetActive( true );
 			resourceIconSprite.spriteName = ProgressManager.instance.GetResourceIconName( _item.price_type );
 			resourceIconSprite.keepAspectRatio = UIWidget.AspectRatioSource.Free;
 			resourceIconSprite.MakePixelPerfect();
@@ -260,7 +263,7 @@ public class ProgressItemBox : MonoBehaviour
 	{
 		for( int i = 0; i < 4; i++ )
 		{
-			if( i < packet.count )
+			if( packet != null && i < packet.count )
 			{
 				jobIconList[i].gameObject.SetActive( true );
 				if( i < equipList.Count )
