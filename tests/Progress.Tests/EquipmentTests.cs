@@ -267,6 +267,19 @@ public class EquipmentTests : HeroGameTest
 		Assert.Equal(100, data.curHasCash);
 		Assert.Equal(6, data.GetHeroInfo(0).equipedCostumeID);
 		Assert.Equal(attack * 1.25, data.GetHeroInfo(0).finalAttackPower, 6);
+
+		// Nuri's summer outfit shoots water balls; taken off, her arrows come back
+		string Shot() => pm.playerCharacters[2].etls.etlAttack.eventTrack[0].Param1;
+		data.ChangeCash(400);
+		OpenTab(7);	// shut, then open again on the heroes' slots
+		OpenTab(7);
+		Tap(Slot(2, 4));
+		Tap(Box(305).button);
+		Yes();
+		Assert.Equal("VFX_WaterBall", Shot());
+		Tap(Box(305).button);
+		Assert.Equal(-1, pm.playerCharacters[2].curCostumeID);
+		Assert.Equal("VFX_Arrow", Shot());
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }

@@ -462,6 +462,7 @@ public class ProgressPlayerController : MonoBehaviour {
 		if(_id < 0)
 		{
 			curCostumeID = -1;
+			etls.ChangeAttack(myJob, -1);
 			ChangeArmor(ProgressGlobalData.instance.GetHeroInfo((int)myJob).newEquipArmor);
 			ChangeHelmet(ProgressGlobalData.instance.GetHeroInfo((int)myJob).equipHelmet);
 			ChangeWeapon(ProgressGlobalData.instance.GetHeroInfo((int)myJob).newEquipWeapon);
