@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
@@ -82,6 +83,22 @@ public class ExtrasTests : GameTest
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType<AutoDestroy>(), a => a.transform.parent == pm.uiManager.transform);   // the cut-in
 		icon.GetComponent<UIButton>().StandInClick();                         // cooling down: not queued
 		Assert.False(icon.objReserved.activeSelf);
+
+		// with a decimal comma the time lines still read with points: Nemo's skill shakes the camera 0.3 s, not 3 s
+		ProgressPlayerController nemo = pm.playerCharacters[0];
+		ProgressMainCamera cam = Camera.main.GetComponent<ProgressMainCamera>();
+		StandInHost.RunSeconds(3f);   // the lancer's foes have landed
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			nemo.skillIcons[0].GetComponent<UIButton>().StandInClick();
+			Assert.True(StandInHost.RunUntil(() => nemo.state == progressPlayerState.skills, 10));
+			float shaken = 0;   // how long the camera stands off its place in the next 2 s
+			StandInHost.RunUntil(() => { if (Vector3.Distance(cam.target.position + cam.ingDirection * cam.distance, cam.transform.position) > 1e-4f) shaken += StandInHost.FrameTime; return false; }, 2f);
+			Assert.InRange(shaken, 0.1f, 1f);
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 
 		Tab(pm, ProgressMainMenu.CHARACTER);   // the hero page's auto-skill toggle (from clear stage 200)
 		Program.FindButton("AutoSkill").StandInClick();

@@ -1300,8 +1300,8 @@ public class ProgressPlayerController : MonoBehaviour {
 
 	public void efSetTimeScale(EventFrame _ef)
 	{
-		float time = (float)System.Convert.ToDouble(_ef.Param1);
-		float scale = (float)System.Convert.ToDouble(_ef.Param2);
+		float time = (float)System.Convert.ToDouble(_ef.Param1, System.Globalization.CultureInfo.InvariantCulture);
+		float scale = (float)System.Convert.ToDouble(_ef.Param2, System.Globalization.CultureInfo.InvariantCulture);
 
 		ProgressManager.instance.SetTimeScale(time, scale);
 	}
@@ -1355,24 +1355,24 @@ public class ProgressPlayerController : MonoBehaviour {
 	
 	public void efAnimSpeed(EventFrame _ef)
 	{
-		float speed = (float)System.Convert.ToDouble(_ef.Param1);
+		float speed = (float)System.Convert.ToDouble(_ef.Param1, System.Globalization.CultureInfo.InvariantCulture);
 		anim.speed = speed;
 	}
 	
 	public void efShakeCamera(EventFrame _ef)
 	{
-		float zoomScale = (float)System.Convert.ToDouble(_ef.Param1);
-		float time 		= (float)System.Convert.ToDouble(_ef.Param2);
+		float zoomScale = (float)System.Convert.ToDouble(_ef.Param1, System.Globalization.CultureInfo.InvariantCulture);
+		float time 		= (float)System.Convert.ToDouble(_ef.Param2, System.Globalization.CultureInfo.InvariantCulture);
         float distance = 20.0f;
         if (_ef.Param3 != string.Empty)
-            distance = (float)System.Convert.ToDouble(_ef.Param3);
+            distance = (float)System.Convert.ToDouble(_ef.Param3, System.Globalization.CultureInfo.InvariantCulture);
 		
 		Camera.main.GetComponent<ProgressMainCamera>().setShakeCamera(zoomScale, time, distance);
 	}
 	
 	public void efSetAirBorne(EventFrame _ef)
 	{
-		float airborneTime = (float)System.Convert.ToDouble(_ef.Param2);
+		float airborneTime = (float)System.Convert.ToDouble(_ef.Param2, System.Globalization.CultureInfo.InvariantCulture);
 		int target 		   = System.Convert.ToInt32(_ef.Param1);
 
 		float percent = (float)skill2_mainValue;
@@ -1494,7 +1494,7 @@ public class ProgressPlayerController : MonoBehaviour {
 
 		float power	= 1.0f;
 		if(_ef.Param1 != string.Empty)
-			power = (float)System.Convert.ToDouble(_ef.Param1);
+			power = (float)System.Convert.ToDouble(_ef.Param1, System.Globalization.CultureInfo.InvariantCulture);
 		bool bPoisoning	= false, bCritical = false;
 
 		if(_ef.Param2 == "true")
@@ -1948,11 +1948,11 @@ public class ProgressPlayerController : MonoBehaviour {
 
 		float startDelay = 0.0f;
 		if(_ef.Param2 != string.Empty)
-			startDelay = (float)System.Convert.ToDouble(_ef.Param2);
+			startDelay = (float)System.Convert.ToDouble(_ef.Param2, System.Globalization.CultureInfo.InvariantCulture);
 
 		float flyingSpeed = 10.0f;
 		if(_ef.Param3 != string.Empty)
-			flyingSpeed = (float)System.Convert.ToDouble(_ef.Param3);
+			flyingSpeed = (float)System.Convert.ToDouble(_ef.Param3, System.Globalization.CultureInfo.InvariantCulture);
 
 		int effectNum = 0;
 		if(_ef.Param4 != string.Empty)

@@ -536,7 +536,7 @@ public class ProgressMonsterController : MonoBehaviour
          double ratio = 1.0f;
          if (_ef.Param1 != string.Empty)
          {
-             ratio = System.Convert.ToDouble(_ef.Param1);
+             ratio = System.Convert.ToDouble(_ef.Param1, System.Globalization.CultureInfo.InvariantCulture);
          }
 
          if (targetPlayer < 0)
@@ -592,13 +592,13 @@ public class ProgressMonsterController : MonoBehaviour
         float delayLazerEffect = 0.0f;			                // 이펙트가 진행되는 동안 딜레이가 존재하는지
         if (_ef.Param2 != string.Empty)
         {
-            delayLazerEffect = (float)System.Convert.ToDouble(_ef.Param2);
+            delayLazerEffect = (float)System.Convert.ToDouble(_ef.Param2, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         float speedLazerEffect = 10.0f;			                // 이펙트의 스피드
         if (_ef.Param3 != string.Empty)
         {
-            speedLazerEffect = (float)System.Convert.ToDouble(_ef.Param3);
+            speedLazerEffect = (float)System.Convert.ToDouble(_ef.Param3, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         int multiAttackCount = 0;					            // 멀티 어택을 할 수도 있다
@@ -663,7 +663,7 @@ public class ProgressMonsterController : MonoBehaviour
             GameObject launchPower = Instantiate(ProgressManager.instance.GetVFX(nameVFXBlasterLaunch), effect.transform.position, effect.transform.rotation) as GameObject;
         }
 
-        effect.GetComponent<ProgressBlasterHoming>().SetHomingMissile(this.gameObject, playerRoot, (int)System.Convert.ToDouble(_ef.Param5), (float)System.Convert.ToDouble(_ef.Param1), (float)System.Convert.ToDouble(_ef.Param2), (float)System.Convert.ToDouble(_ef.Param3), shotDirection, false, false);		// 나, 맞은놈, 벽난사, 이펙트 이동속도, 폭발거리, 속도변경 버스트효과타임, 방향벡터x
+        effect.GetComponent<ProgressBlasterHoming>().SetHomingMissile(this.gameObject, playerRoot, (int)System.Convert.ToDouble(_ef.Param5, System.Globalization.CultureInfo.InvariantCulture), (float)System.Convert.ToDouble(_ef.Param1, System.Globalization.CultureInfo.InvariantCulture), (float)System.Convert.ToDouble(_ef.Param2, System.Globalization.CultureInfo.InvariantCulture), (float)System.Convert.ToDouble(_ef.Param3, System.Globalization.CultureInfo.InvariantCulture), shotDirection, false, false);		// 나, 맞은놈, 벽난사, 이펙트 이동속도, 폭발거리, 속도변경 버스트효과타임, 방향벡터x
     }
 
     public void InitMonster(int _mobID, int _level, float _atkRatio, float _hpRatio, int _slotNumber, ProgressFomationLine _fomationPos = ProgressFomationLine.fomationNear, bool _isBoss = false, bool _isFlyMonster = false)
