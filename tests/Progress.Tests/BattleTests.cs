@@ -146,6 +146,9 @@ public class BattleTests : GameTest
 		{
 			Assert.True(ToBattle(pm, 30, waves + 1));
 			Assert.Equal(pm.curWave == dungeon.stage_count, pm.monsterManager.currentMonsterControllers[0].isBossMonster);
+			// each strikes with the wave's base attack times its own attack curve (a mushroom's 0.9, a wisp's 1.2)
+			Assert.All(pm.monsterManager.currentMonsterControllers.Take(pm.monsterManager.countMonster), m => Assert.Equal(ProgressFomulaManager.calculateBaseAttack_Monster(
+				dungeon.recommend_level + pm.curWave - 1, m.isBossMonster) * Data.FindMonsterInfo(m.monsterID).atk_curve, m.curAttackPerOne, 6));
 			waves++;
 			KillAll(pm);
 			StandInHost.RunUntil(() => pm.gameState != ProgressGameState.eBattle, 10);

@@ -676,7 +676,7 @@ public class ProgressMonsterController : MonoBehaviour
         state = ProgressMonsterState.eBattle_WaitAttack;
 
         maxHP = ProgressFomulaManager.calculateBaseHP_Monster(_level, _isBoss) * (double)_hpRatio;
-        curAttackPerOne = ProgressFomulaManager.calculateBaseAttack_Monster(_level, _isBoss);
+        curAttackPerOne = ProgressFomulaManager.calculateBaseAttack_Monster(_level, _isBoss) * (double)_atkRatio;
 
         // 아티팩트(몬스터 감소)
         if (isBossMonster == false)
