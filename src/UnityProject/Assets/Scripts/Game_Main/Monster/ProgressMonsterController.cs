@@ -1025,6 +1025,10 @@ public class ProgressMonsterController : MonoBehaviour
         }
 
         HitMe(1, ProgressAttackType.AllRangeAll, ProgressAttackAttribute.Physical, _damage, true);
+        if( state == ProgressMonsterState.eDying )
+        {
+            return;
+        }
         anim.Play("Damaged", 0, 0.0f);
 
         state = ProgressMonsterState.eAirBorne;
