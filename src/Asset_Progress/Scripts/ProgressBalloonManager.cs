@@ -185,7 +185,7 @@ public class ProgressBalloonManager : MonoBehaviour
 				startDelay = 0.0f;
 				int rand = UnityEngine.Random.Range (1, 11);
 				if (rand % 10 < 5) { // 합체풍선.
-						curType = 0;
+						curType = UnityEngine.Random.Range (0, 2) * 5; // 합체풍선은 0, 5 두 벌.
 						curGroup = UnityEngine.Random.Range (1, getCountDrip (curType) + 1);
 						curCursor = getGroupFirstCursor (curType, curGroup);
 				} else {
