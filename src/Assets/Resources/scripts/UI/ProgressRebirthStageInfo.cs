@@ -31,7 +31,7 @@ public class ProgressRebirthStageInfo : MonoBehaviour {
                 stageLabel.text = ProgressGlobalData.instance.oopartsManager.dbFirstRewardInfo[i].stage.ToString();
                 cubeLabel.text = string.Format("+{0}", ProgressGlobalData.instance.oopartsManager.dbFirstRewardInfo[i].cube_count);
 
-                if (ProgressGlobalData.instance.oopartsManager.dbFirstRewardInfo[i].stage <= stage && !ProgressGlobalData.instance.oopartsManager.dbFirstRewardInfo[i].isTaken)
+                if (ProgressGlobalData.instance.oopartsManager.dbFirstRewardInfo[i].stage <= ProgressGlobalData.instance.playInfo_CoreDungeon.curMainStage && !ProgressGlobalData.instance.oopartsManager.dbFirstRewardInfo[i].isTaken)
                 {
                     stageLabel.color = UIController.instance.MakeColor(255, 173, 35, 255);
                     cubeLabel.color = UIController.instance.MakeColor(36, 255, 28, 255);
