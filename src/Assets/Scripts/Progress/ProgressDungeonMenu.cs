@@ -260,8 +260,9 @@ public class ProgressDungeonMenu : MonoBehaviour
 			if( CheckOpen_And_InsertDungeonList( i ) )
 			{
 				isRefresh = true;
-				index = ProgressGlobalData.instance.dbOfflineDungeons[ i ].index;
-				dungeon_name = ProgressGlobalData.instance.dbOfflineDungeons[ i ].dungeon_name;
+				if( index != 3 )
+					index = ProgressGlobalData.instance.dbOfflineDungeons[ i ].index;
+				dungeon_name += ( dungeon_name == string.Empty ? string.Empty : ", " ) + ProgressGlobalData.instance.dbOfflineDungeons[ i ].dungeon_name;
 			}
 		}
 
