@@ -115,5 +115,9 @@ public class ProgressTakenMaterialInfoBox : MonoBehaviour
 			break;
 		}
 		this.SetHideInfo(isRare);
+		if (_InstantOpen)
+		{
+			this.SetShowInfo();
+		}
 	}
 }
