@@ -146,7 +146,7 @@ public class ProgressGlobalSkillButtonController : MonoBehaviour
 	public void DecreaseCooltime( float _ratio )
 	{
 		float decCooltime = maxCooltime * _ratio;
-		curCooltime -= curCooltime * _ratio;
+		curCooltime -= decCooltime;
 		if( curCooltime <= 0 )
 			setReady();
 	}
