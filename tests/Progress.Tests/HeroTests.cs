@@ -204,6 +204,7 @@ public class HeroTests : HeroGameTest
 		Assert.Equal("Lv.2", Slots(popup.globalSkillGrid).Single(s => s.index == 2).levelLabel.text);
 		Assert.Equal((data.playInfo_CoreDungeon.lastestClearMainStage_Version3 + 1).ToString("00"), popup.topStageLabel[1].text);
 		Assert.Equal("00", popup.rebirthTimeLabel[1].text);
+		Assert.Equal("オフラインモード", popup.userkeyLabel.text);	// not logged in
 		Assert.Empty(StandInHost.Exceptions);
 	}
 }

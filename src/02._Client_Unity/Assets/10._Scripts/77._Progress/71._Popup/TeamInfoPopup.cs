@@ -270,7 +270,7 @@ public class TeamInfoPopup : ProgressOneButtonPopup
 
 	private void SetGameID ()
 	{
-		if (ProgressUserAccountManager.instance.userid != string.Empty) {
+		if (!string.IsNullOrEmpty (ProgressUserAccountManager.instance.userid)) {
 			this.userkeyLabel.text = string.Format ("{0}{1}", ProgressStringSet.instance.GetString (129), ProgressUserAccountManager.instance.userid);
 		} else {
 			this.userkeyLabel.text = "オフラインモード";
