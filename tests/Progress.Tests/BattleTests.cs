@@ -54,6 +54,7 @@ public class BattleTests : GameTest
 	[Fact]
 	public void AutoBattleFightsAWaveThroughTheTimeLinesPaysGoldPerKillAndSavesTheNextStage()
 	{
+		PlayerPrefs.SetInt("player0_equipAcc", 7);	// the Earth Amulet: attack +2% for each stage cleared in a row
 		ProgressManager pm = Play(2);
 		int monsters = pm.monsterManager.countMonster;
 
@@ -65,6 +66,7 @@ public class BattleTests : GameTest
 		Assert.Equal(3, PlayerPrefs.GetInt("cur_play_dungeon_stage"));
 		Assert.Equal(3, PlayerPrefs.GetInt("cur_Main_stage"));
 		Assert.Equal("3/10", pm.uiManager.labelStageProgress.text);
+		Assert.Equal(2, pm.playerCharacters[0].AcceEquipPowerStep);
 		Assert.True(ToBattle(pm, 10));
 		Assert.Empty(StandInHost.Exceptions);
 	}
