@@ -48,7 +48,8 @@ public class ProgressSaveManager : MonoBehaviour
 		"i:PremiumEquipLv_Weapon_{h}", "i:PremiumEquipLv_Armor_{h}", "b:PlayerHelmet_Show_{h}", "i:EquipBalanceVersion",
 		// 보유 아이템
 		"b:has_costume{n}", "i:inv_helmet{n}_count", "i:inv_accessories{n}_count", "i:pet{n}_level", "i:cur_summoned_pet",
-		"i:oparts{n}_level", "i:cur_globalskill_lv_{n}", "i:cur_has_consume_item_{n}", "b:is_only_one_{n}",
+		"i:oparts{n}_level", "s:oparts_summoned_list", "i:oparts_summon_count", "i:oparts_lastest_summon", "i:oparts_version",
+		"b:oparts_first_reward{n}", "i:cur_globalskill_lv_{n}", "i:cur_has_consume_item_{n}", "b:is_only_one_{n}",
 		"b:isSpecialPet_{n}", "i:current_profile_index", "s:current_profile_nickname", "b:profile_icon_{n}_has",
 		// 상점
 		"b:is_remove_ads", "b:canRewardCats", "b:bAlreadyTakeHiddenCoupon", "s:Shop_LastestBuyDate",
@@ -75,7 +76,7 @@ public class ProgressSaveManager : MonoBehaviour
 		"b:show_prologue", "b:is_tutorial", "i:tutorial_page", "i:tutorial_sub_page", "b:is_first_dungeon",
 		"b:is_item_tutorial", "b:is_shop_tutorial", "b:is_costume_tutorial", "b:is_head_or_acc_tutorial",
 		"b:is_material_tutorial", "b:is_make_equipment_tutorial", "b:is_ad_tutorial", "b:is_return_tutorial",
-		"b:is_after_return_tutorial",
+		"b:is_after_return_tutorial", "s:read_main_script_ids",
 	};
 
 	private static IEnumerable<KeyValuePair<string, char>> AllKeys()

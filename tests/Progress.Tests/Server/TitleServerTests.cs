@@ -70,6 +70,8 @@ public class TitleServerTests : ServerTest
 		ProgressPopupManager.instance.ClosePopupAll(true);	// the attendance calendar
 		ProgressGlobalData.instance.ChangeGold(12345);
 		ProgressGlobalData.instance.BuyPet(3);
+		ProgressGlobalData.instance.ChangeCube(1000);
+		int summoned = ProgressGlobalData.instance.oopartsManager.Summon_OopartsRandom();
 		pm.uiManager.OpenOption();
 		StandInHost.Step();
 		pm.uiManager.optionMenu.GetComponent<ProgressOption>().buttons.Find(b => b.thisIndex == 0).button.StandInClick();	// save
@@ -88,6 +90,7 @@ public class TitleServerTests : ServerTest
 		Assert.True(StandInHost.RunUntil(() => StandInHost.ActiveScene == GameScene.Name, 10f));
 		Assert.Equal(12345, ProgressGlobalData.instance.curHasGold);
 		Assert.Equal(1, ProgressGlobalData.instance.FindPetLevel(3));
+		Assert.Equal(1, ProgressGlobalData.instance.oopartsManager.FindOpartsPacket(summoned).level);	// a summoned artifact
 		Assert.Empty(StandInHost.Exceptions);
 	}
 
