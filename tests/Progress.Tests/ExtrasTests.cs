@@ -218,6 +218,12 @@ public class ExtrasTests : GameTest
 		gold = Data.curHasGold;
 		ServerTime(quit.AddHours(1).AddSeconds(300));
 		Assert.Equal(gold, Data.curHasGold);
+
+		StandInHost.Platform = RuntimePlatform.IPhonePlayer;	// iOS saves the time when the game goes to the background
+		StandInHost.SendToAll("OnApplicationPause", true);
+		StandInHost.SendToAll("OnApplicationPause", false);
+		ServerTime(quit.AddHours(2));	// back and played on: nothing is paid for it
+		Assert.Equal(gold, Data.curHasGold);
 		Assert.Empty(StandInHost.Exceptions);
 	}
 

@@ -1665,6 +1665,7 @@ public class ProgressManager : MonoBehaviour
         {
             Application.runInBackground = true;
             AudioListener.pause = false;
+            ObscuredPrefs.SetBool("is_safetyExit", false);     // 돌아왔다: 멈출 때 저장한 시각으로 오프라인 보상을 주지 않는다
         }
     }
 
