@@ -498,11 +498,12 @@ public class ProgressQuerryController : MonoBehaviour
 							if( callbackList[i].pid == pid )
 							{
 								index = i;
-								callbackList[i].onRecvCallback( pid, req.State, str );
+								ProgressCallback callback = callbackList[i];
+								callbackList.RemoveAt( index );		// 받는 쪽이 닫혀 예외가 나도 다음 답은 새 callback 으로
+								callback.onRecvCallback( pid, req.State, str );
 								break;
 							}
 						}
-						if( index >= 0 ) callbackList.RemoveAt( index );
 					}
 				}
 				break;
