@@ -49,6 +49,11 @@ public class RewardServerTests : ServerTest
 		Option().OnClickAttend();
 		Answered();
 		PacketManager.serverUrl = server.Url;
+		// not logged in: the tap sends nothing, and the tap after the log-in is not ignored
+		string user = ProgressUserAccountManager.instance.userid;
+		ProgressUserAccountManager.instance.userid = null;
+		Option().OnClickAttend();
+		ProgressUserAccountManager.instance.userid = user;
 
 		// the next day: day 2
 		now = now.AddDays(1);

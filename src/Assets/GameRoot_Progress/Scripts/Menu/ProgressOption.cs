@@ -342,7 +342,7 @@ public class ProgressOption : MonoBehaviour
         {
             ProgressQuerryController.instance.UserLoginQuerry(ProgressUserAccountManager.instance.userid, Recv);
         }
-        isLogining = true;
+        isLogining = !string.IsNullOrEmpty(ProgressUserAccountManager.instance.userid);     // 유저가 없으면 보내지 않았다
     }
 
     public void OnOpenAttendPopup()
