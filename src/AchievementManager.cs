@@ -2,9 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using ObteTro;
 using System.Linq;
-using EvriVo;
 
 public class AchievementManager
 {

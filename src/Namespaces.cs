@@ -3,6 +3,4 @@ namespace MadCommons { }
 namespace MadCommons.MadString { }
 namespace MadCommons.MadUnity { }
 namespace MadCommons.MadDB { }
-namespace ObteTro { }
-namespace EvriVo { }
 namespace AssemblyCSharp { }

@@ -3,9 +3,7 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using ObteTro;
 using System.Linq;
-using EvriVo;
 
 
 public class TodayPlayInfo 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using ObteTro;
 
 /// <summary>
 /// 상태창의 프로필 데이터를 관리한다

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
-using ObteTro;
 using UnityEngine.UI;
 
 /// <summary>
