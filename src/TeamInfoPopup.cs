@@ -57,12 +57,12 @@ public class TeamInfoPopup : ProgressOneButtonPopup
 
 	private void SetAdventureTime ()
 	{
-		int num = (int)ProgressGlobalData.instance.playingInfomation.totalPlayTime / 3600;
-		int num2 = (int)ProgressGlobalData.instance.playingInfomation.totalPlayTime % 3600;
-		num2 /= 60;
+		int hours = (int)ProgressGlobalData.instance.playingInfomation.totalPlayTime / 3600;
+		int minutes = (int)ProgressGlobalData.instance.playingInfomation.totalPlayTime % 3600;
+		minutes /= 60;
 
 		this.adventureTimeLabel [0].text = ProgressStringSet.instance.GetString (72);
-		this.adventureTimeLabel [1].text = string.Format ("{0:00}:{1:00}", num, num2);
+		this.adventureTimeLabel [1].text = string.Format ("{0:00}:{1:00}", hours, minutes);
 		this.SetLabelsPosition (this.adventureTimeLabel [0].transform, this.icons [0].transform, this.icons [0].width / 2 + 1);
 		this.SetLabelsPosition (this.adventureTimeLabel [1].transform, this.adventureTimeLabel [0].transform, this.icons [0].width / 2 + this.adventureTimeLabel [0].width + 9);
 	}
@@ -84,18 +84,18 @@ public class TeamInfoPopup : ProgressOneButtonPopup
 			this.topStageLabel [1].text = string.Format ("{0:00}", ProgressGlobalData.instance.playInfo_CoreDungeon.lastestClearMainStage_Version3 + 1);
 		}
 
-		this.SetLabelsPosition (this.topStageLabel [0].transform, this.icons [2].transform.transform, this.icons [2].width / 2 + 1);
+		this.SetLabelsPosition (this.topStageLabel [0].transform, this.icons [2].transform, this.icons [2].width / 2 + 1);
 		this.SetLabelsPosition (this.topStageLabel [1].transform, this.topStageLabel [0].transform, this.icons [2].width / 2 + this.topStageLabel [0].width + 9);
 	}
 
 	private void SetAchievement ()
 	{
-		int num = ProgressGlobalData.instance.dbAchievements.Count;
-		int num2 = ProgressGlobalData.instance.playingInfomation.RewardsTakeList.Count;
-		float num3 = (float)num2 / (float)num * (float)100;
+		int achievementCount = ProgressGlobalData.instance.dbAchievements.Count;
+		int takenCount = ProgressGlobalData.instance.playingInfomation.RewardsTakeList.Count;
+		float percent = (float)takenCount / achievementCount * 100;
 
 		this.achievementLabel [0].text = ProgressStringSet.instance.GetString (79);
-		this.achievementLabel [1].text = string.Format ("{0:00}", num3);
+		this.achievementLabel [1].text = string.Format ("{0:00}", percent);
 		this.achievementLabel [2].text = "%";
 		this.SetLabelsPosition (this.achievementLabel [0].transform, this.icons [2].transform, this.icons [2].width / 2 + 1);
 		this.SetLabelsPosition (this.achievementLabel [1].transform, this.achievementLabel [0].transform, this.icons [2].width / 2 + this.achievementLabel [0].width + 9);
@@ -104,7 +104,7 @@ public class TeamInfoPopup : ProgressOneButtonPopup
 
 	private void SetLabelsPosition (Transform target, Transform origin, int marginX)
 	{
-		target.localPosition = new Vector3 (origin.localPosition.x + (float)marginX, 0f, 0f);
+		target.localPosition = new Vector3 (origin.localPosition.x + marginX, 0f, 0f);
 	}
 
 	private void SetLevel ()
@@ -143,8 +143,7 @@ public class TeamInfoPopup : ProgressOneButtonPopup
             {
                 for (int j = 0; j < ProgressGlobalData.instance.dbMakeSword.Count; j++)
                 {
-                    GameObject gameObject = NGUITools.AddChild(this.weaponGrid[i].gameObject, this.makeEquipmentPrefab);
-                    ProgressSlot progressSlot = gameObject.GetComponent<ProgressSlot>();
+                    ProgressSlot progressSlot = NGUITools.AddChild(this.weaponGrid[i].gameObject, this.makeEquipmentPrefab).GetComponent<ProgressSlot>();
                     progressSlot.Setting(SlotType.Sword, ProgressGlobalData.instance.dbMakeSword[j].index, i);
                 }
             }
@@ -152,23 +151,20 @@ public class TeamInfoPopup : ProgressOneButtonPopup
             {
                 for (int j = 0; j < ProgressGlobalData.instance.dbMakeSpear.Count; j++)
                 {
-                    GameObject gameObject = NGUITools.AddChild(this.weaponGrid[i].gameObject, this.makeEquipmentPrefab);
-                    ProgressSlot progressSlot = gameObject.GetComponent<ProgressSlot>();
+                    ProgressSlot progressSlot = NGUITools.AddChild(this.weaponGrid[i].gameObject, this.makeEquipmentPrefab).GetComponent<ProgressSlot>();
 					progressSlot.Setting (SlotType.Spear, ProgressGlobalData.instance.dbMakeSpear [j].index, i);
 				}
 			} else if (i == 2)
             {
 				for (int j = 0; j < ProgressGlobalData.instance.dbMakeBow.Count; j++) {
-                    GameObject gameObject = NGUITools.AddChild(this.weaponGrid[i].gameObject, this.makeEquipmentPrefab);
-                    ProgressSlot progressSlot = gameObject.GetComponent<ProgressSlot>();
+                    ProgressSlot progressSlot = NGUITools.AddChild(this.weaponGrid[i].gameObject, this.makeEquipmentPrefab).GetComponent<ProgressSlot>();
 					progressSlot.Setting (SlotType.Bow, ProgressGlobalData.instance.dbMakeBow [j].index, i);
 				}
 			} else if (i == 3)
             {
 				for (int j = 0; j < ProgressGlobalData.instance.dbMakeWand.Count; j++)
                 {
-                    GameObject gameObject = NGUITools.AddChild(this.weaponGrid[i].gameObject, this.makeEquipmentPrefab);
-                    ProgressSlot progressSlot = gameObject.GetComponent<ProgressSlot>();
+                    ProgressSlot progressSlot = NGUITools.AddChild(this.weaponGrid[i].gameObject, this.makeEquipmentPrefab).GetComponent<ProgressSlot>();
 					progressSlot.Setting (SlotType.Wand, ProgressGlobalData.instance.dbMakeWand [j].index, i);
 				}
 			}
@@ -181,9 +177,7 @@ public class TeamInfoPopup : ProgressOneButtonPopup
 	{
 		for (int i = 0; i < 4; i++) {
 			for (int j = 0; j < ProgressGlobalData.instance.dbMakeArmor.Count; j++) {
-                GameObject gameObject = NGUITools.AddChild(this.armorGrid[i].gameObject, this.makeEquipmentPrefab);
-
-                ProgressSlot progressSlot = gameObject.GetComponent<ProgressSlot>();
+                ProgressSlot progressSlot = NGUITools.AddChild(this.armorGrid[i].gameObject, this.makeEquipmentPrefab).GetComponent<ProgressSlot>();
 				progressSlot.Setting (SlotType.Armor, ProgressGlobalData.instance.dbMakeArmor [j].index, i);
 			}
 
@@ -196,9 +190,7 @@ public class TeamInfoPopup : ProgressOneButtonPopup
 		for (int i = 0; i < 4; i++) {
 			for (int j = 0; j < ProgressGlobalData.instance.dbCostumeItems.Count; j++) {
 				if (i == ProgressGlobalData.instance.dbCostumeItems [j].job_type) {
-                    GameObject newObj = NGUITools.AddChild(this.costumeGrid[i].gameObject, this.makeEquipmentPrefab);
-
-                    ProgressSlot progressSlot = newObj.GetComponent<ProgressSlot>();
+                    ProgressSlot progressSlot = NGUITools.AddChild(this.costumeGrid[i].gameObject, this.makeEquipmentPrefab).GetComponent<ProgressSlot>();
 					progressSlot.Setting (SlotType.Costume, ProgressGlobalData.instance.dbCostumeItems [j].index, i);
 				}
 			}
@@ -210,9 +202,7 @@ public class TeamInfoPopup : ProgressOneButtonPopup
 	private void SetHelmet ()
 	{
 		for (int i = 0; i < ProgressGlobalData.instance.dbEquipItems_Helmet.Count; i++) {
-                GameObject newObj = NGUITools.AddChild(this.helmetGird.gameObject, this.accePrefab);
-
-			ProgressSlot progressSlot = newObj.GetComponent<ProgressSlot>();
+			ProgressSlot progressSlot = NGUITools.AddChild(this.helmetGird.gameObject, this.accePrefab).GetComponent<ProgressSlot>();
 			progressSlot.Setting (SlotType.Helmet, ProgressGlobalData.instance.dbEquipItems_Helmet [i].index);
 		}
 
@@ -222,9 +212,7 @@ public class TeamInfoPopup : ProgressOneButtonPopup
 	private void SetAcce ()
 	{
 		for (int i = 0; i < ProgressGlobalData.instance.dbEquipItems_Acce.Count; i++) {
-			GameObject newObj = NGUITools.AddChild (this.acceGrid.gameObject, this.accePrefab);
-
-			ProgressSlot progressSlot = newObj.GetComponent<ProgressSlot> ();
+			ProgressSlot progressSlot = NGUITools.AddChild (this.acceGrid.gameObject, this.accePrefab).GetComponent<ProgressSlot> ();
 			progressSlot.Setting (SlotType.Acce, ProgressGlobalData.instance.dbEquipItems_Acce [i].index);
 		}
 
@@ -234,9 +222,7 @@ public class TeamInfoPopup : ProgressOneButtonPopup
 	private void SetOoparts ()
 	{
 		for (int i = 0; i < ProgressGlobalData.instance.oopartsManager.dbOpartsItems.Count; i++) {
-            GameObject gameObject = NGUITools.AddChild(this.oopartsGrid.gameObject, this.oopartsSlotPrefab);
-
-			ProgressSlot progressSlot = gameObject.GetComponent<ProgressSlot>();
+			ProgressSlot progressSlot = NGUITools.AddChild(this.oopartsGrid.gameObject, this.oopartsSlotPrefab).GetComponent<ProgressSlot>();
             progressSlot.Setting(SlotType.Ooparts, ProgressGlobalData.instance.oopartsManager.dbOpartsItems[i].index);
 		}
 
@@ -246,9 +232,7 @@ public class TeamInfoPopup : ProgressOneButtonPopup
 	private void SetPet ()
 	{
 		for (int i = 0; i < ProgressGlobalData.instance.dbPetItems.Count; i++) {
-            GameObject gameObject = NGUITools.AddChild(this.petGrid.gameObject, this.largeSlotPrefab);
-
-			ProgressSlot progressSlot = gameObject.GetComponent<ProgressSlot>();
+			ProgressSlot progressSlot = NGUITools.AddChild(this.petGrid.gameObject, this.largeSlotPrefab).GetComponent<ProgressSlot>();
 			progressSlot.Setting (SlotType.Pet, ProgressGlobalData.instance.dbPetItems [i].index);
 		}
 
@@ -258,9 +242,7 @@ public class TeamInfoPopup : ProgressOneButtonPopup
 	private void SetGlobalSkill ()
 	{
 		for (int i = 0; i < ProgressGlobalData.instance.dbGlobalSkillList.Count; i++) {
-            GameObject gameObject = NGUITools.AddChild(this.globalSkillGrid.gameObject, this.skillSlotPrefab);
-
-			ProgressSlot progressSlot = gameObject.GetComponent<ProgressSlot>();
+			ProgressSlot progressSlot = NGUITools.AddChild(this.globalSkillGrid.gameObject, this.skillSlotPrefab).GetComponent<ProgressSlot>();
             progressSlot.Setting(SlotType.GlobalSkill, ProgressGlobalData.instance.dbGlobalSkillList[i].index);
         }
 
