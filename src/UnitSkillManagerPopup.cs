@@ -42,7 +42,7 @@ public class UnitSkillManagerPopup : ProgressOneButtonPopup
 			ProgressStringSet.instance.GetString (157),
 			ProgressStringSet.instance.GetString (156)
 		};
-		this.tab.Init (new MTabItem.OnClickPageDelegate (this.OnPage), tabName);
+		this.tab.Init (this.OnPage, tabName);
 	}
 
 	private void Update ()
@@ -122,7 +122,7 @@ public class UnitSkillManagerPopup : ProgressOneButtonPopup
 		this.RefreshResources ();
 		List<xmlProgressHeroPassiveSkills> list = ProgressGlobalData.instance.FindPassiveSkillByCharacter (this.currentPlayer);
 		if (list != null) {
-			list.Sort (new System.Comparison<xmlProgressHeroPassiveSkills> (this.SortByOrder));
+			list.Sort (this.SortByOrder);
 			for (int i = 0; i < list.Count; i++) {
 				this.AddList (this.currentPage, this.currentPlayer, list [i].index);
 			}
@@ -139,10 +139,10 @@ public class UnitSkillManagerPopup : ProgressOneButtonPopup
 	private void OpenActiveSkill ()
 	{
 		this.RefreshResources ();
-		xmlProgressHeroData xmlProgressHeroData = ProgressGlobalData.instance.FindHeroInfo (this.currentPlayer);
+		xmlProgressHeroData heroData = ProgressGlobalData.instance.FindHeroInfo (this.currentPlayer);
 		this.titleLabel.text = string.Format (ProgressStringSet.instance.GetString (254), ProgressStringSet.instance.GetString (this.currentPlayer));
-		this.AddList (this.currentPage, this.currentPlayer, xmlProgressHeroData.skill_1_index);
-		this.AddList (this.currentPage, this.currentPlayer, xmlProgressHeroData.skill_2_index);
+		this.AddList (this.currentPage, this.currentPlayer, heroData.skill_1_index);
+		this.AddList (this.currentPage, this.currentPlayer, heroData.skill_2_index);
 		this.grid.Reposition ();
 		this.scroll.ResetPosition ();
 	}
@@ -168,14 +168,13 @@ public class UnitSkillManagerPopup : ProgressOneButtonPopup
 		this.boxList.Clear ();
 	}
 
-	private void AddList (int type, int player, int level)
+	private void AddList (int type, int player, int index)
 	{
-		GameObject gameObject = NGUITools.AddChild (this.grid.gameObject, this.skillPrefab);
-		ProgressUnitSkillManageBox component = gameObject.GetComponent<ProgressUnitSkillManageBox> ();
-		component.Set (type, player, level);
+		ProgressUnitSkillManageBox box = NGUITools.AddChild (this.grid.gameObject, this.skillPrefab).GetComponent<ProgressUnitSkillManageBox> ();
+		box.Set (type, player, index);
 		if (type == 0) {
-			component.AddEvent (this, "RefreshAll");
+			box.AddEvent (this, "RefreshAll");
 		}
-		this.boxList.Add (component);
+		this.boxList.Add (box);
 	}
 }
