@@ -16,12 +16,12 @@ public class ytopCouponPopup : ProgressTwoButtonPopup
 	private void Start ()
 	{
 		this.errorLabel.text = string.Empty;
-		int num = (this.titleIcon.width + this.titleLabel.width + 5) / 2;
-		float num2 = (float)(-(float)num);
-		float num3 = num2 + (float)this.titleIcon.width;
-		this.titleIcon.transform.localPosition = new Vector3 (num3 - (float)(this.titleIcon.width / 2), 0f, 0f);
-		num3 += (float)(5 + this.titleLabel.width);
-		this.titleLabel.transform.localPosition = new Vector3 (num3 - (float)(this.titleLabel.width / 2), 0f, 0f);
+		int halfWidth = (this.titleIcon.width + this.titleLabel.width + 5) / 2;
+		float left = -(float)halfWidth;
+		float position = left + this.titleIcon.width;
+		this.titleIcon.transform.localPosition = new Vector3 (position - this.titleIcon.width / 2, 0f, 0f);
+		position += 5 + this.titleLabel.width;
+		this.titleLabel.transform.localPosition = new Vector3 (position - this.titleLabel.width / 2, 0f, 0f);
 	}
 
 	private void Update ()
@@ -48,7 +48,7 @@ public class ytopCouponPopup : ProgressTwoButtonPopup
 	private void Send ()
 	{
 		if (this.checkSerialCode (this.couponSerial)) {
-			ProgressQuerryController.instance.UseYTopCoupon (ProgressUserAccountManager.instance.userid, this.eventName, this.couponSerial, new ProgressQuerryController.OnRecvDelegate (this.Recv));
+			ProgressQuerryController.instance.UseYTopCoupon (ProgressUserAccountManager.instance.userid, this.eventName, this.couponSerial, this.Recv);
 		} else {
 			this.errorLabel.text = "영문과 숫자만 입력해 주세요";
 		}
@@ -56,10 +56,9 @@ public class ytopCouponPopup : ProgressTwoButtonPopup
 
 	private bool checkSerialCode (string _code)
 	{
-		char[] array = _code.ToCharArray ();
-		char[] array2 = array;
-		for (int i = 0; i < array2.Length; i++) {
-			char c = array2 [i];
+		char[] chars = _code.ToCharArray ();
+		for (int i = 0; i < chars.Length; i++) {
+			char c = chars [i];
 			if (char.GetUnicodeCategory (c) == UnicodeCategory.OtherLetter) {
 				return false;
 			}
@@ -73,10 +72,10 @@ public class ytopCouponPopup : ProgressTwoButtonPopup
 			if (pid != PID.PROGRESS_USER_YTOP_COUPON) {
 				return;
 			}
-			ProgressYTopCouponRecvPacket progressYTopCouponRecvPacket = LitJson.JsonMapper.ToObject<ProgressYTopCouponRecvPacket> (jsonData);
-			if (progressYTopCouponRecvPacket.status == "ok") {
+			ProgressYTopCouponRecvPacket packet = LitJson.JsonMapper.ToObject<ProgressYTopCouponRecvPacket> (jsonData);
+			if (packet.status == "ok") {
 				this.errorLabel.text = "성공. 선물함을 확인하세요.";
-			} else if (progressYTopCouponRecvPacket.reason == "already used User or Coupon") {
+			} else if (packet.reason == "already used User or Coupon") {
 				this.errorLabel.text = "실패. 이미 사용한 쿠폰입니다.";
 			} else {
 				this.errorLabel.text = "잘못된 쿠폰입니다.";
