@@ -8,12 +8,12 @@ public class RetryPopup : ProgressTwoButtonPopup {
         int tTitleLablePos = (titleIcon.width + titleLabel.width + 5) / 2;
 
 
-        float tStartX = (float)-tTitleLablePos;
+        float tStartX = -tTitleLablePos;
 
-        tStartX = tStartX + (float)titleIcon.width;
+        tStartX = tStartX + titleIcon.width;
         titleIcon.transform.localPosition = new Vector3(tStartX - titleIcon.width / 2, 0f);
 
-        tStartX = tStartX + 5 + (float)titleLabel.width;
+        tStartX = tStartX + 5 + titleLabel.width;
         titleLabel.transform.localPosition = new Vector3(tStartX - titleLabel.width / 2, 0f);
 
     }

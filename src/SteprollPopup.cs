@@ -19,13 +19,13 @@ public class SteprollPopup : ProgressOneButtonPopup {
 
 
         float tWidth = (stepNameLabel.width + stepPositionLabel.width) / 2;
-        float tStartX = (float)(0 - tWidth);
+        float tStartX = 0 - tWidth;
 
         stepNameLabel.transform.localPosition = new Vector3(tStartX + stepNameLabel.width / 2, stepNameLabel.transform.localPosition.y);
         stepPositionLabel.transform.localPosition = new Vector3(tStartX + (stepNameLabel.width + stepPositionLabel.width / 2), stepPositionLabel.transform.localPosition.y);
 
         tWidth = (soundNameLabel.width + soundLabel.width) / 2;
-        tStartX = (float)(0 - tWidth);
+        tStartX = 0 - tWidth;
 
         soundNameLabel.transform.localPosition = new Vector3(tStartX + soundNameLabel.width / 2, soundNameLabel.transform.localPosition.y);
         soundLabel.transform.localPosition = new Vector3(tStartX + (soundNameLabel.width + soundLabel.width / 2), soundLabel.transform.localPosition.y);

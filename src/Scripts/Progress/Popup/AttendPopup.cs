@@ -91,7 +91,7 @@ public class AttendPopup : ProgressOneButtonPopup
         for (int i = 0; i < attendSlotlist.Count; i++)
         {
             attendSlotlist[i].number = stringRef[i];
-            attendSlotlist[i].Set((ProgressPrizeType)rewardItemid[i], (double)rewardItemcount[i], i < lastAttendDay);
+            attendSlotlist[i].Set((ProgressPrizeType)rewardItemid[i], rewardItemcount[i], i < lastAttendDay);
         }
     }
 }
