@@ -200,7 +200,7 @@ public class ProgressDungeonClearPopup : ProgressOneButtonPopup {
 
     override public void OnClickThis() {
         if (toastAfterPopup != string.Empty) {
-            ProgressManager.instance.ShowToastMessage(toastAfterPopup, 1);
+            ProgressManager.instance.ShowToastMessage(toastAfterPopup, ProgressToastMessageType.Green);
         }
 
         if (ProgressManager.instance.StopAllGame) {

@@ -35,7 +35,7 @@ public class OopartsResetPopup : ProgressOneButtonPopup {
 
 	public void onClickResetOoparts_Cash () {
 		if (ProgressGlobalData.instance.curHasCash < 500) {
-			ProgressManager.instance.ShowToastMessage (ProgressStringSet.instance.GetString (350), 1);
+			ProgressManager.instance.ShowToastMessage (ProgressStringSet.instance.GetString (350), ProgressToastMessageType.Green);
 			return;
 		}
 
