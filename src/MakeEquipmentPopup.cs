@@ -300,23 +300,23 @@ public class MakeEquipmentPopup : ProgressOneButtonPopup {
 			{
 				SetMakeButtonDisable();
 			}
-            var _nyancoPriceString = item.make_cost_nyanco.ToString();
-            if (_nyancoPriceString.Length > 4)
+            var _priceString = item.make_cost_nyanco.ToString();
+            if (_priceString.Length > 4)
             {
                 nyancoPriceLabel.text = NumberConverter.Convert(item.make_cost_nyanco);
             }
             else
             {
-                nyancoPriceLabel.text = _nyancoPriceString;
+                nyancoPriceLabel.text = _priceString;
             }
-            _nyancoPriceString = item.make_cost_crystal.ToString();
-            if (_nyancoPriceString.Length > 4)
+            _priceString = item.make_cost_crystal.ToString();
+            if (_priceString.Length > 4)
             {
                 crystalPriceLabel.text = NumberConverter.Convert(item.make_cost_crystal);
             }
             else
             {
-                crystalPriceLabel.text = _nyancoPriceString;
+                crystalPriceLabel.text = _priceString;
             }
 		}
 	}
@@ -329,8 +329,8 @@ public class MakeEquipmentPopup : ProgressOneButtonPopup {
 	    nyancoLabel.effectColor 		= UIController.instance.MakeColor(35, 146, 152, 255);
 	    makeCrystalBgSprite.color				= UIController.instance.MakeColor(35, 146, 152, 255);
 	    crystalLabel.effectColor 		= UIController.instance.MakeColor(35, 146, 152, 255);
-	    makeNyancoIconSprite.spriteName 		= ProgressManager.instance.GetResourceIconName(4);
-	    makeCrystalIconSprite.spriteName 		= ProgressManager.instance.GetResourceIconName(2);
+	    makeNyancoIconSprite.spriteName 		= ProgressManager.instance.GetResourceIconName((int)ProgressPrizeType.Nyanco);
+	    makeCrystalIconSprite.spriteName 		= ProgressManager.instance.GetResourceIconName((int)ProgressPrizeType.Cash);
 	}
 	
 	void SetMakeButtonDisable()
@@ -341,8 +341,8 @@ public class MakeEquipmentPopup : ProgressOneButtonPopup {
 	    nyancoLabel.effectColor 	                = Color.gray;
 		makeCrystalBgSprite.color	                = Color.gray;
 	    crystalLabel.effectColor 	                = Color.gray;
-	    makeNyancoIconSprite.spriteName             = string.Format("{0}_gray", ProgressManager.instance.GetResourceIconName(4));
-        makeCrystalIconSprite.spriteName            = string.Format("{0}_gray", ProgressManager.instance.GetResourceIconName(2));
+	    makeNyancoIconSprite.spriteName             = string.Format("{0}_gray", ProgressManager.instance.GetResourceIconName((int)ProgressPrizeType.Nyanco));
+        makeCrystalIconSprite.spriteName            = string.Format("{0}_gray", ProgressManager.instance.GetResourceIconName((int)ProgressPrizeType.Cash));
 	}
 	
 	public void RefreshList()
@@ -372,22 +372,22 @@ public class MakeEquipmentPopup : ProgressOneButtonPopup {
 	
     public void OnClickMakeByNaynco()
     {
-        OpenMakeEquipmentPopup(4);
+        OpenMakeEquipmentPopup((int)ProgressPrizeType.Nyanco);
     }
 
 		
     public void OnClickMakeByCrystal()
     {
-        OpenMakeEquipmentPopup(2);
+        OpenMakeEquipmentPopup((int)ProgressPrizeType.Cash);
     }
     
-	public void OpenMakeEquipmentPopup(int ct)
+	public void OpenMakeEquipmentPopup(int priceType)
     {
 		var item	= ProgressGlobalData.instance.FindMakeEquipItems(currentType, selectedIndex);
 		if(item != null)
 		{
 			string str = string.Empty;
-			if(ct == 4)
+			if(priceType == (int)ProgressPrizeType.Nyanco)
 			{
                 var _nyancoPriceString = item.make_cost_nyanco.ToString();
                 if (_nyancoPriceString.Length > 4)
@@ -400,7 +400,7 @@ public class MakeEquipmentPopup : ProgressOneButtonPopup {
                 }
 				ProgressPopupManager.instance.OpenPopup(string.Empty, str, this, ProgressStringSet.instance.GetString(512), "MakeNyanco", null, ProgressStringSet.instance.GetString(513));
 			}
-			else if (ct == 2)
+			else if (priceType == (int)ProgressPrizeType.Cash)
 			{                 
 			    var _crystalString = item.make_cost_crystal.ToString();
                 if (_crystalString.Length > 4)
