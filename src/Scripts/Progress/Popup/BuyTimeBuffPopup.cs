@@ -74,11 +74,10 @@ public class BuyTimeBuffPopup : ProgressOneButtonPopup
 		if (ProgressGlobalData.instance.curHasCash >= price)
 		{
 			selectIndex = index;
-			string title = string.Empty;
 			string desc = string.Format(ProgressStringSet.instance.GetString(556), price, hour);
 			desc = string.Format(ProgressStringSet.instance.GetString(178), desc);
 			desc = string.Format("{0}\n\n{1}", desc, string.Format(ProgressStringSet.instance.GetString(173), price));//"구매 시 다이아{0}개가 사용됩니다.";
-			ProgressTwoButtonPopup popup = ProgressPopupManager.instance.OpenPopup(title, desc, this, ProgressStringSet.instance.GetString(235), "BuyTime", null, ProgressStringSet.instance.GetString(236), string.Empty, true);
+			ProgressPopupManager.instance.OpenPopup(string.Empty, desc, this, ProgressStringSet.instance.GetString(235), "BuyTime", null, ProgressStringSet.instance.GetString(236), string.Empty, true);
 		}
 		else
 		{

@@ -186,7 +186,7 @@ public class OpenMaterialBoxPopup : ProgressOneButtonPopup {
 
         ClosePopup();
 
-        var popup = ProgressPopupManager.instance.OpenPopup("Progress Open MaterialBox Popup", string.Empty, string.Empty, null, ProgressStringSet.instance.GetString(150) /* 확인 */, string.Empty, true);
+        ProgressPopupManager.instance.OpenPopup("Progress Open MaterialBox Popup", string.Empty, string.Empty, null, ProgressStringSet.instance.GetString(150) /* 확인 */, string.Empty, true);
         ProgressGlobalData.instance.ChangeMaterialBox(-1);
     }
 }

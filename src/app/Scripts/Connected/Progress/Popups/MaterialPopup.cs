@@ -44,7 +44,7 @@ public class MaterialPopup : ProgressOneButtonPopup {
 	}
 
 	public void OpenPopupBuyBox () {
-		ProgressNonButtonPopup popup = ProgressPopupManager.instance.OpenPopup ("Progress Material Buy Popup", ProgressStringSet.instance.GetString (391), 
+		ProgressPopupManager.instance.OpenPopup ("Progress Material Buy Popup", ProgressStringSet.instance.GetString (391), 
 			ProgressStringSet.instance.GetString(424), null, ProgressStringSet.instance.GetString(150), string.Empty, true);
 
 	}
@@ -52,7 +52,7 @@ public class MaterialPopup : ProgressOneButtonPopup {
 	public void OpenMaterialBox () {
 		if (ProgressGlobalData.instance.GetCountMaterialBox () > 0) {
 
-			ProgressNonButtonPopup popup = ProgressPopupManager.instance.OpenPopup ("Progress Open MaterialBox Popup", string.Empty, 
+			ProgressPopupManager.instance.OpenPopup ("Progress Open MaterialBox Popup", string.Empty, 
 				string.Empty , null, ProgressStringSet.instance.GetString(150), string.Empty, true);
 			ProgressGlobalData.instance.ChangeMaterialBox (-1);
 			labelRemainBox.text = string.Format ("X{0}", ProgressGlobalData.instance.GetCountMaterialBox ());
