@@ -42,7 +42,7 @@ public class CouponPopup : ProgressTwoButtonPopup
 
 	void Send()
 	{
-		ProgressQuerryController.instance.UserCoupon(ProgressUserAccountManager.instance.userid, couponSerial, new ProgressQuerryController.OnRecvDelegate(Recv));
+		ProgressQuerryController.instance.UserCoupon(ProgressUserAccountManager.instance.userid, couponSerial, Recv);
 	}
 
 	void Recv(PID pid, BestHTTP.HTTPRequestStates state, string jsonData)

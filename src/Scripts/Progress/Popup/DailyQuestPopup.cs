@@ -21,7 +21,7 @@ public class DailyQuestPopup : ProgressOneButtonPopup
 
 	void SetClose()
 	{
-		onClosedCallback += new ProgressNonButtonPopup.OnClosed(CloseThisPopup);
+		onClosedCallback += CloseThisPopup;
 	}
 
 	void CloseThisPopup()

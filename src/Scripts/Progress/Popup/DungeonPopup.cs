@@ -41,7 +41,7 @@ public class DungeonPopup : ProgressOneButtonPopup
 
 	void SetClose()
 	{
-		onClosedCallback += new ProgressNonButtonPopup.OnClosed(CloseThisPopup);
+		onClosedCallback += CloseThisPopup;
 	}
 
 	void CloseThisPopup()
