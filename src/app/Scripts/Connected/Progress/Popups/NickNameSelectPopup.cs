@@ -53,22 +53,20 @@ public class NickNameSelectPopup : ProgressTwoButtonPopup {
 		profileIcon.spriteName	= ProgressGlobalData.instance.profileManager.GetCurrentIconName();	
 	}
 
-	private bool checkSerialCode(string _code)
+	private bool checkNickName(string _nickName)
 	{
-		char[] temp = _code.ToCharArray ();
-
-		foreach (char word in temp) {
-			if (word == '"')
+		foreach (char letter in _nickName.ToCharArray ()) {
+			if (letter == '"')
 				return false;
-			if (word == '[')
+			if (letter == '[')
 				return false;
-			if (word == ']')
+			if (letter == ']')
 				return false;
-			if (word == '<')
+			if (letter == '<')
 				return false;
-			if (word == '>')
+			if (letter == '>')
 				return false;
-			if (word == '@')
+			if (letter == '@')
 				return false;
 		}
 
@@ -89,7 +87,7 @@ public class NickNameSelectPopup : ProgressTwoButtonPopup {
 			return;
 		}
 
-		if (!checkSerialCode (nickName)) {
+		if (!checkNickName (nickName)) {
 			ProgressManager.instance.ShowToastMessage("사용할 수 없는 문자가 포함되어 있습니다.");
 			return;
 		}
@@ -119,23 +117,23 @@ public class NickNameSelectPopup : ProgressTwoButtonPopup {
 			switch (pid) {
 			case PID.PROGRESS_USER_SINGLE_RANK_UPDATE :	// 랭킹 업데이트 성공
 				
-				ProgressUpdateMyRank result = LitJson.JsonMapper.ToObject<ProgressUpdateMyRank> (jsonData);
+				LitJson.JsonMapper.ToObject<ProgressUpdateMyRank> (jsonData);
 				
-				ProgressQuerryController.instance.GetSingleRanker_List (ProgressUserAccountManager.instance.userid, new ProgressQuerryController.OnRecvDelegate (Recv));
+				ProgressQuerryController.instance.GetSingleRanker_List (ProgressUserAccountManager.instance.userid, Recv);
 
 				break;
 			case PID.PROGRESS_USER_SINGLE_RANK_GETRANKER_LIST :
 
 
-				ProgressQuerryController.instance.GetSingleMyRank_List (ProgressUserAccountManager.instance.userid, new ProgressQuerryController.OnRecvDelegate (Recv));
+				ProgressQuerryController.instance.GetSingleMyRank_List (ProgressUserAccountManager.instance.userid, Recv);
 				
 				
-				ProgressRankDataPacket datas = LitJson.JsonMapper.ToObject<ProgressRankDataPacket> (jsonData);
+				LitJson.JsonMapper.ToObject<ProgressRankDataPacket> (jsonData);
 				
 				break;
 			case PID.PROGRESS_USER_SINGLE_RANK_GET_MY_RANKING_LIST :
 				
-				ProgressRankDataPacket myRanks = LitJson.JsonMapper.ToObject<ProgressRankDataPacket> (jsonData);
+				LitJson.JsonMapper.ToObject<ProgressRankDataPacket> (jsonData);
 				break;
 			}
 
