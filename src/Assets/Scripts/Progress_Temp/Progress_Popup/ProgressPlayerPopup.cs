@@ -110,21 +110,21 @@ public class ProgressPlayerPopup : ProgressOneButtonPopup {
         label_textHPs[(int)IndexStatus.eBadge].text = ProgressStringSet.instance.GetString(160);
         
 
-        var j = ProgressGlobalData.instance.GetHeroInfo(index);
-        label_numberAttacks[(int)IndexStatus.eBase].text = NumberConverter.Convert(j.baseAttackPower);
-        label_numberHPs[(int)IndexStatus.eBase].text = NumberConverter.Convert(j.baseHP);
+        var hero = ProgressGlobalData.instance.GetHeroInfo(index);
+        label_numberAttacks[(int)IndexStatus.eBase].text = NumberConverter.Convert(hero.baseAttackPower);
+        label_numberHPs[(int)IndexStatus.eBase].text = NumberConverter.Convert(hero.baseHP);
 
-        label_numberAttacks[(int)IndexStatus.eEquip].text = string.Format("+{0}%", (j.makeWeaponTotalAttack * 100).ToString("0.##"));
-        label_numberAttacks[(int)IndexStatus.eCostume].text = string.Format("+{0}%", ((j.costumeMyAttack * 100) - 100).ToString("0.##"));
+        label_numberAttacks[(int)IndexStatus.eEquip].text = string.Format("+{0}%", (hero.makeWeaponTotalAttack * 100).ToString("0.##"));
+        label_numberAttacks[(int)IndexStatus.eCostume].text = string.Format("+{0}%", ((hero.costumeMyAttack * 100) - 100).ToString("0.##"));
         label_numberAttacks[(int)IndexStatus.eOoparts].text = string.Format("+{0}%", ((ProgressGlobalData.instance.oopartsManager.GetPlayerPowerUP_Ratio() * 100) - 100).ToString("0.##"));
-        label_numberAttacks[(int)IndexStatus.ePassive].text = string.Format("+{0}%", ((j.ProcessPassive_MyAttackIncrease() * 100) - 100).ToString("0.##"));
-        label_numberAttacks[(int)IndexStatus.eBadge].text = string.Format("+{0}%", ((j.badgePowerAttack * 100) - 100).ToString("0.##"));
+        label_numberAttacks[(int)IndexStatus.ePassive].text = string.Format("+{0}%", ((hero.ProcessPassive_MyAttackIncrease() * 100) - 100).ToString("0.##"));
+        label_numberAttacks[(int)IndexStatus.eBadge].text = string.Format("+{0}%", ((hero.badgePowerAttack * 100) - 100).ToString("0.##"));
 
-        label_numberHPs[(int)IndexStatus.eEquip].text = string.Format("+{0}%", (j.makeArmorTotalHP * 100).ToString("0.##"));
-        label_numberHPs[(int)IndexStatus.eCostume].text = string.Format("+{0}%", ((j.costumeMyHP * 100) - 100).ToString("0.##"));
+        label_numberHPs[(int)IndexStatus.eEquip].text = string.Format("+{0}%", (hero.makeArmorTotalHP * 100).ToString("0.##"));
+        label_numberHPs[(int)IndexStatus.eCostume].text = string.Format("+{0}%", ((hero.costumeMyHP * 100) - 100).ToString("0.##"));
         label_numberHPs[(int)IndexStatus.eOoparts].text = string.Format("+{0}%", ((ProgressGlobalData.instance.oopartsManager.GetPlayerHPUP_Ratio() * 100) - 100).ToString("0.##"));
-        label_numberHPs[(int)IndexStatus.ePassive].text = string.Format("+{0}%", ((j.ProcessPassive_MyHPIncrease() * 100) - 100).ToString("0.##"));
-        label_numberHPs[(int)IndexStatus.eBadge].text = string.Format("+{0}%", ((j.badgePowerHP * 100) - 100).ToString("0.##"));
+        label_numberHPs[(int)IndexStatus.ePassive].text = string.Format("+{0}%", ((hero.ProcessPassive_MyHPIncrease() * 100) - 100).ToString("0.##"));
+        label_numberHPs[(int)IndexStatus.eBadge].text = string.Format("+{0}%", ((hero.badgePowerHP * 100) - 100).ToString("0.##"));
 
         ProgressManager.instance.playerCharacters[index].CheckCritical(false);
 
