@@ -21,7 +21,7 @@ public class ProgressDungeonClearPopup : ProgressOneButtonPopup {
 
     private string toastAfterPopup = string.Empty;
 
-    static System.Random r = new System.Random();
+    static System.Random random = new System.Random();
 
     // Use this for initialization
     void Start()
@@ -107,7 +107,7 @@ public class ProgressDungeonClearPopup : ProgressOneButtonPopup {
     }
 
     double RandRange(double min, double max) {
-        return min + (max - min) * r.NextDouble();
+        return min + (max - min) * random.NextDouble();
     }
 
     void AddBox(int type, double value, bool isFirstPrize = false, bool alreadyTaken = false) {
@@ -132,9 +132,9 @@ public class ProgressDungeonClearPopup : ProgressOneButtonPopup {
                 ProgressGlobalData.instance.ChangeCube(value);
                 break;
             case ProgressPrizeType.Nyanco:
-                double type2Ratio = ProgressGlobalData.instance.oopartsManager.GetIncreaseGainNyanco_Ratio();
+                double nyancoRatio = ProgressGlobalData.instance.oopartsManager.GetIncreaseGainNyanco_Ratio();
                 double cosumeOption = 1 + (ProgressGlobalData.instance.FindHeroPacket(1).GetCostumeOption(6) * 0.01d);
-                double retValue = value * type2Ratio * cosumeOption;
+                double retValue = value * nyancoRatio * cosumeOption;
 
                 ProgressGlobalData.instance.ChangeNyanco(retValue);
                 break;
