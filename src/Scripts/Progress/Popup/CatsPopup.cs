@@ -5,7 +5,7 @@ public class CatsPopup : ProgressTwoButtonPopup
 {
     public UILabel[] textLines;
 
-    private EventDelegate e;
+    private EventDelegate yesEvent;
 
     public string packageName = "com.ceo.zenrovex.catsaveus";
     public string bundleIdentifier = "com.ceo.zenrovex.catsaveus";
@@ -42,10 +42,10 @@ public class CatsPopup : ProgressTwoButtonPopup
 
     private void Init()
     {
-        if (e != null)
-            yesButton.onClick.Remove(e);
+        if (yesEvent != null)
+            yesButton.onClick.Remove(yesEvent);
 
-        e = null;
+        yesEvent = null;
 
         textLines[0].text = ProgressStringSet.instance.GetString(120);//"스마트폰(PC)에서 플레이중인";
         textLines[1].text = ProgressStringSet.instance.GetString(121);//"고양이수호자 정식 버전의 게임 데이터를";
@@ -56,14 +56,14 @@ public class CatsPopup : ProgressTwoButtonPopup
         if (isExistApp())
         {
             yesLabel.text = ProgressStringSet.instance.GetString(142); //"보상 수령";
-            e = new EventDelegate(this, "OnClickReceiveCompensation");
-            EventDelegate.Add(yesButton.onClick, e);
+            yesEvent = new EventDelegate(this, "OnClickReceiveCompensation");
+            EventDelegate.Add(yesButton.onClick, yesEvent);
         }
         else
         {
             yesLabel.text = ProgressStringSet.instance.GetString(145); //"설치하러 가기";
-            e = new EventDelegate(this, "OnClickInstall");
-            EventDelegate.Add(yesButton.onClick, e);
+            yesEvent = new EventDelegate(this, "OnClickInstall");
+            EventDelegate.Add(yesButton.onClick, yesEvent);
         }
     }
 
@@ -76,8 +76,8 @@ public class CatsPopup : ProgressTwoButtonPopup
 			AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
 			AndroidJavaObject appList = packageManager.Call<AndroidJavaObject>("getInstalledPackages", 0);
 
-			int num = appList.Call<int>("size");
-			for (int i = 0; i < num; i++)
+			int appCount = appList.Call<int>("size");
+			for (int i = 0; i < appCount; i++)
 			{
 				AndroidJavaObject appinfo = appList.Call<AndroidJavaObject>("get", i);
 				string package_name = appinfo.Get<string>("packageName");
