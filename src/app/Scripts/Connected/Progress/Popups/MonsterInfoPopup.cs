@@ -49,7 +49,6 @@ public class MonsterInfoPopup : ProgressTwoButtonPopup {
 			typeDescLabel.text = ProgressStringSet.instance.GetString(339);
 		}
 
-		string format = "{0} {1}";
 		string attackType = string.Empty;
 		string attackAttributeType = string.Empty;
 
@@ -67,10 +66,7 @@ public class MonsterInfoPopup : ProgressTwoButtonPopup {
 			attackType = ProgressStringSet.instance.GetString (344);
 		}
 
-		string attackDescString = string.Format (format, attackType, attackAttributeType);
-
-
-		attackDescLabel.text = attackDescString;
+		attackDescLabel.text = string.Format ("{0} {1}", attackType, attackAttributeType);
 
 		resourceLabel.text = monster.found_reward.ToString ();
 
