@@ -90,13 +90,13 @@ public class UnitSkillManagerPopup : ProgressOneButtonPopup
 
 	private void SetBanner ()
 	{
-		if (this.currentPlayer == 0) {
+		if (this.currentPlayer == (int)ProgressPlayerList.NEMO) {
 			this.bannerSprite.spriteName = "Img_UI_SkillFaceLabel_Nemo";
-		} else if (this.currentPlayer == 1) {
+		} else if (this.currentPlayer == (int)ProgressPlayerList.TUCKER) {
 			this.bannerSprite.spriteName = "Img_UI_SkillFaceLabel_Tucker";
-		} else if (this.currentPlayer == 2) {
+		} else if (this.currentPlayer == (int)ProgressPlayerList.NURI) {
 			this.bannerSprite.spriteName = "Img_UI_SkillFaceLabel_Nuri";
-		} else if (this.currentPlayer == 3) {
+		} else if (this.currentPlayer == (int)ProgressPlayerList.ADA) {
 			this.bannerSprite.spriteName = "Img_UI_SkillFaceLabel_Ada";
 		}
 	}
