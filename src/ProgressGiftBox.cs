@@ -80,7 +80,7 @@ public class ProgressGiftBox : MonoBehaviour
 			count = double.Parse( itemcount );
 			itemCountLabel.text = NumberConverter.Convert( count );
 			itemIconSprite.atlas = ProgressManager.instance.GetAtlas( AtlasType.ui_atlas );
-			itemIconSprite.spriteName = ProgressManager.instance.GetResourceIconName( 2 );
+			itemIconSprite.spriteName = ProgressManager.instance.GetResourceIconName( ( int ) ProgressPrizeType.Cash );
 		}
         else if( prizeType == ProgressPrizeType.MaterialBox )
         {

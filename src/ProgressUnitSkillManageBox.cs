@@ -179,19 +179,19 @@ public class ProgressUnitSkillManageBox : MonoBehaviour
             {
                 xmlProgressHeroPassiveSkills skill = ProgressGlobalData.instance.FindPassiveSKill(skillIndex);
 
-                if (skill.buy_cost_type != 2)
+                if (skill.buy_cost_type != (int)ProgressPrizeType.Cash)
                 {
                     bool isActive = true;
 
-                    if (skill.buy_cost_type == 1)
+                    if (skill.buy_cost_type == (int)ProgressPrizeType.Gold)
                     {
                         isActive = ProgressGlobalData.instance.curHasGold >= GetUpgradeCost(skill.upgrade_cost, skill.upgrade_cost_fumula);
                     }
-                    else if (skill.buy_cost_type == 3)
+                    else if (skill.buy_cost_type == (int)ProgressPrizeType.Cube)
                     {
                         isActive = ProgressGlobalData.instance.curHasCube >= GetUpgradeCost(skill.upgrade_cost, skill.upgrade_cost_fumula);
                     }
-                    else if (skill.buy_cost_type == 4)
+                    else if (skill.buy_cost_type == (int)ProgressPrizeType.Nyanco)
                     {
                         isActive = ProgressGlobalData.instance.curHasNyanco >= GetUpgradeCost(skill.upgrade_cost, skill.upgrade_cost_fumula);
                     }
@@ -207,19 +207,19 @@ public class ProgressUnitSkillManageBox : MonoBehaviour
             {
                 xmlProgressHeroPassiveSkills skill = ProgressGlobalData.instance.FindPassiveSKill(skillIndex);
 
-                if (skill.buy_cost_type != 2)
+                if (skill.buy_cost_type != (int)ProgressPrizeType.Cash)
                 {
                     bool isActive = true;
 
-                    if (skill.buy_cost_type == 1)
+                    if (skill.buy_cost_type == (int)ProgressPrizeType.Gold)
                     {
                         isActive = ProgressGlobalData.instance.curHasGold >= skill.buy_cost;
                     }
-                    else if (skill.buy_cost_type == 3)
+                    else if (skill.buy_cost_type == (int)ProgressPrizeType.Cube)
                     {
                         isActive = ProgressGlobalData.instance.curHasCube >= skill.buy_cost;
                     }
-                    else if (skill.buy_cost_type == 4)
+                    else if (skill.buy_cost_type == (int)ProgressPrizeType.Nyanco)
                     {
                         isActive = ProgressGlobalData.instance.curHasNyanco >= skill.buy_cost;
                     }
@@ -261,7 +261,7 @@ public class ProgressUnitSkillManageBox : MonoBehaviour
         {
             xmlProgressHeroPassiveSkills skill = ProgressGlobalData.instance.FindPassiveSKill(skillIndex);
 
-            if (skill.buy_cost_type == 2)
+            if (skill.buy_cost_type == (int)ProgressPrizeType.Cash)
             {
                 ProgressManager.instance.OpenBuyPopup(ProgressPrizeType.PassiveSkill, skillIndex, skill.buy_cost);
             }
@@ -274,7 +274,7 @@ public class ProgressUnitSkillManageBox : MonoBehaviour
         {
             xmlProgressHeroPassiveSkills skill = ProgressGlobalData.instance.FindPassiveSKill(skillIndex);
 
-            if (skill.buy_cost_type == 2)
+            if (skill.buy_cost_type == (int)ProgressPrizeType.Cash)
             {
                 ProgressManager.instance.OpenLevelUpPopup(ProgressPrizeType.PassiveSkill, skillIndex, GetUpgradeCost(skill.upgrade_cost, skill.upgrade_cost_fumula));
             }

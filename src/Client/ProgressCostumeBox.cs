@@ -155,7 +155,7 @@ public class ProgressCostumeBox : MonoBehaviour {
 			{
 				buyLabel.text = ProgressStringSet.instance.GetString(65);
 
-				if (db.price_type == 4)
+				if (db.price_type == (int)ProgressPrizeType.Nyanco)
 				{
 					if (ProgressGlobalData.instance.curHasNyanco >= db.price)
 					{
@@ -193,7 +193,7 @@ public class ProgressCostumeBox : MonoBehaviour {
 				return;
 			}
 			
-			if (db.price_type == 2)
+			if (db.price_type == (int)ProgressPrizeType.Cash)
 				ProgressManager.instance.OpenBuyPopup(ProgressPrizeType.Costume, thisIndex, db.price);
 			else
 				ProgressManager.instance.BuyItem(ProgressPrizeType.Costume, thisIndex, db.price_type, db.price);

@@ -251,7 +251,7 @@ public class ProgressItemBox : MonoBehaviour
 		}
 		else if( boxType == BoxType.buy )
 		{
-			if( _item.price_type == 4 )
+			if( _item.price_type == ( int ) ProgressPrizeType.Nyanco )
 			{
 				ProgressManager.instance.EquipmentBuy( playerID, equipType, currentIndex, _item.price_value );
 			}

@@ -112,7 +112,7 @@ public class ProgressShopBuyBox : ProgressShopItemBox
 				updateTimeLabel = true;
 			}
 			itemIcon.spriteName = "Img_UI_CashItem06";
-			resourceSprite.spriteName = ProgressManager.instance.GetResourceIconName(2);
+			resourceSprite.spriteName = ProgressManager.instance.GetResourceIconName((int)ProgressPrizeType.Cash);
 			resourceLabel.text = $"{db.count_cash}";
 			buttonLabel.text = ProgressStringSet.instance.GetString(205);
 			saleMarkSprite.gameObject.SetActive(false);
@@ -393,7 +393,7 @@ public class ProgressShopBuyBox : ProgressShopItemBox
 				updateTimeLabel = true;
 			}
 			itemIcon.spriteName = "Img_UI_CashItem06";
-			resourceSprite.spriteName = ProgressManager.instance.GetResourceIconName(2);
+			resourceSprite.spriteName = ProgressManager.instance.GetResourceIconName((int)ProgressPrizeType.Cash);
 			resourceLabel.text = $"{db.count_cash}";
 			buttonLabel.text = ProgressStringSet.instance.GetString(205);
 			button.isEnabled = ProgressGlobalData.instance.todayInfo.GetChargeCountGold() > 0;

@@ -139,7 +139,7 @@ public class ProgressShopComsumeBox : ProgressShopItemBox
 		Refresh();
 		itemIcon.spriteName = GetIconName();
 		unitLabel.text = ProgressStringSet.instance.GetString(56);
-		resourceSprite.spriteName = ProgressManager.instance.GetResourceIconName(2);
+		resourceSprite.spriteName = ProgressManager.instance.GetResourceIconName((int)ProgressPrizeType.Cash);
 		resourceSprite.keepAspectRatio = UIWidget.AspectRatioSource.Free;
 		resourceSprite.MakePixelPerfect();
 		resourceSprite.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnWidth;

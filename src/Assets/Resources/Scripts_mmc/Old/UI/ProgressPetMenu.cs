@@ -221,7 +221,7 @@ public class ProgressPetBox : MonoBehaviour
     {
         if (boxType == BoxType.levelUp)
         {
-            if(db.levelup_type == 2)
+            if(db.levelup_type == (int)ProgressPrizeType.Cash)
             {
                 ProgressManager.instance.OpenLevelUpPopup(ProgressPrizeType.Pet, thisIndex, db.levelup_price * thisLevel);
             }
@@ -232,7 +232,7 @@ public class ProgressPetBox : MonoBehaviour
         }
         else if (boxType == BoxType.buy)
         {
-            if (db.price_type == 2)
+            if (db.price_type == (int)ProgressPrizeType.Cash)
             {
                 ProgressManager.instance.OpenBuyPopup(ProgressPrizeType.Pet, thisIndex, db.buy_price);
             }
