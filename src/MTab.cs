@@ -66,30 +66,30 @@ public class MTab : MonoBehaviour {
 	// we use cell width for widget's width.
 	public int cellWidth {
 		get {
-			int num = option.cellWidth;
+			int width = option.cellWidth;
 			int val;
 			if(option.maxPerLine <= 0){
 				if(option.arrangement == UIGrid.Arrangement.Horizontal){
 					if(option.cellWidth == 0) {
 						val = screenW / option.number;
 						cellWidth = val;
-						num = val;
+						width = val;
 					}
 					if(option.cellMarginX > 0) {
 						val = (option.screenW - option.cellMarginX * (option.number+1)) / option.number;
 						cellWidth = val;
-						num = val;
+						width = val;
 					}
 				}else if(option.arrangement == UIGrid.Arrangement.Vertical){
 					if(option.cellWidth == 0) {
 						val = screenW;
 						cellWidth = val;
-						num = val;
+						width = val;
 					}
 					if(option.cellMarginX > 0) {
 						val = option.screenW - option.cellMarginX * 2;
 						cellWidth = val;
-						num = val;
+						width = val;
 					}
 				}
 			}else{
@@ -98,27 +98,27 @@ public class MTab : MonoBehaviour {
 					if(option.cellWidth == 0) {
 						val = screenW / maxPerLine;
 						cellWidth = val;
-						num = val;
+						width = val;
 					}
 					if(option.cellMarginX > 0) {
 						val = (option.screenW - option.cellMarginX * (maxPerLine+1)) / maxPerLine;
 						cellWidth = val;
-						num = val;
+						width = val;
 					}
 				}else if(option.arrangement == UIGrid.Arrangement.Vertical){
 					if(option.cellWidth == 0) {
 						val = screenW / option.maxPerLine;
 						cellWidth = val;
-						num = val;
+						width = val;
 					}
 					if(option.cellMarginX > 0) {
 						val = option.screenW / option.maxPerLine - option.cellMarginX * 2;
 						cellWidth = val;
-						num = val;
+						width = val;
 					}
 				}
 			}
-			return num;
+			return width;
 		}
 		set {
 			option.cellWidth = value;
@@ -127,59 +127,59 @@ public class MTab : MonoBehaviour {
 	// we use cell height for widget's height.
 	public int cellHeight {
 		get {
-			int num = option.cellHeight;
+			int height = option.cellHeight;
 			int val;
 			if(option.maxPerLine <= 0){
 				if(option.arrangement == UIGrid.Arrangement.Horizontal){
 					if(option.cellHeight == 0) {
 						val = screenH;
 						cellHeight = val;
-						num = val;
+						height = val;
 					}
 					if(option.cellMarginY > 0) {
 						val = option.screenH - option.cellMarginY * 2;
 						cellHeight = val;
-						num = val;
+						height = val;
 					}
 				}else if(option.arrangement == UIGrid.Arrangement.Vertical){
 					if(option.cellHeight == 0) {
 						val = screenH;
 						cellHeight = val;
-						num = val;
+						height = val;
 					}
 					if(option.cellMarginY > 0) {
 						val = (option.screenH - option.cellMarginY * (option.number+1)) / option.number;
 						cellHeight = val;
-						num = val;
+						height = val;
 					}
 				}
 			}else{
 				if(option.arrangement == UIGrid.Arrangement.Horizontal){
-					int maxPerLine = (option.number + option.maxPerLine - 1) / option.maxPerLine;
+					int lineCount = (option.number + option.maxPerLine - 1) / option.maxPerLine;
 					if(option.cellHeight == 0) {
-						val = screenH / maxPerLine;
+						val = screenH / lineCount;
 						cellHeight = val;
-						num = val;
+						height = val;
 					}
 					if(option.cellMarginY > 0) {
-						val = option.screenH / maxPerLine - option.cellMarginY * 2;
+						val = option.screenH / lineCount - option.cellMarginY * 2;
 						cellHeight = val;
-						num = val;
+						height = val;
 					}
 				}else if(option.arrangement == UIGrid.Arrangement.Vertical){
 					if(option.cellHeight == 0) {
 						val = screenH;
 						cellHeight = val;
-						num = val;
+						height = val;
 					}
 					if(option.cellMarginY > 0) {
 						val = (option.screenH - option.cellMarginY * (option.number+1)) / option.number;
 						cellHeight = val;
-						num = val;
+						height = val;
 					}
 				}
 			}
-			return num;
+			return height;
 		}
 		set {
 			option.cellHeight = value;
@@ -188,19 +188,19 @@ public class MTab : MonoBehaviour {
 	// container's width is specific width if it isn't null.
 	private int screenW {
 		get {
-			int num = option.screenW;
-			if(num == 0) option.screenW = num = 100;
-			if(container != null) option.screenW = num = container.width;
-			return num;
+			int width = option.screenW;
+			if(width == 0) option.screenW = width = 100;
+			if(container != null) option.screenW = width = container.width;
+			return width;
 		}
 	}
 	// container's height is specific width if it isn't null.
 	private int screenH {
 		get {
-			int num = option.screenH;
-			if(num == 0) option.screenH = num = 60;
-			if(container != null) option.screenH = num = container.height;
-			return num;
+			int height = option.screenH;
+			if(height == 0) option.screenH = height = 60;
+			if(container != null) option.screenH = height = container.height;
+			return height;
 		}
 	}
 	
