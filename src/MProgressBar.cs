@@ -10,7 +10,7 @@ public class MProgressBar : MonoBehaviour {
 		}
 		set{
 			mProgress = value;
-			uiProgressBar.width = (int)((((float)mProgress))*(float)widthMax);
+			uiProgressBar.width = (int)(mProgress*widthMax);
 		}
 	}
 	// Use this for initialization
