@@ -57,8 +57,7 @@ public class MLabel : UILabel {
 	}
 	
 	public void SetFont (string keyValue) {
-		xmlFont _XmlFontdata = null;
-		_XmlFontdata = GlobalManager.instance.GetFontXml (keyValue);
+		xmlFont _XmlFontdata = GlobalManager.instance.GetFontXml (keyValue);
 
 		if(_XmlFontdata != null){
 			trueTypeFont	= GlobalManager.instance.GetFontByName (_XmlFontdata.fontName);
