@@ -65,18 +65,18 @@ public class ProgressAchivementsBox : MonoBehaviour
 
 			case ProgressPrizeType.Costume:
 			{
-				int num = 3;
+				int heroIndex = 3;
 				int castPlayerIndex = xmlProgressAchievements.reward_value % 100;
 				if (xmlProgressAchievements.reward_value < 200) {
-					num = 0;
+					heroIndex = 0;
 				} else if (xmlProgressAchievements.reward_value < 300) {
-					num = 1;
+					heroIndex = 1;
 				} else if (xmlProgressAchievements.reward_value < 400) {
-					num = 2;
+					heroIndex = 2;
 				}
-				ProgressGlobalData.instance.BuyCostume (num, xmlProgressAchievements.reward_value);
+				ProgressGlobalData.instance.BuyCostume (heroIndex, xmlProgressAchievements.reward_value);
 				ProgressManager.instance.uiManager.RefreshCostume (xmlProgressAchievements.reward_value);
-				ProgressManager.instance.ChangePlayerCostume (num, xmlProgressAchievements.reward_value, castPlayerIndex - 1);
+				ProgressManager.instance.ChangePlayerCostume (heroIndex, xmlProgressAchievements.reward_value, castPlayerIndex - 1);
 				ProgressManager.instance.CalculateDungeonOpen (1);
 				break;
 			}
@@ -128,7 +128,7 @@ public class ProgressAchivementsBox : MonoBehaviour
 		this.labelTitle.text = xmlProgressAchievements.GetName ();
 		this.labelDesc.text = string.Format (xmlProgressAchievements.GetDesc (), xmlProgressAchievements.mission_value);
 		ProgressPrizeType progressPrizeType = (ProgressPrizeType)xmlProgressAchievements.reward_type;
-		bool flag = true;
+		bool showRewardCount = true;
 		switch (progressPrizeType) {
 		case ProgressPrizeType.Acce:
 			break;
@@ -150,13 +150,13 @@ public class ProgressAchivementsBox : MonoBehaviour
 		case ProgressPrizeType.Costume:
 			this.spriteRewardType.spriteName = this.GetCostumeIconName (xmlProgressAchievements.reward_value);
 			this.spriteRewardType.atlas = ProgressManager.instance.GetAtlas (AtlasType.ui_atlas24);
-			flag = false;
+			showRewardCount = false;
 			break;
 		case ProgressPrizeType.Consume:
 			break;
 		}
 		this.spriteRewardType.MakePixelPerfect ();
-		if (flag) {
+		if (showRewardCount) {
 			this.labelRewardCount.text = NumberConverter.Convert (xmlProgressAchievements.reward_value);
 		} else {
 			this.labelRewardCount.enabled = false;
@@ -166,10 +166,10 @@ public class ProgressAchivementsBox : MonoBehaviour
 		this.spriteCompleteRibbon.gameObject.SetActive (false);
 		if (xmlProgressAchievements.mission_type == 2) {
 			this.labelCurrentState.gameObject.SetActive (true);
-			int num = (int)ProgressGlobalData.instance.playingInfomation.totalPlayTime / 3600;
-			int num2 = (int)ProgressGlobalData.instance.playingInfomation.totalPlayTime % 3600;
-			num2 /= 60;
-			this.labelCurrentState.text = string.Format ("現在：{0:00}時間{1:00}分", num, num2);
+			int hours = (int)ProgressGlobalData.instance.playingInfomation.totalPlayTime / 3600;
+			int minutes = (int)ProgressGlobalData.instance.playingInfomation.totalPlayTime % 3600;
+			minutes /= 60;
+			this.labelCurrentState.text = string.Format ("現在：{0:00}時間{1:00}分", hours, minutes);
 		} else if (xmlProgressAchievements.mission_type == 3) {
 			this.labelCurrentState.gameObject.SetActive (true);
 			this.labelCurrentState.text = string.Format (ProgressStringSet.instance.GetString (307), ProgressGlobalData.instance.playingInfomation.totalKilledMonster_Count);
@@ -183,11 +183,10 @@ public class ProgressAchivementsBox : MonoBehaviour
 			this.labelCurrentState.gameObject.SetActive (true);
 			this.labelCurrentState.text = string.Format (ProgressStringSet.instance.GetString (416), ProgressGlobalData.instance.playingInfomation.countAcending);
 		} else if (xmlProgressAchievements.mission_type >= 7 && xmlProgressAchievements.mission_type <= 10) {
-			int index = xmlProgressAchievements.mission_type - 7;
-			int num3 = 0;
-			num3 = ProgressGlobalData.instance.FindHeroPacket (index).makeArmorList.Count + ProgressGlobalData.instance.FindHeroPacket (index).makeWeaponList.Count;
+			int heroIndex = xmlProgressAchievements.mission_type - 7;
+			int madeEquipCount = ProgressGlobalData.instance.FindHeroPacket (heroIndex).makeArmorList.Count + ProgressGlobalData.instance.FindHeroPacket (heroIndex).makeWeaponList.Count;
 			this.labelCurrentState.gameObject.SetActive (true);
-			this.labelCurrentState.text = string.Format (ProgressStringSet.instance.GetString (417), num3);
+			this.labelCurrentState.text = string.Format (ProgressStringSet.instance.GetString (417), madeEquipCount);
 		}
 		this.RefreshButtonState ();
 	}
