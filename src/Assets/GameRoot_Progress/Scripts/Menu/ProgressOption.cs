@@ -23,7 +23,7 @@ public class ProgressOption : MonoBehaviour
     private float remainCheckMonster = 0f;
 
     public GameObject privacyButton;
-    private UISprite sprite2;
+    private UISprite rewardMarkSprite;
     GameObject rewardObject;
 
     public GameObject[] privacyButtons;
@@ -110,20 +110,20 @@ public class ProgressOption : MonoBehaviour
 
                     if (indexs[i] == 4)
                     {
-                        UISprite asdf = NGUITools.AddSprite(buttons[i].gameObject, ProgressManager.instance.GetAtlas(AtlasType.ui_atlas24), "Img_UI_Mainmenu_Collection02", 2);
-                        asdf.MakePixelPerfect();
-                        TweenAlpha ta = asdf.gameObject.AddComponent<TweenAlpha>();
-                        ta.from = 1;
-                        ta.to = 0;
-                        ta.style = UITweener.Style.PingPong;
-                        rewardObject = asdf.gameObject;
+                        UISprite blinkSprite = NGUITools.AddSprite(buttons[i].gameObject, ProgressManager.instance.GetAtlas(AtlasType.ui_atlas24), "Img_UI_Mainmenu_Collection02", 2);
+                        blinkSprite.MakePixelPerfect();
+                        TweenAlpha blink = blinkSprite.gameObject.AddComponent<TweenAlpha>();
+                        blink.from = 1;
+                        blink.to = 0;
+                        blink.style = UITweener.Style.PingPong;
+                        rewardObject = blinkSprite.gameObject;
                         rewardObject.SetActive(false);
 
-                        sprite2 = NGUITools.AddSprite(buttons[i].gameObject, ProgressManager.instance.GetAtlas(AtlasType.ui_atlas), "Img_UI_Mark_CollectionReward", int.MaxValue);
-                        sprite2.width = 73;
-                        sprite2.height = 60;
-                        sprite2.transform.localPosition = new Vector3(-18.5f, 58.4f, 0f);
-                        sprite2.gameObject.SetActive(false);
+                        rewardMarkSprite = NGUITools.AddSprite(buttons[i].gameObject, ProgressManager.instance.GetAtlas(AtlasType.ui_atlas), "Img_UI_Mark_CollectionReward", int.MaxValue);
+                        rewardMarkSprite.width = 73;
+                        rewardMarkSprite.height = 60;
+                        rewardMarkSprite.transform.localPosition = new Vector3(-18.5f, 58.4f, 0f);
+                        rewardMarkSprite.gameObject.SetActive(false);
                     }
                 }
                 else
@@ -169,20 +169,20 @@ public class ProgressOption : MonoBehaviour
 
                     if (indexs[i] == 4)
                     {
-                        UISprite asdf = NGUITools.AddSprite(buttons[i].gameObject, ProgressManager.instance.GetAtlas(AtlasType.ui_atlas24), "Img_UI_Mainmenu_Collection02", 2);
-                        asdf.MakePixelPerfect();
-                        TweenAlpha ta = asdf.gameObject.AddComponent<TweenAlpha>();
-                        ta.from = 1;
-                        ta.to = 0;
-                        ta.style = UITweener.Style.PingPong;
-                        rewardObject = asdf.gameObject;
+                        UISprite blinkSprite = NGUITools.AddSprite(buttons[i].gameObject, ProgressManager.instance.GetAtlas(AtlasType.ui_atlas24), "Img_UI_Mainmenu_Collection02", 2);
+                        blinkSprite.MakePixelPerfect();
+                        TweenAlpha blink = blinkSprite.gameObject.AddComponent<TweenAlpha>();
+                        blink.from = 1;
+                        blink.to = 0;
+                        blink.style = UITweener.Style.PingPong;
+                        rewardObject = blinkSprite.gameObject;
                         rewardObject.SetActive(false);
 
-                        sprite2 = NGUITools.AddSprite(buttons[i].gameObject, ProgressManager.instance.GetAtlas(AtlasType.ui_atlas), "Img_UI_Mark_CollectionReward", int.MaxValue);
-                        sprite2.width = 73;
-                        sprite2.height = 60;
-                        sprite2.transform.localPosition = new Vector3(-18.5f, 58.4f, 0f);
-                        sprite2.gameObject.SetActive(false);
+                        rewardMarkSprite = NGUITools.AddSprite(buttons[i].gameObject, ProgressManager.instance.GetAtlas(AtlasType.ui_atlas), "Img_UI_Mark_CollectionReward", int.MaxValue);
+                        rewardMarkSprite.width = 73;
+                        rewardMarkSprite.height = 60;
+                        rewardMarkSprite.transform.localPosition = new Vector3(-18.5f, 58.4f, 0f);
+                        rewardMarkSprite.gameObject.SetActive(false);
                     }
                 }
                 else
@@ -214,7 +214,7 @@ public class ProgressOption : MonoBehaviour
         {
             bool isReward = ProgressGlobalData.instance.destroyMonsterManager.CheckReward();
             rewardObject.SetActive(isReward);
-            sprite2.gameObject.SetActive(isReward);
+            rewardMarkSprite.gameObject.SetActive(isReward);
 
             remainCheckMonster = 3f;
         }
@@ -307,16 +307,14 @@ public class ProgressOption : MonoBehaviour
         else if (ProgressGlobalData.instance.lang == GameLanguege.kr)
         {
             string mail = "help@developer.example";
-            string subject1 = string.Format("[네모용사R {0}] 문제가 생겼어요.", version.text);
-            string subject = MyEscapeURL(subject1);
+            string subject = MyEscapeURL(string.Format("[네모용사R {0}] 문제가 생겼어요.", version.text));
             string body = MyEscapeURL(string.Empty);
             Application.OpenURL("mailto:" + mail + "?subject=" + subject + "&body=" + body);
         }
         else
         {
             string mail = "help@developer.example";
-            string subject1 = string.Format("[SimpleKnights {0}] I Have a problem.", version.text);
-            string subject = MyEscapeURL(subject1);
+            string subject = MyEscapeURL(string.Format("[SimpleKnights {0}] I Have a problem.", version.text));
             string body = MyEscapeURL(string.Empty);
             Application.OpenURL("mailto:" + mail + "?subject=" + subject + "&body=" + body);
         }
@@ -490,11 +488,11 @@ public class ProgressOption : MonoBehaviour
 
     public void OpenPopup(int lastAttendDay, ProgressAttendTable rewardtable)
     {
-        ProgressNonButtonPopup _newGiftBox
+        ProgressNonButtonPopup _newAttendPopup
             = ProgressPopupManager.instance.OpenPopup("Progress Attend Popup", ProgressStringSet.instance.GetString(102)       //출석부
             , string.Empty, null, "닫기"
             , string.Empty, false);
-        _newGiftBox.GetComponent<AttendPopup>().Init(lastAttendDay, rewardtable);
+        _newAttendPopup.GetComponent<AttendPopup>().Init(lastAttendDay, rewardtable);
     }
 
     private void Recv(PID pid, BestHTTP.HTTPRequestStates state, string jsonData)
