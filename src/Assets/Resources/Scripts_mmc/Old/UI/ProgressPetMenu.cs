@@ -416,17 +416,17 @@ public class ProgressPetMenu : MonoBehaviour {
         {
             for (int i = 0; i < skillList.Count; ++i)
             {
-                int level = skillList[i].thisIndex - 1;
-                skillList[i].Refresh(ProgressGlobalData.instance.levelGlobalSkills[level]);
+                int levelIndex = skillList[i].thisIndex - 1;
+                skillList[i].Refresh(ProgressGlobalData.instance.levelGlobalSkills[levelIndex]);
             }
         }
         // Only one
         else
         {
             ProgressCompaySkill skill = skillList.Find(
-                delegate (ProgressCompaySkill obj)
+                delegate (ProgressCompaySkill companySkill)
                 {
-                    return obj.thisIndex == index;
+                    return companySkill.thisIndex == index;
                 });
 
             if (skill != null)
