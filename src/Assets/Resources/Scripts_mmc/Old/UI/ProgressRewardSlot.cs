@@ -104,10 +104,10 @@ public class ProgressRewardSlot : MonoBehaviour {
         else if (prizeType == ProgressPrizeType.Pet)
         {
             iconSprite.atlas = ProgressManager.instance.GetAtlas(AtlasType.ui_atlas);
-            var fdata = ProgressGlobalData.instance.FindPetData((int)value);
-            if (fdata != null)
+            var petData = ProgressGlobalData.instance.FindPetData((int)value);
+            if (petData != null)
             {
-                iconSprite.spriteName = fdata.icon_name;
+                iconSprite.spriteName = petData.icon_name;
             }
 
             iconSprite.MakePixelPerfect();
@@ -135,11 +135,11 @@ public class ProgressRewardSlot : MonoBehaviour {
         else if ((int)prizeType >= 101 && (int)prizeType <= 113)
         {
             iconSprite.atlas = ProgressManager.instance.GetAtlas(AtlasType.ui_atlas);
-            xmlMaterial t_profileData = ProgressGlobalData.instance.FindMaterial((int)prizeType-100);
+            xmlMaterial materialData = ProgressGlobalData.instance.FindMaterial((int)prizeType-100);
 
-            if (t_profileData != null)
+            if (materialData != null)
             {
-                iconSprite.spriteName = t_profileData.icon_name;
+                iconSprite.spriteName = materialData.icon_name;
 
                 iconSprite.MakePixelPerfect();
                 iconSprite.width = 46;
