@@ -86,15 +86,15 @@ public class ProgressShop : MonoBehaviour {
 
         for (int i = 0; i < sortList.Count; i++)
         {
-            GameObject t_temp = null;
+            GameObject t_boxPrefab = null;
             if (sortList[i].index == 33)
             {
-                t_temp = boxPrefab[3];
+                t_boxPrefab = boxPrefab[3];
             }
             else
-                t_temp = boxPrefab[0];
+                t_boxPrefab = boxPrefab[0];
 
-            ProgressShopItemBox box = NGUITools.AddChild(shopGrid.gameObject, t_temp ).GetComponent<ProgressShopItemBox>();
+            ProgressShopItemBox box = NGUITools.AddChild(shopGrid.gameObject, t_boxPrefab ).GetComponent<ProgressShopItemBox>();
             
             if (i == 0)
                 box.Init(ProgressShopItemBox.ShopItemType.gold, sortList[i].index);
