@@ -56,8 +56,8 @@ public class ProgressOopartsMenu : MonoBehaviour
     public void OnClickBuyOoparts()
     {
         /// check cube is enough
-        double soo = ProgressGlobalData.instance.oopartsManager.GetCost_NextSummonOoparts();
-        if (soo > ProgressGlobalData.instance.curHasCube)
+        double cost = ProgressGlobalData.instance.oopartsManager.GetCost_NextSummonOoparts();
+        if (cost > ProgressGlobalData.instance.curHasCube)
         {
             return;
         }
@@ -68,12 +68,12 @@ public class ProgressOopartsMenu : MonoBehaviour
         }
         else
         {
-            ProgressNonButtonPopup _newCube = ProgressPopupManager.instance.OpenPopup
+            ProgressNonButtonPopup _resultPopup = ProgressPopupManager.instance.OpenPopup
                 (oopartsResultPopupPrefab
                 , ProgressStringSet.instance.GetString(48)    //"Cube 소환"
                 , string.Empty
                 , null, ProgressStringSet.instance.GetString(279), string.Empty, false);
-            _newCube.GetComponent<OopartsResultPopup>().SetOoparts(resultIndex);
+            _resultPopup.GetComponent<OopartsResultPopup>().SetOoparts(resultIndex);
         }
 
         summonBox.Refresh();
@@ -146,12 +146,12 @@ public class ProgressOopartsMenu : MonoBehaviour
     {
         if (ProgressGlobalData.instance.oopartsManager.Calcaulate_AllCube(false) > 0)
         {
-            ProgressNonButtonPopup _newCube = ProgressPopupManager.instance.OpenPopup
+            ProgressNonButtonPopup _resetPopup = ProgressPopupManager.instance.OpenPopup
                 (resetoopartPopupPrefab
                 , ProgressStringSet.instance.GetString(280)    //"Oparts 초기화"
                 , ProgressStringSet.instance.GetString(281)
                 , null, ProgressStringSet.instance.GetString(149), string.Empty, true);
-            _newCube.GetComponent<OopartsResetPopup>().InitOopartsInfo();
+            _resetPopup.GetComponent<OopartsResetPopup>().InitOopartsInfo();
             summonBox.Refresh();
         }
         else
