@@ -175,7 +175,7 @@ public class ProgressItemLevelup : MonoBehaviour {
 
             levelLabel.text = level.ToString();
 
-            int premiumLevel = ProgressGlobalData.instance.GetHero_PremiumEquipLv((int)job, equipmentType);
+            int premiumLevel = ProgressGlobalData.instance.GetHero_PremiumEquipLv(job, equipmentType);
             double premiumRatio = 1 + (ProgressGlobalData.instance.GetHero_PremiumEquipPower(premiumLevel) * 0.01);
 
             xmlProgressEquipItems item = ProgressManager.instance.FindEquipItemInfo(equipmentType, thisIndex);
@@ -597,9 +597,7 @@ public class ProgressItemLevelup : MonoBehaviour {
 
     string GetEquipIconName(string _prefabName)
     {
-        string iconName = "Img_UI_" + _prefabName;
-
-        return iconName;
+        return "Img_UI_" + _prefabName;
     }
 
     public void OnClickIcon()
@@ -626,7 +624,7 @@ public class ProgressItemLevelup : MonoBehaviour {
             OnClickLevelup(false);
         }
 
-        ProgressManager.instance.PlaySound(4);
+        ProgressManager.instance.PlaySound((int)SFXType.BGM_BuildUpBattle);
 
     }
 
