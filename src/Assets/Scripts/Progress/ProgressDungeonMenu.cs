@@ -210,7 +210,6 @@ public class ProgressDungeonMenu : MonoBehaviour
 		}
 		
 		dungeonList.Clear();
-		ProgressCoreDungeonPlayInfo playInfo = ProgressGlobalData.instance.playInfo_CoreDungeon;
 		if( _page == 0 )
 		{
 			for( int i = 0; i < ProgressGlobalData.instance.dbOfflineDungeons.Count; i++ )
@@ -274,8 +273,7 @@ public class ProgressDungeonMenu : MonoBehaviour
 				ProgressManager.instance.tutorialManager.SaveSubPage();
 			}
 
-			string str = string.Format( "{0}\n\n<{1}>", ProgressStringSet.instance.GetString( 313 ), dungeon_name );
-			ProgressManager.instance.ShowToastMessage( str, ProgressToast.ToastType.ToastType_2sec );
+			ProgressManager.instance.ShowToastMessage( string.Format( "{0}\n\n<{1}>", ProgressStringSet.instance.GetString( 313 ), dungeon_name ), ProgressToast.ToastType.ToastType_2sec );
 			dungeonGrid.Reposition();
 		}
 	}
@@ -284,7 +282,7 @@ public class ProgressDungeonMenu : MonoBehaviour
 	{
 		for( int i = 0; i < dungeonList.Count; i++ )
 		{
-			if( dungeonList[i].GetComponent<ProgressDungeonInfo>().thisIndex == ProgressGlobalData.instance.dbOfflineDungeons[ _arry ].index )
+			if( dungeonList[i].thisIndex == ProgressGlobalData.instance.dbOfflineDungeons[ _arry ].index )
 			{
 				return false;
 			}
