@@ -17,7 +17,7 @@ public class ProgressBaseMenu : MonoBehaviour
 	public ProgressButtonChanger sprAutoSkillBG;
 	public GameObject playerPopup;
 
-	List<ProgressUnitLevelUpBox> ccuList = new List<ProgressUnitLevelUpBox>();
+	List<ProgressUnitLevelUpBox> levelUpBoxList = new List<ProgressUnitLevelUpBox>();
 	ProgressPlayerController [] playerCharacters { get { return ProgressManager.instance.playerCharacters; } }
 
 	public int clickCount;
@@ -51,11 +51,11 @@ public class ProgressBaseMenu : MonoBehaviour
 
 		if (init == false) {
 			for (i = 0; i < playerCount; i ++) {
-				ProgressUnitLevelUpBox component = NGUITools.AddChild(basicGrid.gameObject, unitLevelUpPrefab).GetComponent<ProgressUnitLevelUpBox>();
-				component.name = string.Format("character_info_{0:00}", i);
-				component.InitData(i, 1, 1, 1, 1);
-				component.SetButtonEvent(this, "OpenPlayerPopup");
-				ccuList.Add(component);
+				ProgressUnitLevelUpBox levelUpBox = NGUITools.AddChild(basicGrid.gameObject, unitLevelUpPrefab).GetComponent<ProgressUnitLevelUpBox>();
+				levelUpBox.name = string.Format("character_info_{0:00}", i);
+				levelUpBox.InitData(i, 1, 1, 1, 1);
+				levelUpBox.SetButtonEvent(this, "OpenPlayerPopup");
+				levelUpBoxList.Add(levelUpBox);
 			}
 
 			init = true;
@@ -75,7 +75,7 @@ public class ProgressBaseMenu : MonoBehaviour
 
 	public void Open () 
 	{
-		for (int i = 0, max = ccuList.Count; i < max; i++) {
+		for (int i = 0, max = levelUpBoxList.Count; i < max; i++) {
 			double needGold = ProgressGlobalData.instance.GetHeroInfo(i).GetLevelUP_Cost(1);
 			float discountRatio = ProgressGlobalData.instance.GetHeroInfo(i).GetEquipEnchant_DiscountLvUPCost();
 			needGold = needGold - (needGold * discountRatio);
@@ -85,7 +85,7 @@ public class ProgressBaseMenu : MonoBehaviour
 	}
 
 	public void RefreshUnitInfo (int playerID, double lv, double hp, double atk, double needGold) {
-		ccuList[playerID].Refresh(hp, atk, lv, needGold);
+		levelUpBoxList[playerID].Refresh(hp, atk, lv, needGold);
 	}
 
 	public void OnClickPartyInfo () 
@@ -124,9 +124,9 @@ public class ProgressBaseMenu : MonoBehaviour
 
 	public void RefreshAllButton()
 	{
-		for(int i=0; i<ccuList.Count; i++)
+		for(int i=0; i<levelUpBoxList.Count; i++)
 		{
-			ccuList[i].RefreshButton();
+			levelUpBoxList[i].RefreshButton();
 		}
 	}
 
