@@ -46,7 +46,6 @@ public class ProgressStoryBox : MonoBehaviour
 	}
 	private string GetIconName()
 	{
-		string text = "Img_UI_Achievement_{0}";
-		return string.Format(text, this.spriteName);
+		return string.Format("Img_UI_Achievement_{0}", this.spriteName);
 	}
 }

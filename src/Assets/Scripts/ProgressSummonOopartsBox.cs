@@ -32,8 +32,7 @@ public class ProgressSummonOopartsBox : MonoBehaviour
 	{
 		this.hasCubeCountLabel.text = NumberConverter.Convert(ProgressGlobalData.instance.curHasCube);
 		int countSummon_Ooparts = ProgressGlobalData.instance.oopartsManager.GetCountSummon_Ooparts();
-		double d = ProgressFomulaManager.calculateCostSummonOoparts(countSummon_Ooparts);
-		this.usedCubeCountLabel.text = NumberConverter.Convert(d);
+		this.usedCubeCountLabel.text = NumberConverter.Convert(ProgressFomulaManager.calculateCostSummonOoparts(countSummon_Ooparts));
 		if (this.oparts.Count > 3)
 		{
 			this.resetButton.SetActive(true);
