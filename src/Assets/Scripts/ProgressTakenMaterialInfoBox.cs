@@ -23,9 +23,9 @@ public class ProgressTakenMaterialInfoBox : MonoBehaviour
 	}
 	public void SetOpen()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(ProgressManager.instance.GetVFX("VFX_ChargeSkill_Square"), base.gameObject.transform.position, Quaternion.identity);
-		gameObject.transform.parent = base.gameObject.transform;
-		gameObject.transform.localPosition = new Vector3(0f, -64f, 0f);
+		GameObject chargeVfx = UnityEngine.Object.Instantiate<GameObject>(ProgressManager.instance.GetVFX("VFX_ChargeSkill_Square"), base.gameObject.transform.position, Quaternion.identity);
+		chargeVfx.transform.parent = base.gameObject.transform;
+		chargeVfx.transform.localPosition = new Vector3(0f, -64f, 0f);
 		this.VFX1.SetActive(true);
 		this.VFX2.SetActive(true);
 	}
