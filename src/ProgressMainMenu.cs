@@ -159,7 +159,7 @@ public class ProgressMainMenu : MonoBehaviour
             resourceTween.from = new Vector3(0, -346, 0);
         }
 
-        UISprite sprite = NGUITools.AddSprite(mainTab.GetItem(4).frame.gameObject, ProgressManager.instance.GetAtlas(AtlasType.ui_atlas), "Img_UI_MainIcon_New01", 100);
+        UISprite sprite = NGUITools.AddSprite(mainTab.GetItem(QUEST).frame.gameObject, ProgressManager.instance.GetAtlas(AtlasType.ui_atlas), "Img_UI_MainIcon_New01", 100);
         sprite.MakePixelPerfect();
         rewardSprite = sprite.gameObject;
         rewardSprite.transform.localPosition = new Vector3(0, 47.6f, 0);
@@ -187,7 +187,7 @@ public class ProgressMainMenu : MonoBehaviour
         if (g_currentPage == CHARACTER && ProgressManager.instance.tutorialManager.tutorialPage == 4)
             return;
 
-        if (ProgressManager.instance.tutorialManager.tutorialPage == 8 && page != 7)
+        if (ProgressManager.instance.tutorialManager.tutorialPage == 8 && page != EQUIPMENT)
         {
             mainTab.selectPage = -1;
             return;
@@ -196,25 +196,25 @@ public class ProgressMainMenu : MonoBehaviour
         if (g_currentPage == EQUIPMENT && ProgressManager.instance.tutorialManager.tutorialPage >= 9 && ProgressManager.instance.tutorialManager.tutorialPage < 11)
             return;
 
-        if (ProgressManager.instance.tutorialManager.tutorialPage == 12 && page != 3)
+        if (ProgressManager.instance.tutorialManager.tutorialPage == 12 && page != OMAMORI)
         {
             mainTab.selectPage = -1;
             return;
         }
 
-        if(ProgressManager.instance.tutorialManager.isReturnTutorial && ProgressManager.instance.tutorialManager.tutorialSubPage == 102 && page != 0)
+        if(ProgressManager.instance.tutorialManager.isReturnTutorial && ProgressManager.instance.tutorialManager.tutorialSubPage == 102 && page != REBIRTH)
         {
             mainTab.selectPage = -1;
             return;
         }
 
-        if (ProgressManager.instance.tutorialManager.isAfterReturnTutorial && ProgressManager.instance.tutorialManager.tutorialSubPage == 201 && page != 1)
+        if (ProgressManager.instance.tutorialManager.isAfterReturnTutorial && ProgressManager.instance.tutorialManager.tutorialSubPage == 201 && page != OOPARTS)
         {
             mainTab.selectPage = -1;
             return;
         }
 
-        if(ProgressManager.instance.tutorialManager.isMakeEquipmentTutorial && ProgressManager.instance.tutorialManager.tutorialSubPage == 203 && page != 7)
+        if(ProgressManager.instance.tutorialManager.isMakeEquipmentTutorial && ProgressManager.instance.tutorialManager.tutorialSubPage == 203 && page != EQUIPMENT)
         {
             mainTab.selectPage = -1;
             return;
@@ -702,18 +702,18 @@ public class ProgressMainMenu : MonoBehaviour
 
     private string GetSpriteClassName(int player)
     {
-        string name = string.Empty;
+        string className = string.Empty;
 
         if (player == 0)
-            name = "Swordman";
+            className = "Swordman";
         if (player == 1)
-            name = "Spearman";
+            className = "Spearman";
         if (player == 2)
-            name = "Archer";
+            className = "Archer";
         if (player == 3)
-            name = "Magician";
+            className = "Magician";
 
-        return string.Format("Img_UI_Class_{0}Class01",name);
+        return string.Format("Img_UI_Class_{0}Class01",className);
     }
 
     private void OpenRebirthPopup()
@@ -721,8 +721,7 @@ public class ProgressMainMenu : MonoBehaviour
         inactivePage = activePage;
         activePage = -1;
         isClosed = true;
-        string str = string.Format("({0})", ProgressStringSet.instance.GetString(123));
-        ProgressPopupManager.instance.OpenPopup("Progress Rebirth Popup", ProgressStringSet.instance.GetString(89), str, null, ProgressStringSet.instance.GetString(144), string.Empty, null, ProgressStringSet.instance.GetString(149));
+        ProgressPopupManager.instance.OpenPopup("Progress Rebirth Popup", ProgressStringSet.instance.GetString(89), string.Format("({0})", ProgressStringSet.instance.GetString(123)), null, ProgressStringSet.instance.GetString(144), string.Empty, null, ProgressStringSet.instance.GetString(149));
     }
 
     private void OpenAchevmentPopup()

@@ -177,7 +177,7 @@ public class ProgressUIManager : MonoBehaviour
 	}
 	public void OpenShop()
 	{
-		this.mainMenu.OpenPage(11);
+		this.mainMenu.OpenPage(ProgressMainMenu.SHOP);
 	}
 	public void OpenInv(int playerID, ProgressEquipType openType)
 	{
