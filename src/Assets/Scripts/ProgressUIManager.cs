@@ -73,16 +73,15 @@ public class ProgressUIManager : MonoBehaviour
 		this.labelNoTouchModeHPUP_Text.text = ProgressStringSet.instance.GetString(221);
 		this.labelNoTouchModeDuration_Text.text = ProgressStringSet.instance.GetString(359);
 		this.labelGameTitle.text = ProgressStringSet.instance.GetString(185);
-		Camera component = base.GetComponent<Camera>();
-		this.menualWidth = this.menualHeight * component.aspect;
+		this.menualWidth = this.menualHeight * base.GetComponent<Camera>().aspect;
 		this.SetLimitLabel(3);
 		base.StartCoroutine("CheckMenuStatus");
 	}
 	public void ShowCutinUI(int _characterID)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.prefabCutinObjects[_characterID], Vector3.zero, Quaternion.identity);
-		gameObject.transform.parent = base.gameObject.transform;
-		gameObject.transform.localScale = new Vector3(1.7f, 1.7f, 1.7f);
+		GameObject cutin = UnityEngine.Object.Instantiate<GameObject>(this.prefabCutinObjects[_characterID], Vector3.zero, Quaternion.identity);
+		cutin.transform.parent = base.gameObject.transform;
+		cutin.transform.localScale = new Vector3(1.7f, 1.7f, 1.7f);
 	}
 	public void OnClickHiddenCoupon()
 	{
@@ -244,16 +243,16 @@ public class ProgressUIManager : MonoBehaviour
 			if (this.delayTimeUpdate <= 0f)
 			{
 				this.delayTimeUpdate = 1f;
-				int num = (int)ProgressManager.instance.durationNoTouchModeTime / 3600;
-				int num2 = (int)ProgressManager.instance.durationNoTouchModeTime % 3600 / 60;
-				int num3 = (int)ProgressManager.instance.durationNoTouchModeTime % 3600 % 60;
-				if (num == 0)
+				int hours = (int)ProgressManager.instance.durationNoTouchModeTime / 3600;
+				int minutes = (int)ProgressManager.instance.durationNoTouchModeTime % 3600 / 60;
+				int seconds = (int)ProgressManager.instance.durationNoTouchModeTime % 3600 % 60;
+				if (hours == 0)
 				{
-					this.labelNoTouchTime.text = string.Format("{0:00}:{1:00}", num2, num3);
+					this.labelNoTouchTime.text = string.Format("{0:00}:{1:00}", minutes, seconds);
 				}
 				else
 				{
-					this.labelNoTouchTime.text = string.Format("{0:00}:{1:00}:{2:00}", num, num2, num3);
+					this.labelNoTouchTime.text = string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, seconds);
 				}
 			}
 			if (this.objBurnin_Screen.activeSelf)
@@ -305,8 +304,7 @@ public class ProgressUIManager : MonoBehaviour
 	}
 	public void SetMonsterHP(double _maxHP, double _curHP)
 	{
-		double num = _curHP / _maxHP;
-		this.sliderHPGauge.value = (float)num;
+		this.sliderHPGauge.value = (float)(_curHP / _maxHP);
 		this.labelMonsterHP.text = string.Format("{0}/{1}", NumberConverter.Convert(_curHP), NumberConverter.Convert(_maxHP));
 	}
 	public void SetDamageText(double _number, Vector3 _pos, bool _isCritical, int _colorType = 0)
@@ -326,14 +324,13 @@ public class ProgressUIManager : MonoBehaviour
 	}
 	public void SetDamageVFX_PetAttack(Vector3 _pos)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.objPetHit);
-		Vector3 vector = Camera.main.WorldToViewportPoint(_pos);
-		Resolution currentResolution = Screen.currentResolution;
-		Vector3 localPosition = new Vector3(vector.x * this.menualWidth - this.menualWidth / 2f, vector.y * this.menualHeight - this.menualHeight / 2f, 1f);
-		gameObject.transform.parent = base.gameObject.transform;
-		gameObject.transform.localScale = new Vector3(2.3f, 2.3f, 2.3f);
-		gameObject.transform.localPosition = localPosition;
-		gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)UnityEngine.Random.Range(0, 360));
+		GameObject petHit = UnityEngine.Object.Instantiate<GameObject>(this.objPetHit);
+		Vector3 viewportPos = Camera.main.WorldToViewportPoint(_pos);
+		Vector3 localPosition = new Vector3(viewportPos.x * this.menualWidth - this.menualWidth / 2f, viewportPos.y * this.menualHeight - this.menualHeight / 2f, 1f);
+		petHit.transform.parent = base.gameObject.transform;
+		petHit.transform.localScale = new Vector3(2.3f, 2.3f, 2.3f);
+		petHit.transform.localPosition = localPosition;
+		petHit.transform.localEulerAngles = new Vector3(0f, 0f, (float)UnityEngine.Random.Range(0, 360));
 	}
 	public void SetGold(double _gold)
 	{
@@ -353,17 +350,17 @@ public class ProgressUIManager : MonoBehaviour
 	}
 	public GameObject GetMiniHPBar(bool _isPlayer)
 	{
-		GameObject gameObject;
+		GameObject hpBar;
 		if (_isPlayer)
 		{
-			gameObject = (GameObject)UnityEngine.Object.Instantiate(this.objsourceMiniHPBar_Player);
+			hpBar = UnityEngine.Object.Instantiate(this.objsourceMiniHPBar_Player);
 		}
 		else
 		{
-			gameObject = (GameObject)UnityEngine.Object.Instantiate(this.objsourceMiniHPBar_Enemy);
+			hpBar = UnityEngine.Object.Instantiate(this.objsourceMiniHPBar_Enemy);
 		}
-		gameObject.transform.parent = base.transform;
-		return gameObject;
+		hpBar.transform.parent = base.transform;
+		return hpBar;
 	}
 	public void OnClickDebug()
 	{
@@ -374,54 +371,54 @@ public class ProgressUIManager : MonoBehaviour
 	}
 	public void AddedGold(double _totalGold, double _addedGold)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.objAddedGold);
-		gameObject.transform.parent = this.labelGold.gameObject.transform;
-		gameObject.transform.localPosition = new Vector3(29f, 42f, 0f);
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.GetComponent<TweenPosition>().from = gameObject.transform.localPosition;
-		gameObject.GetComponent<TweenPosition>().to = gameObject.transform.localPosition + new Vector3(0f, 25f, 0f);
-		gameObject.GetComponent<UILabel>().text = "+" + NumberConverter.Convert(_addedGold);
+		GameObject addedGold = UnityEngine.Object.Instantiate<GameObject>(this.objAddedGold);
+		addedGold.transform.parent = this.labelGold.gameObject.transform;
+		addedGold.transform.localPosition = new Vector3(29f, 42f, 0f);
+		addedGold.transform.localScale = Vector3.one;
+		addedGold.GetComponent<TweenPosition>().from = addedGold.transform.localPosition;
+		addedGold.GetComponent<TweenPosition>().to = addedGold.transform.localPosition + new Vector3(0f, 25f, 0f);
+		addedGold.GetComponent<UILabel>().text = "+" + NumberConverter.Convert(_addedGold);
 		this.labelGold.text = NumberConverter.Convert(_totalGold);
 	}
 	public void ShowClearBoss()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.objTFX_ClearStage);
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.localPosition = Vector3.zero;
+		GameObject clearText = UnityEngine.Object.Instantiate<GameObject>(this.objTFX_ClearStage);
+		clearText.transform.parent = base.transform;
+		clearText.transform.localScale = Vector3.one;
+		clearText.transform.localPosition = Vector3.zero;
 	}
 	public void showGameOver(int returnedStage, bool _bSelf = false)
 	{
-		string @string = ProgressStringSet.instance.GetString(323);
+		string message = ProgressStringSet.instance.GetString(323);
 		if (_bSelf)
 		{
-			@string = ProgressStringSet.instance.GetString(324);
+			message = ProgressStringSet.instance.GetString(324);
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.objTFX_GameOver);
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.GetComponentInChildren<UILabel>().text = string.Format(@string, returnedStage.ToString());
+		GameObject gameOverText = UnityEngine.Object.Instantiate<GameObject>(this.objTFX_GameOver);
+		gameOverText.transform.parent = base.transform;
+		gameOverText.transform.localScale = Vector3.one;
+		gameOverText.GetComponentInChildren<UILabel>().text = string.Format(message, returnedStage.ToString());
 	}
 	public void showBossTFX()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.objTFX_WarningBoss);
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localScale = Vector3.one;
+		GameObject warningText = UnityEngine.Object.Instantiate<GameObject>(this.objTFX_WarningBoss);
+		warningText.transform.parent = base.transform;
+		warningText.transform.localScale = Vector3.one;
 	}
 	public void showBossTFXBig(string _name, string _desc, int monsterAttribute, int _rewardType, int _rewardIndex, double _rewardCount)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.objTFX_WarningBossBig);
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.GetComponent<ProgressBossWarningController>().SetBossText(_name, _desc, monsterAttribute, _rewardType, _rewardIndex, _rewardCount);
+		GameObject warningText = UnityEngine.Object.Instantiate<GameObject>(this.objTFX_WarningBossBig);
+		warningText.transform.parent = base.transform;
+		warningText.transform.localScale = Vector3.one;
+		warningText.GetComponent<ProgressBossWarningController>().SetBossText(_name, _desc, monsterAttribute, _rewardType, _rewardIndex, _rewardCount);
 		this.showUI_All(false);
 	}
 	public void showBossTFXBig(string _name, string _desc, int monsterAttribute, bool _bTakeBadge)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.objTFX_WarningBossBig);
-		gameObject.transform.parent = base.transform;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.GetComponent<ProgressBossWarningController>().SetBossText(_name, _desc, monsterAttribute, _bTakeBadge);
+		GameObject warningText = UnityEngine.Object.Instantiate<GameObject>(this.objTFX_WarningBossBig);
+		warningText.transform.parent = base.transform;
+		warningText.transform.localScale = Vector3.one;
+		warningText.GetComponent<ProgressBossWarningController>().SetBossText(_name, _desc, monsterAttribute, _bTakeBadge);
 		this.showUI_All(false);
 	}
 	public void ShowUI_Under(bool _bToggle)
@@ -477,38 +474,35 @@ public class ProgressUIManager : MonoBehaviour
 	}
 	public void ShowToastMessage(string _desc, int _noticeType = 0)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.toastMessage.gameObject);
-		gameObject.GetComponent<ProgressToastMessageController>().SetProgressToastMessage(_desc);
-		gameObject.transform.parent = base.transform;
+		GameObject toast = UnityEngine.Object.Instantiate<GameObject>(this.toastMessage.gameObject);
+		toast.GetComponent<ProgressToastMessageController>().SetProgressToastMessage(_desc);
+		toast.transform.parent = base.transform;
 		if (_noticeType == 0)
 		{
-			gameObject.transform.localPosition = new Vector3(0f, -525f, 0f);
+			toast.transform.localPosition = new Vector3(0f, -525f, 0f);
 		}
 		else
 		{
-			gameObject.transform.localPosition = new Vector3(0f, 450f, 0f);
+			toast.transform.localPosition = new Vector3(0f, 450f, 0f);
 		}
-		gameObject.transform.localScale = Vector3.one;
+		toast.transform.localScale = Vector3.one;
 	}
 	public void SetBuffIcon(int _type, float _curTime, float _maxTime)
 	{
-		string text = ProgressGlobalData.instance.FindBuffIconInfo(_type).icon_name;
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.objBuffPrefab);
-		gameObject.GetComponent<ProgressBuffStateIconController>().SetBuffState(text, _type, _curTime, _maxTime);
-		gameObject.transform.parent = this.parentBuffIcons.transform;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.localPosition = Vector3.zero;
+		string iconName = ProgressGlobalData.instance.FindBuffIconInfo(_type).icon_name;
+		GameObject buffIcon = UnityEngine.Object.Instantiate<GameObject>(this.objBuffPrefab);
+		buffIcon.GetComponent<ProgressBuffStateIconController>().SetBuffState(iconName, _type, _curTime, _maxTime);
+		buffIcon.transform.parent = this.parentBuffIcons.transform;
+		buffIcon.transform.localScale = Vector3.one;
+		buffIcon.transform.localPosition = Vector3.zero;
 	}
 	public void RemoveAllBuffIcons()
 	{
-		ProgressBuffStateIconController[] componentsInChildren = this.parentBuffIcons.GetComponentsInChildren<ProgressBuffStateIconController>();
-		ProgressBuffStateIconController[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		ProgressBuffStateIconController[] buffIcons = this.parentBuffIcons.GetComponentsInChildren<ProgressBuffStateIconController>();
+		for (int i = 0; i < buffIcons.Length; i++)
 		{
-			ProgressBuffStateIconController progressBuffStateIconController = array[i];
-			UnityEngine.Object.DestroyObject(progressBuffStateIconController.gameObject);
+			UnityEngine.Object.DestroyObject(buffIcons[i].gameObject);
 		}
-		componentsInChildren = null;
 	}
 	public void OpenMaterialPopup()
 	{
@@ -541,9 +535,9 @@ public class ProgressUIManager : MonoBehaviour
 		{
 			return;
 		}
-		string titleV = string.Format(ProgressStringSet.instance.GetString(542), 5);
-		string titleV2 = ProgressStringSet.instance.GetString(554);
-		ProgressPopupManager.instance.OpenPopup("Progress Limit Package Popup", titleV, titleV2, this, ProgressStringSet.instance.GetString(150), string.Empty, true);
+		string title = string.Format(ProgressStringSet.instance.GetString(542), 5);
+		string desc = ProgressStringSet.instance.GetString(554);
+		ProgressPopupManager.instance.OpenPopup("Progress Limit Package Popup", title, desc, this, ProgressStringSet.instance.GetString(150), string.Empty, true);
 	}
 	public void SetLimitPackage(int month, bool isEnable)
 	{
