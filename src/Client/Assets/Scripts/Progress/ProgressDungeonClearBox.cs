@@ -55,15 +55,14 @@ public class ProgressDungeonClearBox : MonoBehaviour {
 
 			if (prize == ProgressPrizeType.Nyanco)
 			{
-				double a = ProgressGlobalData.instance.oopartsManager.GetIncreaseGainNyanco_Ratio ();
-				double b = (1 + ProgressGlobalData.instance.FindHeroPacket (1).GetCostumeOption (6) * 0.01);
-				double after = value * a * b;
-				double c = after - value;
+				double oopartsRatio = ProgressGlobalData.instance.oopartsManager.GetIncreaseGainNyanco_Ratio ();
+				double costumeRatio = (1 + ProgressGlobalData.instance.FindHeroPacket (1).GetCostumeOption (6) * 0.01);
+				double after = value * oopartsRatio * costumeRatio;
+				double bonus = after - value;
 				countLabel.gameObject.SetActive (true);
-				if (c > 0)
+				if (bonus > 0)
 				{
-					string str = string.Format ("{0} + {1}", NumberConverter.Convert (value), NumberConverter.Convert (c)) ;
-					countLabel.text = str;
+					countLabel.text = string.Format ("{0} + {1}", NumberConverter.Convert (value), NumberConverter.Convert (bonus)) ;
 				}
 				else
 				{
