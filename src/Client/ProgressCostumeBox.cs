@@ -69,7 +69,7 @@ public class ProgressCostumeBox : MonoBehaviour {
 
 	public void Refresh()
 	{
-		ProgressCostumePacket p = packet.Find (db => db.index == thisIndex);
+		ProgressCostumePacket p = packet.Find (costume => costume.index == thisIndex);
 		if (p != null)
 		{
 			if (p.hasCostume == true)
