@@ -27,11 +27,11 @@ public class ProgressBuyClearTicketBox : MonoBehaviour
 	
 	}
 
-	public void Init (int c)
+	public void Init (int ticketCount)
 	{
-		nameLabel.text = string.Format(ProgressStringSet.instance.GetString(454), c);
+		nameLabel.text = string.Format(ProgressStringSet.instance.GetString(454), ticketCount);
 
-		count = c;
+		count = ticketCount;
 
 		if (count == 1) {
 			price = 30;
@@ -54,7 +54,7 @@ public class ProgressBuyClearTicketBox : MonoBehaviour
 				{
 						string title = string.Empty;
 						string desc = string.Format(ProgressStringSet.instance.GetString(455), count, price);
-						ProgressTwoButtonPopup newPopup = ProgressPopupManager.instance.OpenPopup(
+						ProgressPopupManager.instance.OpenPopup(
 								title,desc,
 								this,
 								ProgressStringSet.instance.GetString(235),
