@@ -25,7 +25,7 @@ public class ProgressMainMenuButton : MonoBehaviour {
 	
 	}
 
-    public void Init(int index, MonoBehaviour t, string methodName, bool isTogglEnabled = false)
+    public void Init(int index, MonoBehaviour target, string methodName, bool isTogglEnabled = false)
     {
         thisIndex = index;
 
@@ -35,7 +35,7 @@ public class ProgressMainMenuButton : MonoBehaviour {
 
         buttonLabel.text = GetString();
 
-        SetButton(t, methodName);
+        SetButton(target, methodName);
 
         if (index == 13)
             this.isOriginalSprite = ProgressGlobalData.instance.bSoundOn;
@@ -49,9 +49,9 @@ public class ProgressMainMenuButton : MonoBehaviour {
         Destroy(this.gameObject);
     }
 
-    private void SetButton(MonoBehaviour t, string methodName)
+    private void SetButton(MonoBehaviour target, string methodName)
     {
-        UIController.instance.MakeEventDelegate(this.button, t, methodName);
+        UIController.instance.MakeEventDelegate(this.button, target, methodName);
 
         buttonChanger.Change(GetPicName(), true);
     }
