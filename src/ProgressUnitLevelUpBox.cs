@@ -163,7 +163,7 @@ public class ProgressUnitLevelUpBox : MonoBehaviour
 
         if (ProgressGlobalData.instance.curHasCash >= ProgressGlobalData.instance.rivivalCash)
         {
-            ProgressTwoButtonPopup popup = ProgressPopupManager.instance.OpenPopup(ProgressStringSet.instance.GetString(238), 
+            ProgressPopupManager.instance.OpenPopup(ProgressStringSet.instance.GetString(238), 
                 string.Format(ProgressStringSet.instance.GetString(237), ProgressStringSet.instance.GetString(CharacterID), ProgressGlobalData.instance.rivivalCash),
                 this, ProgressStringSet.instance.GetString(235), "Rivival", null, ProgressStringSet.instance.GetString(236), string.Empty, true);
         }
