@@ -74,7 +74,7 @@ public class ProgressItemMenu : MonoBehaviour
 
         currentPage = page;
 
-        if (page == 0)
+        if (page == (int)ePage.eBasic)
         {
             invEquipClassSprite.gameObject.SetActive(false);
         }
@@ -524,8 +524,6 @@ public class ProgressItemMenu : MonoBehaviour
 
         List<xmlProgressCostumeItems> costumeList = ProgressGlobalData.instance.FindCostumeByJob(page);
 
-        List<ProgressCostumePacket> invenCostumeList = ProgressGlobalData.instance.GetHeroInfo(page).hasCostumeList;
-
         openEquipType = ProgressEquipType.Costume;
         for (int i = 0; i < costumeList.Count; i++)
         {
@@ -556,7 +554,7 @@ public class ProgressItemMenu : MonoBehaviour
         }
         else
         {
-            var script = invCostumeList.Find(db => db.thisIndex == index);
+            var script = invCostumeList.Find(box => box.thisIndex == index);
 
             if (script != null)
             {
