@@ -327,24 +327,24 @@ public class ProgressItemBox : MonoBehaviour
 	{
 		if( state == 0 )
 		{
-			string str = string.Empty;
+			string className = string.Empty;
 			if( playerID == 0 )
 			{
-				str = "Swordman";
+				className = "Swordman";
 			}
 			else if( playerID == 1 )
 			{
-				str = "Spearman";
+				className = "Spearman";
 			}
 			else if( playerID == 2 )
 			{
-				str = "Archer";
+				className = "Archer";
 			}
 			else if( playerID == 3 )
 			{
-				str = "Magician";
+				className = "Magician";
 			}
-			return "Img_UI_Class_" + str + "Class01";
+			return "Img_UI_Class_" + className + "Class01";
 		}
 		else if( state == 1 )
 		{

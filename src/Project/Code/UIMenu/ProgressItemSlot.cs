@@ -383,29 +383,29 @@ public class ProgressItemSlot : MonoBehaviour
 
     string GetPartName()
     {
-        string name = string.Empty;
+        string partName = string.Empty;
         if (type == ProgressEquipType.Armor)
         {
-            name = ProgressStringSet.instance.GetString(16);
+            partName = ProgressStringSet.instance.GetString(16);
         }
         else if (type == ProgressEquipType.Acce)
         {
-            name = ProgressStringSet.instance.GetString(18);
+            partName = ProgressStringSet.instance.GetString(18);
         }
         else if (type == ProgressEquipType.Helmet)
         {
-            name = ProgressStringSet.instance.GetString(17);
+            partName = ProgressStringSet.instance.GetString(17);
         }
         else if ((type == ProgressEquipType.Sword || type == ProgressEquipType.Spear ||
             type == ProgressEquipType.Bow || type == ProgressEquipType.Wands))
         {
-            name = ProgressStringSet.instance.GetString(15);
+            partName = ProgressStringSet.instance.GetString(15);
         }
         else
         {
-            name = ProgressStringSet.instance.GetString(19);
+            partName = ProgressStringSet.instance.GetString(19);
         }
-        return name;
+        return partName;
     }
 
     string getEquipIconName(string _prefabName)
