@@ -202,7 +202,7 @@ public class ProgressDungeonInfo : MonoBehaviour
 	public void onReturnMainDungeon()
 	{
 		int main_stage = ProgressGlobalData.instance.playInfo_CoreDungeon.curMainStage - 1;
-		int next_main_stage = ( (int) ( main_stage / 10 ) ) * 10 + 1;
+		int next_main_stage = ( main_stage / 10 ) * 10 + 1;
 		ProgressManager.instance.uiManager.ReOpenDungeon (null);
 		ProgressPopupManager.instance.ClosePopup (true);
 		ProgressManager.instance.SaveGamePlayInstant (0, next_main_stage);
