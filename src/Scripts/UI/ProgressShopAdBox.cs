@@ -60,16 +60,16 @@ public class ProgressShopAdBox : ProgressShopItemBox
 			updateDelay -= Time.unscaledDeltaTime;
 			if (updateDelay <= 0f)
 			{
-				double num = ProgressFomulaManager.calculateGainGoldDestroyMonster(ProgressManager.instance.curWave) * 60.0;
+				double gold = ProgressFomulaManager.calculateGainGoldDestroyMonster(ProgressManager.instance.curWave) * 60.0;
 				double addedRewardAtAcce = VideoAdManager.GetAddedRewardAtAcce();
-				addedRewardAtAcce = num * addedRewardAtAcce;
+				addedRewardAtAcce = gold * addedRewardAtAcce;
 				if (addedRewardAtAcce > 0.0)
 				{
-					countLabel.text = string.Format("{0} + {1}", NumberConverter.Convert(num), NumberConverter.Convert(addedRewardAtAcce));
+					countLabel.text = string.Format("{0} + {1}", NumberConverter.Convert(gold), NumberConverter.Convert(addedRewardAtAcce));
 				}
 				else
 				{
-					countLabel.text = NumberConverter.Convert(num);
+					countLabel.text = NumberConverter.Convert(gold);
 				}
 				updateDelay = 1f;
 				table.Reposition();
@@ -91,34 +91,34 @@ public class ProgressShopAdBox : ProgressShopItemBox
 
 	private void SetTime()
 	{
-		int num = 0;
-		int num2 = 0;
+		int minutes = 0;
+		int seconds = 0;
 		if (thisIndex == 20)
 		{
-			num = (int)ProgressGlobalData.instance.movieAdLeftTime / 60;
-			num2 = (int)ProgressGlobalData.instance.movieAdLeftTime % 60;
+			minutes = (int)ProgressGlobalData.instance.movieAdLeftTime / 60;
+			seconds = (int)ProgressGlobalData.instance.movieAdLeftTime % 60;
 			if (ProgressGlobalData.instance.movieAdLeftTime <= 0f)
 			{
 				adViewObject.SetActive(true);
 				timeLabel.gameObject.SetActive(false);
 			}
-			timeLabel.text = $"{num:00}:{num2:00}";
+			timeLabel.text = $"{minutes:00}:{seconds:00}";
 		}
 		else if (thisIndex == 21)
 		{
-			num = (int)ProgressGlobalData.instance.movieAdLeftTime2 / 60;
-			num2 = (int)ProgressGlobalData.instance.movieAdLeftTime2 % 60;
+			minutes = (int)ProgressGlobalData.instance.movieAdLeftTime2 / 60;
+			seconds = (int)ProgressGlobalData.instance.movieAdLeftTime2 % 60;
 			if (ProgressGlobalData.instance.movieAdLeftTime2 <= 0f)
 			{
 				adViewObject.SetActive(true);
 				timeLabel.gameObject.SetActive(false);
 			}
-			timeLabel.text = $"{num:00}:{num2:00}";
+			timeLabel.text = $"{minutes:00}:{seconds:00}";
 		}
 		else
 		{
-			double num3 = ProgressBuffManager.instance.GetRemainTime(9);
-			if (num3 <= 0.0)
+			double remainTime = ProgressBuffManager.instance.GetRemainTime(ProgressBuffManager.BUFF_PREMIUM);
+			if (remainTime <= 0.0)
 			{
 				if (countLabel.gameObject.activeSelf)
 				{
@@ -132,11 +132,11 @@ public class ProgressShopAdBox : ProgressShopItemBox
 				descLabel.pivot = UIWidget.Pivot.TopLeft;
 				countLabel.gameObject.SetActive(true);
 			}
-			int num4 = (int)num3 / 60 / 60;
-			num3 -= (double)(num4 * 3600);
-			num = (int)num3 / 60;
-			num2 = (int)num3 % 60;
-			countLabel.text = $"{num4}:{num:00}:{num2:00}";
+			int hours = (int)remainTime / 60 / 60;
+			remainTime -= hours * 3600;
+			minutes = (int)remainTime / 60;
+			seconds = (int)remainTime % 60;
+			countLabel.text = $"{hours}:{minutes:00}:{seconds:00}";
 		}
 	}
 
@@ -156,16 +156,16 @@ public class ProgressShopAdBox : ProgressShopItemBox
 			if (thisIndex == 20)
 			{
 				itemIcon.spriteName = "Img_UI_CashItem06";
-				double num = ProgressFomulaManager.calculateGainGoldDestroyMonster(ProgressGlobalData.instance.playInfo_CoreDungeon.currentDungeonStage) * 60.0;
+				double gold = ProgressFomulaManager.calculateGainGoldDestroyMonster(ProgressGlobalData.instance.playInfo_CoreDungeon.currentDungeonStage) * 60.0;
 				double addedRewardAtAcce = VideoAdManager.GetAddedRewardAtAcce();
-				addedRewardAtAcce = num * addedRewardAtAcce;
+				addedRewardAtAcce = gold * addedRewardAtAcce;
 				if (addedRewardAtAcce > 0.0)
 				{
-					countLabel.text = string.Format("{0} + {1}", NumberConverter.Convert(num), NumberConverter.Convert(addedRewardAtAcce));
+					countLabel.text = string.Format("{0} + {1}", NumberConverter.Convert(gold), NumberConverter.Convert(addedRewardAtAcce));
 				}
 				else
 				{
-					countLabel.text = NumberConverter.Convert(num);
+					countLabel.text = NumberConverter.Convert(gold);
 				}
 				nameLabel.text = ProgressStringSet.instance.GetString(58);
 				unitLabel.text = "G";
@@ -180,12 +180,12 @@ public class ProgressShopAdBox : ProgressShopItemBox
 			else
 			{
 				nameLabel.text = ProgressStringSet.instance.GetString(58);
-				double num2 = 10.0;
-				double num3 = VideoAdManager.GetAddedRewardAtAcce();
-				num3 = num2 * num3;
-				if (num3 > 0.0)
+				double crystals = 10.0;
+				double addedRewardAtAcce = VideoAdManager.GetAddedRewardAtAcce();
+				addedRewardAtAcce = crystals * addedRewardAtAcce;
+				if (addedRewardAtAcce > 0.0)
 				{
-					countLabel.text = string.Format("{0} + {1}", NumberConverter.Convert(10.0), NumberConverter.Convert(num3));
+					countLabel.text = string.Format("{0} + {1}", NumberConverter.Convert(10.0), NumberConverter.Convert(addedRewardAtAcce));
 				}
 				else
 				{
