@@ -59,9 +59,9 @@ public class ProgressShopComsumeBox : ProgressShopItemBox
 		}
 		else
 		{
-			int num = (int)remainTime / 60;
-			int num2 = (int)remainTime % 60;
-			useButtonLabel.text = $"{ProgressStringSet.instance.GetString(292)}\n{$"{num:00}:{num2:00}"}";
+			int minutes = (int)remainTime / 60;
+			int seconds = (int)remainTime % 60;
+			useButtonLabel.text = $"{ProgressStringSet.instance.GetString(292)}\n{minutes:00}:{seconds:00}";
 		}
 	}
 
@@ -100,9 +100,9 @@ public class ProgressShopComsumeBox : ProgressShopItemBox
 			ProgressitemType = ProgressItemType.AutoUseSkill;
 		}
 		countLabel.text = itemCount.ToString();
-		float num = countLabel.width + 5;
-		float num2 = countLabel.transform.localPosition.x - num;
-		unitLabel.transform.localPosition = new Vector3(num2 - unitLabel.width / 2, countLabel.transform.localPosition.y);
+		float countWidth = countLabel.width + 5;
+		float unitPosX = countLabel.transform.localPosition.x - countWidth;
+		unitLabel.transform.localPosition = new Vector3(unitPosX - unitLabel.width / 2, countLabel.transform.localPosition.y);
 		if (itemCount > 0)
 		{
 			if (useButtonBgSprite.color != useButtonColor)
