@@ -73,8 +73,8 @@ public class ProgressShopBuyBox : ProgressShopItemBox
 			goldUpdateDelay -= Time.unscaledDeltaTime;
 			if (goldUpdateDelay <= 0f)
 			{
-				double num = ProgressFomulaManager.calculateGainGoldDestroyMonster(ProgressGlobalData.instance.playInfo_CoreDungeon.curMainStage) * 500.0;
-				countLabel.text = NumberConverter.Convert(num);
+				double gold = ProgressFomulaManager.calculateGainGoldDestroyMonster(ProgressGlobalData.instance.playInfo_CoreDungeon.curMainStage) * 500.0;
+				countLabel.text = NumberConverter.Convert(gold);
 				table.Reposition();
 				goldUpdateDelay = 1f;
 			}
@@ -97,11 +97,11 @@ public class ProgressShopBuyBox : ProgressShopItemBox
 		{
 		case ShopItemType.gold:
 		{
-			double num = ProgressFomulaManager.calculateGainGoldDestroyMonster(ProgressGlobalData.instance.playInfo_CoreDungeon.curMainStage) * 500.0;
+			double gold = ProgressFomulaManager.calculateGainGoldDestroyMonster(ProgressGlobalData.instance.playInfo_CoreDungeon.curMainStage) * 500.0;
 			nameLabel.text = ProgressStringSet.instance.GetString(53);
-			countLabel.text = NumberConverter.Convert(num);
+			countLabel.text = NumberConverter.Convert(gold);
 			unitLabel.text = "G";
-			descLabel.text = string.Format(db.desc, NumberConverter.Convert(num));
+			descLabel.text = string.Format(db.desc, NumberConverter.Convert(gold));
 			if (ProgressGlobalData.instance.todayInfo.GetChargeCountGold() > 0)
 			{
 				updateTimeLabel = false;
@@ -378,11 +378,11 @@ public class ProgressShopBuyBox : ProgressShopItemBox
 		{
 		case ShopItemType.gold:
 		{
-			double num = ProgressFomulaManager.calculateGainGoldDestroyMonster(ProgressGlobalData.instance.playInfo_CoreDungeon.curMainStage) * 500.0;
+			double gold = ProgressFomulaManager.calculateGainGoldDestroyMonster(ProgressGlobalData.instance.playInfo_CoreDungeon.curMainStage) * 500.0;
 			nameLabel.text = ProgressStringSet.instance.GetString(53);
-			countLabel.text = NumberConverter.Convert(num);
+			countLabel.text = NumberConverter.Convert(gold);
 			table.Reposition();
-			descLabel.text = string.Format(db.desc, NumberConverter.Convert(num));
+			descLabel.text = string.Format(db.desc, NumberConverter.Convert(gold));
 			if (ProgressGlobalData.instance.todayInfo.GetChargeCountGold() > 0)
 			{
 				updateTimeLabel = false;
