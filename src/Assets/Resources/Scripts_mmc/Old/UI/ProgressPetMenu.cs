@@ -221,7 +221,7 @@ public class ProgressPetBox : MonoBehaviour
     {
         if (boxType == BoxType.levelUp)
         {
-            if(db.levelup_type == 2)
+            if(db.levelup_type == (int)ProgressPrizeType.Cash)
             {
                 ProgressManager.instance.OpenLevelUpPopup(ProgressPrizeType.Pet, thisIndex, db.levelup_price * thisLevel);
             }
@@ -232,7 +232,7 @@ public class ProgressPetBox : MonoBehaviour
         }
         else if (boxType == BoxType.buy)
         {
-            if (db.price_type == 2)
+            if (db.price_type == (int)ProgressPrizeType.Cash)
             {
                 ProgressManager.instance.OpenBuyPopup(ProgressPrizeType.Pet, thisIndex, db.buy_price);
             }
@@ -416,17 +416,17 @@ public class ProgressPetMenu : MonoBehaviour {
         {
             for (int i = 0; i < skillList.Count; ++i)
             {
-                int level = skillList[i].thisIndex - 1;
-                skillList[i].Refresh(ProgressGlobalData.instance.levelGlobalSkills[level]);
+                int levelIndex = skillList[i].thisIndex - 1;
+                skillList[i].Refresh(ProgressGlobalData.instance.levelGlobalSkills[levelIndex]);
             }
         }
         // Only one
         else
         {
             ProgressCompaySkill skill = skillList.Find(
-                delegate (ProgressCompaySkill obj)
+                delegate (ProgressCompaySkill companySkill)
                 {
-                    return obj.thisIndex == index;
+                    return companySkill.thisIndex == index;
                 });
 
             if (skill != null)
