@@ -624,7 +624,7 @@ public class ProgressItemLevelup : MonoBehaviour {
             OnClickLevelup(false);
         }
 
-        ProgressManager.instance.PlaySound((int)SFXType.BGM_BuildUpBattle);
+        ProgressManager.instance.PlaySound(4);
 
     }
 
