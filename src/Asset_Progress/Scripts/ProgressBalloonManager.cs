@@ -111,9 +111,8 @@ public class ProgressBalloonManager : MonoBehaviour
 		public void On()
 		{
 				bPause = ObscuredPrefs.GetBool ("balloon_is_pause", false);
-				float delay = 1.0f;
 				if (bPause == false) {
-						ShowDrip(delay);
+						ShowDrip(1.0f);
 				}
 		}
 
@@ -169,9 +168,9 @@ public class ProgressBalloonManager : MonoBehaviour
 		void MakeBalloons ()
 		{
 				for (int i=0; i<4; i++) {
-						var newObject = ((GameObject)NGUITools.AddChild (this.ui, this.balloonPrefab)).GetComponent<ProgressBalloonController> ();
-						newObject.ResetObject (unitTransforms [i], -1.8f);
-						balloonControllers.Add (newObject);
+						var balloon = NGUITools.AddChild (this.ui, this.balloonPrefab).GetComponent<ProgressBalloonController> ();
+						balloon.ResetObject (unitTransforms [i], -1.8f);
+						balloonControllers.Add (balloon);
 				}
 		}
 
@@ -203,8 +202,8 @@ public class ProgressBalloonManager : MonoBehaviour
 						return 0;
 				if (xmlBalloonLists [_db] == null)
 						return 0;
-				int indexMax = xmlBalloonLists [_db].Count;
-				return xmlBalloonLists [_db] [indexMax - 1].group; // 마지막 배열이 몇번째 그룹인지 받아온다. 
+				int lineCount = xmlBalloonLists [_db].Count;
+				return xmlBalloonLists [_db] [lineCount - 1].group; // 마지막 배열이 몇번째 그룹인지 받아온다. 
 		}
 
 		public int getGroupFirstCursor (int _db, int _groupID)
