@@ -32,7 +32,6 @@ public class ProgressBalloonController : MonoBehaviour
 				Vector3 pos = parentTransform.position;
 				pos.y -= posH;
 				Vector3 screenPos = Camera.main.WorldToViewportPoint(pos);
-				Resolution screenSize = Screen.currentResolution;
 
 				Vector3 moveSet = new Vector3(screenPos.x * menualWidth - menualWidth / 2, screenPos.y * menualHeight - menualHeight / 2, 0);
 
@@ -63,15 +62,15 @@ public class ProgressBalloonController : MonoBehaviour
 					tagSpriteX = menualWidth/2 - tagSprite.width/2;
 				}
 
-				float d1 = centerX - textBoxX;
-				float d2 = centerX - tagSpriteX;
+				float textBoxShift = centerX - textBoxX;
+				float tagSpriteShift = centerX - tagSpriteX;
 
 				myTransform.localPosition = moveSet;
 				myTransform.localScale = Vector3.one;
 				
 				oldPosition = myTransform.localPosition;
-				textSprite.transform.localPosition = new Vector3(-d1, 33, 0);
-				tagSprite.transform.localPosition = new Vector3(-d2, textSprite.transform.localPosition.y - (textSprite.height/2) - 8, 0);
+				textSprite.transform.localPosition = new Vector3(-textBoxShift, 33, 0);
+				tagSprite.transform.localPosition = new Vector3(-tagSpriteShift, textSprite.transform.localPosition.y - (textSprite.height/2) - 8, 0);
 			}
 			
 			delayShowTime -= Time.deltaTime * timeFactor;
@@ -81,10 +80,10 @@ public class ProgressBalloonController : MonoBehaviour
 		}
 	}
 	
-	public void ResetObject (Transform p, float positionH = -1.8f) {
+	public void ResetObject (Transform parent, float positionH = -1.8f) {
 		myTransform = transform;
 		myTransform.localScale = Vector3.one;
-		parentTransform = p;
+		parentTransform = parent;
 		if (textLabel == null) {
 			textLabel = GetComponentInChildren<UILabel>();
 		}
