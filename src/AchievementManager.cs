@@ -97,9 +97,9 @@ public class AchievementManager
             }
             else if (ProgressGlobalData.instance.dbAchievements[i].mission_type >= 7 && ProgressGlobalData.instance.dbAchievements[i].mission_type <= 10)
             {
-                int _weapon_armor = (ProgressGlobalData.instance.dbAchievements[i].mission_type - 7);
-                int probMastery = ProgressGlobalData.instance.FindHeroPacket(_weapon_armor).makeArmorList.Count + ProgressGlobalData.instance.FindHeroPacket(_weapon_armor).makeWeaponList.Count;
-				if(probMastery >= ProgressGlobalData.instance.dbAchievements[i].mission_value)
+                int _heroIndex = (ProgressGlobalData.instance.dbAchievements[i].mission_type - 7);
+                int masteryCount = ProgressGlobalData.instance.FindHeroPacket(_heroIndex).makeArmorList.Count + ProgressGlobalData.instance.FindHeroPacket(_heroIndex).makeWeaponList.Count;
+				if(masteryCount >= ProgressGlobalData.instance.dbAchievements[i].mission_value)
                 {
                     AchievementCurrentState[i]._takeInfo = 1;
 					refreshState = true;
