@@ -104,8 +104,7 @@ public class DailyQuestManager
 
 	public bool TakeQuest()
 	{
-		int quest_maxIndex = 0;
-		quest_maxIndex = this.dbQuestInfo.Count;
+		int quest_maxIndex = this.dbQuestInfo.Count;
 
 		if(ProgressGlobalData.instance.playingInfomation.countAcending <=0)
 		{
@@ -128,11 +127,11 @@ public class DailyQuestManager
 			}
 			if(!bFind)
 			{
-				DailyQuestData dd = new DailyQuestData();
-				dd.questIndex = questIndex;
-				dd.curCountValue = 0;
-				dd.isTakeReward = false;
-				curListQuest.Add(dd);
+				DailyQuestData newQuest = new DailyQuestData();
+				newQuest.questIndex = questIndex;
+				newQuest.curCountValue = 0;
+				newQuest.isTakeReward = false;
+				curListQuest.Add(newQuest);
 				break;
 			}
 			searchCount++;
@@ -169,8 +168,7 @@ public class DailyQuestManager
 
 	public void LoadDailyQuestInfo()
 	{
-		int count = 0;
-		count = ObscuredPrefs.GetInt("dailyQuest_Count", 0);
+		int count = ObscuredPrefs.GetInt("dailyQuest_Count", 0);
 		this.lastestTakeDate = ObscuredPrefs.GetString("dailyQuest_Date", string.Empty);
 		if(this.curListQuest.Count>0)this.curListQuest.Clear();
 		for(int i=0; i<count; i++)
@@ -220,8 +218,8 @@ public class DailyQuestManager
 		{
 			return false;
 		}
-		xmlProgressDailyQuest qq = GetDB( this.curListQuest[_arry].questIndex );
-		if(this.curListQuest[_arry].curCountValue >= qq.quest_value && !this.curListQuest[_arry].isTakeReward)
+		xmlProgressDailyQuest quest = GetDB( this.curListQuest[_arry].questIndex );
+		if(this.curListQuest[_arry].curCountValue >= quest.quest_value && !this.curListQuest[_arry].isTakeReward)
 		{
 			return true;
 		}
@@ -232,8 +230,8 @@ public class DailyQuestManager
 	{
 		for(int i=0; i<this.curListQuest.Count; i++)
 		{
-			xmlProgressDailyQuest qq = GetDB( this.curListQuest[i].questIndex );		
-			if(this.curListQuest[i].curCountValue >= qq.quest_value && !this.curListQuest[i].isTakeReward)
+			xmlProgressDailyQuest quest = GetDB( this.curListQuest[i].questIndex );		
+			if(this.curListQuest[i].curCountValue >= quest.quest_value && !this.curListQuest[i].isTakeReward)
 			{
 				return true;
 			}
