@@ -20,7 +20,7 @@ public class ProgressBuffStateIconController : MonoBehaviour
 
 	void Update () {
 		if (bActive && !ProgressManager.instance.StopAllGame) {
-			if (index == 17) // 슈퍼각성369스킬 판매중지
+			if (index == ProgressBuffManager.BUFF_REBIRTH) // 슈퍼각성369스킬 판매중지
 			{
 				if (ProgressGlobalData.instance.playInfo_CoreDungeon.curMainStage < ProgressGlobalData.instance.superRebirth.superRebirthClearMainStage)
 				{
