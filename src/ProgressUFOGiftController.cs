@@ -98,9 +98,7 @@ public class ProgressUFOGiftController : MonoBehaviour
 
 	private void SetHP()
 	{
-		double num;
-		num = this.curHp / this.maxHp;
-		this.sliderHPGauge.value = (float)num;
+		this.sliderHPGauge.value = (float)(this.curHp / this.maxHp);
 	}
 
 	private void SetSpeed()
@@ -127,8 +125,8 @@ public class ProgressUFOGiftController : MonoBehaviour
 		this.SetSpeed();
 		base.gameObject.SetActive(true);
 		this.tickAppear = 0f;
-		int num = UnityEngine.Random.Range(-40, 370);
-		int num2 = -400 + UnityEngine.Random.Range(0, 50);
+		int posY = UnityEngine.Random.Range(-40, 370);
+		int posX = -400 + UnityEngine.Random.Range(0, 50);
 		if (UnityEngine.Random.Range(0, 2) == 0)
 		{
 			this.curDir = Vector3.right;
@@ -137,17 +135,17 @@ public class ProgressUFOGiftController : MonoBehaviour
 		else
 		{
 			this.curDir = Vector3.left;
-			num2 = -num2;
+			posX = -posX;
 			base.GetComponentInChildren<UISprite>().flip = UIBasicSprite.Flip.Nothing;
 		}
-		float num3 = UnityEngine.Random.Range(0f, 0.5f);
-		if (num > 200)
+		float tiltY = UnityEngine.Random.Range(0f, 0.5f);
+		if (posY > 200)
 		{
-			num3 = -num3;
+			tiltY = -tiltY;
 		}
-		this.curDir += new Vector3(0f, num3, 0f);
+		this.curDir += new Vector3(0f, tiltY, 0f);
 		this.curDir.Normalize();
-		this.myTransform.localPosition = new Vector3((float)num2, (float)num, 0f);
+		this.myTransform.localPosition = new Vector3(posX, posY, 0f);
 		this.bActiveUFO = true;
 	}
 
