@@ -42,9 +42,7 @@ public class ProgressGlobalSkillButtonController : MonoBehaviour
 	{
 		if( bActiveTimer && ( !bWaitAction ) )
 		{
-			double adjustTime = 1.0f;
-
-			curCooltime -=  Time.deltaTime * (float)adjustTime;
+			curCooltime -=  Time.deltaTime;
 			slide.value = 1f - ( curCooltime / maxCooltime );
 		
 			if( curCooltime <= 0 )
@@ -58,10 +56,10 @@ public class ProgressGlobalSkillButtonController : MonoBehaviour
 					label_RemainTime.gameObject.SetActive( true );
 				}
 				
-				int minError = ( int ) curCooltime / 60;
-				int secError = ( int ) curCooltime % 60;	
+				int minutes = ( int ) curCooltime / 60;
+				int seconds = ( int ) curCooltime % 60;	
 				
-				label_RemainTime.text = string.Format( "{0:00}:{1:00}",  minError,secError );
+				label_RemainTime.text = string.Format( "{0:00}:{1:00}",  minutes,seconds );
 			}
 		}
 	}
