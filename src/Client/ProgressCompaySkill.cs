@@ -152,7 +152,7 @@ public class ProgressCompaySkill : MonoBehaviour {
 		}
 		else if (boxType == BoxType.upgrade)
 		{
-			if (db.levelup_type == 2)
+			if (db.levelup_type == (int)ProgressPrizeType.Cash)
 				ProgressManager.instance.OpenLevelUpPopup(ProgressPrizeType.CompanySkill, thisIndex, db.levelup_cost * thisLevel);
 			else
 				ProgressManager.instance.LevelUpItem(ProgressPrizeType.CompanySkill, thisIndex, db.levelup_type, db.levelup_cost * thisLevel);
