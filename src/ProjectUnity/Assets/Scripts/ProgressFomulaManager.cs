@@ -4,8 +4,8 @@ public static class ProgressFomulaManager
 {
 	public static double calculateBaseHP( int _level, double _ratio, double _passiveRatio )
 	{
-		int bonus_level = (int) System.Math.Min( 20, _level / 25 );
-		double _additionalRatio = 1 + ( ( (double) bonus_level ) * 0.5 );
+		int bonus_level = System.Math.Min( 20, _level / 25 );
+		double _additionalRatio = 1 + ( bonus_level * 0.5 );
 
 		double _curPass = 1.0f;
 
@@ -19,8 +19,8 @@ public static class ProgressFomulaManager
 	
 	public static double calculateBaseAttack( int _level, double _ratio, double _passiveRatio )
 	{
-		int bonus_level = (int) System.Math.Min( 20, _level / 25 );
-		double _additionalRatio = 1 + ( ( (double) bonus_level ) * 0.5 );
+		int bonus_level = System.Math.Min( 20, _level / 25 );
+		double _additionalRatio = 1 + ( bonus_level * 0.5 );
 
 		double _curPass = 1.0f;
 
@@ -86,7 +86,7 @@ public static class ProgressFomulaManager
 	public static double calculatePlayerLevelCost(int _nextLevel, double _ratio )
 	{
 		// target레벨이 1이면 1레벨로 가는데 필요한 돈
-		return (double)( System.Math.Ceiling (System.Math.Pow (1.08d, (_nextLevel - 2) / 1.65 ) * 20 * _ratio ) );
+		return System.Math.Ceiling (System.Math.Pow (1.08d, (_nextLevel - 2) / 1.65 ) * 20 * _ratio );
 	}
 	
 	
