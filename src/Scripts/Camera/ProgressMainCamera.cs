@@ -134,14 +134,14 @@ public class ProgressMainCamera : MonoBehaviour
 				
 				if( dtChangeCamera <= 1f )
 				{
-					Vector3 tempVec = ingDirection;
-					tempVec.y = 0;
-					Vector3 tempVec2 = direction;
-					tempVec2.y = 0;
-					tempVec = Vector3.Slerp( tempVec, tempVec2, dtChangeCamera );
-					tempVec.y = direction.y;
+					Vector3 curDirection = ingDirection;
+					curDirection.y = 0;
+					Vector3 destDirection = direction;
+					destDirection.y = 0;
+					curDirection = Vector3.Slerp( curDirection, destDirection, dtChangeCamera );
+					curDirection.y = direction.y;
 					dtChangeCamera += Time.unscaledDeltaTime * 2f;
-					myTransform.position = target.position + tempVec * distance;
+					myTransform.position = target.position + curDirection * distance;
 				}
 				else
 				{
@@ -219,10 +219,9 @@ public class ProgressMainCamera : MonoBehaviour
 		else if( cameraMode == CameraMode.eDialog )
 		{
 			Vector3 targetPosition = target.position + new Vector3(0, 4.3f , 0);
-			Vector3 targetPosition2 = target.position + new Vector3(0, 4.3f , 0);
-			myTransform.position = targetPosition2 + (direction * 10f);
+			myTransform.position = targetPosition + (direction * 10f);
 
-			myTransform.LookAt( targetPosition2 );
+			myTransform.LookAt( targetPosition );
 		}
 	}
 
@@ -401,17 +400,17 @@ public class ProgressMainCamera : MonoBehaviour
 	{
 		switch( _type )
 		{
-		case 0:
+		case (int)progressWeatherType.Sunny:
 			objRain.SetActive(false);
 			objSnow.SetActive(false);
 			break;
 			
-		case 1:
+		case (int)progressWeatherType.Snow:
 			objRain.SetActive(false);
 			objSnow.SetActive(true);
 			break;
 			
-		case 2:
+		case (int)progressWeatherType.Rainy:
 			objSnow.SetActive(false);
 			objRain.SetActive(true);
 			break;
