@@ -49,13 +49,13 @@ public class CameraShake : MonoBehaviour
         }
         else
         {
-            float tempPower = time_remain / timeShake * intensity;
-            Camera.main.transform.position = originPosition + Random.insideUnitSphere * tempPower;
+            float shakePower = time_remain / timeShake * intensity;
+            Camera.main.transform.position = originPosition + Random.insideUnitSphere * shakePower;
             Camera.main.transform.rotation = new Quaternion(
-                originRotation.x + Random.Range(-tempPower, tempPower) * .2f,
-                originRotation.y + Random.Range(-tempPower, tempPower) * .2f,
-                originRotation.z + Random.Range(-tempPower, tempPower) * .2f,
-                originRotation.w + Random.Range(-tempPower, tempPower) * .2f);
+                originRotation.x + Random.Range(-shakePower, shakePower) * .2f,
+                originRotation.y + Random.Range(-shakePower, shakePower) * .2f,
+                originRotation.z + Random.Range(-shakePower, shakePower) * .2f,
+                originRotation.w + Random.Range(-shakePower, shakePower) * .2f);
         }
     }
 }
