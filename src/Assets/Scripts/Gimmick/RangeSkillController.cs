@@ -33,7 +33,6 @@ public class RangeSkillController : MonoBehaviour {
 	{
 		if(curTimeLine == null) return false;
 		if(m_etlNowTime > totalLiveTime) return false;
-		if(curTimeLine == null) return false;
 		
 		m_etlNowTime+= Time.deltaTime;
 		
