@@ -29,6 +29,6 @@ public class mEFXManager : MonoBehaviour
 			break;
 		}
 
-		return Instantiate(prefab, _position, _rotation) as GameObject;
+		return Instantiate(prefab, _position, _rotation);
 	}
 }

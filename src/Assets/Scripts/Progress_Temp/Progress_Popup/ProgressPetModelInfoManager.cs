@@ -29,7 +29,7 @@ public class ProgressPetModelInfoManager : MonoBehaviour
     public void OpenPet(int petIndex, float scale, float yOffset)
     {
         ClosePet();
-        petModel = Instantiate(ProgressManager.instance.prefabPets[petIndex - 1]) as GameObject;
+        petModel = Instantiate(ProgressManager.instance.prefabPets[petIndex - 1]);
         foreach (MonoBehaviour behaviour in petModel.GetComponentsInChildren<MonoBehaviour>())
         {
             behaviour.enabled = false;

@@ -76,7 +76,7 @@ public class ProgressPlayerModelInfoManager : MonoBehaviour
 
     ProgressPlayerController MakeModel(int hero, Vector3 localPosition)
     {
-        GameObject model = Instantiate(ProgressManager.instance.playerCharacters[hero].gameObject) as GameObject;
+        GameObject model = Instantiate(ProgressManager.instance.playerCharacters[hero].gameObject);
         model.transform.parent = transform;
         model.transform.localPosition = localPosition;
         model.transform.localRotation = Quaternion.identity;
