@@ -116,13 +116,13 @@ public class ProgressMonsterManager : MonoBehaviour
 				position -= _direction * lineSpace;
 			}
 
-			GameObject obj = Instantiate(Resources.Load(info.prefab_name)) as GameObject;
-			obj.transform.position = position;
-			obj.transform.forward = _direction;
+			GameObject monsterObject = Instantiate(Resources.Load(info.prefab_name)) as GameObject;
+			monsterObject.transform.position = position;
+			monsterObject.transform.forward = _direction;
 
 			bool isBossMonster = _isBoss && (slot == 0 || info.isBoss == 1);
 
-			ProgressMonsterController monster = obj.GetComponent<ProgressMonsterController>();
+			ProgressMonsterController monster = monsterObject.GetComponent<ProgressMonsterController>();
 			monster.InitMonster(info.id, _level, info.atk_curve, info.hp_curve, countMonster, line, isBossMonster, info.isFlying == 1);
 			monster.attackType = info.atkType_Converted;
 			monster.attackAttribute = info.atkAttribute_Converted;
