@@ -241,16 +241,12 @@ public class ProgressHeroPacket
 		}
 
 		xmlProgressEquipItems ai = ProgressGlobalData.instance.FindEquipItemInfo_Armor(lastestArmorId);
-		double hpRatio = 1 + (ai.hp_ratio + (ai.stepup * (step-1)))*0.01;
-
-		return hpRatio;
+		return 1 + (ai.hp_ratio + (ai.stepup * (step-1)))*0.01;
 	}
 	
 	public double GetLevelUP_Cost(int levelupStep=1)
 	{
-		double cost = ProgressFomulaManager.calculatePlayerLevelCost(level+levelupStep, baseCurve_price);
-		
-		return cost;
+		return ProgressFomulaManager.calculatePlayerLevelCost(level+levelupStep, baseCurve_price);
 	}
 	
 	public int CalculateLastestWeaponIndex()
@@ -486,9 +482,7 @@ public class ProgressHeroPacket
 		{
 			//장신구 소지한만큼 10개당 10%상승처럼
 			double hasAcc = ProgressGlobalData.instance.GetCountHasAcce();
-			double per = (hasAcc/_db.option_value1)*_db.option_value2/100.0;
-
-			return per;
+			return (hasAcc/_db.option_value1)*_db.option_value2/100.0;
 		}
 		else if(_db.convertedOption == EquipEnchantOptions.IncreaseAttack_HasCube)
 		{
