@@ -293,17 +293,17 @@ public class ProgressHeroPacket
 		xmlProgressEquipItems wi;
 		switch(job)
 		{
-		case 0:
+		case (int)ProgressPlayerJob.Sword:
 		default:
 			wi = ProgressGlobalData.instance.FindEquipItemInfo_Sword(lastestWeaponId);
 			break;
-		case 1:
+		case (int)ProgressPlayerJob.Lancer:
 			wi = ProgressGlobalData.instance.FindEquipItemInfo_Spear(lastestWeaponId);
 			break;
-		case 2:
+		case (int)ProgressPlayerJob.Archer:
 			wi = ProgressGlobalData.instance.FindEquipItemInfo_Bow(lastestWeaponId);
 			break;
-		case 3:
+		case (int)ProgressPlayerJob.Magician:
 			wi = ProgressGlobalData.instance.FindEquipItemInfo_Wand(lastestWeaponId);
 			break;
 		}
@@ -586,7 +586,7 @@ public class ProgressHeroPacket
 	
 	public double ProcessPassive_AllHPUP()
 	{
-		ProgressHeroPacket heroPacket = ProgressGlobalData.instance.FindHeroPacket(1);
+		ProgressHeroPacket heroPacket = ProgressGlobalData.instance.FindHeroPacket((int)ProgressPlayerJob.Lancer);
 		
 		for(int i=0; i<4; i++)
 		{
