@@ -299,14 +299,14 @@ public class ProgressManager : MonoBehaviour
         //소문자로 체크
         string _name = name.ToLower();
         
-        GameObject _temp = null;
-        m_prefabDictionary_NewVFX.TryGetValue(_name, out _temp);
-        if (_temp == null)
+        GameObject _prefab = null;
+        m_prefabDictionary_NewVFX.TryGetValue(_name, out _prefab);
+        if (_prefab == null)
         {
-            _temp = Resources.Load("VFXPrefabs/" + _name) as GameObject;
-            m_prefabDictionary_NewVFX.Add(_name, _temp);
+            _prefab = Resources.Load("VFXPrefabs/" + _name) as GameObject;
+            m_prefabDictionary_NewVFX.Add(_name, _prefab);
         }
-        return _temp;
+        return _prefab;
     }
 
 
@@ -1455,8 +1455,8 @@ public class ProgressManager : MonoBehaviour
         remainCheckAchievement -= Time.unscaledDeltaTime;
         if (remainCheckAchievement <= 0f)
         {
-            bool bFlag = ProgressGlobalData.instance.playingInfomation.CheckClearAchievement();
-            uiManager.mainMenu.rewardSprite.SetActive(bFlag);
+            bool bHasReward = ProgressGlobalData.instance.playingInfomation.CheckClearAchievement();
+            uiManager.mainMenu.rewardSprite.SetActive(bHasReward);
             remainCheckAchievement = 3f;
         }
     }
@@ -1466,8 +1466,8 @@ public class ProgressManager : MonoBehaviour
         remainCheckMonster -= Time.unscaledDeltaTime;
         if (remainCheckMonster <= 0f)
         {
-            bool bFlag = ProgressGlobalData.instance.destroyMonsterManager.CheckReward();
-            uiManager.rewardMonsterSprite.SetActive(bFlag);
+            bool bHasReward = ProgressGlobalData.instance.destroyMonsterManager.CheckReward();
+            uiManager.rewardMonsterSprite.SetActive(bHasReward);
             remainCheckMonster = 3f;
         }
     }
@@ -1627,11 +1627,11 @@ public class ProgressManager : MonoBehaviour
             int _minTime = 60;
             int _maxTime = 90;
 
-            float _ValueReturn = UnityEngine.Random.Range(_minTime, _maxTime);
+            float _nextAppearTime = UnityEngine.Random.Range(_minTime, _maxTime);
 
             giftControllerGold.AppearNow();
 
-            tickGiftAppearGold = _ValueReturn;
+            tickGiftAppearGold = _nextAppearTime;
         }
     }
 
@@ -1650,9 +1650,9 @@ public class ProgressManager : MonoBehaviour
         Application.Quit();
     }
 
-    private void OnApplicationPause(bool WaitAMoment)
+    private void OnApplicationPause(bool pauseStatus)
     {
-        if (WaitAMoment)
+        if (pauseStatus)
         {
             Application.runInBackground = false;
             AudioListener.pause = true;
@@ -2416,21 +2416,21 @@ public class ProgressManager : MonoBehaviour
 
     private void updateNoTouchInto()
     {
-        bool bFlag = false;
+        bool bTouched = false;
 
         if(Input.touchCount > 0)
         {
             if(Input.touches[0].phase == TouchPhase.Began)
             {
-                bFlag = true;
+                bTouched = true;
             }
         }
         else if(Input.GetMouseButtonDown(0))
         {
-            bFlag = true;
+            bTouched = true;
         }
 
-        if(bFlag == true)
+        if(bTouched == true)
         {
             remainNoTouchMode = 90f;
             if(isNoTouchMode == true)
@@ -2448,16 +2448,16 @@ public class ProgressManager : MonoBehaviour
         if (StopAllGame == true)
             return;
 
-        bool bFlag = false;
+        bool bHasPet = false;
         for (int i=0; i<6; i++)
         {
             if (petsController[i] != null)
             {
-                bFlag = true;
+                bHasPet = true;
             }
         }
 
-        if (bFlag == false)
+        if (bHasPet == false)
         {
             return;
         }
@@ -3327,18 +3327,18 @@ public class ProgressManager : MonoBehaviour
         }
 
         listQue.Clear();
-        int _exType = (int)ProgressFomationLine.fomationNear;
-        int _subType = (int)ProgressFomationLine.fomationFar;
+        int _mainLine = (int)ProgressFomationLine.fomationNear;
+        int _subLine = (int)ProgressFomationLine.fomationFar;
 
         if (_atkType == ProgressAttackType.NearOne)
         {
-            _exType = (int)ProgressFomationLine.fomationNear;
-            _subType = (int)ProgressFomationLine.fomationFar;
+            _mainLine = (int)ProgressFomationLine.fomationNear;
+            _subLine = (int)ProgressFomationLine.fomationFar;
         }
         else if (_atkType == ProgressAttackType.FarOne)
         {
-            _exType = (int)ProgressFomationLine.fomationFar;
-            _subType = (int)ProgressFomationLine.fomationNear;
+            _mainLine = (int)ProgressFomationLine.fomationFar;
+            _subLine = (int)ProgressFomationLine.fomationNear;
         }
         else if (_atkType == ProgressAttackType.AllRangeOne)
         {
@@ -3375,7 +3375,7 @@ public class ProgressManager : MonoBehaviour
         {
             if (monsterManager.currentMonsterControllers[i].isAlive())
             {
-                if ((int)monsterManager.currentMonsterControllers[i].FomationLine == _exType)
+                if ((int)monsterManager.currentMonsterControllers[i].FomationLine == _mainLine)
                 {
                     listQue.Add(i);
                 }
@@ -3388,7 +3388,7 @@ public class ProgressManager : MonoBehaviour
             {
                 if (monsterManager.currentMonsterControllers[i].isAlive())
                 {
-                    if ((int)monsterManager.currentMonsterControllers[i].FomationLine == _subType)
+                    if ((int)monsterManager.currentMonsterControllers[i].FomationLine == _subLine)
                     {
                         listQue.Add(i);
                     }
@@ -3401,8 +3401,8 @@ public class ProgressManager : MonoBehaviour
             return -1;
         }
 
-        int _random2 = UnityEngine.Random.Range(0, listQue.Count);
-        return listQue[_random2];
+        int _randomSlot = UnityEngine.Random.Range(0, listQue.Count);
+        return listQue[_randomSlot];
     }
 
     //_hitType == 0 : 서로이웃한 기본공격
@@ -3552,18 +3552,18 @@ public class ProgressManager : MonoBehaviour
         }
 
         listQue.Clear();
-        int _exType = (int)ProgressFomationLine.fomationNear;
-        int _subType = (int)ProgressFomationLine.fomationFar;
+        int _mainLine = (int)ProgressFomationLine.fomationNear;
+        int _subLine = (int)ProgressFomationLine.fomationFar;
 
         if (_atkType == ProgressAttackType.NearOne)
         {
-            _exType = (int)ProgressFomationLine.fomationNear;
-            _subType = (int)ProgressFomationLine.fomationFar;
+            _mainLine = (int)ProgressFomationLine.fomationNear;
+            _subLine = (int)ProgressFomationLine.fomationFar;
         }
         else if (_atkType == ProgressAttackType.FarOne)
         {
-            _exType = (int)ProgressFomationLine.fomationFar;
-            _subType = (int)ProgressFomationLine.fomationNear;
+            _mainLine = (int)ProgressFomationLine.fomationFar;
+            _subLine = (int)ProgressFomationLine.fomationNear;
         }
         else if (_atkType == ProgressAttackType.AllRangeOne)
         {
@@ -3595,7 +3595,7 @@ public class ProgressManager : MonoBehaviour
         {
             if (playerCharacters[i].isAlive())
             {
-                if ((int)playerCharacters[i].fomationLine == _exType)
+                if ((int)playerCharacters[i].fomationLine == _mainLine)
                 {
                     listQue.Add(i);
                 }
@@ -3608,7 +3608,7 @@ public class ProgressManager : MonoBehaviour
             {
                 if (playerCharacters[i].isAlive())
                 {
-                    if ((int)playerCharacters[i].fomationLine == _subType)
+                    if ((int)playerCharacters[i].fomationLine == _subLine)
                     {
                         listQue.Add(i);
                     }
@@ -3616,8 +3616,8 @@ public class ProgressManager : MonoBehaviour
             }
         }
 
-        int _random2 = UnityEngine.Random.Range(0, listQue.Count);
-        return listQue[_random2];
+        int _randomSlot = UnityEngine.Random.Range(0, listQue.Count);
+        return listQue[_randomSlot];
     }
 
     //전열부터
@@ -4064,12 +4064,12 @@ public class ProgressManager : MonoBehaviour
 
         if (once)
         {
-            ProgressItemSlot[] _equipedWeaponL = FindObjectsOfType<ProgressItemSlot>();
-            if (_equipedWeaponL != null)
+            ProgressItemSlot[] _itemSlots = FindObjectsOfType<ProgressItemSlot>();
+            if (_itemSlots != null)
             {
-                for (int i = 0; i < _equipedWeaponL.Length; i++)
+                for (int i = 0; i < _itemSlots.Length; i++)
                 {
-                    _equipedWeaponL[i].Refresh();
+                    _itemSlots[i].Refresh();
                 }
             }
 
@@ -4131,13 +4131,13 @@ public class ProgressManager : MonoBehaviour
 
         if (once)
         {
-            ProgressItemSlot[] _equipedWeaponL = FindObjectsOfType<ProgressItemSlot>();
+            ProgressItemSlot[] _itemSlots = FindObjectsOfType<ProgressItemSlot>();
 
-            if (_equipedWeaponL != null)
+            if (_itemSlots != null)
             {
-                for (int i = 0; i < _equipedWeaponL.Length; i++)
+                for (int i = 0; i < _itemSlots.Length; i++)
                 {
-                    _equipedWeaponL[i].Refresh();
+                    _itemSlots[i].Refresh();
                 }
             }
 
@@ -4558,18 +4558,18 @@ public class ProgressManager : MonoBehaviour
 
                 if (type == ProgressEquipType.Helmet)
                 {
-                    xmlProgressEquipItems _data2 = ProgressGlobalData.instance.FindEquipItemInfo_Helmet(index);
-                    if (_data2 != null)
+                    xmlProgressEquipItems _itemInfo = ProgressGlobalData.instance.FindEquipItemInfo_Helmet(index);
+                    if (_itemInfo != null)
                     {
-                        _msg = string.Format("{0}\n\n{1}", string.Format(ProgressStringSet.instance.GetString(178), _data2.name), string.Format(ProgressStringSet.instance.GetString(172), value));
+                        _msg = string.Format("{0}\n\n{1}", string.Format(ProgressStringSet.instance.GetString(178), _itemInfo.name), string.Format(ProgressStringSet.instance.GetString(172), value));
                     }
                 }
                 else if (type == ProgressEquipType.Acce)
                 {
-                    xmlProgressEquipItems _data2 = ProgressGlobalData.instance.FindEquipItemInfo_Acce(index);
-                    if (_data2 != null)
+                    xmlProgressEquipItems _itemInfo = ProgressGlobalData.instance.FindEquipItemInfo_Acce(index);
+                    if (_itemInfo != null)
                     {
-                        _msg = string.Format("{0}\n\n{1}", string.Format(ProgressStringSet.instance.GetString(178), _data2.name), string.Format(ProgressStringSet.instance.GetString(172), value));
+                        _msg = string.Format("{0}\n\n{1}", string.Format(ProgressStringSet.instance.GetString(178), _itemInfo.name), string.Format(ProgressStringSet.instance.GetString(172), value));
                     }
                 }
 
@@ -4724,9 +4724,9 @@ public class ProgressManager : MonoBehaviour
             {
                 if (petsController[i] == null)
                 {
-                    GameObject newClickObj = null;
-                    newClickObj = Instantiate(prefabPets[i]) as GameObject;
-                    petsController[i] = newClickObj.GetComponent<ProgressPetController>();
+                    GameObject newPet = null;
+                    newPet = Instantiate(prefabPets[i]) as GameObject;
+                    petsController[i] = newPet.GetComponent<ProgressPetController>();
                     petsController[i].InitCharacter(true, false);
                 }
                 petsController[i].SetSelected(false);
