@@ -524,7 +524,7 @@ public class ProgressManager : MonoBehaviour
             }
         }
 
-        GameObject newButton = GameObject.Instantiate(prefab_GlobalSkillButton) as GameObject;
+        GameObject newButton = GameObject.Instantiate(prefab_GlobalSkillButton);
         newButton.transform.parent = parentGlobalSkillButtons.transform;
         newButton.transform.localScale = Vector3.one;
         newButton.transform.localPosition = Vector3.zero;
@@ -1556,7 +1556,7 @@ public class ProgressManager : MonoBehaviour
         {
             if (reserveVFXLevelUP_Character[i] == true)
             {
-                GameObject newVFX = GameObject.Instantiate(GetVFX("VFX_Levelup_01"), playerCharacters[i].gameObject.transform.position, Quaternion.identity) as GameObject;
+                GameObject newVFX = GameObject.Instantiate(GetVFX("VFX_Levelup_01"), playerCharacters[i].gameObject.transform.position, Quaternion.identity);
                 newVFX.transform.parent = playerCharacters[i].transform;
                 reserveVFXLevelUP_Character[i] = false;
             }
@@ -1981,7 +1981,7 @@ public class ProgressManager : MonoBehaviour
 
         for (int i = 0; i<4;i++)
         {
-            GameObject _vfx = GameObject.Instantiate(_oriVFX, playerCharacters[i].transform.position, Quaternion.identity) as GameObject;
+            GameObject _vfx = GameObject.Instantiate(_oriVFX, playerCharacters[i].transform.position, Quaternion.identity);
             _vfx.GetComponent<teleportController>().SetLauch(playerCharacters[i].transform.position);
             playerCharacters[i].SetAcending();
         }
@@ -3726,8 +3726,7 @@ public class ProgressManager : MonoBehaviour
     public double GetPowerCompanySkill_1()
     {
         int level = ProgressGlobalData.instance.levelGlobalSkills[0];
-        double _pow = (ProgressGlobalData.instance.FindGlobalSkills(1).value1 + (level - 1) * ProgressGlobalData.instance.FindGlobalSkills(1).levelup_curve_value1) / 100;
-        return _pow;
+        return (ProgressGlobalData.instance.FindGlobalSkills(1).value1 + (level - 1) * ProgressGlobalData.instance.FindGlobalSkills(1).levelup_curve_value1) / 100;
     }
 
     //치확 + 보너스 배율
@@ -4276,8 +4275,7 @@ public class ProgressManager : MonoBehaviour
 
                 if (_bSingleLevelUP == true)
                 {
-                    GameObject _oriVFX = GetVFX("VFX_Levelup_01");
-                    GameObject newVFX = GameObject.Instantiate(_oriVFX, playerCharacters[_characterID].gameObject.transform.position, Quaternion.identity) as GameObject;
+                    GameObject newVFX = GameObject.Instantiate(GetVFX("VFX_Levelup_01"), playerCharacters[_characterID].gameObject.transform.position, Quaternion.identity);
                     newVFX.transform.parent = playerCharacters[_characterID].transform;
 
                     PlaySound((int)SFXType.LevelUP);
@@ -4320,8 +4318,7 @@ public class ProgressManager : MonoBehaviour
 
             if (_bSingleLevelUP == true)
             {
-                GameObject _oriVFX = GetVFX("VFX_Levelup_01");
-                GameObject newVFX = GameObject.Instantiate(_oriVFX, playerCharacters[_characterID].gameObject.transform.position, Quaternion.identity) as GameObject;
+                GameObject newVFX = GameObject.Instantiate(GetVFX("VFX_Levelup_01"), playerCharacters[_characterID].gameObject.transform.position, Quaternion.identity);
                 newVFX.transform.parent = playerCharacters[_characterID].transform;
 
                 PlaySound((int)SFXType.LevelUP);
@@ -4725,7 +4722,7 @@ public class ProgressManager : MonoBehaviour
                 if (petsController[i] == null)
                 {
                     GameObject newPet = null;
-                    newPet = Instantiate(prefabPets[i]) as GameObject;
+                    newPet = Instantiate(prefabPets[i]);
                     petsController[i] = newPet.GetComponent<ProgressPetController>();
                     petsController[i].InitCharacter(true, false);
                 }
@@ -4966,7 +4963,7 @@ public class ProgressManager : MonoBehaviour
             ProgressGlobalData.instance.dailyQuestManager.AddCountKillGoblin(1);
 
             Vector3 _Pos = giftControllerGold.transform.position;
-            GameObject _attackVFX = (GameObject)Instantiate(instance.GetVFX("VFX_TreasureGoblinDie"), _Pos, Quaternion.Euler(0, 0, 0));
+            Instantiate(instance.GetVFX("VFX_TreasureGoblinDie"), _Pos, Quaternion.Euler(0, 0, 0));
 
             //처치 골드 효과음
             PlaySound((int)SFXType.MonsterDie_gold);
