@@ -1731,7 +1731,7 @@ public class ProgressManager : MonoBehaviour
         //몬스터 깰때마다 습득하는 골드
         double _addGold = ProgressFomulaManager.calculateGainGoldDestroyMonster(level, isBossMonster);
 
-        if (ProgressBuffManager.instance.GetRemainTime(9) > 0)
+        if (ProgressBuffManager.instance.GetRemainTime(ProgressBuffManager.BUFF_PREMIUM) > 0)
         {
             _addGold *= 2;
         }
@@ -1741,7 +1741,7 @@ public class ProgressManager : MonoBehaviour
             _addGold *= 2;
         }
 
-        double _skillValue = 1 + (ProgressGlobalData.instance.FindHeroPacket(0).GetCostumeOption(5) * 0.01);
+        double _skillValue = 1 + (ProgressGlobalData.instance.FindHeroPacket((int)ProgressPlayerJob.Sword).GetCostumeOption(5) * 0.01);
         _addGold *= _skillValue;
 
         //펫 버프
@@ -1762,7 +1762,7 @@ public class ProgressManager : MonoBehaviour
         }
 
         //히어로 스킬 업데이트를 고려하여 게임계산을 한번에 처리하도록 계산식 변경
-        double _equipSkill = ProgressGlobalData.instance.FindHeroPacket(0).ProcessPassive_IncreaseGold();
+        double _equipSkill = ProgressGlobalData.instance.FindHeroPacket((int)ProgressPlayerJob.Sword).ProcessPassive_IncreaseGold();
         _addGold *= ProgressGlobalData.instance.oopartsManager.GetIncreaseGoldGain_Ratio();
         _addGold *= _equipSkill;
 
@@ -1779,7 +1779,7 @@ public class ProgressManager : MonoBehaviour
         double _addGold = ProgressFomulaManager.calculateGainGoldDestroyMonster(level, isBossMonster);
         _addGold *= _ratio;
 
-        if (ProgressBuffManager.instance.GetRemainTime(9) > 0)
+        if (ProgressBuffManager.instance.GetRemainTime(ProgressBuffManager.BUFF_PREMIUM) > 0)
         {
             _addGold *= 2;
         }
@@ -2500,7 +2500,7 @@ public class ProgressManager : MonoBehaviour
                         _isCritical = true;
                     }
 
-                    if (ProgressBuffManager.instance.GetRemainTime(17) > 0)
+                    if (ProgressBuffManager.instance.GetRemainTime(ProgressBuffManager.BUFF_REBIRTH) > 0)
                     {
                         _tap *= 1.2;
                     }
@@ -2554,7 +2554,7 @@ public class ProgressManager : MonoBehaviour
         }
 
         //DPS 버프 특수처리
-        if (ProgressBuffManager.instance.GetRemainTime(9) > 0)
+        if (ProgressBuffManager.instance.GetRemainTime(ProgressBuffManager.BUFF_PREMIUM) > 0)
         {
             for (int i = 0; i < 4; i++)
             {
@@ -2728,7 +2728,7 @@ public class ProgressManager : MonoBehaviour
                         uiManager.mainMenu.mainTab.SetEnabled(ProgressMainMenu.OOPARTS, "Img_UI_TabmenuIcon_Oparts01", true);
                         tutorialManager.tutorialSubPage = 201;
                     }
-                    ProgressBuffManager.instance.InsertBuff(17, -1, -1);
+                    ProgressBuffManager.instance.InsertBuff(ProgressBuffManager.BUFF_REBIRTH, -1, -1);
                 }
                 break;
             case ProgressGameState.eGameOver:
@@ -4812,7 +4812,7 @@ public class ProgressManager : MonoBehaviour
         {
             return "Img_UI_Cube_small02";
         }
-        else if (type == 201)
+        else if (type == (int)ProgressPrizeType.MaterialBox)
         {
             return "Img_UI_Item_MaterialBox01";
         }
@@ -4944,7 +4944,7 @@ public class ProgressManager : MonoBehaviour
 
             double _gold = ProgressFomulaManager.calculateGainGoldDestroyMonster(_curstage, false) * _multiply;
 
-            if (ProgressBuffManager.instance.GetRemainTime(9) > 0)
+            if (ProgressBuffManager.instance.GetRemainTime(ProgressBuffManager.BUFF_PREMIUM) > 0)
             {
                 _gold *= 2;
             }
