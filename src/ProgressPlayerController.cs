@@ -173,8 +173,8 @@ public class ProgressPlayerController : MonoBehaviour {
 		ShadowObject.SetActive(true);
 		SelectedRing.SetActive(true);
 
-        GameObject obj = Instantiate(ProgressManager.instance.GetVFX("VFX_Levelup_01"), transform.position, Quaternion.identity) as GameObject;
-		obj.transform.parent = transform;
+        GameObject vfx = Instantiate(ProgressManager.instance.GetVFX("VFX_Levelup_01"), transform.position, Quaternion.identity) as GameObject;
+		vfx.transform.parent = transform;
 		ProgressManager.instance.PlaySound(4);
 
 		skillIcons[0].SetResume();
@@ -193,12 +193,12 @@ public class ProgressPlayerController : MonoBehaviour {
 
 	public void CheckNoDelayAttack()
 	{
-        int helmet = ProgressGlobalData.instance.FindHeroPacket((int)myJob).equipAcc;
-		if (helmet > 0) {
-			xmlProgressEquipItems helmetDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (helmet);
-			if (helmetDB.convertedOption == EquipEnchantOptions.NoAttackDelayAtStage) {
+        int accessory = ProgressGlobalData.instance.FindHeroPacket((int)myJob).equipAcc;
+		if (accessory > 0) {
+			xmlProgressEquipItems accessoryDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (accessory);
+			if (accessoryDB.convertedOption == EquipEnchantOptions.NoAttackDelayAtStage) {
 				reserveFirstAttackNoDelay = true;
-				firstAttackPower = ((float)helmetDB.option_value1 * 0.01f) + 1.0f;
+				firstAttackPower = ((float)accessoryDB.option_value1 * 0.01f) + 1.0f;
 			}
 		}
 	}
@@ -390,9 +390,9 @@ public class ProgressPlayerController : MonoBehaviour {
 			ProcessAutoRivival (helmetDB);
 		}
 		if (accessory > 0) {
-			xmlProgressEquipItems helmetDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce(accessory);
-			SetOtherCharacterGodMode (helmetDB);
-			ProcessAutoRivival (helmetDB);
+			xmlProgressEquipItems accessoryDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce(accessory);
+			SetOtherCharacterGodMode (accessoryDB);
+			ProcessAutoRivival (accessoryDB);
 		}
 	}
 
@@ -433,12 +433,12 @@ public class ProgressPlayerController : MonoBehaviour {
 		CheckNoDelayAttack();
 
 		// 스테이지 증가에 따른 공격력 증가 아템 체크 및 적용.
-		int helmet = ProgressGlobalData.instance.FindHeroPacket((int)myJob).equipAcc;
-		if (helmet > 0) {
-			xmlProgressEquipItems helmetDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (helmet);
-			if (helmetDB.convertedOption == EquipEnchantOptions.IncreaseAttack_AtClearStage) {
+		int accessory = ProgressGlobalData.instance.FindHeroPacket((int)myJob).equipAcc;
+		if (accessory > 0) {
+			xmlProgressEquipItems accessoryDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (accessory);
+			if (accessoryDB.convertedOption == EquipEnchantOptions.IncreaseAttack_AtClearStage) {
                 AcceEquipPowerStep++;
-				AcceEquipPower = 1.0f + ((float)helmetDB.option_value2 * 0.01f * AcceEquipPowerStep);
+				AcceEquipPower = 1.0f + ((float)accessoryDB.option_value2 * 0.01f * AcceEquipPowerStep);
             }
             else
             {
@@ -1111,10 +1111,10 @@ public class ProgressPlayerController : MonoBehaviour {
 		
 		if(accessory > 0)
 		{
-			xmlProgressEquipItems helmetDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (accessory);
-			if(helmetDB.convertedOption == EquipEnchantOptions.PossibleAvoidAttack)
+			xmlProgressEquipItems accessoryDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (accessory);
+			if(accessoryDB.convertedOption == EquipEnchantOptions.PossibleAvoidAttack)
 			{
-				value += helmetDB.option_value1;
+				value += accessoryDB.option_value1;
 			}
 		}
 
@@ -1146,10 +1146,10 @@ public class ProgressPlayerController : MonoBehaviour {
 		
 		if(accessory > 0)
 		{
-			xmlProgressEquipItems helmetDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (accessory);
-			if(helmetDB.convertedOption == EquipEnchantOptions.GainGold_At_Hitme)
+			xmlProgressEquipItems accessoryDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (accessory);
+			if(accessoryDB.convertedOption == EquipEnchantOptions.GainGold_At_Hitme)
 			{
-				value += helmetDB.option_value1;
+				value += accessoryDB.option_value1;
 			}
 		}
 		
@@ -1249,10 +1249,10 @@ public class ProgressPlayerController : MonoBehaviour {
 				if (listSkillReserve[i].skill_slot == 0)
 					return;
 			}
-			QueueReserveSkill temp = new QueueReserveSkill();
-			temp.skill_index = 1;
-			temp.skill_slot  = 0;
-			listSkillReserve.Add(temp);
+			QueueReserveSkill reserveSkill = new QueueReserveSkill();
+			reserveSkill.skill_index = 1;
+			reserveSkill.skill_slot  = 0;
+			listSkillReserve.Add(reserveSkill);
 			skillIcons[0].ReservedSkill();
 		}
 
@@ -1276,10 +1276,10 @@ public class ProgressPlayerController : MonoBehaviour {
 				if (listSkillReserve[i].skill_slot == 1)
 					return;
 			}
-			QueueReserveSkill temp = new QueueReserveSkill();
-			temp.skill_index = 2;
-			temp.skill_slot  = 1;
-			listSkillReserve.Add(temp);
+			QueueReserveSkill reserveSkill = new QueueReserveSkill();
+			reserveSkill.skill_index = 2;
+			reserveSkill.skill_slot  = 1;
+			listSkillReserve.Add(reserveSkill);
 			skillIcons[1].ReservedSkill();
 		}
 	}
@@ -1300,10 +1300,10 @@ public class ProgressPlayerController : MonoBehaviour {
 
 	public void efSetTimeScale(EventFrame _ef)
 	{
-		float time = (float)System.Convert.ToDouble(_ef.Param1, System.Globalization.CultureInfo.InvariantCulture);
-		float scale = (float)System.Convert.ToDouble(_ef.Param2, System.Globalization.CultureInfo.InvariantCulture);
+		float scale = (float)System.Convert.ToDouble(_ef.Param1, System.Globalization.CultureInfo.InvariantCulture);
+		float duration = (float)System.Convert.ToDouble(_ef.Param2, System.Globalization.CultureInfo.InvariantCulture);
 
-		ProgressManager.instance.SetTimeScale(time, scale);
+		ProgressManager.instance.SetTimeScale(scale, duration);
 	}
 
 	public void efSetVFX(EventFrame _ef)
@@ -1311,28 +1311,28 @@ public class ProgressPlayerController : MonoBehaviour {
 		if(_ef.Param1 == string.Empty)
 			return;
 
-		GameObject obj = null;
+		GameObject vfx = null;
 		if (_ef.Param2 == "ForTarget") {
 			int target = System.Convert.ToInt32 (_ef.Param3);
 			GameObject mon = ProgressManager.instance.GetMonster (target);
 			if (mon != null)
-				obj = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), mon.transform.position, mon.transform.rotation) as GameObject;
+				vfx = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), mon.transform.position, mon.transform.rotation) as GameObject;
 		} else {
-			obj = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1)) as GameObject;
+			vfx = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1)) as GameObject;
 			if (_ef.Param1 == "VFX_GoldenSword"
 			    || _ef.Param1 == "VFX_JumpSmage_SummonSword") {
 				remainNemoGoldenSword = 6.0f;
-				obj.transform.parent = parentRightHand.transform;
-				obj.transform.localPosition = Vector3.zero;
-				obj.transform.localScale = Vector3.one;
-				obj.transform.localRotation = Quaternion.identity;
+				vfx.transform.parent = parentRightHand.transform;
+				vfx.transform.localPosition = Vector3.zero;
+				vfx.transform.localScale = Vector3.one;
+				vfx.transform.localRotation = Quaternion.identity;
 			} else {
-				obj.transform.parent = transform;
-				obj.transform.localScale = Vector3.one;
-				obj.transform.localPosition = Vector3.zero;
-				obj.transform.localRotation = Quaternion.identity;
-				obj.transform.localPosition += _ef.ParamVector1;
-				obj.transform.localEulerAngles = _ef.ParamVector2;
+				vfx.transform.parent = transform;
+				vfx.transform.localScale = Vector3.one;
+				vfx.transform.localPosition = Vector3.zero;
+				vfx.transform.localRotation = Quaternion.identity;
+				vfx.transform.localPosition += _ef.ParamVector1;
+				vfx.transform.localEulerAngles = _ef.ParamVector2;
 			}
 		}
 	}
@@ -1408,7 +1408,7 @@ public class ProgressPlayerController : MonoBehaviour {
 		float random 					= UnityEngine.Random.Range(0.0f, 1.0f);
 		float criticalRatio				= packetHero.finalCriticalRatio;
 		float criticalPower				= packetHero.finalCriticalDamage;
-		float remainZeroTime			= 0;
+		float alwaysCriticalRate			= 0;
 		
 		// Equipment Enchant Apply
 		criticalRatio					+= criticalRatio * packetHero.ProcessEquipEnchant_CriticalRate();
@@ -1454,7 +1454,7 @@ public class ProgressPlayerController : MonoBehaviour {
 		this.criticalRatio = criticalRatio;
 		this.criticalPower = criticalPower;
 
-		if(ProgressManager.instance.CheckInstantBuff(ProgressInstantBuffType.AlwaysCriticalAttack, out remainZeroTime))
+		if(ProgressManager.instance.CheckInstantBuff(ProgressInstantBuffType.AlwaysCriticalAttack, out alwaysCriticalRate))
 		{
 			criticalRatio *= 2.0f;
 		}
@@ -1554,15 +1554,15 @@ public class ProgressPlayerController : MonoBehaviour {
 			for(int i = 0;i < 3; ++i) {
 				if(multiTargetMonster[i] >= 0)
 				{
-                    float random = CheckCritical();
+                    float criticalDamage = CheckCritical();
 					bCritical 	 = false;
-					if(random > 1.0f)
+					if(criticalDamage > 1.0f)
 					{
 						bCritical = true;
 					}
 
 					GameObject monObj = ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, multiTargetMonster[i],
-			                                     ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * power * random * fastAttack * AcceEquipPower,
+			                                     ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * power * criticalDamage * fastAttack * AcceEquipPower,
 								bPoisoning, bCritical);
 					
 					if(_ef.Param5 != string.Empty)
@@ -1582,15 +1582,15 @@ public class ProgressPlayerController : MonoBehaviour {
 		}
 		else
 		{
-            float random = CheckCritical();
+            float criticalDamage = CheckCritical();
 			bCritical 	 = false;
-			if(random > 1.0f)
+			if(criticalDamage > 1.0f)
 			{
 				bCritical = true;
 			}
 			
 			GameObject monObj = ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, targetMonsterArry,
-			                                     ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * power * random * fastAttack * AcceEquipPower,
+			                                     ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * power * criticalDamage * fastAttack * AcceEquipPower,
 			                                     bPoisoning, bCritical);
 
 			if(_ef.Param5 != string.Empty)
@@ -1653,15 +1653,15 @@ public class ProgressPlayerController : MonoBehaviour {
 		for(int i = 0;i < 3; ++i) {
 			if(multiTargetMonster[i] >= 0)
 			{
-                float random = CheckCritical();
+                float criticalDamage = CheckCritical();
 				bool bCritical = false;
-				if(random > 1.0f)
+				if(criticalDamage > 1.0f)
 				{
 					bCritical = true;
 				}
 
 				ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, multiTargetMonster[i],
-				                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * 2 * random * AcceEquipPower,
+				                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * 2 * criticalDamage * AcceEquipPower,
 				                                            true, bCritical);
 			}
 		}
@@ -1671,9 +1671,9 @@ public class ProgressPlayerController : MonoBehaviour {
 	public void BlasterHit(BlasterData _data)
 	{
 		GameObject hitpoint = null;
-		float random	= CheckCritical ();
+		float criticalDamage	= CheckCritical ();
 		bool bCritical 	= false;
-		if(random > 1.0f)
+		if(criticalDamage > 1.0f)
 		{
 			bCritical = true;
 		}
@@ -1712,7 +1712,7 @@ public class ProgressPlayerController : MonoBehaviour {
 			if(targetMonsterArry >= 0)
 			{
                 ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, targetMonsterArry,
-                                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * random * fastAttack * AcceEquipPower,
+                                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * criticalDamage * fastAttack * AcceEquipPower,
 				                                            false, bCritical);
 			}
 			else
@@ -1720,15 +1720,15 @@ public class ProgressPlayerController : MonoBehaviour {
 				for(int i = 0;i < 3; ++i) {
 					if(multiTargetMonster[i] >= 0)
 					{
-						random	= CheckCritical ();
+						criticalDamage	= CheckCritical ();
 						bCritical = false;
-						if(random > 1.0f)
+						if(criticalDamage > 1.0f)
 						{
 						    bCritical = true;
 						}
 
 						ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, multiTargetMonster[i],
-						                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * random * fastAttack * AcceEquipPower,
+						                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * criticalDamage * fastAttack * AcceEquipPower,
 						                                            true, bCritical);
 					}
 				}
@@ -1763,15 +1763,15 @@ public class ProgressPlayerController : MonoBehaviour {
             for(int i = 0;i < 3; ++i) {
                 if(multiTargetMonster[i] >= 0)
                 {
-                    random	= CheckCritical ();
+                    criticalDamage	= CheckCritical ();
                     bCritical = false;
-                    if(random > 1.0f)
+                    if(criticalDamage > 1.0f)
                     {
                         bCritical = true;
                     }
 
                     ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, multiTargetMonster[i],
-                                                                ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * doIncrease * random * AcceEquipPower,
+                                                                ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * doIncrease * criticalDamage * AcceEquipPower,
                                                                 true, bCritical);
                 }
             }
@@ -1800,14 +1800,14 @@ public class ProgressPlayerController : MonoBehaviour {
             for (int i = 0; i < 3; ++i)
             {
 
-                random = CheckCritical();
+                criticalDamage = CheckCritical();
                 bCritical = false;
-                if (random > 1.0f)
+                if (criticalDamage > 1.0f)
                 {
                     bCritical = true;
                 }
                 ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, i,
-                                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * doIncrease * random * AcceEquipPower,
+                                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * doIncrease * criticalDamage * AcceEquipPower,
                                                             true, bCritical, true, (float)skill2_subValue);
             }
         }
@@ -1828,36 +1828,36 @@ public class ProgressPlayerController : MonoBehaviour {
 
     public void UseGlobalSkill(int _index)
 	{
-		GameObject obj;
+		GameObject vfx;
 		if(_index == 2)
 		{
-			obj = Instantiate (ProgressManager.instance.GetVFX ("VFX_PlayerSkill03"), 
+			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PlayerSkill03"), 
 			                                   transform.position, Quaternion.identity) as GameObject;
-			obj.transform.forward = transform.forward;
-			obj.transform.parent = transform;
+			vfx.transform.forward = transform.forward;
+			vfx.transform.parent = transform;
 		}
         else if (_index == 3)
         {
-			obj = Instantiate (ProgressManager.instance.GetVFX ("VFX_PlayerSkill02"), 
+			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PlayerSkill02"), 
 			                                   transform.position, Quaternion.identity) as GameObject;
-			obj.transform.forward = transform.forward;
-			obj.transform.parent = transform;
+			vfx.transform.forward = transform.forward;
+			vfx.transform.parent = transform;
 		}
 		else if(_index >= 10) //pet buff type
 		{
-			obj = Instantiate (ProgressManager.instance.GetVFX ("VFX_PetBuff"), 
+			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PetBuff"), 
 			                                   transform.position, Quaternion.identity) as GameObject;
-			obj.transform.forward = transform.forward;
-			obj.transform.parent = transform;
+			vfx.transform.forward = transform.forward;
+			vfx.transform.parent = transform;
 		}
         else if (_index == 9) //premium
         {
-			obj = Instantiate (ProgressManager.instance.GetVFX ("VFX_PremiumBuff_Start"), 
+			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PremiumBuff_Start"), 
 			                                   transform.position, Quaternion.identity) as GameObject;
-			obj.transform.forward = transform.forward;
-			obj.transform.parent = transform;
+			vfx.transform.forward = transform.forward;
+			vfx.transform.parent = transform;
 
-			obj.transform.parent = transform;
+			vfx.transform.parent = transform;
 
 			if(objPremiumBuff != null)
 				Destroy(objPremiumBuff);
@@ -1900,7 +1900,7 @@ public class ProgressPlayerController : MonoBehaviour {
 	
 	public void efWideRangeSkill(EventFrame _ef)
 	{
-		GameObject obj = null;
+		GameObject vfx = null;
 		if(_ef.Param5 == "PlayersHeal") {
             double fullHP = ProgressGlobalData.instance.FindHeroPacket((int)myJob).finalHP;
 			double heal = fullHP * skill2_mainValue / 100.0;
@@ -1909,9 +1909,9 @@ public class ProgressPlayerController : MonoBehaviour {
 		} else {
 			Vector3 vec = ProgressManager.instance.GetMonster(0).transform.position;
 			vec += new Vector3(Random.Range(-2.0f, 2.0f), 0.0f, Random.Range (-2.0f, 2.0f));
-			obj = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), vec, transform.rotation) as GameObject;
+			vfx = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), vec, transform.rotation) as GameObject;
 			
-			RangeSkillController rsc = obj.GetComponent<RangeSkillController>();
+			RangeSkillController rsc = vfx.GetComponent<RangeSkillController>();
 			if(rsc != null) {
 				rsc.setData(gameObject, 20);
 			}
@@ -1921,8 +1921,8 @@ public class ProgressPlayerController : MonoBehaviour {
 	public void efBlasterVFX(EventFrame _ef)
 	{
 		Vector3 vec = weaponController.getBlastPosition();
-		GameObject obj = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1), vec, Quaternion.identity) as GameObject;
-		obj.transform.forward = gameObject.transform.forward;
+		GameObject vfx = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1), vec, Quaternion.identity) as GameObject;
+		vfx.transform.forward = gameObject.transform.forward;
 	}
 
 	public void efStartBlast(EventFrame _ef)
@@ -1958,19 +1958,19 @@ public class ProgressPlayerController : MonoBehaviour {
 		if(_ef.Param4 != string.Empty)
 			effectNum = System.Convert.ToInt32(_ef.Param4);
 
-		GameObject obj = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), vec, Quaternion.identity) as GameObject;
+		GameObject blaster = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), vec, Quaternion.identity) as GameObject;
 		Vector3 loc = target.transform.position;
-		loc.y = obj.transform.position.y;
-		obj.transform.LookAt (loc);
+		loc.y = blaster.transform.position.y;
+		blaster.transform.LookAt (loc);
 
 		bool hitAtReal = false;
 		if (_ef.Param5 == "true" || _ef.Param5 == "True")
 			hitAtReal = true;
 
-		obj.GetComponent<ProgressBlasterController>().SetData(gameObject, target.gameObject,
+		blaster.GetComponent<ProgressBlasterController>().SetData(gameObject, target.gameObject,
 			effectNum, flyingSpeed, startDelay, true, hitAtReal);
 
-		obj.transform.parent = ProgressManager.instance.blasterManager.transform;
+		blaster.transform.parent = ProgressManager.instance.blasterManager.transform;
 	}
 
 	public void setShake(float _time, float _power)
