@@ -173,7 +173,7 @@ public class ProgressPlayerController : MonoBehaviour {
 		ShadowObject.SetActive(true);
 		SelectedRing.SetActive(true);
 
-        GameObject vfx = Instantiate(ProgressManager.instance.GetVFX("VFX_Levelup_01"), transform.position, Quaternion.identity) as GameObject;
+        GameObject vfx = Instantiate(ProgressManager.instance.GetVFX("VFX_Levelup_01"), transform.position, Quaternion.identity);
 		vfx.transform.parent = transform;
 		ProgressManager.instance.PlaySound(4);
 
@@ -261,13 +261,13 @@ public class ProgressPlayerController : MonoBehaviour {
 		{
 			if(ShadowObject == null)
 			{
-				ShadowObject = Instantiate (ProgressManager.instance.GetVFX ("ShadowPlane")) as GameObject;
+				ShadowObject = Instantiate (ProgressManager.instance.GetVFX ("ShadowPlane"));
 				ShadowObject.GetComponent<ProgressShadowController>().SetShadow(transform, transform.position, 1.5f);
 			}
 
 			if(ObjGhostVFX == null)
 			{
-				ObjGhostVFX = Instantiate(ProgressManager.instance.GetVFX("VFX_GhostFire"), transform.position, transform.rotation) as GameObject;
+				ObjGhostVFX = Instantiate(ProgressManager.instance.GetVFX("VFX_GhostFire"), transform.position, transform.rotation);
 				ObjGhostVFX.transform.parent = transform;
 			}
 
@@ -495,13 +495,13 @@ public class ProgressPlayerController : MonoBehaviour {
 				changeStanceAnimator = Progress3DResourceManager.instance.animationController_Sword_Swim;
 			else
 				changeStanceAnimator = Progress3DResourceManager.instance.animationController_Sword;
-			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectSwordman[_id]) as GameObject;
+			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectSwordman[_id]);
 			
 			break;
 			
 		case ProgressPlayerJob.Lancer:
 			changeStanceAnimator = Progress3DResourceManager.instance.animationController_Spear;
-			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectSpearman[_id]) as GameObject;
+			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectSpearman[_id]);
 			break;
 			
 		case ProgressPlayerJob.Archer:
@@ -509,13 +509,13 @@ public class ProgressPlayerController : MonoBehaviour {
 				changeStanceAnimator = Progress3DResourceManager.instance.animationController_Bow_Swim;
 			else
 				changeStanceAnimator = Progress3DResourceManager.instance.animationController_Bow;
-			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectArcher[_id]) as GameObject;
+			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectArcher[_id]);
 
 			break;
 			
 		case ProgressPlayerJob.Magician:
 			changeStanceAnimator = Progress3DResourceManager.instance.animationController_Magician;
-			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectMagician[_id]) as GameObject;
+			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectMagician[_id]);
 			break;
 		}
 
@@ -708,7 +708,7 @@ public class ProgressPlayerController : MonoBehaviour {
 			delayPremiumBuff -= Time.deltaTime;
 			if(delayPremiumBuff <= 0)
 			{
-				objPremiumBuff = Instantiate(ProgressManager.instance.GetVFX("VFX_PremiumBuff_Small"), transform.position, Quaternion.identity) as GameObject;
+				objPremiumBuff = Instantiate(ProgressManager.instance.GetVFX("VFX_PremiumBuff_Small"), transform.position, Quaternion.identity);
 				objPremiumBuff.transform.forward = transform.forward;
 				objPremiumBuff.transform.parent = transform;
 			}
@@ -1051,7 +1051,6 @@ public class ProgressPlayerController : MonoBehaviour {
 
 	public double ProcessDescreaseDamage_Equip(xmlProgressEquipItems _equiped, GameObject _attacker, ProgressAttackAttribute _attr)
 	{
-		double value = 0f;
 		switch (_equiped.convertedOption) {
 		case EquipEnchantOptions.DecreaseDamage_AirMonster:
 			if (_attacker.GetComponent<ProgressMonsterController> ().isFlyingMonster)
@@ -1090,7 +1089,7 @@ public class ProgressPlayerController : MonoBehaviour {
 				return _equiped.option_value1 * 0.01;
 			break;
 		}
-		return value;
+		return 0;
 	}
 
 	public double ProcessAvoidRate()
@@ -1197,7 +1196,7 @@ public class ProgressPlayerController : MonoBehaviour {
 
     public void RefreshHPBar()
     {
-		miniHPController.SetValue((double)(float)ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP);
+		miniHPController.SetValue((float)ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP);
     }
 	
 	public void HitMe(GameObject attacker, ProgressAttackAttribute _attr, double _damage)
@@ -1226,7 +1225,7 @@ public class ProgressPlayerController : MonoBehaviour {
 		}
 		else
 			setShake(0.1f, 0.04f);
-		miniHPController.SetValue((double)(float)ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP);
+		miniHPController.SetValue((float)ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP);
 
 		double GoldRatio = ProcessHitMeAndGiveMeGold();
 		if (GoldRatio > 0)
@@ -1316,9 +1315,9 @@ public class ProgressPlayerController : MonoBehaviour {
 			int target = System.Convert.ToInt32 (_ef.Param3);
 			GameObject mon = ProgressManager.instance.GetMonster (target);
 			if (mon != null)
-				vfx = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), mon.transform.position, mon.transform.rotation) as GameObject;
+				vfx = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), mon.transform.position, mon.transform.rotation);
 		} else {
-			vfx = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1)) as GameObject;
+			vfx = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1));
 			if (_ef.Param1 == "VFX_GoldenSword"
 			    || _ef.Param1 == "VFX_JumpSmage_SummonSword") {
 				remainNemoGoldenSword = 6.0f;
@@ -1567,15 +1566,15 @@ public class ProgressPlayerController : MonoBehaviour {
 					
 					if(_ef.Param5 != string.Empty)
 					{
-						GameObject hitpoint = Instantiate (ProgressManager.instance.GetVFX (_ef.Param5), 
+						Instantiate (ProgressManager.instance.GetVFX (_ef.Param5), 
 						                                   monObj.transform.position + new Vector3 (Random.Range(-0.1f, 0.1f), 0.2f + Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f)), 
-						                                   Quaternion.Inverse(transform.rotation)) as GameObject;
+						                                   Quaternion.Inverse(transform.rotation));
 					}
 					else
 					{
-						GameObject hitpoint = Instantiate (ProgressManager.instance.GetVFX ("VFX_Common_Hit01"), 
+						Instantiate (ProgressManager.instance.GetVFX ("VFX_Common_Hit01"), 
 						                                   monObj.transform.position + new Vector3 (0, 0.2f, 0), 
-						                                   Quaternion.Inverse(transform.rotation)) as GameObject;
+						                                   Quaternion.Inverse(transform.rotation));
 					}
 				}
 			}
@@ -1595,15 +1594,15 @@ public class ProgressPlayerController : MonoBehaviour {
 
 			if(_ef.Param5 != string.Empty)
 			{
-				GameObject hitpoint = Instantiate (ProgressManager.instance.GetVFX (_ef.Param5), 
+				Instantiate (ProgressManager.instance.GetVFX (_ef.Param5), 
 												   monObj.transform.position + new Vector3 (Random.Range(-0.1f, 0.1f), 0.2f + Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f)), 
-				                                   Quaternion.Inverse(transform.rotation)) as GameObject;
+				                                   Quaternion.Inverse(transform.rotation));
 			}
 			else
 			{
-				GameObject hitpoint = Instantiate (ProgressManager.instance.GetVFX ("VFX_Common_Hit01"), 
+				Instantiate (ProgressManager.instance.GetVFX ("VFX_Common_Hit01"), 
 				                                   monObj.transform.position + new Vector3 (0, 0.2f, 0), 
-				                                   Quaternion.Inverse(transform.rotation)) as GameObject;
+				                                   Quaternion.Inverse(transform.rotation));
 			}
 		}
 	}
@@ -1690,22 +1689,22 @@ public class ProgressPlayerController : MonoBehaviour {
 			if(myJob == ProgressPlayerJob.Archer && curCostumeID == 4)
 			{
 				hitpoint = Instantiate (ProgressManager.instance.GetVFX ("VFX_WaterBall_Hit"), 
-				                        _data.curPosition, Quaternion.identity) as GameObject;
+				                        _data.curPosition, Quaternion.identity);
 			}
 			else if(myJob == ProgressPlayerJob.Archer && curCostumeID == 5)
 			{
 				hitpoint = Instantiate (ProgressManager.instance.GetVFX ("VFX_GoldenCannonBullet_hit"), 
-				                        _data.curPosition, Quaternion.identity) as GameObject;
+				                        _data.curPosition, Quaternion.identity);
 			}
 			else if(myJob == ProgressPlayerJob.Archer && curCostumeID == 7)
 			{
 				hitpoint = Instantiate (ProgressManager.instance.GetVFX ("VFX_GhostShot_Hit"), 
-				                        _data.curPosition, Quaternion.identity) as GameObject;
+				                        _data.curPosition, Quaternion.identity);
 			}
             else
             {
                 hitpoint = Instantiate(ProgressManager.instance.GetVFX(vfxNameDefaultBlaster),
-                                        _data.curPosition, Quaternion.identity) as GameObject;
+                                        _data.curPosition, Quaternion.identity);
             }
 			hitpoint.transform.forward = _data.foward;
 
@@ -1749,7 +1748,7 @@ public class ProgressPlayerController : MonoBehaviour {
             percent *= apply;
 
             hitpoint = Instantiate(ProgressManager.instance.GetVFX(vfxNameSkillBlaster1),
-                                    _data.curPosition, Quaternion.identity) as GameObject;
+                                    _data.curPosition, Quaternion.identity);
             hitpoint.transform.forward = _data.foward;
 
             double CostumeIncrease = 0.0;
@@ -1791,7 +1790,7 @@ public class ProgressPlayerController : MonoBehaviour {
             percent *= apply;
 
             hitpoint = Instantiate(ProgressManager.instance.GetVFX(vfxNameSkillBlaster2),
-                                    _data.curPosition, Quaternion.identity) as GameObject;
+                                    _data.curPosition, Quaternion.identity);
             hitpoint.transform.forward = _data.foward;
 
             Camera.main.GetComponent<ProgressMainCamera>().setShakeCamera(1.2f, 0.5f, 10.0f);
@@ -1832,28 +1831,28 @@ public class ProgressPlayerController : MonoBehaviour {
 		if(_index == 2)
 		{
 			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PlayerSkill03"), 
-			                                   transform.position, Quaternion.identity) as GameObject;
+			                                   transform.position, Quaternion.identity);
 			vfx.transform.forward = transform.forward;
 			vfx.transform.parent = transform;
 		}
         else if (_index == 3)
         {
 			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PlayerSkill02"), 
-			                                   transform.position, Quaternion.identity) as GameObject;
+			                                   transform.position, Quaternion.identity);
 			vfx.transform.forward = transform.forward;
 			vfx.transform.parent = transform;
 		}
 		else if(_index >= 10) //pet buff type
 		{
 			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PetBuff"), 
-			                                   transform.position, Quaternion.identity) as GameObject;
+			                                   transform.position, Quaternion.identity);
 			vfx.transform.forward = transform.forward;
 			vfx.transform.parent = transform;
 		}
         else if (_index == 9) //premium
         {
 			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PremiumBuff_Start"), 
-			                                   transform.position, Quaternion.identity) as GameObject;
+			                                   transform.position, Quaternion.identity);
 			vfx.transform.forward = transform.forward;
 			vfx.transform.parent = transform;
 
@@ -1875,14 +1874,14 @@ public class ProgressPlayerController : MonoBehaviour {
 
     public void SetHeal(double _recoveryValue, double _timeGodMode)
 	{
-		GameObject objHeal = Instantiate (ProgressManager.instance.GetVFX ("VFX_Heal01"), transform.position, transform.rotation) as GameObject;
+		GameObject objHeal = Instantiate (ProgressManager.instance.GetVFX ("VFX_Heal01"), transform.position, transform.rotation);
 		objHeal.transform.parent = transform;
 
 		ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP += _recoveryValue;
 		if(ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP > ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalHP)
 			ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP = ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalHP;
 		
-		miniHPController.SetValue((double)(float)ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP);
+		miniHPController.SetValue((float)ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP);
 		ProgressManager.instance.uiManager.SetDamageText(_recoveryValue, transform.position, false, DamageTextType.HeroHeal);
 		if(remainGodMode < _timeGodMode) {
 			remainGodMode = (float)_timeGodMode;
@@ -1909,7 +1908,7 @@ public class ProgressPlayerController : MonoBehaviour {
 		} else {
 			Vector3 vec = ProgressManager.instance.GetMonster(0).transform.position;
 			vec += new Vector3(Random.Range(-2.0f, 2.0f), 0.0f, Random.Range (-2.0f, 2.0f));
-			vfx = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), vec, transform.rotation) as GameObject;
+			vfx = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), vec, transform.rotation);
 			
 			RangeSkillController rsc = vfx.GetComponent<RangeSkillController>();
 			if(rsc != null) {
@@ -1921,7 +1920,7 @@ public class ProgressPlayerController : MonoBehaviour {
 	public void efBlasterVFX(EventFrame _ef)
 	{
 		Vector3 vec = weaponController.getBlastPosition();
-		GameObject vfx = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1), vec, Quaternion.identity) as GameObject;
+		GameObject vfx = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1), vec, Quaternion.identity);
 		vfx.transform.forward = gameObject.transform.forward;
 	}
 
@@ -1958,7 +1957,7 @@ public class ProgressPlayerController : MonoBehaviour {
 		if(_ef.Param4 != string.Empty)
 			effectNum = System.Convert.ToInt32(_ef.Param4);
 
-		GameObject blaster = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), vec, Quaternion.identity) as GameObject;
+		GameObject blaster = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), vec, Quaternion.identity);
 		Vector3 loc = target.transform.position;
 		loc.y = blaster.transform.position.y;
 		blaster.transform.LookAt (loc);
