@@ -701,7 +701,7 @@ public class ProgressPlayerController : MonoBehaviour {
         {
             triggerRemainPremiumBuff -= Time.deltaTime;
             if (triggerRemainPremiumBuff <= 0.0f)
-                UseGlobalSkill(9);
+                UseGlobalSkill((int)progressGlobalSkillType.Dominate_Boost);
         }
 		if(delayPremiumBuff > 0)
 		{
@@ -1181,9 +1181,9 @@ public class ProgressPlayerController : MonoBehaviour {
 
 		double costumeDecrease = 1.0;
 		if (_attacker.GetComponent<ProgressMonsterController> ().isBossMonster) {
-			costumeDecrease -= ProgressGlobalData.instance.FindHeroPacket (0).ProcessPassive_DecreaseDamageBoss ();
+			costumeDecrease -= ProgressGlobalData.instance.FindHeroPacket ((int)ProgressPlayerJob.Sword).ProcessPassive_DecreaseDamageBoss ();
 		} else {
-			costumeDecrease -= ProgressGlobalData.instance.FindHeroPacket (1).ProcessPassive_DecreaseDamageNormal ();
+			costumeDecrease -= ProgressGlobalData.instance.FindHeroPacket ((int)ProgressPlayerJob.Lancer).ProcessPassive_DecreaseDamageNormal ();
 		}
 
 		double finalValue = (_damage - (_damage * value));
@@ -1849,7 +1849,7 @@ public class ProgressPlayerController : MonoBehaviour {
 			vfx.transform.forward = transform.forward;
 			vfx.transform.parent = transform;
 		}
-        else if (_index == 9) //premium
+        else if (_index == (int)progressGlobalSkillType.Dominate_Boost) //premium
         {
 			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PremiumBuff_Start"), 
 			                                   transform.position, Quaternion.identity);
