@@ -140,7 +140,7 @@ public class ProgressMonsterController : MonoBehaviour
         currentPivotPosition = transform.position;
 
         // 그림자 프리팹을 하나 만들어서 관리
-        ShadowObject = Instantiate(ProgressManager.instance.GetVFX("ShadowPlane")) as GameObject;
+        ShadowObject = Instantiate(ProgressManager.instance.GetVFX("ShadowPlane"));
         ShadowObject.GetComponent<ProgressShadowController>().SetShadow(this.transform, transform.position, scaleShadow);
     }
 
@@ -330,7 +330,7 @@ public class ProgressMonsterController : MonoBehaviour
                     if (deadType == DeadType.VoxelBomb)
                     {
                         shaderController.SetVisible(false);
-                        GameObject obj_dead = Instantiate(ProgressManager.instance.GetVFX(prefabName_Dead), transform.position, Quaternion.Euler(-90, 0, 0)) as GameObject;
+                        Instantiate(ProgressManager.instance.GetVFX(prefabName_Dead), transform.position, Quaternion.Euler(-90, 0, 0));
                         if (ShadowObject != null)
                         {
                             ShadowObject.GetComponent<ProgressShadowController>().DistroyShadow();
@@ -557,7 +557,7 @@ public class ProgressMonsterController : MonoBehaviour
 
     public void BlasterHit(BlasterData _data)
     {
-        GameObject blastHit_fx = Instantiate(ProgressManager.instance.GetVFX(nameVFXBlasterHIT), _data.curPosition, Quaternion.identity) as GameObject;
+        Instantiate(ProgressManager.instance.GetVFX(nameVFXBlasterHIT), _data.curPosition, Quaternion.identity);
         ProgressManager.instance.HitPlayerAtTarget(gameObject, _data.destObject, attackAttribute, curAttackPerOne * _data.ratioDamage);
     }
 
@@ -610,11 +610,11 @@ public class ProgressMonsterController : MonoBehaviour
         GameObject attack_blast = null;
         if (_ef.Param1 != string.Empty)
         {
-            attack_blast = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1), gunPos, Quaternion.identity) as GameObject;
+            attack_blast = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1), gunPos, Quaternion.identity);
         }
         else
         {
-            attack_blast = Instantiate(ProgressManager.instance.GetVFX(nameVFXBlaster), gunPos, Quaternion.identity) as GameObject;
+            attack_blast = Instantiate(ProgressManager.instance.GetVFX(nameVFXBlaster), gunPos, Quaternion.identity);
         }
 
         Vector3 lookingTarget = player_target.transform.position;
@@ -642,7 +642,7 @@ public class ProgressMonsterController : MonoBehaviour
             return;
         }
 
-        GameObject effect = Instantiate(ProgressManager.instance.GetVFX(nameVFXBlaster), this.transform.position, Quaternion.identity) as GameObject;
+        GameObject effect = Instantiate(ProgressManager.instance.GetVFX(nameVFXBlaster), this.transform.position, Quaternion.identity);
         effect.transform.forward = this.transform.forward;
 
         if (blasterShootPoint != null)
@@ -660,7 +660,7 @@ public class ProgressMonsterController : MonoBehaviour
 
         if (nameVFXBlasterLaunch != string.Empty)
         {
-            GameObject launchPower = Instantiate(ProgressManager.instance.GetVFX(nameVFXBlasterLaunch), effect.transform.position, effect.transform.rotation) as GameObject;
+            Instantiate(ProgressManager.instance.GetVFX(nameVFXBlasterLaunch), effect.transform.position, effect.transform.rotation);
         }
 
         effect.GetComponent<ProgressBlasterHoming>().SetHomingMissile(this.gameObject, playerRoot, (int)System.Convert.ToDouble(_ef.Param5, System.Globalization.CultureInfo.InvariantCulture), (float)System.Convert.ToDouble(_ef.Param1, System.Globalization.CultureInfo.InvariantCulture), (float)System.Convert.ToDouble(_ef.Param2, System.Globalization.CultureInfo.InvariantCulture), (float)System.Convert.ToDouble(_ef.Param3, System.Globalization.CultureInfo.InvariantCulture), shotDirection, false, false);		// 나, 맞은놈, 벽난사, 이펙트 이동속도, 폭발거리, 속도변경 버스트효과타임, 방향벡터x
@@ -675,8 +675,8 @@ public class ProgressMonsterController : MonoBehaviour
         moveRatio = 0;
         state = ProgressMonsterState.eBattle_WaitAttack;
 
-        maxHP = ProgressFomulaManager.calculateBaseHP_Monster(_level, _isBoss) * (double)_hpRatio;
-        curAttackPerOne = ProgressFomulaManager.calculateBaseAttack_Monster(_level, _isBoss) * (double)_atkRatio;
+        maxHP = ProgressFomulaManager.calculateBaseHP_Monster(_level, _isBoss) * _hpRatio;
+        curAttackPerOne = ProgressFomulaManager.calculateBaseAttack_Monster(_level, _isBoss) * _atkRatio;
 
         // 아티팩트(몬스터 감소)
         if (isBossMonster == false)
@@ -717,7 +717,7 @@ public class ProgressMonsterController : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             Vector3 posTarget = ProgressManager.instance.playerCharacters[i].transform.position;
-            GameObject attack_fx = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1), posTarget + _ef.ParamVector1, Quaternion.identity) as GameObject;
+            Instantiate(ProgressManager.instance.GetVFX(_ef.Param1), posTarget + _ef.ParamVector1, Quaternion.identity);
         }
     }
 
@@ -731,7 +731,7 @@ public class ProgressMonsterController : MonoBehaviour
         GameObject attack_fx = null;
         if (_ef.Param2 == "UsePosition")
         {
-            attack_fx = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1)) as GameObject;
+            attack_fx = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1));
             attack_fx.transform.position = blasterShootPoint.transform.position;
             if (_ef.Param3 == "UseRotation")
             {
@@ -740,7 +740,7 @@ public class ProgressMonsterController : MonoBehaviour
         }
         else
         {
-            attack_fx = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1)) as GameObject;
+            attack_fx = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1));
             attack_fx.transform.position = transform.position;
             attack_fx.transform.forward = this.transform.forward;
         }
@@ -756,7 +756,7 @@ public class ProgressMonsterController : MonoBehaviour
         listDamageReserve.Add(second);
         listDamageReserve.Add(thrid);
 
-        GameObject fx_global_skill01 = Instantiate(ProgressManager.instance.GetVFX("VFX_PlayerSKill01"), this.transform.position + new Vector3(0,0.8f,0), Quaternion.identity) as GameObject;
+        Instantiate(ProgressManager.instance.GetVFX("VFX_PlayerSKill01"), this.transform.position + new Vector3(0,0.8f,0), Quaternion.identity);
     }
 
     float _ProcessHeroEnchantIncreaseAttack(int _attackerID, xmlProgressEquipItems _itemDB)
@@ -872,7 +872,7 @@ public class ProgressMonsterController : MonoBehaviour
                 if (item.convertedOption == EquipEnchantOptions.GainGold_At_Attack)
                 {
                     ProgressManager.instance.AddGold_DestroyMonster_Ratio(curLevel, false, (float)item.option_value1 * 0.01f);
-                    GameObject coinpop = Instantiate(ProgressManager.instance.GetVFX("VFX_Coinpop"), transform.position, Quaternion.Euler(-90, 0, 0)) as GameObject;
+                    Instantiate(ProgressManager.instance.GetVFX("VFX_Coinpop"), transform.position, Quaternion.Euler(-90, 0, 0));
                 }
             }
         }
@@ -882,7 +882,7 @@ public class ProgressMonsterController : MonoBehaviour
 		{
             ProgressManager.instance.AddGold_DestroyMonster_Ratio(curLevel, false, 1.0f);
 
-			GameObject coinpop = Instantiate(ProgressManager.instance.GetVFX("VFX_Coinpop"), transform.position + new Vector3(Random.Range(-1.0f, 1.0f), 0, Random.Range(-1.0f, 1.0f)), Quaternion.Euler(-90, 0, 0)) as GameObject;
+			Instantiate(ProgressManager.instance.GetVFX("VFX_Coinpop"), transform.position + new Vector3(Random.Range(-1.0f, 1.0f), 0, Random.Range(-1.0f, 1.0f)), Quaternion.Euler(-90, 0, 0));
 		}
 
         _damage += _damage * ratioForIncreaseAttack;
@@ -922,7 +922,7 @@ public class ProgressMonsterController : MonoBehaviour
 
         if (_stunTime > 0)
         {
-            GameObject fx_globalSkill02 = Instantiate(ProgressManager.instance.GetVFX("VFX_Stunned")) as GameObject;
+            GameObject fx_globalSkill02 = Instantiate(ProgressManager.instance.GetVFX("VFX_Stunned"));
             fx_globalSkill02.transform.parent = transform;
             fx_globalSkill02.transform.localPosition = Vector3.one;
             fx_globalSkill02.GetComponent<AutoDestroy>().SetTimer(_stunTime);
@@ -942,7 +942,7 @@ public class ProgressMonsterController : MonoBehaviour
             {
 				// 해당 몬스터의 스테이지 정보로부터 불러온다.
 				ProgressManager.instance.AddGold_DestroyMonster(curLevel, isBossMonster);
-                GameObject coinpop = Instantiate(ProgressManager.instance.GetVFX("VFX_Coinpop"), transform.position, Quaternion.Euler(-90, 0, 0)) as GameObject;
+                Instantiate(ProgressManager.instance.GetVFX("VFX_Coinpop"), transform.position, Quaternion.Euler(-90, 0, 0));
 
                 if (isBossMonster)
                 {
@@ -960,7 +960,7 @@ public class ProgressMonsterController : MonoBehaviour
                         shaderController.SetVisible(false);
                     }
 
-                    GameObject obj_dead = Instantiate(ProgressManager.instance.GetVFX(prefabName_Dead), transform.position, Quaternion.Euler(-90, 0, 0)) as GameObject;
+                    Instantiate(ProgressManager.instance.GetVFX(prefabName_Dead), transform.position, Quaternion.Euler(-90, 0, 0));
                     if (ShadowObject != null)
                     {
                         ShadowObject.GetComponent<ProgressShadowController>().DistroyShadow();
