@@ -888,8 +888,8 @@ public class ProgressMonsterController : MonoBehaviour
         _damage += _damage * ratioForIncreaseAttack;
 
         // 10%의 편차 -10~10%
-        double onePercent = _damage * 0.1f;
-        float plusMinus = (float)onePercent;
+        double tenPercent = _damage * 0.1f;
+        float plusMinus = (float)tenPercent;
         float damageFixedRate = Random.Range(-plusMinus, plusMinus);
 
         if (_attackerID >= 0 && isBossMonster == false)
@@ -922,10 +922,10 @@ public class ProgressMonsterController : MonoBehaviour
 
         if (_stunTime > 0)
         {
-            GameObject fx_globalSkill02 = Instantiate(ProgressManager.instance.GetVFX("VFX_Stunned"));
-            fx_globalSkill02.transform.parent = transform;
-            fx_globalSkill02.transform.localPosition = Vector3.one;
-            fx_globalSkill02.GetComponent<AutoDestroy>().SetTimer(_stunTime);
+            GameObject fx_stunned = Instantiate(ProgressManager.instance.GetVFX("VFX_Stunned"));
+            fx_stunned.transform.parent = transform;
+            fx_stunned.transform.localPosition = Vector3.one;
+            fx_stunned.GetComponent<AutoDestroy>().SetTimer(_stunTime);
 
             if (StunedRemainTime < _stunTime)
             {
