@@ -1748,17 +1748,17 @@ public class ProgressManager : MonoBehaviour
         if (ProgressGlobalData.instance.FindPetLevel(5) > 0)
         {
             xmlProgressPetSkillData _data = ProgressGlobalData.instance.FindPetSkill(9);
-            int multiple = ProgressGlobalData.instance.FindPetLevel(5);
-            double _skillValue2 = 1 + ((_data.main_value + _data.value_curve_main * (multiple - 1)) * 0.01);
-            _addGold *= _skillValue2;
+            int _petLevel = ProgressGlobalData.instance.FindPetLevel(5);
+            double _petSkillValue = 1 + ((_data.main_value + _data.value_curve_main * (_petLevel - 1)) * 0.01);
+            _addGold *= _petSkillValue;
         }
 
         if (ProgressBuffManager.instance.GetRemainTime(14) > 0)
         {
             xmlProgressPetSkillData _data = ProgressGlobalData.instance.FindPetSkill(10);
-            int multiple = ProgressGlobalData.instance.FindPetLevel(5);
-            double _skillValue2 = 1 + ((_data.main_value + _data.value_curve_main * (multiple - 1)) * 0.01);
-            _addGold *= _skillValue2;
+            int _petLevel = ProgressGlobalData.instance.FindPetLevel(5);
+            double _petSkillValue = 1 + ((_data.main_value + _data.value_curve_main * (_petLevel - 1)) * 0.01);
+            _addGold *= _petSkillValue;
         }
 
         //히어로 스킬 업데이트를 고려하여 게임계산을 한번에 처리하도록 계산식 변경
@@ -1793,16 +1793,16 @@ public class ProgressManager : MonoBehaviour
         if (ProgressGlobalData.instance.FindPetLevel(5) > 0)
         {
             xmlProgressPetSkillData _data = ProgressGlobalData.instance.FindPetSkill(9);
-            int multiple = ProgressGlobalData.instance.FindPetLevel(5);
-            double _skillValue = 1 + ((_data.main_value + _data.value_curve_main * (multiple - 1))*0.01);
+            int _petLevel = ProgressGlobalData.instance.FindPetLevel(5);
+            double _skillValue = 1 + ((_data.main_value + _data.value_curve_main * (_petLevel - 1))*0.01);
             _addGold *= _skillValue;
         }
 
         if (ProgressBuffManager.instance.GetRemainTime(14) > 0)
         {
             xmlProgressPetSkillData _data = ProgressGlobalData.instance.FindPetSkill(10);
-            int multiple = ProgressGlobalData.instance.FindPetLevel(5);
-            double _skillValue = 1 + ((_data.main_value + _data.value_curve_main * (multiple - 1)) * 0.01);
+            int _petLevel = ProgressGlobalData.instance.FindPetLevel(5);
+            double _skillValue = 1 + ((_data.main_value + _data.value_curve_main * (_petLevel - 1)) * 0.01);
             _addGold *= _skillValue;
         }
 
@@ -2362,8 +2362,8 @@ public class ProgressManager : MonoBehaviour
         if (ProgressBuffManager.instance.GetRemainTime(12) > 0)
         {
             xmlProgressPetSkillData _data = ProgressGlobalData.instance.FindPetSkill(6);
-            int multiple = ProgressGlobalData.instance.FindPetLevel(3);
-            double _skillValue = 1 + ((_data.main_value + _data.value_curve_main * (multiple - 1)) * 0.01);
+            int _petLevel = ProgressGlobalData.instance.FindPetLevel(3);
+            double _skillValue = 1 + ((_data.main_value + _data.value_curve_main * (_petLevel - 1)) * 0.01);
             ratio *= (float)_skillValue;
         }
 
@@ -4159,14 +4159,14 @@ public class ProgressManager : MonoBehaviour
         }
 
         xmlProgressEquipItems _item = FindEquipItemInfo(type, _idx);
-        double _ret = 0;
+        double _price = 0;
 
         if (_item != null)
         {
-            _ret = _item.price_value;
+            _price = _item.price_value;
             if (_lv > 0)
             {
-                _ret = _item.price_value * (_lv + 1);
+                _price = _item.price_value * (_lv + 1);
             }
 
             //특수효과
@@ -4181,21 +4181,21 @@ public class ProgressManager : MonoBehaviour
                 _equipSkillBonus = ProgressGlobalData.instance.GetHeroInfo(player).GetEquipEnchant_DiscountWeaponUPCost();
             }
 
-            _ret -= (_ret * _equipSkillBonus);
+            _price -= (_price * _equipSkillBonus);
 
             //오파츠
             if (ProgressGlobalData.instance.oopartsManager.GetDecreaseEquipCost() < 1 && ProgressGlobalData.instance.oopartsManager.GetDecreaseEquipCost() !=0)
             {
-                _ret = _ret * ProgressGlobalData.instance.oopartsManager.GetDecreaseEquipCost();
+                _price = _price * ProgressGlobalData.instance.oopartsManager.GetDecreaseEquipCost();
             }
             
             if(ProgressGlobalData.instance.oopartsManager.GetDecreaseEquipCost() == 0)
             {
-                _ret = 0;
+                _price = 0;
             }
         }
 
-        return _ret;
+        return _price;
     }
 
     public void ClickLevelUP_Party()
@@ -4953,9 +4953,9 @@ public class ProgressManager : MonoBehaviour
             if (ProgressBuffManager.instance.GetRemainTime(14) > 0)
             {
                 xmlProgressPetSkillData _data = ProgressGlobalData.instance.FindPetSkill(10);
-                int multiple = ProgressGlobalData.instance.FindPetLevel(5);
-                double _skillValue2 = 1 + ((_data.main_value + _data.value_curve_main * (multiple - 1)) * 0.01);
-                _gold *= _skillValue2;
+                int _petLevel = ProgressGlobalData.instance.FindPetLevel(5);
+                double _petSkillValue = 1 + ((_data.main_value + _data.value_curve_main * (_petLevel - 1)) * 0.01);
+                _gold *= _petSkillValue;
             }
 
             ProgressGlobalData.instance.ChangeGold(_gold);
