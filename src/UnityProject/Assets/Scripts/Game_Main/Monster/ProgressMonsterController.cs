@@ -356,8 +356,8 @@ public class ProgressMonsterController : MonoBehaviour
                 if (ProgressGlobalData.instance.FindPetLevel(3) > 0)				// 마신의 부채
                 {
                     xmlProgressPetSkillData pet = ProgressGlobalData.instance.FindPetSkill(5);
-                    int itemLevel = ProgressGlobalData.instance.FindPetLevel(3);
-                    double increaseValue = 1f - (pet.main_value + pet.value_curve_main * (itemLevel - 1)) *  0.01;
+                    int petLevel = ProgressGlobalData.instance.FindPetLevel(3);
+                    double increaseValue = 1f - (pet.main_value + pet.value_curve_main * (petLevel - 1)) *  0.01;
 
                     if (increaseValue <= 0)
                     {
