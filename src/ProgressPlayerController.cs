@@ -173,8 +173,8 @@ public class ProgressPlayerController : MonoBehaviour {
 		ShadowObject.SetActive(true);
 		SelectedRing.SetActive(true);
 
-        GameObject obj = Instantiate(ProgressManager.instance.GetVFX("VFX_Levelup_01"), transform.position, Quaternion.identity) as GameObject;
-		obj.transform.parent = transform;
+        GameObject vfx = Instantiate(ProgressManager.instance.GetVFX("VFX_Levelup_01"), transform.position, Quaternion.identity);
+		vfx.transform.parent = transform;
 		ProgressManager.instance.PlaySound(4);
 
 		skillIcons[0].SetResume();
@@ -193,12 +193,12 @@ public class ProgressPlayerController : MonoBehaviour {
 
 	public void CheckNoDelayAttack()
 	{
-        int helmet = ProgressGlobalData.instance.FindHeroPacket((int)myJob).equipAcc;
-		if (helmet > 0) {
-			xmlProgressEquipItems helmetDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (helmet);
-			if (helmetDB.convertedOption == EquipEnchantOptions.NoAttackDelayAtStage) {
+        int accessory = ProgressGlobalData.instance.FindHeroPacket((int)myJob).equipAcc;
+		if (accessory > 0) {
+			xmlProgressEquipItems accessoryDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (accessory);
+			if (accessoryDB.convertedOption == EquipEnchantOptions.NoAttackDelayAtStage) {
 				reserveFirstAttackNoDelay = true;
-				firstAttackPower = ((float)helmetDB.option_value1 * 0.01f) + 1.0f;
+				firstAttackPower = ((float)accessoryDB.option_value1 * 0.01f) + 1.0f;
 			}
 		}
 	}
@@ -261,13 +261,13 @@ public class ProgressPlayerController : MonoBehaviour {
 		{
 			if(ShadowObject == null)
 			{
-				ShadowObject = Instantiate (ProgressManager.instance.GetVFX ("ShadowPlane")) as GameObject;
+				ShadowObject = Instantiate (ProgressManager.instance.GetVFX ("ShadowPlane"));
 				ShadowObject.GetComponent<ProgressShadowController>().SetShadow(transform, transform.position, 1.5f);
 			}
 
 			if(ObjGhostVFX == null)
 			{
-				ObjGhostVFX = Instantiate(ProgressManager.instance.GetVFX("VFX_GhostFire"), transform.position, transform.rotation) as GameObject;
+				ObjGhostVFX = Instantiate(ProgressManager.instance.GetVFX("VFX_GhostFire"), transform.position, transform.rotation);
 				ObjGhostVFX.transform.parent = transform;
 			}
 
@@ -390,9 +390,9 @@ public class ProgressPlayerController : MonoBehaviour {
 			ProcessAutoRivival (helmetDB);
 		}
 		if (accessory > 0) {
-			xmlProgressEquipItems helmetDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce(accessory);
-			SetOtherCharacterGodMode (helmetDB);
-			ProcessAutoRivival (helmetDB);
+			xmlProgressEquipItems accessoryDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce(accessory);
+			SetOtherCharacterGodMode (accessoryDB);
+			ProcessAutoRivival (accessoryDB);
 		}
 	}
 
@@ -433,12 +433,12 @@ public class ProgressPlayerController : MonoBehaviour {
 		CheckNoDelayAttack();
 
 		// 스테이지 증가에 따른 공격력 증가 아템 체크 및 적용.
-		int helmet = ProgressGlobalData.instance.FindHeroPacket((int)myJob).equipAcc;
-		if (helmet > 0) {
-			xmlProgressEquipItems helmetDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (helmet);
-			if (helmetDB.convertedOption == EquipEnchantOptions.IncreaseAttack_AtClearStage) {
+		int accessory = ProgressGlobalData.instance.FindHeroPacket((int)myJob).equipAcc;
+		if (accessory > 0) {
+			xmlProgressEquipItems accessoryDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (accessory);
+			if (accessoryDB.convertedOption == EquipEnchantOptions.IncreaseAttack_AtClearStage) {
                 AcceEquipPowerStep++;
-				AcceEquipPower = 1.0f + ((float)helmetDB.option_value2 * 0.01f * AcceEquipPowerStep);
+				AcceEquipPower = 1.0f + ((float)accessoryDB.option_value2 * 0.01f * AcceEquipPowerStep);
             }
             else
             {
@@ -495,13 +495,13 @@ public class ProgressPlayerController : MonoBehaviour {
 				changeStanceAnimator = Progress3DResourceManager.instance.animationController_Sword_Swim;
 			else
 				changeStanceAnimator = Progress3DResourceManager.instance.animationController_Sword;
-			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectSwordman[_id]) as GameObject;
+			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectSwordman[_id]);
 			
 			break;
 			
 		case ProgressPlayerJob.Lancer:
 			changeStanceAnimator = Progress3DResourceManager.instance.animationController_Spear;
-			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectSpearman[_id]) as GameObject;
+			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectSpearman[_id]);
 			break;
 			
 		case ProgressPlayerJob.Archer:
@@ -509,13 +509,13 @@ public class ProgressPlayerController : MonoBehaviour {
 				changeStanceAnimator = Progress3DResourceManager.instance.animationController_Bow_Swim;
 			else
 				changeStanceAnimator = Progress3DResourceManager.instance.animationController_Bow;
-			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectArcher[_id]) as GameObject;
+			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectArcher[_id]);
 
 			break;
 			
 		case ProgressPlayerJob.Magician:
 			changeStanceAnimator = Progress3DResourceManager.instance.animationController_Magician;
-			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectMagician[_id]) as GameObject;
+			changeStanceBody = Instantiate(Progress3DResourceManager.instance.CostumeObjectMagician[_id]);
 			break;
 		}
 
@@ -701,14 +701,14 @@ public class ProgressPlayerController : MonoBehaviour {
         {
             triggerRemainPremiumBuff -= Time.deltaTime;
             if (triggerRemainPremiumBuff <= 0.0f)
-                UseGlobalSkill(9);
+                UseGlobalSkill((int)progressGlobalSkillType.Dominate_Boost);
         }
 		if(delayPremiumBuff > 0)
 		{
 			delayPremiumBuff -= Time.deltaTime;
 			if(delayPremiumBuff <= 0)
 			{
-				objPremiumBuff = Instantiate(ProgressManager.instance.GetVFX("VFX_PremiumBuff_Small"), transform.position, Quaternion.identity) as GameObject;
+				objPremiumBuff = Instantiate(ProgressManager.instance.GetVFX("VFX_PremiumBuff_Small"), transform.position, Quaternion.identity);
 				objPremiumBuff.transform.forward = transform.forward;
 				objPremiumBuff.transform.parent = transform;
 			}
@@ -1051,7 +1051,6 @@ public class ProgressPlayerController : MonoBehaviour {
 
 	public double ProcessDescreaseDamage_Equip(xmlProgressEquipItems _equiped, GameObject _attacker, ProgressAttackAttribute _attr)
 	{
-		double value = 0f;
 		switch (_equiped.convertedOption) {
 		case EquipEnchantOptions.DecreaseDamage_AirMonster:
 			if (_attacker.GetComponent<ProgressMonsterController> ().isFlyingMonster)
@@ -1090,7 +1089,7 @@ public class ProgressPlayerController : MonoBehaviour {
 				return _equiped.option_value1 * 0.01;
 			break;
 		}
-		return value;
+		return 0;
 	}
 
 	public double ProcessAvoidRate()
@@ -1111,10 +1110,10 @@ public class ProgressPlayerController : MonoBehaviour {
 		
 		if(accessory > 0)
 		{
-			xmlProgressEquipItems helmetDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (accessory);
-			if(helmetDB.convertedOption == EquipEnchantOptions.PossibleAvoidAttack)
+			xmlProgressEquipItems accessoryDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (accessory);
+			if(accessoryDB.convertedOption == EquipEnchantOptions.PossibleAvoidAttack)
 			{
-				value += helmetDB.option_value1;
+				value += accessoryDB.option_value1;
 			}
 		}
 
@@ -1146,10 +1145,10 @@ public class ProgressPlayerController : MonoBehaviour {
 		
 		if(accessory > 0)
 		{
-			xmlProgressEquipItems helmetDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (accessory);
-			if(helmetDB.convertedOption == EquipEnchantOptions.GainGold_At_Hitme)
+			xmlProgressEquipItems accessoryDB = ProgressGlobalData.instance.FindEquipItemInfo_Acce (accessory);
+			if(accessoryDB.convertedOption == EquipEnchantOptions.GainGold_At_Hitme)
 			{
-				value += helmetDB.option_value1;
+				value += accessoryDB.option_value1;
 			}
 		}
 		
@@ -1182,9 +1181,9 @@ public class ProgressPlayerController : MonoBehaviour {
 
 		double costumeDecrease = 1.0;
 		if (_attacker.GetComponent<ProgressMonsterController> ().isBossMonster) {
-			costumeDecrease -= ProgressGlobalData.instance.FindHeroPacket (0).ProcessPassive_DecreaseDamageBoss ();
+			costumeDecrease -= ProgressGlobalData.instance.FindHeroPacket ((int)ProgressPlayerJob.Sword).ProcessPassive_DecreaseDamageBoss ();
 		} else {
-			costumeDecrease -= ProgressGlobalData.instance.FindHeroPacket (1).ProcessPassive_DecreaseDamageNormal ();
+			costumeDecrease -= ProgressGlobalData.instance.FindHeroPacket ((int)ProgressPlayerJob.Lancer).ProcessPassive_DecreaseDamageNormal ();
 		}
 
 		double finalValue = (_damage - (_damage * value));
@@ -1197,7 +1196,7 @@ public class ProgressPlayerController : MonoBehaviour {
 
     public void RefreshHPBar()
     {
-		miniHPController.SetValue((double)(float)ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP);
+		miniHPController.SetValue((float)ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP);
     }
 	
 	public void HitMe(GameObject attacker, ProgressAttackAttribute _attr, double _damage)
@@ -1226,7 +1225,7 @@ public class ProgressPlayerController : MonoBehaviour {
 		}
 		else
 			setShake(0.1f, 0.04f);
-		miniHPController.SetValue((double)(float)ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP);
+		miniHPController.SetValue((float)ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP);
 
 		double GoldRatio = ProcessHitMeAndGiveMeGold();
 		if (GoldRatio > 0)
@@ -1249,10 +1248,10 @@ public class ProgressPlayerController : MonoBehaviour {
 				if (listSkillReserve[i].skill_slot == 0)
 					return;
 			}
-			QueueReserveSkill temp = new QueueReserveSkill();
-			temp.skill_index = 1;
-			temp.skill_slot  = 0;
-			listSkillReserve.Add(temp);
+			QueueReserveSkill reserveSkill = new QueueReserveSkill();
+			reserveSkill.skill_index = 1;
+			reserveSkill.skill_slot  = 0;
+			listSkillReserve.Add(reserveSkill);
 			skillIcons[0].ReservedSkill();
 		}
 
@@ -1276,10 +1275,10 @@ public class ProgressPlayerController : MonoBehaviour {
 				if (listSkillReserve[i].skill_slot == 1)
 					return;
 			}
-			QueueReserveSkill temp = new QueueReserveSkill();
-			temp.skill_index = 2;
-			temp.skill_slot  = 1;
-			listSkillReserve.Add(temp);
+			QueueReserveSkill reserveSkill = new QueueReserveSkill();
+			reserveSkill.skill_index = 2;
+			reserveSkill.skill_slot  = 1;
+			listSkillReserve.Add(reserveSkill);
 			skillIcons[1].ReservedSkill();
 		}
 	}
@@ -1300,10 +1299,10 @@ public class ProgressPlayerController : MonoBehaviour {
 
 	public void efSetTimeScale(EventFrame _ef)
 	{
-		float time = (float)System.Convert.ToDouble(_ef.Param1, System.Globalization.CultureInfo.InvariantCulture);
-		float scale = (float)System.Convert.ToDouble(_ef.Param2, System.Globalization.CultureInfo.InvariantCulture);
+		float scale = (float)System.Convert.ToDouble(_ef.Param1, System.Globalization.CultureInfo.InvariantCulture);
+		float duration = (float)System.Convert.ToDouble(_ef.Param2, System.Globalization.CultureInfo.InvariantCulture);
 
-		ProgressManager.instance.SetTimeScale(time, scale);
+		ProgressManager.instance.SetTimeScale(scale, duration);
 	}
 
 	public void efSetVFX(EventFrame _ef)
@@ -1311,28 +1310,28 @@ public class ProgressPlayerController : MonoBehaviour {
 		if(_ef.Param1 == string.Empty)
 			return;
 
-		GameObject obj = null;
+		GameObject vfx = null;
 		if (_ef.Param2 == "ForTarget") {
 			int target = System.Convert.ToInt32 (_ef.Param3);
 			GameObject mon = ProgressManager.instance.GetMonster (target);
 			if (mon != null)
-				obj = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), mon.transform.position, mon.transform.rotation) as GameObject;
+				vfx = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), mon.transform.position, mon.transform.rotation);
 		} else {
-			obj = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1)) as GameObject;
+			vfx = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1));
 			if (_ef.Param1 == "VFX_GoldenSword"
 			    || _ef.Param1 == "VFX_JumpSmage_SummonSword") {
 				remainNemoGoldenSword = 6.0f;
-				obj.transform.parent = parentRightHand.transform;
-				obj.transform.localPosition = Vector3.zero;
-				obj.transform.localScale = Vector3.one;
-				obj.transform.localRotation = Quaternion.identity;
+				vfx.transform.parent = parentRightHand.transform;
+				vfx.transform.localPosition = Vector3.zero;
+				vfx.transform.localScale = Vector3.one;
+				vfx.transform.localRotation = Quaternion.identity;
 			} else {
-				obj.transform.parent = transform;
-				obj.transform.localScale = Vector3.one;
-				obj.transform.localPosition = Vector3.zero;
-				obj.transform.localRotation = Quaternion.identity;
-				obj.transform.localPosition += _ef.ParamVector1;
-				obj.transform.localEulerAngles = _ef.ParamVector2;
+				vfx.transform.parent = transform;
+				vfx.transform.localScale = Vector3.one;
+				vfx.transform.localPosition = Vector3.zero;
+				vfx.transform.localRotation = Quaternion.identity;
+				vfx.transform.localPosition += _ef.ParamVector1;
+				vfx.transform.localEulerAngles = _ef.ParamVector2;
 			}
 		}
 	}
@@ -1408,7 +1407,7 @@ public class ProgressPlayerController : MonoBehaviour {
 		float random 					= UnityEngine.Random.Range(0.0f, 1.0f);
 		float criticalRatio				= packetHero.finalCriticalRatio;
 		float criticalPower				= packetHero.finalCriticalDamage;
-		float remainZeroTime			= 0;
+		float alwaysCriticalRate			= 0;
 		
 		// Equipment Enchant Apply
 		criticalRatio					+= criticalRatio * packetHero.ProcessEquipEnchant_CriticalRate();
@@ -1454,7 +1453,7 @@ public class ProgressPlayerController : MonoBehaviour {
 		this.criticalRatio = criticalRatio;
 		this.criticalPower = criticalPower;
 
-		if(ProgressManager.instance.CheckInstantBuff(ProgressInstantBuffType.AlwaysCriticalAttack, out remainZeroTime))
+		if(ProgressManager.instance.CheckInstantBuff(ProgressInstantBuffType.AlwaysCriticalAttack, out alwaysCriticalRate))
 		{
 			criticalRatio *= 2.0f;
 		}
@@ -1554,56 +1553,56 @@ public class ProgressPlayerController : MonoBehaviour {
 			for(int i = 0;i < 3; ++i) {
 				if(multiTargetMonster[i] >= 0)
 				{
-                    float random = CheckCritical();
+                    float criticalDamage = CheckCritical();
 					bCritical 	 = false;
-					if(random > 1.0f)
+					if(criticalDamage > 1.0f)
 					{
 						bCritical = true;
 					}
 
 					GameObject monObj = ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, multiTargetMonster[i],
-			                                     ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * power * random * fastAttack * AcceEquipPower,
+			                                     ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * power * criticalDamage * fastAttack * AcceEquipPower,
 								bPoisoning, bCritical);
 					
 					if(_ef.Param5 != string.Empty)
 					{
-						GameObject hitpoint = Instantiate (ProgressManager.instance.GetVFX (_ef.Param5), 
+						Instantiate (ProgressManager.instance.GetVFX (_ef.Param5), 
 						                                   monObj.transform.position + new Vector3 (Random.Range(-0.1f, 0.1f), 0.2f + Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f)), 
-						                                   Quaternion.Inverse(transform.rotation)) as GameObject;
+						                                   Quaternion.Inverse(transform.rotation));
 					}
 					else
 					{
-						GameObject hitpoint = Instantiate (ProgressManager.instance.GetVFX ("VFX_Common_Hit01"), 
+						Instantiate (ProgressManager.instance.GetVFX ("VFX_Common_Hit01"), 
 						                                   monObj.transform.position + new Vector3 (0, 0.2f, 0), 
-						                                   Quaternion.Inverse(transform.rotation)) as GameObject;
+						                                   Quaternion.Inverse(transform.rotation));
 					}
 				}
 			}
 		}
 		else
 		{
-            float random = CheckCritical();
+            float criticalDamage = CheckCritical();
 			bCritical 	 = false;
-			if(random > 1.0f)
+			if(criticalDamage > 1.0f)
 			{
 				bCritical = true;
 			}
 			
 			GameObject monObj = ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, targetMonsterArry,
-			                                     ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * power * random * fastAttack * AcceEquipPower,
+			                                     ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * power * criticalDamage * fastAttack * AcceEquipPower,
 			                                     bPoisoning, bCritical);
 
 			if(_ef.Param5 != string.Empty)
 			{
-				GameObject hitpoint = Instantiate (ProgressManager.instance.GetVFX (_ef.Param5), 
+				Instantiate (ProgressManager.instance.GetVFX (_ef.Param5), 
 												   monObj.transform.position + new Vector3 (Random.Range(-0.1f, 0.1f), 0.2f + Random.Range(-0.1f, 0.1f), Random.Range(-0.1f, 0.1f)), 
-				                                   Quaternion.Inverse(transform.rotation)) as GameObject;
+				                                   Quaternion.Inverse(transform.rotation));
 			}
 			else
 			{
-				GameObject hitpoint = Instantiate (ProgressManager.instance.GetVFX ("VFX_Common_Hit01"), 
+				Instantiate (ProgressManager.instance.GetVFX ("VFX_Common_Hit01"), 
 				                                   monObj.transform.position + new Vector3 (0, 0.2f, 0), 
-				                                   Quaternion.Inverse(transform.rotation)) as GameObject;
+				                                   Quaternion.Inverse(transform.rotation));
 			}
 		}
 	}
@@ -1653,15 +1652,15 @@ public class ProgressPlayerController : MonoBehaviour {
 		for(int i = 0;i < 3; ++i) {
 			if(multiTargetMonster[i] >= 0)
 			{
-                float random = CheckCritical();
+                float criticalDamage = CheckCritical();
 				bool bCritical = false;
-				if(random > 1.0f)
+				if(criticalDamage > 1.0f)
 				{
 					bCritical = true;
 				}
 
 				ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, multiTargetMonster[i],
-				                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * 2 * random * AcceEquipPower,
+				                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * 2 * criticalDamage * AcceEquipPower,
 				                                            true, bCritical);
 			}
 		}
@@ -1671,9 +1670,9 @@ public class ProgressPlayerController : MonoBehaviour {
 	public void BlasterHit(BlasterData _data)
 	{
 		GameObject hitpoint = null;
-		float random	= CheckCritical ();
+		float criticalDamage	= CheckCritical ();
 		bool bCritical 	= false;
-		if(random > 1.0f)
+		if(criticalDamage > 1.0f)
 		{
 			bCritical = true;
 		}
@@ -1690,29 +1689,29 @@ public class ProgressPlayerController : MonoBehaviour {
 			if(myJob == ProgressPlayerJob.Archer && curCostumeID == 4)
 			{
 				hitpoint = Instantiate (ProgressManager.instance.GetVFX ("VFX_WaterBall_Hit"), 
-				                        _data.curPosition, Quaternion.identity) as GameObject;
+				                        _data.curPosition, Quaternion.identity);
 			}
 			else if(myJob == ProgressPlayerJob.Archer && curCostumeID == 5)
 			{
 				hitpoint = Instantiate (ProgressManager.instance.GetVFX ("VFX_GoldenCannonBullet_hit"), 
-				                        _data.curPosition, Quaternion.identity) as GameObject;
+				                        _data.curPosition, Quaternion.identity);
 			}
 			else if(myJob == ProgressPlayerJob.Archer && curCostumeID == 7)
 			{
 				hitpoint = Instantiate (ProgressManager.instance.GetVFX ("VFX_GhostShot_Hit"), 
-				                        _data.curPosition, Quaternion.identity) as GameObject;
+				                        _data.curPosition, Quaternion.identity);
 			}
             else
             {
                 hitpoint = Instantiate(ProgressManager.instance.GetVFX(vfxNameDefaultBlaster),
-                                        _data.curPosition, Quaternion.identity) as GameObject;
+                                        _data.curPosition, Quaternion.identity);
             }
 			hitpoint.transform.forward = _data.foward;
 
 			if(targetMonsterArry >= 0)
 			{
                 ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, targetMonsterArry,
-                                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * random * fastAttack * AcceEquipPower,
+                                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * criticalDamage * fastAttack * AcceEquipPower,
 				                                            false, bCritical);
 			}
 			else
@@ -1720,15 +1719,15 @@ public class ProgressPlayerController : MonoBehaviour {
 				for(int i = 0;i < 3; ++i) {
 					if(multiTargetMonster[i] >= 0)
 					{
-						random	= CheckCritical ();
+						criticalDamage	= CheckCritical ();
 						bCritical = false;
-						if(random > 1.0f)
+						if(criticalDamage > 1.0f)
 						{
 						    bCritical = true;
 						}
 
 						ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, multiTargetMonster[i],
-						                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * random * fastAttack * AcceEquipPower,
+						                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * criticalDamage * fastAttack * AcceEquipPower,
 						                                            true, bCritical);
 					}
 				}
@@ -1749,7 +1748,7 @@ public class ProgressPlayerController : MonoBehaviour {
             percent *= apply;
 
             hitpoint = Instantiate(ProgressManager.instance.GetVFX(vfxNameSkillBlaster1),
-                                    _data.curPosition, Quaternion.identity) as GameObject;
+                                    _data.curPosition, Quaternion.identity);
             hitpoint.transform.forward = _data.foward;
 
             double CostumeIncrease = 0.0;
@@ -1763,15 +1762,15 @@ public class ProgressPlayerController : MonoBehaviour {
             for(int i = 0;i < 3; ++i) {
                 if(multiTargetMonster[i] >= 0)
                 {
-                    random	= CheckCritical ();
+                    criticalDamage	= CheckCritical ();
                     bCritical = false;
-                    if(random > 1.0f)
+                    if(criticalDamage > 1.0f)
                     {
                         bCritical = true;
                     }
 
                     ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, multiTargetMonster[i],
-                                                                ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * doIncrease * random * AcceEquipPower,
+                                                                ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * doIncrease * criticalDamage * AcceEquipPower,
                                                                 true, bCritical);
                 }
             }
@@ -1791,7 +1790,7 @@ public class ProgressPlayerController : MonoBehaviour {
             percent *= apply;
 
             hitpoint = Instantiate(ProgressManager.instance.GetVFX(vfxNameSkillBlaster2),
-                                    _data.curPosition, Quaternion.identity) as GameObject;
+                                    _data.curPosition, Quaternion.identity);
             hitpoint.transform.forward = _data.foward;
 
             Camera.main.GetComponent<ProgressMainCamera>().setShakeCamera(1.2f, 0.5f, 10.0f);
@@ -1800,14 +1799,14 @@ public class ProgressPlayerController : MonoBehaviour {
             for (int i = 0; i < 3; ++i)
             {
 
-                random = CheckCritical();
+                criticalDamage = CheckCritical();
                 bCritical = false;
-                if (random > 1.0f)
+                if (criticalDamage > 1.0f)
                 {
                     bCritical = true;
                 }
                 ProgressManager.instance.HitMonsterAtTarget((int)myJob, attackType, attackAttribute, i,
-                                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * doIncrease * random * AcceEquipPower,
+                                                            ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalAttackPower * doIncrease * criticalDamage * AcceEquipPower,
                                                             true, bCritical, true, (float)skill2_subValue);
             }
         }
@@ -1828,36 +1827,36 @@ public class ProgressPlayerController : MonoBehaviour {
 
     public void UseGlobalSkill(int _index)
 	{
-		GameObject obj;
+		GameObject vfx;
 		if(_index == 2)
 		{
-			obj = Instantiate (ProgressManager.instance.GetVFX ("VFX_PlayerSkill03"), 
-			                                   transform.position, Quaternion.identity) as GameObject;
-			obj.transform.forward = transform.forward;
-			obj.transform.parent = transform;
+			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PlayerSkill03"), 
+			                                   transform.position, Quaternion.identity);
+			vfx.transform.forward = transform.forward;
+			vfx.transform.parent = transform;
 		}
         else if (_index == 3)
         {
-			obj = Instantiate (ProgressManager.instance.GetVFX ("VFX_PlayerSkill02"), 
-			                                   transform.position, Quaternion.identity) as GameObject;
-			obj.transform.forward = transform.forward;
-			obj.transform.parent = transform;
+			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PlayerSkill02"), 
+			                                   transform.position, Quaternion.identity);
+			vfx.transform.forward = transform.forward;
+			vfx.transform.parent = transform;
 		}
 		else if(_index >= 10) //pet buff type
 		{
-			obj = Instantiate (ProgressManager.instance.GetVFX ("VFX_PetBuff"), 
-			                                   transform.position, Quaternion.identity) as GameObject;
-			obj.transform.forward = transform.forward;
-			obj.transform.parent = transform;
+			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PetBuff"), 
+			                                   transform.position, Quaternion.identity);
+			vfx.transform.forward = transform.forward;
+			vfx.transform.parent = transform;
 		}
-        else if (_index == 9) //premium
+        else if (_index == (int)progressGlobalSkillType.Dominate_Boost) //premium
         {
-			obj = Instantiate (ProgressManager.instance.GetVFX ("VFX_PremiumBuff_Start"), 
-			                                   transform.position, Quaternion.identity) as GameObject;
-			obj.transform.forward = transform.forward;
-			obj.transform.parent = transform;
+			vfx = Instantiate (ProgressManager.instance.GetVFX ("VFX_PremiumBuff_Start"), 
+			                                   transform.position, Quaternion.identity);
+			vfx.transform.forward = transform.forward;
+			vfx.transform.parent = transform;
 
-			obj.transform.parent = transform;
+			vfx.transform.parent = transform;
 
 			if(objPremiumBuff != null)
 				Destroy(objPremiumBuff);
@@ -1875,14 +1874,14 @@ public class ProgressPlayerController : MonoBehaviour {
 
     public void SetHeal(double _recoveryValue, double _timeGodMode)
 	{
-		GameObject objHeal = Instantiate (ProgressManager.instance.GetVFX ("VFX_Heal01"), transform.position, transform.rotation) as GameObject;
+		GameObject objHeal = Instantiate (ProgressManager.instance.GetVFX ("VFX_Heal01"), transform.position, transform.rotation);
 		objHeal.transform.parent = transform;
 
 		ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP += _recoveryValue;
 		if(ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP > ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalHP)
 			ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP = ProgressGlobalData.instance.GetHeroInfo((int)myJob).finalHP;
 		
-		miniHPController.SetValue((double)(float)ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP);
+		miniHPController.SetValue((float)ProgressGlobalData.instance.GetHeroInfo((int)myJob).curHP);
 		ProgressManager.instance.uiManager.SetDamageText(_recoveryValue, transform.position, false, DamageTextType.HeroHeal);
 		if(remainGodMode < _timeGodMode) {
 			remainGodMode = (float)_timeGodMode;
@@ -1900,7 +1899,7 @@ public class ProgressPlayerController : MonoBehaviour {
 	
 	public void efWideRangeSkill(EventFrame _ef)
 	{
-		GameObject obj = null;
+		GameObject vfx = null;
 		if(_ef.Param5 == "PlayersHeal") {
             double fullHP = ProgressGlobalData.instance.FindHeroPacket((int)myJob).finalHP;
 			double heal = fullHP * skill2_mainValue / 100.0;
@@ -1909,9 +1908,9 @@ public class ProgressPlayerController : MonoBehaviour {
 		} else {
 			Vector3 vec = ProgressManager.instance.GetMonster(0).transform.position;
 			vec += new Vector3(Random.Range(-2.0f, 2.0f), 0.0f, Random.Range (-2.0f, 2.0f));
-			obj = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), vec, transform.rotation) as GameObject;
+			vfx = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), vec, transform.rotation);
 			
-			RangeSkillController rsc = obj.GetComponent<RangeSkillController>();
+			RangeSkillController rsc = vfx.GetComponent<RangeSkillController>();
 			if(rsc != null) {
 				rsc.setData(gameObject, 20);
 			}
@@ -1921,8 +1920,8 @@ public class ProgressPlayerController : MonoBehaviour {
 	public void efBlasterVFX(EventFrame _ef)
 	{
 		Vector3 vec = weaponController.getBlastPosition();
-		GameObject obj = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1), vec, Quaternion.identity) as GameObject;
-		obj.transform.forward = gameObject.transform.forward;
+		GameObject vfx = Instantiate(ProgressManager.instance.GetVFX(_ef.Param1), vec, Quaternion.identity);
+		vfx.transform.forward = gameObject.transform.forward;
 	}
 
 	public void efStartBlast(EventFrame _ef)
@@ -1958,19 +1957,19 @@ public class ProgressPlayerController : MonoBehaviour {
 		if(_ef.Param4 != string.Empty)
 			effectNum = System.Convert.ToInt32(_ef.Param4);
 
-		GameObject obj = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), vec, Quaternion.identity) as GameObject;
+		GameObject blaster = Instantiate (ProgressManager.instance.GetVFX (_ef.Param1), vec, Quaternion.identity);
 		Vector3 loc = target.transform.position;
-		loc.y = obj.transform.position.y;
-		obj.transform.LookAt (loc);
+		loc.y = blaster.transform.position.y;
+		blaster.transform.LookAt (loc);
 
 		bool hitAtReal = false;
 		if (_ef.Param5 == "true" || _ef.Param5 == "True")
 			hitAtReal = true;
 
-		obj.GetComponent<ProgressBlasterController>().SetData(gameObject, target.gameObject,
+		blaster.GetComponent<ProgressBlasterController>().SetData(gameObject, target.gameObject,
 			effectNum, flyingSpeed, startDelay, true, hitAtReal);
 
-		obj.transform.parent = ProgressManager.instance.blasterManager.transform;
+		blaster.transform.parent = ProgressManager.instance.blasterManager.transform;
 	}
 
 	public void setShake(float _time, float _power)

@@ -299,14 +299,14 @@ public class ProgressManager : MonoBehaviour
         //소문자로 체크
         string _name = name.ToLower();
         
-        GameObject _temp = null;
-        m_prefabDictionary_NewVFX.TryGetValue(_name, out _temp);
-        if (_temp == null)
+        GameObject _prefab = null;
+        m_prefabDictionary_NewVFX.TryGetValue(_name, out _prefab);
+        if (_prefab == null)
         {
-            _temp = Resources.Load("VFXPrefabs/" + _name) as GameObject;
-            m_prefabDictionary_NewVFX.Add(_name, _temp);
+            _prefab = Resources.Load("VFXPrefabs/" + _name) as GameObject;
+            m_prefabDictionary_NewVFX.Add(_name, _prefab);
         }
-        return _temp;
+        return _prefab;
     }
 
 
@@ -524,7 +524,7 @@ public class ProgressManager : MonoBehaviour
             }
         }
 
-        GameObject newButton = GameObject.Instantiate(prefab_GlobalSkillButton) as GameObject;
+        GameObject newButton = GameObject.Instantiate(prefab_GlobalSkillButton);
         newButton.transform.parent = parentGlobalSkillButtons.transform;
         newButton.transform.localScale = Vector3.one;
         newButton.transform.localPosition = Vector3.zero;
@@ -1455,8 +1455,8 @@ public class ProgressManager : MonoBehaviour
         remainCheckAchievement -= Time.unscaledDeltaTime;
         if (remainCheckAchievement <= 0f)
         {
-            bool bFlag = ProgressGlobalData.instance.playingInfomation.CheckClearAchievement();
-            uiManager.mainMenu.rewardSprite.SetActive(bFlag);
+            bool bHasReward = ProgressGlobalData.instance.playingInfomation.CheckClearAchievement();
+            uiManager.mainMenu.rewardSprite.SetActive(bHasReward);
             remainCheckAchievement = 3f;
         }
     }
@@ -1466,8 +1466,8 @@ public class ProgressManager : MonoBehaviour
         remainCheckMonster -= Time.unscaledDeltaTime;
         if (remainCheckMonster <= 0f)
         {
-            bool bFlag = ProgressGlobalData.instance.destroyMonsterManager.CheckReward();
-            uiManager.rewardMonsterSprite.SetActive(bFlag);
+            bool bHasReward = ProgressGlobalData.instance.destroyMonsterManager.CheckReward();
+            uiManager.rewardMonsterSprite.SetActive(bHasReward);
             remainCheckMonster = 3f;
         }
     }
@@ -1556,7 +1556,7 @@ public class ProgressManager : MonoBehaviour
         {
             if (reserveVFXLevelUP_Character[i] == true)
             {
-                GameObject newVFX = GameObject.Instantiate(GetVFX("VFX_Levelup_01"), playerCharacters[i].gameObject.transform.position, Quaternion.identity) as GameObject;
+                GameObject newVFX = GameObject.Instantiate(GetVFX("VFX_Levelup_01"), playerCharacters[i].gameObject.transform.position, Quaternion.identity);
                 newVFX.transform.parent = playerCharacters[i].transform;
                 reserveVFXLevelUP_Character[i] = false;
             }
@@ -1627,11 +1627,11 @@ public class ProgressManager : MonoBehaviour
             int _minTime = 60;
             int _maxTime = 90;
 
-            float _ValueReturn = UnityEngine.Random.Range(_minTime, _maxTime);
+            float _nextAppearTime = UnityEngine.Random.Range(_minTime, _maxTime);
 
             giftControllerGold.AppearNow();
 
-            tickGiftAppearGold = _ValueReturn;
+            tickGiftAppearGold = _nextAppearTime;
         }
     }
 
@@ -1650,9 +1650,9 @@ public class ProgressManager : MonoBehaviour
         Application.Quit();
     }
 
-    private void OnApplicationPause(bool WaitAMoment)
+    private void OnApplicationPause(bool pauseStatus)
     {
-        if (WaitAMoment)
+        if (pauseStatus)
         {
             Application.runInBackground = false;
             AudioListener.pause = true;
@@ -1731,7 +1731,7 @@ public class ProgressManager : MonoBehaviour
         //몬스터 깰때마다 습득하는 골드
         double _addGold = ProgressFomulaManager.calculateGainGoldDestroyMonster(level, isBossMonster);
 
-        if (ProgressBuffManager.instance.GetRemainTime(9) > 0)
+        if (ProgressBuffManager.instance.GetRemainTime(ProgressBuffManager.BUFF_PREMIUM) > 0)
         {
             _addGold *= 2;
         }
@@ -1741,28 +1741,28 @@ public class ProgressManager : MonoBehaviour
             _addGold *= 2;
         }
 
-        double _skillValue = 1 + (ProgressGlobalData.instance.FindHeroPacket(0).GetCostumeOption(5) * 0.01);
+        double _skillValue = 1 + (ProgressGlobalData.instance.FindHeroPacket((int)ProgressPlayerJob.Sword).GetCostumeOption(5) * 0.01);
         _addGold *= _skillValue;
 
         //펫 버프
         if (ProgressGlobalData.instance.FindPetLevel(5) > 0)
         {
             xmlProgressPetSkillData _data = ProgressGlobalData.instance.FindPetSkill(9);
-            int multiple = ProgressGlobalData.instance.FindPetLevel(5);
-            double _skillValue2 = 1 + ((_data.main_value + _data.value_curve_main * (multiple - 1)) * 0.01);
-            _addGold *= _skillValue2;
+            int _petLevel = ProgressGlobalData.instance.FindPetLevel(5);
+            double _petSkillValue = 1 + ((_data.main_value + _data.value_curve_main * (_petLevel - 1)) * 0.01);
+            _addGold *= _petSkillValue;
         }
 
         if (ProgressBuffManager.instance.GetRemainTime(14) > 0)
         {
             xmlProgressPetSkillData _data = ProgressGlobalData.instance.FindPetSkill(10);
-            int multiple = ProgressGlobalData.instance.FindPetLevel(5);
-            double _skillValue2 = 1 + ((_data.main_value + _data.value_curve_main * (multiple - 1)) * 0.01);
-            _addGold *= _skillValue2;
+            int _petLevel = ProgressGlobalData.instance.FindPetLevel(5);
+            double _petSkillValue = 1 + ((_data.main_value + _data.value_curve_main * (_petLevel - 1)) * 0.01);
+            _addGold *= _petSkillValue;
         }
 
         //히어로 스킬 업데이트를 고려하여 게임계산을 한번에 처리하도록 계산식 변경
-        double _equipSkill = ProgressGlobalData.instance.FindHeroPacket(0).ProcessPassive_IncreaseGold();
+        double _equipSkill = ProgressGlobalData.instance.FindHeroPacket((int)ProgressPlayerJob.Sword).ProcessPassive_IncreaseGold();
         _addGold *= ProgressGlobalData.instance.oopartsManager.GetIncreaseGoldGain_Ratio();
         _addGold *= _equipSkill;
 
@@ -1779,7 +1779,7 @@ public class ProgressManager : MonoBehaviour
         double _addGold = ProgressFomulaManager.calculateGainGoldDestroyMonster(level, isBossMonster);
         _addGold *= _ratio;
 
-        if (ProgressBuffManager.instance.GetRemainTime(9) > 0)
+        if (ProgressBuffManager.instance.GetRemainTime(ProgressBuffManager.BUFF_PREMIUM) > 0)
         {
             _addGold *= 2;
         }
@@ -1793,16 +1793,16 @@ public class ProgressManager : MonoBehaviour
         if (ProgressGlobalData.instance.FindPetLevel(5) > 0)
         {
             xmlProgressPetSkillData _data = ProgressGlobalData.instance.FindPetSkill(9);
-            int multiple = ProgressGlobalData.instance.FindPetLevel(5);
-            double _skillValue = 1 + ((_data.main_value + _data.value_curve_main * (multiple - 1))*0.01);
+            int _petLevel = ProgressGlobalData.instance.FindPetLevel(5);
+            double _skillValue = 1 + ((_data.main_value + _data.value_curve_main * (_petLevel - 1))*0.01);
             _addGold *= _skillValue;
         }
 
         if (ProgressBuffManager.instance.GetRemainTime(14) > 0)
         {
             xmlProgressPetSkillData _data = ProgressGlobalData.instance.FindPetSkill(10);
-            int multiple = ProgressGlobalData.instance.FindPetLevel(5);
-            double _skillValue = 1 + ((_data.main_value + _data.value_curve_main * (multiple - 1)) * 0.01);
+            int _petLevel = ProgressGlobalData.instance.FindPetLevel(5);
+            double _skillValue = 1 + ((_data.main_value + _data.value_curve_main * (_petLevel - 1)) * 0.01);
             _addGold *= _skillValue;
         }
 
@@ -1981,7 +1981,7 @@ public class ProgressManager : MonoBehaviour
 
         for (int i = 0; i<4;i++)
         {
-            GameObject _vfx = GameObject.Instantiate(_oriVFX, playerCharacters[i].transform.position, Quaternion.identity) as GameObject;
+            GameObject _vfx = GameObject.Instantiate(_oriVFX, playerCharacters[i].transform.position, Quaternion.identity);
             _vfx.GetComponent<teleportController>().SetLauch(playerCharacters[i].transform.position);
             playerCharacters[i].SetAcending();
         }
@@ -2362,8 +2362,8 @@ public class ProgressManager : MonoBehaviour
         if (ProgressBuffManager.instance.GetRemainTime(12) > 0)
         {
             xmlProgressPetSkillData _data = ProgressGlobalData.instance.FindPetSkill(6);
-            int multiple = ProgressGlobalData.instance.FindPetLevel(3);
-            double _skillValue = 1 + ((_data.main_value + _data.value_curve_main * (multiple - 1)) * 0.01);
+            int _petLevel = ProgressGlobalData.instance.FindPetLevel(3);
+            double _skillValue = 1 + ((_data.main_value + _data.value_curve_main * (_petLevel - 1)) * 0.01);
             ratio *= (float)_skillValue;
         }
 
@@ -2416,21 +2416,21 @@ public class ProgressManager : MonoBehaviour
 
     private void updateNoTouchInto()
     {
-        bool bFlag = false;
+        bool bTouched = false;
 
         if(Input.touchCount > 0)
         {
             if(Input.touches[0].phase == TouchPhase.Began)
             {
-                bFlag = true;
+                bTouched = true;
             }
         }
         else if(Input.GetMouseButtonDown(0))
         {
-            bFlag = true;
+            bTouched = true;
         }
 
-        if(bFlag == true)
+        if(bTouched == true)
         {
             remainNoTouchMode = 90f;
             if(isNoTouchMode == true)
@@ -2448,16 +2448,16 @@ public class ProgressManager : MonoBehaviour
         if (StopAllGame == true)
             return;
 
-        bool bFlag = false;
+        bool bHasPet = false;
         for (int i=0; i<6; i++)
         {
             if (petsController[i] != null)
             {
-                bFlag = true;
+                bHasPet = true;
             }
         }
 
-        if (bFlag == false)
+        if (bHasPet == false)
         {
             return;
         }
@@ -2500,7 +2500,7 @@ public class ProgressManager : MonoBehaviour
                         _isCritical = true;
                     }
 
-                    if (ProgressBuffManager.instance.GetRemainTime(17) > 0)
+                    if (ProgressBuffManager.instance.GetRemainTime(ProgressBuffManager.BUFF_REBIRTH) > 0)
                     {
                         _tap *= 1.2;
                     }
@@ -2554,7 +2554,7 @@ public class ProgressManager : MonoBehaviour
         }
 
         //DPS 버프 특수처리
-        if (ProgressBuffManager.instance.GetRemainTime(9) > 0)
+        if (ProgressBuffManager.instance.GetRemainTime(ProgressBuffManager.BUFF_PREMIUM) > 0)
         {
             for (int i = 0; i < 4; i++)
             {
@@ -2728,7 +2728,7 @@ public class ProgressManager : MonoBehaviour
                         uiManager.mainMenu.mainTab.SetEnabled(ProgressMainMenu.OOPARTS, "Img_UI_TabmenuIcon_Oparts01", true);
                         tutorialManager.tutorialSubPage = 201;
                     }
-                    ProgressBuffManager.instance.InsertBuff(17, -1, -1);
+                    ProgressBuffManager.instance.InsertBuff(ProgressBuffManager.BUFF_REBIRTH, -1, -1);
                 }
                 break;
             case ProgressGameState.eGameOver:
@@ -3327,18 +3327,18 @@ public class ProgressManager : MonoBehaviour
         }
 
         listQue.Clear();
-        int _exType = (int)ProgressFomationLine.fomationNear;
-        int _subType = (int)ProgressFomationLine.fomationFar;
+        int _mainLine = (int)ProgressFomationLine.fomationNear;
+        int _subLine = (int)ProgressFomationLine.fomationFar;
 
         if (_atkType == ProgressAttackType.NearOne)
         {
-            _exType = (int)ProgressFomationLine.fomationNear;
-            _subType = (int)ProgressFomationLine.fomationFar;
+            _mainLine = (int)ProgressFomationLine.fomationNear;
+            _subLine = (int)ProgressFomationLine.fomationFar;
         }
         else if (_atkType == ProgressAttackType.FarOne)
         {
-            _exType = (int)ProgressFomationLine.fomationFar;
-            _subType = (int)ProgressFomationLine.fomationNear;
+            _mainLine = (int)ProgressFomationLine.fomationFar;
+            _subLine = (int)ProgressFomationLine.fomationNear;
         }
         else if (_atkType == ProgressAttackType.AllRangeOne)
         {
@@ -3375,7 +3375,7 @@ public class ProgressManager : MonoBehaviour
         {
             if (monsterManager.currentMonsterControllers[i].isAlive())
             {
-                if ((int)monsterManager.currentMonsterControllers[i].FomationLine == _exType)
+                if ((int)monsterManager.currentMonsterControllers[i].FomationLine == _mainLine)
                 {
                     listQue.Add(i);
                 }
@@ -3388,7 +3388,7 @@ public class ProgressManager : MonoBehaviour
             {
                 if (monsterManager.currentMonsterControllers[i].isAlive())
                 {
-                    if ((int)monsterManager.currentMonsterControllers[i].FomationLine == _subType)
+                    if ((int)monsterManager.currentMonsterControllers[i].FomationLine == _subLine)
                     {
                         listQue.Add(i);
                     }
@@ -3401,8 +3401,8 @@ public class ProgressManager : MonoBehaviour
             return -1;
         }
 
-        int _random2 = UnityEngine.Random.Range(0, listQue.Count);
-        return listQue[_random2];
+        int _randomSlot = UnityEngine.Random.Range(0, listQue.Count);
+        return listQue[_randomSlot];
     }
 
     //_hitType == 0 : 서로이웃한 기본공격
@@ -3552,18 +3552,18 @@ public class ProgressManager : MonoBehaviour
         }
 
         listQue.Clear();
-        int _exType = (int)ProgressFomationLine.fomationNear;
-        int _subType = (int)ProgressFomationLine.fomationFar;
+        int _mainLine = (int)ProgressFomationLine.fomationNear;
+        int _subLine = (int)ProgressFomationLine.fomationFar;
 
         if (_atkType == ProgressAttackType.NearOne)
         {
-            _exType = (int)ProgressFomationLine.fomationNear;
-            _subType = (int)ProgressFomationLine.fomationFar;
+            _mainLine = (int)ProgressFomationLine.fomationNear;
+            _subLine = (int)ProgressFomationLine.fomationFar;
         }
         else if (_atkType == ProgressAttackType.FarOne)
         {
-            _exType = (int)ProgressFomationLine.fomationFar;
-            _subType = (int)ProgressFomationLine.fomationNear;
+            _mainLine = (int)ProgressFomationLine.fomationFar;
+            _subLine = (int)ProgressFomationLine.fomationNear;
         }
         else if (_atkType == ProgressAttackType.AllRangeOne)
         {
@@ -3595,7 +3595,7 @@ public class ProgressManager : MonoBehaviour
         {
             if (playerCharacters[i].isAlive())
             {
-                if ((int)playerCharacters[i].fomationLine == _exType)
+                if ((int)playerCharacters[i].fomationLine == _mainLine)
                 {
                     listQue.Add(i);
                 }
@@ -3608,7 +3608,7 @@ public class ProgressManager : MonoBehaviour
             {
                 if (playerCharacters[i].isAlive())
                 {
-                    if ((int)playerCharacters[i].fomationLine == _subType)
+                    if ((int)playerCharacters[i].fomationLine == _subLine)
                     {
                         listQue.Add(i);
                     }
@@ -3616,8 +3616,8 @@ public class ProgressManager : MonoBehaviour
             }
         }
 
-        int _random2 = UnityEngine.Random.Range(0, listQue.Count);
-        return listQue[_random2];
+        int _randomSlot = UnityEngine.Random.Range(0, listQue.Count);
+        return listQue[_randomSlot];
     }
 
     //전열부터
@@ -3726,8 +3726,7 @@ public class ProgressManager : MonoBehaviour
     public double GetPowerCompanySkill_1()
     {
         int level = ProgressGlobalData.instance.levelGlobalSkills[0];
-        double _pow = (ProgressGlobalData.instance.FindGlobalSkills(1).value1 + (level - 1) * ProgressGlobalData.instance.FindGlobalSkills(1).levelup_curve_value1) / 100;
-        return _pow;
+        return (ProgressGlobalData.instance.FindGlobalSkills(1).value1 + (level - 1) * ProgressGlobalData.instance.FindGlobalSkills(1).levelup_curve_value1) / 100;
     }
 
     //치확 + 보너스 배율
@@ -4064,12 +4063,12 @@ public class ProgressManager : MonoBehaviour
 
         if (once)
         {
-            ProgressItemSlot[] _equipedWeaponL = FindObjectsOfType<ProgressItemSlot>();
-            if (_equipedWeaponL != null)
+            ProgressItemSlot[] _itemSlots = FindObjectsOfType<ProgressItemSlot>();
+            if (_itemSlots != null)
             {
-                for (int i = 0; i < _equipedWeaponL.Length; i++)
+                for (int i = 0; i < _itemSlots.Length; i++)
                 {
-                    _equipedWeaponL[i].Refresh();
+                    _itemSlots[i].Refresh();
                 }
             }
 
@@ -4131,13 +4130,13 @@ public class ProgressManager : MonoBehaviour
 
         if (once)
         {
-            ProgressItemSlot[] _equipedWeaponL = FindObjectsOfType<ProgressItemSlot>();
+            ProgressItemSlot[] _itemSlots = FindObjectsOfType<ProgressItemSlot>();
 
-            if (_equipedWeaponL != null)
+            if (_itemSlots != null)
             {
-                for (int i = 0; i < _equipedWeaponL.Length; i++)
+                for (int i = 0; i < _itemSlots.Length; i++)
                 {
-                    _equipedWeaponL[i].Refresh();
+                    _itemSlots[i].Refresh();
                 }
             }
 
@@ -4160,14 +4159,14 @@ public class ProgressManager : MonoBehaviour
         }
 
         xmlProgressEquipItems _item = FindEquipItemInfo(type, _idx);
-        double _ret = 0;
+        double _price = 0;
 
         if (_item != null)
         {
-            _ret = _item.price_value;
+            _price = _item.price_value;
             if (_lv > 0)
             {
-                _ret = _item.price_value * (_lv + 1);
+                _price = _item.price_value * (_lv + 1);
             }
 
             //특수효과
@@ -4182,21 +4181,21 @@ public class ProgressManager : MonoBehaviour
                 _equipSkillBonus = ProgressGlobalData.instance.GetHeroInfo(player).GetEquipEnchant_DiscountWeaponUPCost();
             }
 
-            _ret -= (_ret * _equipSkillBonus);
+            _price -= (_price * _equipSkillBonus);
 
             //오파츠
             if (ProgressGlobalData.instance.oopartsManager.GetDecreaseEquipCost() < 1 && ProgressGlobalData.instance.oopartsManager.GetDecreaseEquipCost() !=0)
             {
-                _ret = _ret * ProgressGlobalData.instance.oopartsManager.GetDecreaseEquipCost();
+                _price = _price * ProgressGlobalData.instance.oopartsManager.GetDecreaseEquipCost();
             }
             
             if(ProgressGlobalData.instance.oopartsManager.GetDecreaseEquipCost() == 0)
             {
-                _ret = 0;
+                _price = 0;
             }
         }
 
-        return _ret;
+        return _price;
     }
 
     public void ClickLevelUP_Party()
@@ -4276,8 +4275,7 @@ public class ProgressManager : MonoBehaviour
 
                 if (_bSingleLevelUP == true)
                 {
-                    GameObject _oriVFX = GetVFX("VFX_Levelup_01");
-                    GameObject newVFX = GameObject.Instantiate(_oriVFX, playerCharacters[_characterID].gameObject.transform.position, Quaternion.identity) as GameObject;
+                    GameObject newVFX = GameObject.Instantiate(GetVFX("VFX_Levelup_01"), playerCharacters[_characterID].gameObject.transform.position, Quaternion.identity);
                     newVFX.transform.parent = playerCharacters[_characterID].transform;
 
                     PlaySound((int)SFXType.LevelUP);
@@ -4320,8 +4318,7 @@ public class ProgressManager : MonoBehaviour
 
             if (_bSingleLevelUP == true)
             {
-                GameObject _oriVFX = GetVFX("VFX_Levelup_01");
-                GameObject newVFX = GameObject.Instantiate(_oriVFX, playerCharacters[_characterID].gameObject.transform.position, Quaternion.identity) as GameObject;
+                GameObject newVFX = GameObject.Instantiate(GetVFX("VFX_Levelup_01"), playerCharacters[_characterID].gameObject.transform.position, Quaternion.identity);
                 newVFX.transform.parent = playerCharacters[_characterID].transform;
 
                 PlaySound((int)SFXType.LevelUP);
@@ -4558,18 +4555,18 @@ public class ProgressManager : MonoBehaviour
 
                 if (type == ProgressEquipType.Helmet)
                 {
-                    xmlProgressEquipItems _data2 = ProgressGlobalData.instance.FindEquipItemInfo_Helmet(index);
-                    if (_data2 != null)
+                    xmlProgressEquipItems _itemInfo = ProgressGlobalData.instance.FindEquipItemInfo_Helmet(index);
+                    if (_itemInfo != null)
                     {
-                        _msg = string.Format("{0}\n\n{1}", string.Format(ProgressStringSet.instance.GetString(178), _data2.name), string.Format(ProgressStringSet.instance.GetString(172), value));
+                        _msg = string.Format("{0}\n\n{1}", string.Format(ProgressStringSet.instance.GetString(178), _itemInfo.name), string.Format(ProgressStringSet.instance.GetString(172), value));
                     }
                 }
                 else if (type == ProgressEquipType.Acce)
                 {
-                    xmlProgressEquipItems _data2 = ProgressGlobalData.instance.FindEquipItemInfo_Acce(index);
-                    if (_data2 != null)
+                    xmlProgressEquipItems _itemInfo = ProgressGlobalData.instance.FindEquipItemInfo_Acce(index);
+                    if (_itemInfo != null)
                     {
-                        _msg = string.Format("{0}\n\n{1}", string.Format(ProgressStringSet.instance.GetString(178), _data2.name), string.Format(ProgressStringSet.instance.GetString(172), value));
+                        _msg = string.Format("{0}\n\n{1}", string.Format(ProgressStringSet.instance.GetString(178), _itemInfo.name), string.Format(ProgressStringSet.instance.GetString(172), value));
                     }
                 }
 
@@ -4724,9 +4721,9 @@ public class ProgressManager : MonoBehaviour
             {
                 if (petsController[i] == null)
                 {
-                    GameObject newClickObj = null;
-                    newClickObj = Instantiate(prefabPets[i]) as GameObject;
-                    petsController[i] = newClickObj.GetComponent<ProgressPetController>();
+                    GameObject newPet = null;
+                    newPet = Instantiate(prefabPets[i]);
+                    petsController[i] = newPet.GetComponent<ProgressPetController>();
                     petsController[i].InitCharacter(true, false);
                 }
                 petsController[i].SetSelected(false);
@@ -4815,7 +4812,7 @@ public class ProgressManager : MonoBehaviour
         {
             return "Img_UI_Cube_small02";
         }
-        else if (type == 201)
+        else if (type == (int)ProgressPrizeType.MaterialBox)
         {
             return "Img_UI_Item_MaterialBox01";
         }
@@ -4947,7 +4944,7 @@ public class ProgressManager : MonoBehaviour
 
             double _gold = ProgressFomulaManager.calculateGainGoldDestroyMonster(_curstage, false) * _multiply;
 
-            if (ProgressBuffManager.instance.GetRemainTime(9) > 0)
+            if (ProgressBuffManager.instance.GetRemainTime(ProgressBuffManager.BUFF_PREMIUM) > 0)
             {
                 _gold *= 2;
             }
@@ -4956,9 +4953,9 @@ public class ProgressManager : MonoBehaviour
             if (ProgressBuffManager.instance.GetRemainTime(14) > 0)
             {
                 xmlProgressPetSkillData _data = ProgressGlobalData.instance.FindPetSkill(10);
-                int multiple = ProgressGlobalData.instance.FindPetLevel(5);
-                double _skillValue2 = 1 + ((_data.main_value + _data.value_curve_main * (multiple - 1)) * 0.01);
-                _gold *= _skillValue2;
+                int _petLevel = ProgressGlobalData.instance.FindPetLevel(5);
+                double _petSkillValue = 1 + ((_data.main_value + _data.value_curve_main * (_petLevel - 1)) * 0.01);
+                _gold *= _petSkillValue;
             }
 
             ProgressGlobalData.instance.ChangeGold(_gold);
@@ -4966,7 +4963,7 @@ public class ProgressManager : MonoBehaviour
             ProgressGlobalData.instance.dailyQuestManager.AddCountKillGoblin(1);
 
             Vector3 _Pos = giftControllerGold.transform.position;
-            GameObject _attackVFX = (GameObject)Instantiate(instance.GetVFX("VFX_TreasureGoblinDie"), _Pos, Quaternion.Euler(0, 0, 0));
+            Instantiate(instance.GetVFX("VFX_TreasureGoblinDie"), _Pos, Quaternion.Euler(0, 0, 0));
 
             //처치 골드 효과음
             PlaySound((int)SFXType.MonsterDie_gold);
