@@ -71,7 +71,7 @@ public class ProgressPlayerController : MonoBehaviour {
 
 	float m_shakePower 		= 0f;	// 흔들기 파워
 	float m_shakeTime 		= 0f;	// 흔들기 시간
-	float m_shakedd		= 0f;
+	float m_shakeDecay		= 0f;
 	AudioSource soundChannel;
 	public bool	bUIPortraitMode;
 
@@ -1976,7 +1976,7 @@ public class ProgressPlayerController : MonoBehaviour {
 	{
 		m_shakePower = _power;
 		m_shakeTime	= _time;
-		m_shakedd = _power / _time;
+		m_shakeDecay = _power / _time;
 	}
 
 	private Vector3 updateShake()
@@ -1991,7 +1991,7 @@ public class ProgressPlayerController : MonoBehaviour {
 			updatePowerVec.z = Random.Range(-m_shakePower, m_shakePower);
 
 			m_shakeTime -= Time.unscaledDeltaTime;
-			m_shakePower -= m_shakedd * Time.unscaledDeltaTime;
+			m_shakePower -= m_shakeDecay * Time.unscaledDeltaTime;
 			if(m_shakePower < 0)
 				m_shakePower = 0;
 

@@ -12,7 +12,7 @@ public class ProgressMainCamera : MonoBehaviour
 
 	private float m_shakeTime;
 	private float m_shakePower;
-	private float m_shakedd;
+	private float m_shakeDecay;
 
 	public CameraMode cameraMode;
 	private int cullingMask_Orginal;
@@ -370,7 +370,7 @@ public class ProgressMainCamera : MonoBehaviour
 	{
 		m_shakePower = _power;
 		m_shakeTime = _time;
-		m_shakedd = _power/_time;
+		m_shakeDecay = _power/_time;
 	}
 
 	private Vector3 updateShake()
@@ -386,7 +386,7 @@ public class ProgressMainCamera : MonoBehaviour
 			retValue.y = Random.Range( -m_shakePower, m_shakePower );
 			
 			m_shakeTime -= Time.unscaledDeltaTime;
-			m_shakePower -= m_shakedd * Time.unscaledDeltaTime;
+			m_shakePower -= m_shakeDecay * Time.unscaledDeltaTime;
 			
 			if(m_shakePower < 0f) m_shakePower = 0f;
 			

@@ -105,7 +105,7 @@ public class ProgressMonsterController : MonoBehaviour
     public WeaponController weaponController;
 
     float m_shakePower = 0;
-    float m_shakedd = 0;
+    float m_shakeDecay = 0;
     float m_shakeTime = 0;
 
     // 예약된 데미지
@@ -1041,7 +1041,7 @@ public class ProgressMonsterController : MonoBehaviour
     {
         m_shakePower = _power;
         m_shakeTime = _time;
-        m_shakedd = _power / _time;
+        m_shakeDecay = _power / _time;
     }
 
     Vector3 updateShake()
@@ -1058,7 +1058,7 @@ public class ProgressMonsterController : MonoBehaviour
             offset.z = Random.Range(-m_shakePower, m_shakePower);
 
             m_shakeTime -= Time.unscaledDeltaTime;
-            m_shakePower -= (m_shakedd * Time.unscaledDeltaTime);
+            m_shakePower -= (m_shakeDecay * Time.unscaledDeltaTime);
 
             if (m_shakePower < 0.0f)
             {
