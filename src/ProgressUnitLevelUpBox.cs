@@ -157,7 +157,7 @@ public class ProgressUnitLevelUpBox : MonoBehaviour
     {
         if (ProgressGlobalData.instance.playingInfomation.countAcending == 0 && ProgressGlobalData.instance.playInfo_CoreDungeon.currentDungeonIndex == 0 && ProgressGlobalData.instance.playInfo_CoreDungeon.currentDungeonStage <= 10)
         {
-            ProgressManager.instance.ShowToastMessage("復活は10ステージ以後できます。", 1);
+            ProgressManager.instance.ShowToastMessage("復活は10ステージ以後できます。", ProgressToastMessageType.Green);
             return;
         }
 
@@ -184,7 +184,7 @@ public class ProgressUnitLevelUpBox : MonoBehaviour
         }
         else
         {
-            ProgressManager.instance.ShowToastMessage(ProgressStringSet.instance.GetString(239), 1);
+            ProgressManager.instance.ShowToastMessage(ProgressStringSet.instance.GetString(239), ProgressToastMessageType.Green);
         }
     }
 

@@ -156,7 +156,7 @@ public class ProgressOopartsMenu : MonoBehaviour
         }
         else
         {
-            ProgressManager.instance.ShowToastMessage(ProgressStringSet.instance.GetString(282), 1);
+            ProgressManager.instance.ShowToastMessage(ProgressStringSet.instance.GetString(282), ProgressToastMessageType.Green);
         }
     }
 

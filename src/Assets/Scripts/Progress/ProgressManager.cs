@@ -721,7 +721,7 @@ public class ProgressManager : MonoBehaviour
 
                 ProgressGlobalData.instance.todayInfo.SetChargeGold();
 
-                ShowToastMessage(string.Format(ProgressStringSet.instance.GetString(180), NumberConverter.Convert(_nowReward)), 1);
+                ShowToastMessage(string.Format(ProgressStringSet.instance.GetString(180), NumberConverter.Convert(_nowReward)), ProgressToastMessageType.Green);
                 uiManager.RefreshAll();
                 break;
             case ProgressPrizeType.Pet:
@@ -1695,11 +1695,11 @@ public class ProgressManager : MonoBehaviour
 
             if (_oldvalue < _value)
             {//오파츠보유 보너스 적용되었음
-                ShowToastMessage(string.Format("{0}\n{1}", ProgressStringSet.instance.GetString(182), string.Format(ProgressStringSet.instance.GetString(183), NumberConverter.Convert(_value), NumberConverter.Convert(_value - _oldvalue))), 1);
+                ShowToastMessage(string.Format("{0}\n{1}", ProgressStringSet.instance.GetString(182), string.Format(ProgressStringSet.instance.GetString(183), NumberConverter.Convert(_value), NumberConverter.Convert(_value - _oldvalue))), ProgressToastMessageType.Green);
             }
             else
             {//일반수령
-                ShowToastMessage(string.Format("{0}\n{1}", ProgressStringSet.instance.GetString(182), string.Format(ProgressStringSet.instance.GetString(184), NumberConverter.Convert(_value))), 1);                
+                ShowToastMessage(string.Format("{0}\n{1}", ProgressStringSet.instance.GetString(182), string.Format(ProgressStringSet.instance.GetString(184), NumberConverter.Convert(_value))), ProgressToastMessageType.Green);                
             }
         }
     }
@@ -2069,7 +2069,7 @@ public class ProgressManager : MonoBehaviour
     {
         if (ProgressGlobalData.instance.curHasCash < 30)
         {
-            ShowToastMessage(ProgressStringSet.instance.GetString(193), 1);
+            ShowToastMessage(ProgressStringSet.instance.GetString(193), ProgressToastMessageType.Green);
             onGoingMainDungeon();
             return;
         }
@@ -2217,7 +2217,7 @@ public class ProgressManager : MonoBehaviour
 
                 if (_gainBonus > 1f)
                 {
-                    ShowToastMessage(ProgressStringSet.instance.GetString(195), 1);
+                    ShowToastMessage(ProgressStringSet.instance.GetString(195), ProgressToastMessageType.Green);
                     _gain *= _gainBonus;
                 }
             }
@@ -2576,19 +2576,19 @@ public class ProgressManager : MonoBehaviour
 
                 if (_rand == 0)
                 {
-                    ShowToastMessage(string.Format("{0} {1}\n{2}", ProgressStringSet.instance.GetString(196), ProgressStringSet.instance.GetString(197), ProgressStringSet.instance.GetString(201)), 1);
+                    ShowToastMessage(string.Format("{0} {1}\n{2}", ProgressStringSet.instance.GetString(196), ProgressStringSet.instance.GetString(197), ProgressStringSet.instance.GetString(201)), ProgressToastMessageType.Green);
                 }
                 else if (_rand == 1)
                 {
-                    ShowToastMessage(string.Format("{0} {1}\n{2}", ProgressStringSet.instance.GetString(196), ProgressStringSet.instance.GetString(198), ProgressStringSet.instance.GetString(201)), 1);
+                    ShowToastMessage(string.Format("{0} {1}\n{2}", ProgressStringSet.instance.GetString(196), ProgressStringSet.instance.GetString(198), ProgressStringSet.instance.GetString(201)), ProgressToastMessageType.Green);
                 }
                 else if (_rand == 2)
                 {
-                    ShowToastMessage(string.Format("{0} {1}\n{2}", ProgressStringSet.instance.GetString(196), ProgressStringSet.instance.GetString(199), ProgressStringSet.instance.GetString(201)), 1);
+                    ShowToastMessage(string.Format("{0} {1}\n{2}", ProgressStringSet.instance.GetString(196), ProgressStringSet.instance.GetString(199), ProgressStringSet.instance.GetString(201)), ProgressToastMessageType.Green);
                 }
                 else
                 {
-                    ShowToastMessage(string.Format("{0} {1}\n{2}", ProgressStringSet.instance.GetString(196), ProgressStringSet.instance.GetString(200), ProgressStringSet.instance.GetString(201)), 1);
+                    ShowToastMessage(string.Format("{0} {1}\n{2}", ProgressStringSet.instance.GetString(196), ProgressStringSet.instance.GetString(200), ProgressStringSet.instance.GetString(201)), ProgressToastMessageType.Green);
                 }
                 uiManager.RefreshBadge();
             }

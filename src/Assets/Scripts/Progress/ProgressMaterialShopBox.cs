@@ -86,7 +86,7 @@ public class ProgressMaterialShopBox : MonoBehaviour {
 	{
 		if (ProgressGlobalData.instance.IsTodayBuyMaterialBox(thisIndex))
 		{
-			ProgressManager.instance.ShowToastMessage(ProgressStringSet.instance.GetString(432), 1); // 이미 수정구를 전부 소비했습니다.
+			ProgressManager.instance.ShowToastMessage(ProgressStringSet.instance.GetString(432), ProgressToastMessageType.Green); // 이미 수정구를 전부 소비했습니다.
 			return;
 		}
 		if (ProgressGlobalData.instance.curHasCash >= cost)

@@ -119,7 +119,7 @@ public class ProgressDungeonClearPopup : ProgressOneButtonPopup {
     void AddPrize(int type, double value) {
         switch ((ProgressPrizeType)type) {
             case ProgressPrizeType.Gold:
-                if (ProgressBuffManager.instance.GetRemainTime(9) > 0) {
+                if (ProgressBuffManager.instance.GetRemainTime(ProgressBuffManager.BUFF_PREMIUM) > 0) {
                     value *= 2.0f;
                 }
 
