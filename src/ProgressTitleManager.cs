@@ -68,8 +68,7 @@ public partial class ProgressTitleManager : MonoBehaviour
     }
     void SetSize()
     {
-        float uiSizeValue = uiCamera.aspect;
-        string aspectStr = uiSizeValue.ToString("F2");
+        string aspectStr = uiCamera.aspect.ToString("F2");
         if (aspectStr == "0.56")
         {
             imgGameLogo.transform.localPosition = new Vector3(-0.5f, 0.0f, 0);
@@ -205,8 +204,7 @@ public partial class ProgressTitleManager : MonoBehaviour
         {
             return;
         }
-        bool isFirstTouch = false;
-        isFirstTouch = UpdateTouchController();
+        UpdateTouchController();
         dtState += Time.deltaTime * currentSpeed;
 
         switch (state)
@@ -349,7 +347,7 @@ public partial class ProgressTitleManager : MonoBehaviour
                 loadingDelay -= Time.deltaTime;
                 if (loadingDelay <= 0.0f)
                 {
-                    AndroidMessage popup = AndroidMessage.Create(ProgressStringSet.instance.GetString(87), ProgressStringSet.instance.GetString(244), ProgressStringSet.instance.GetString(148));
+                    AndroidMessage.Create(ProgressStringSet.instance.GetString(87), ProgressStringSet.instance.GetString(244), ProgressStringSet.instance.GetString(148));
                     labelAnyKey.gameObject.SetActive(false);
                     titleButtons.SetActive(true);
                     ProgressSaveManager.instance.SetActivityIndicator(false);
