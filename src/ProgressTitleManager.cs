@@ -295,11 +295,11 @@ public partial class ProgressTitleManager : MonoBehaviour
                         titleButtons.SetActive(true);
                         if (ProgressUserAccountManager.instance.isSavedInClient && ProgressGlobalData.instance.showPrologue)
                         {
-                            titleButtonbar.Set(2);
+                            titleButtonbar.Set((int)TitleButtonBar.Mode.ContinuGame);
                         }
                         else
                         {
-                            titleButtonbar.Set(1);
+                            titleButtonbar.Set((int)TitleButtonBar.Mode.LoadGame);
                         }
                         langSelector.SetActive(true);
                         dtState = 0.0f;
@@ -311,11 +311,11 @@ public partial class ProgressTitleManager : MonoBehaviour
                         titleButtons.SetActive(true);
                         if (ProgressUserAccountManager.instance.isSavedInClient && ProgressGlobalData.instance.showPrologue)
                         {
-                            titleButtonbar.Set(2);
+                            titleButtonbar.Set((int)TitleButtonBar.Mode.ContinuGame);
                         }
                         else
                         {
-                            titleButtonbar.Set(1);
+                            titleButtonbar.Set((int)TitleButtonBar.Mode.LoadGame);
                         }
                         dtState = 0.0f;
                         state = TitleState.eWaitExit;
