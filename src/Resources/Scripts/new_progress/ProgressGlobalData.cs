@@ -398,21 +398,21 @@ public class ProgressGlobalData : MonoBehaviour
 
 	public void SendMoneyCheck()
 	{
-		double num = 0.0;
+		double skillCube = 0.0;
 		for (int i = 0; i < 4; i++)
 		{
 			double buy_cost = FindPassiveSKill(i * 4 + 2).buy_cost;
 			if (FindHeroPacket(i).passiveLevel[1].level > 0)
 			{
-				num += buy_cost;
+				skillCube += buy_cost;
 				if (FindHeroPacket(i).passiveLevel[1].level > 1)
 				{
 					double value = ProgressFomulaManager.calculateFomulaValue(FindPassiveSKill(i * 4 + 2).upgrade_cost, FindPassiveSKill(i * 4 + 2).upgrade_cost_fumula, FindHeroPacket(i).passiveLevel[1].level - 1, 2.5);
-					num += value;
+					skillCube += value;
 				}
 			}
 		}
-		ProgressQuerryController.instance.UserMoneyCheck(ProgressUserAccountManager.instance.userid, curHasCash, curHasNyanco, curHasCube, 0.0, oopartsManager.Calcaulate_AllCube(false), 0.0, playingInfomation.countAcending, playingInfomation.gainCube_total, playInfo_CoreDungeon.lastestClearMainStage, num, Recv);
+		ProgressQuerryController.instance.UserMoneyCheck(ProgressUserAccountManager.instance.userid, curHasCash, curHasNyanco, curHasCube, 0.0, oopartsManager.Calcaulate_AllCube(false), 0.0, playingInfomation.countAcending, playingInfomation.gainCube_total, playInfo_CoreDungeon.lastestClearMainStage, skillCube, Recv);
 	}
 
 	public void SendBlackListCheck()
@@ -478,14 +478,14 @@ public class ProgressGlobalData : MonoBehaviour
 		}
 		else
 		{
-			int num = 0;
+			int heroIndex = 0;
 			for (int i = 0; i < _count; i++)
 			{
-				FindHeroPacket(num).hasCountBadge++;
-				num++;
-				if (num >= 4)
+				FindHeroPacket(heroIndex).hasCountBadge++;
+				heroIndex++;
+				if (heroIndex >= 4)
 				{
-					num = 0;
+					heroIndex = 0;
 				}
 			}
 		}
@@ -512,15 +512,15 @@ public class ProgressGlobalData : MonoBehaviour
 
 	public double GetHero_PremiumMakeEquipPower(int job, ProgressEquipType type)
 	{
-		double num = 0.0;
+		double powerRatio = 0.0;
 		if (type == ProgressEquipType.Armor)
 		{
 			for (int i = 0; i < packetHeroList[job].makeArmorList.Count; i++)
 			{
-				xmlProgressMakeEquipItems xmlProgressMakeEquipItems = FindMakeEquipItems(type, packetHeroList[job].makeArmorList[i].index);
-				if (xmlProgressMakeEquipItems != null)
+				xmlProgressMakeEquipItems makeItem = FindMakeEquipItems(type, packetHeroList[job].makeArmorList[i].index);
+				if (makeItem != null)
 				{
-					num += xmlProgressMakeEquipItems.powerup_ratio;
+					powerRatio += makeItem.powerup_ratio;
 				}
 			}
 		}
@@ -528,14 +528,14 @@ public class ProgressGlobalData : MonoBehaviour
 		{
 			for (int j = 0; j < packetHeroList[job].makeWeaponList.Count; j++)
 			{
-				xmlProgressMakeEquipItems xmlProgressMakeEquipItems2 = FindMakeEquipItems(type, packetHeroList[job].makeWeaponList[j].index);
-				if (xmlProgressMakeEquipItems2 != null)
+				xmlProgressMakeEquipItems makeItem = FindMakeEquipItems(type, packetHeroList[job].makeWeaponList[j].index);
+				if (makeItem != null)
 				{
-					num += xmlProgressMakeEquipItems2.powerup_ratio;
+					powerRatio += makeItem.powerup_ratio;
 				}
 			}
 		}
-		return num;
+		return powerRatio;
 	}
 
 	public int GetHero_PremiumEquipLv(int _heroIndex, ProgressEquipType _equipType)
@@ -740,8 +740,8 @@ public class ProgressGlobalData : MonoBehaviour
 				WaitASec = 1f;
 				serverTime = serverTime.AddSeconds(1.0);
 				long ticks = instance.targetTime.Ticks - instance.serverTime.Ticks;
-				double num = (double)ticks * 1E-07;
-				updateTimeSec = (long)num;
+				double seconds = (double)ticks * 1E-07;
+				updateTimeSec = (long)seconds;
 				if (serverTime > targetTime && !bWaitServer)
 				{
 					SendGetDate();
@@ -1171,8 +1171,8 @@ public class ProgressGlobalData : MonoBehaviour
 
 	private void SaveHeroPassive(int playerID, int i)
 	{
-		xmlProgressHeroPassiveSkills xmlProgressHeroPassiveSkills = FindPassiveSKill(packetHeroList[playerID].passiveLevel[i].index);
-		ObscuredPrefs.SetInt($"player{playerID}_passiveSkill{xmlProgressHeroPassiveSkills.sub_index}", packetHeroList[playerID].passiveLevel[i].level);
+		xmlProgressHeroPassiveSkills passiveSkill = FindPassiveSKill(packetHeroList[playerID].passiveLevel[i].index);
+		ObscuredPrefs.SetInt($"player{playerID}_passiveSkill{passiveSkill.sub_index}", packetHeroList[playerID].passiveLevel[i].level);
 	}
 
 	private void SaveHeroEquipWeapon(int playerID)
@@ -1327,8 +1327,8 @@ public class ProgressGlobalData : MonoBehaviour
 
 	public void LevelUpPassive(int index, int updateLevel = 1)
 	{
-		xmlProgressHeroPassiveSkills xmlProgressHeroPassiveSkills = FindPassiveSKill(index);
-		int character = xmlProgressHeroPassiveSkills.character;
+		xmlProgressHeroPassiveSkills passiveSkill = FindPassiveSKill(index);
+		int character = passiveSkill.character;
 		for (int i = 0; i < packetHeroList[character].passiveLevel.Count; i++)
 		{
 			if (packetHeroList[character].passiveLevel[i].index == index)
@@ -1392,26 +1392,26 @@ public class ProgressGlobalData : MonoBehaviour
 
 	public void AcendingData(int _curStage, bool isAcedingUsedCrystal)
 	{
-		double num = mGainedCube;
+		double cube = mGainedCube;
 		double bonusCube_FirstClear = oopartsManager.GetBonusCube_FirstClear(_curStage, isAceding: true);
 		double bonusCube_ExtraStage = oopartsManager.GetBonusCube_ExtraStage(_curStage);
-		num += bonusCube_FirstClear;
-		num += bonusCube_ExtraStage;
-		num = Math.Floor(num * (double)oopartsManager.GetRatioGainCube());
+		cube += bonusCube_FirstClear;
+		cube += bonusCube_ExtraStage;
+		cube = Math.Floor(cube * (double)oopartsManager.GetRatioGainCube());
 		if (superRebirth.isSuperRebirth)
 		{
-			num *= 2.5;
-			double num2 = 50.0;
+			cube *= 2.5;
+			double keepGoldPercent = 50.0;
 			int level_Ooparts = instance.oopartsManager.GetLevel_Ooparts(15);
-			num2 += (double)level_Ooparts * 0.5;
+			keepGoldPercent += (double)level_Ooparts * 0.5;
 			if (isAcedingUsedCrystal)
 			{
-				mCurHasGold *= num2 / 50.0;
+				mCurHasGold *= keepGoldPercent / 50.0;
 				ChangeNyanco(40.0);
 			}
 			else
 			{
-				mCurHasGold *= num2 / 100.0;
+				mCurHasGold *= keepGoldPercent / 100.0;
 				ChangeNyanco(20.0);
 			}
 			dailyQuestManager.AddCountSpecialRevive();
@@ -1425,11 +1425,11 @@ public class ProgressGlobalData : MonoBehaviour
 		}
 		if (isAcedingUsedCrystal)
 		{
-			num *= 2.0;
+			cube *= 2.0;
 		}
-		mCurHasCube += num;
+		mCurHasCube += cube;
 		mCurHasCube = Math.Ceiling(mCurHasCube);
-		dailyQuestManager.AddCountTakeCube((int)num);
+		dailyQuestManager.AddCountTakeCube((int)cube);
 		mGainedCube = 0.0;
 		SaveCurrentMoney();
 		ProgressManager.instance.SetUI_Cube(mCurHasCube);
@@ -1450,7 +1450,7 @@ public class ProgressGlobalData : MonoBehaviour
 		}
 		playInfo_CoreDungeon.SaveDungeonData();
 		playingInfomation.countAcending++;
-		playingInfomation.gainCube_total += num;
+		playingInfomation.gainCube_total += cube;
 		playingInfomation.thisAcendingPlayTime = 0.0;
 		playingInfomation.SaveData();
 		if (playingInfomation.gainCube_total >= 10000000.0)
@@ -1489,24 +1489,24 @@ public class ProgressGlobalData : MonoBehaviour
 			progressHeroPacket.makeArmorList = new List<ProgressMakeItemPacket>();
 			progressHeroPacket.hasCostumeList = new List<ProgressCostumePacket>();
 			progressHeroPacket.passiveLevel = new List<ProgressPassivePacket>();
-			int num = 0;
+			int count = 0;
 			if (i == 0)
 			{
-				num = dbEquipItems_Sword.Count;
+				count = dbEquipItems_Sword.Count;
 			}
 			else if (i == 1)
 			{
-				num = dbEquipItems_Spear.Count;
+				count = dbEquipItems_Spear.Count;
 			}
 			else if (i == 2)
 			{
-				num = dbEquipItems_Bow.Count;
+				count = dbEquipItems_Bow.Count;
 			}
 			else if (i == 3)
 			{
-				num = dbEquipItems_Wand.Count;
+				count = dbEquipItems_Wand.Count;
 			}
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < count; j++)
 			{
 				ProgressEquipItemPacket progressEquipItemPacket = new ProgressEquipItemPacket();
 				if (i == 0)
@@ -1535,26 +1535,26 @@ public class ProgressGlobalData : MonoBehaviour
 				}
 				progressHeroPacket.weaponList.Add(progressEquipItemPacket);
 			}
-			num = ObscuredPrefs.GetInt($"player{i}_make_weapon_count");
-			for (int k = 0; k < num; k++)
+			count = ObscuredPrefs.GetInt($"player{i}_make_weapon_count");
+			for (int k = 0; k < count; k++)
 			{
 				ProgressMakeItemPacket progressMakeItemPacket = new ProgressMakeItemPacket();
 				progressMakeItemPacket.index = ObscuredPrefs.GetInt($"player{i}_make_weapon{k}_index");
-				bool flag = false;
+				bool bAlreadyMade = false;
 				for (int l = 0; l < progressHeroPacket.makeWeaponList.Count; l++)
 				{
 					if (progressHeroPacket.makeWeaponList[l].index == progressMakeItemPacket.index)
 					{
-						flag = true;
+						bAlreadyMade = true;
 					}
 				}
-				if (!flag)
+				if (!bAlreadyMade)
 				{
 					progressHeroPacket.makeWeaponList.Add(progressMakeItemPacket);
 				}
 			}
-			num = dbEquipItems_Armor.Count;
-			for (int m = 0; m < num; m++)
+			count = dbEquipItems_Armor.Count;
+			for (int m = 0; m < count; m++)
 			{
 				ProgressEquipItemPacket progressEquipItemPacket2 = new ProgressEquipItemPacket();
 				progressEquipItemPacket2.index = dbEquipItems_Armor[m].index;
@@ -1568,65 +1568,65 @@ public class ProgressGlobalData : MonoBehaviour
 				}
 				progressHeroPacket.armorList.Add(progressEquipItemPacket2);
 			}
-			num = ObscuredPrefs.GetInt($"player{i}_make_armor_count");
-			for (int n = 0; n < num; n++)
+			count = ObscuredPrefs.GetInt($"player{i}_make_armor_count");
+			for (int n = 0; n < count; n++)
 			{
 				ProgressMakeItemPacket progressMakeItemPacket2 = new ProgressMakeItemPacket();
 				progressMakeItemPacket2.index = ObscuredPrefs.GetInt($"player{i}_make_armor{n}_index");
-				bool flag2 = false;
-				for (int num2 = 0; num2 < progressHeroPacket.makeArmorList.Count; num2++)
+				bool bAlreadyMade = false;
+				for (int l = 0; l < progressHeroPacket.makeArmorList.Count; l++)
 				{
-					if (progressHeroPacket.makeArmorList[num2].index == progressMakeItemPacket2.index)
+					if (progressHeroPacket.makeArmorList[l].index == progressMakeItemPacket2.index)
 					{
-						flag2 = true;
+						bAlreadyMade = true;
 					}
 				}
-				if (!flag2)
+				if (!bAlreadyMade)
 				{
 					progressHeroPacket.makeArmorList.Add(progressMakeItemPacket2);
 				}
 			}
 			progressHeroPacket.equipedCostumeID = ObscuredPrefs.GetInt($"player{i}_equipedCostumeID", 0);
-			List<xmlProgressHeroPassiveSkills> list = FindPassiveSkillByCharacter(i);
-			for (int num3 = 0; num3 < list.Count; num3++)
+			List<xmlProgressHeroPassiveSkills> passiveSkills = FindPassiveSkillByCharacter(i);
+			for (int j = 0; j < passiveSkills.Count; j++)
 			{
 				ProgressPassivePacket progressPassivePacket = new ProgressPassivePacket();
-				progressPassivePacket.index = list[num3].index;
-				progressPassivePacket.level = ObscuredPrefs.GetInt($"player{i}_passiveSkill{list[num3].sub_index}", 0);
+				progressPassivePacket.index = passiveSkills[j].index;
+				progressPassivePacket.level = ObscuredPrefs.GetInt($"player{i}_passiveSkill{passiveSkills[j].sub_index}", 0);
 				progressHeroPacket.passiveLevel.Add(progressPassivePacket);
 			}
 			packetHeroList.Add(progressHeroPacket);
 		}
-		for (int num4 = 0; num4 < dbCostumeItems.Count; num4++)
+		for (int i = 0; i < dbCostumeItems.Count; i++)
 		{
 			ProgressCostumePacket progressCostumePacket = new ProgressCostumePacket();
-			progressCostumePacket.index = dbCostumeItems[num4].index;
+			progressCostumePacket.index = dbCostumeItems[i].index;
 			progressCostumePacket.hasCostume = ObscuredPrefs.GetBool($"has_costume{progressCostumePacket.index}");
-			if (dbCostumeItems[num4].job_type >= 0 && dbCostumeItems[num4].job_type < 4)
+			if (dbCostumeItems[i].job_type >= 0 && dbCostumeItems[i].job_type < 4)
 			{
-				packetHeroList[dbCostumeItems[num4].job_type].hasCostumeList.Add(progressCostumePacket);
+				packetHeroList[dbCostumeItems[i].job_type].hasCostumeList.Add(progressCostumePacket);
 			}
 		}
 	}
 
 	public int GetCountHasHelmet()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < packetInventoryHelmet.Count; i++)
 		{
-			num += packetInventoryHelmet[i].count;
+			count += packetInventoryHelmet[i].count;
 		}
-		return num;
+		return count;
 	}
 
 	public int GetCountHasAcce()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < packetInventoryAcc.Count; i++)
 		{
-			num += packetInventoryAcc[i].count;
+			count += packetInventoryAcc[i].count;
 		}
-		return num;
+		return count;
 	}
 
 	public void BuyHelmet(int index)
@@ -2026,11 +2026,10 @@ public class ProgressGlobalData : MonoBehaviour
 			}
 			bSyncServerTime = true;
 			bWaitServer = false;
-			bool @bool = ObscuredPrefs.GetBool("is_safetyExit");
-			if (@bool)
+			if (ObscuredPrefs.GetBool("is_safetyExit"))
 			{
-				long @long = ObscuredPrefs.GetLong("lastTime_tick", serverTime.Ticks);
-				ProgressManager.instance.GetOfflineFarming(serverTime.Ticks - @long);
+				long lastTimeTick = ObscuredPrefs.GetLong("lastTime_tick", serverTime.Ticks);
+				ProgressManager.instance.GetOfflineFarming(serverTime.Ticks - lastTimeTick);
 			}
 			ObscuredPrefs.SetBool("is_safetyExit", value: false);
 			progressServerTimePacket.date = progressServerTimePacket.date.Substring(0, 10);
