@@ -391,9 +391,9 @@ public class ProgressGlobalData : MonoBehaviour
 	{
 		if (isAttackPower)
 		{
-			return ratioPerBadge * (double)oopartsManager.GetRatio_IncreaseBadgePower();
+			return ratioPerBadge * oopartsManager.GetRatio_IncreaseBadgePower();
 		}
-		return ratioPerBadgeHP * (double)oopartsManager.GetRatio_IncreaseBadgePower();
+		return ratioPerBadgeHP * oopartsManager.GetRatio_IncreaseBadgePower();
 	}
 
 	public void SendMoneyCheck()
@@ -498,7 +498,7 @@ public class ProgressGlobalData : MonoBehaviour
 		{
 			return 0.0;
 		}
-		return (double)dbPremiumLvUP_Equip[0].firstvalue + (double)(_curLevel - 1) * dbPremiumLvUP_Equip[0].levelup_value;
+		return dbPremiumLvUP_Equip[0].firstvalue + (_curLevel - 1) * dbPremiumLvUP_Equip[0].levelup_value;
 	}
 
 	public int GetHero_PremiumEquipUpgradePrice(int _curLevel)
@@ -740,7 +740,7 @@ public class ProgressGlobalData : MonoBehaviour
 				WaitASec = 1f;
 				serverTime = serverTime.AddSeconds(1.0);
 				long ticks = instance.targetTime.Ticks - instance.serverTime.Ticks;
-				double seconds = (double)ticks * 1E-07;
+				double seconds = ticks * 1E-07;
 				updateTimeSec = (long)seconds;
 				if (serverTime > targetTime && !bWaitServer)
 				{
@@ -1397,13 +1397,13 @@ public class ProgressGlobalData : MonoBehaviour
 		double bonusCube_ExtraStage = oopartsManager.GetBonusCube_ExtraStage(_curStage);
 		cube += bonusCube_FirstClear;
 		cube += bonusCube_ExtraStage;
-		cube = Math.Floor(cube * (double)oopartsManager.GetRatioGainCube());
+		cube = Math.Floor(cube * oopartsManager.GetRatioGainCube());
 		if (superRebirth.isSuperRebirth)
 		{
 			cube *= 2.5;
 			double keepGoldPercent = 50.0;
 			int level_Ooparts = instance.oopartsManager.GetLevel_Ooparts(15);
-			keepGoldPercent += (double)level_Ooparts * 0.5;
+			keepGoldPercent += level_Ooparts * 0.5;
 			if (isAcedingUsedCrystal)
 			{
 				mCurHasGold *= keepGoldPercent / 50.0;
