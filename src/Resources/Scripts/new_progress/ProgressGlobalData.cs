@@ -407,8 +407,7 @@ public class ProgressGlobalData : MonoBehaviour
 				skillCube += buy_cost;
 				if (FindHeroPacket(i).passiveLevel[1].level > 1)
 				{
-					double value = ProgressFomulaManager.calculateFomulaValue(FindPassiveSKill(i * 4 + 2).upgrade_cost, FindPassiveSKill(i * 4 + 2).upgrade_cost_fumula, FindHeroPacket(i).passiveLevel[1].level - 1, 2.5);
-					skillCube += value;
+					skillCube += ProgressFomulaManager.calculateFomulaValue(FindPassiveSKill(i * 4 + 2).upgrade_cost, FindPassiveSKill(i * 4 + 2).upgrade_cost_fumula, FindHeroPacket(i).passiveLevel[1].level - 1, 2.5);
 				}
 			}
 		}
@@ -668,8 +667,7 @@ public class ProgressGlobalData : MonoBehaviour
 		{
 			return dbMaterial[0].index;
 		}
-		int index = UnityEngine.Random.Range(0, list.Count);
-		return list[index];
+		return list[UnityEngine.Random.Range(0, list.Count)];
 	}
 
 	public void ChangeMaterial(int index, int count)
@@ -1292,8 +1290,7 @@ public class ProgressGlobalData : MonoBehaviour
 
 	public ProgressHeroPacket FindHeroState(ProgressPlayerJob _job)
 	{
-		int index = (int)_job;
-		return packetHeroList[index];
+		return packetHeroList[(int)_job];
 	}
 
 	public xmlProgressEquipEnchantString FindEquipEnchantString(int _index)
@@ -2004,8 +2001,7 @@ public class ProgressGlobalData : MonoBehaviour
 			gettingServerTime = false;
 			isSafeEnd = false;
 			serverTime = DateTime.Parse(progressServerTimePacket.date);
-			TimeZone currentTimeZone = TimeZone.CurrentTimeZone;
-			TimeSpan utcOffset = currentTimeZone.GetUtcOffset(DateTime.Now);
+			TimeSpan utcOffset = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now);
 			serverTime = serverTime.AddHours(-utcOffset.TotalHours);
 			if (serverTime.Hour >= 18)
 			{
@@ -2033,8 +2029,7 @@ public class ProgressGlobalData : MonoBehaviour
 			}
 			ObscuredPrefs.SetBool("is_safetyExit", value: false);
 			progressServerTimePacket.date = progressServerTimePacket.date.Substring(0, 10);
-			DateTime dateTime = DateTime.Parse(progressServerTimePacket.date);
-			todayDateOnly = dateTime.ToString("yyyy-MM-dd");
+			todayDateOnly = DateTime.Parse(progressServerTimePacket.date).ToString("yyyy-MM-dd");
 			mGlobalDate = $"{todayDateOnly}-{progressServerTimePacket.phase}";
 			timePhase = progressServerTimePacket.phase;
 			monthlyPackageManager.CheckLogin(todayDateOnly);
