@@ -48,6 +48,7 @@ namespace UnityEngine
 
     public sealed class SleepTimeout
     {
+        public const int NeverSleep = -1;
         public const int SystemSetting = -2;
     }
 

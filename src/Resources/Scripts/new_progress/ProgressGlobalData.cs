@@ -346,7 +346,7 @@ public class ProgressGlobalData : MonoBehaviour
 		{
 			if (languege == GameLanguege.none)
 			{
-				languege = (GameLanguege)ObscuredPrefs.GetInt("progress_languege", -1);
+				languege = (GameLanguege)ObscuredPrefs.GetInt("progress_languege", (int)GameLanguege.none);
 				if (languege == GameLanguege.none)
 				{
 					if (Application.systemLanguage == SystemLanguage.Korean)
@@ -701,7 +701,7 @@ public class ProgressGlobalData : MonoBehaviour
 
 	private void Start()
 	{
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
 
 	private void OnApplicationPause(bool pauseStatus)
