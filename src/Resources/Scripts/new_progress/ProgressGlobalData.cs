@@ -2063,7 +2063,7 @@ public class ProgressGlobalData : MonoBehaviour
 				buyTimeScaleDate = todayDateOnly;
 			}
 		}
-		else if (pid != PID.PROGRESS_USER_MONEY_CHECK && pid == PID.PROGRESS_USER_BLACKLIST_INFO)
+		else if (pid == PID.PROGRESS_USER_BLACKLIST_INFO)
 		{
 			ProgressBlackUserRecvPacket progressBlackUserRecvPacket = LitJson.JsonMapper.ToObject<ProgressBlackUserRecvPacket>(jsonData);
 			if (progressBlackUserRecvPacket.status != "error")
