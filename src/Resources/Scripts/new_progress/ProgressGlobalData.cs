@@ -1553,34 +1553,34 @@ public class ProgressGlobalData : MonoBehaviour
 			count = dbEquipItems_Armor.Count;
 			for (int m = 0; m < count; m++)
 			{
-				ProgressEquipItemPacket progressEquipItemPacket2 = new ProgressEquipItemPacket();
-				progressEquipItemPacket2.index = dbEquipItems_Armor[m].index;
+				ProgressEquipItemPacket progressEquipItemPacket = new ProgressEquipItemPacket();
+				progressEquipItemPacket.index = dbEquipItems_Armor[m].index;
 				if (m == 0)
 				{
-					progressEquipItemPacket2.level = ObscuredPrefs.GetInt($"player{i}_armor{progressEquipItemPacket2.index}_level", 1);
+					progressEquipItemPacket.level = ObscuredPrefs.GetInt($"player{i}_armor{progressEquipItemPacket.index}_level", 1);
 				}
 				else
 				{
-					progressEquipItemPacket2.level = ObscuredPrefs.GetInt($"player{i}_armor{progressEquipItemPacket2.index}_level");
+					progressEquipItemPacket.level = ObscuredPrefs.GetInt($"player{i}_armor{progressEquipItemPacket.index}_level");
 				}
-				progressHeroPacket.armorList.Add(progressEquipItemPacket2);
+				progressHeroPacket.armorList.Add(progressEquipItemPacket);
 			}
 			count = ObscuredPrefs.GetInt($"player{i}_make_armor_count");
 			for (int n = 0; n < count; n++)
 			{
-				ProgressMakeItemPacket progressMakeItemPacket2 = new ProgressMakeItemPacket();
-				progressMakeItemPacket2.index = ObscuredPrefs.GetInt($"player{i}_make_armor{n}_index");
+				ProgressMakeItemPacket progressMakeItemPacket = new ProgressMakeItemPacket();
+				progressMakeItemPacket.index = ObscuredPrefs.GetInt($"player{i}_make_armor{n}_index");
 				bool bAlreadyMade = false;
 				for (int l = 0; l < progressHeroPacket.makeArmorList.Count; l++)
 				{
-					if (progressHeroPacket.makeArmorList[l].index == progressMakeItemPacket2.index)
+					if (progressHeroPacket.makeArmorList[l].index == progressMakeItemPacket.index)
 					{
 						bAlreadyMade = true;
 					}
 				}
 				if (!bAlreadyMade)
 				{
-					progressHeroPacket.makeArmorList.Add(progressMakeItemPacket2);
+					progressHeroPacket.makeArmorList.Add(progressMakeItemPacket);
 				}
 			}
 			progressHeroPacket.equipedCostumeID = ObscuredPrefs.GetInt($"player{i}_equipedCostumeID", 0);
@@ -1685,10 +1685,10 @@ public class ProgressGlobalData : MonoBehaviour
 		}
 		for (int j = 0; j < dbEquipItems_Acce.Count; j++)
 		{
-			ProgressInvItemPacket progressInvItemPacket2 = new ProgressInvItemPacket();
-			progressInvItemPacket2.index = dbEquipItems_Acce[j].index;
-			progressInvItemPacket2.count = ObscuredPrefs.GetInt($"inv_accessories{progressInvItemPacket2.index}_count");
-			packetInventoryAcc.Add(progressInvItemPacket2);
+			ProgressInvItemPacket progressInvItemPacket = new ProgressInvItemPacket();
+			progressInvItemPacket.index = dbEquipItems_Acce[j].index;
+			progressInvItemPacket.count = ObscuredPrefs.GetInt($"inv_accessories{progressInvItemPacket.index}_count");
+			packetInventoryAcc.Add(progressInvItemPacket);
 		}
 	}
 
