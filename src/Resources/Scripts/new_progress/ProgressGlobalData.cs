@@ -1736,9 +1736,9 @@ public class ProgressGlobalData : MonoBehaviour
 		summonPetIndex = index;
 	}
 
-	private void SavePet(ProgressPetPacket obj)
+	private void SavePet(ProgressPetPacket pet)
 	{
-		ObscuredPrefs.SetInt($"pet{obj.index}_level", obj.level);
+		ObscuredPrefs.SetInt($"pet{pet.index}_level", pet.level);
 		ObscuredPrefs.Save();
 	}
 
