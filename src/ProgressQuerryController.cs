@@ -16,8 +16,8 @@ public class ProgressQuerryController : MonoBehaviour
 				mInstance = FindObjectOfType<ProgressQuerryController>();
 				if( mInstance == null )
 				{
-					GameObject instance = new GameObject("ProgressQuerryController");
-					mInstance = instance.AddComponent<ProgressQuerryController>();
+					GameObject go = new GameObject("ProgressQuerryController");
+					mInstance = go.AddComponent<ProgressQuerryController>();
 					DontDestroyOnLoad(mInstance.gameObject);
 				}
 			}
@@ -489,7 +489,7 @@ public class ProgressQuerryController : MonoBehaviour
 				{
 					reConnectCount = 0;
 
-					string str = MBase64Tool.Decoding(resp.DataAsText);
+					string jsonData = MBase64Tool.Decoding(resp.DataAsText);
 					int index = -1;
 					if( callbackList != null )
 					{
@@ -500,7 +500,7 @@ public class ProgressQuerryController : MonoBehaviour
 								index = i;
 								ProgressCallback callback = callbackList[i];
 								callbackList.RemoveAt( index );		// 받는 쪽이 닫혀 예외가 나도 다음 답은 새 callback 으로
-								callback.onRecvCallback( pid, req.State, str );
+								callback.onRecvCallback( pid, req.State, jsonData );
 								break;
 							}
 						}
