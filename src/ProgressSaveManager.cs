@@ -19,8 +19,8 @@ public class ProgressSaveManager : MonoBehaviour
 				mInstance = FindObjectOfType<ProgressSaveManager>();
 				if( mInstance == null )
 				{
-					GameObject instance = new GameObject("ProgressSaveManager");
-					mInstance = instance.AddComponent<ProgressSaveManager>();
+					GameObject go = new GameObject("ProgressSaveManager");
+					mInstance = go.AddComponent<ProgressSaveManager>();
 					DontDestroyOnLoad(mInstance.gameObject);
 				}
 			}
