@@ -62,10 +62,8 @@ public class ProgressUserAccountManager : MonoBehaviour {
 	public bool isSavedInClient
 	{
 		get{ 
-            bool isSaved = false;
             if (serverVersion >= 1) {
-                isSaved = ObscuredPrefs.GetBool("isSavedInClient", false);
-                return isSaved;
+                return ObscuredPrefs.GetBool("isSavedInClient", false);
             }
 		    return true;
 		
