@@ -57,7 +57,7 @@ public class ProgressUserAccountManager : MonoBehaviour {
 
 	private string leaderBoardId = "LeaderBoard_TopStage";
     private float connectingTime = 20;//sec
-    private float connectingTime2 = 20;//sec
+    private float versionConnectingTime = 20;//sec
 
 	public bool isSavedInClient
 	{
@@ -186,14 +186,14 @@ public class ProgressUserAccountManager : MonoBehaviour {
 	{
         if (versionCheckStart)
         {
-            connectingTime2 -= Time.deltaTime;
-            if (connectingTime2 <= 0)
+            versionConnectingTime -= Time.deltaTime;
+            if (versionConnectingTime <= 0)
             {
                 SetActivityIndicatorStyle(false);
                 ProgressGlobalData.instance.isOfflineMode = true;
                 ProgressGlobalData.instance.isCloseGiftPopup = true;
                 bUsefulVersion = true;
-                connectingTime2 = 20; //sec
+                versionConnectingTime = 20; //sec
                 versionCheckStart = false;
             }
         }
@@ -252,7 +252,7 @@ public class ProgressUserAccountManager : MonoBehaviour {
         SetActivityIndicatorStyle(true);
         ProgressQuerryController.instance.UserVersion(new ProgressQuerryController.OnRecvDelegate(Recv));
         versionCheckStart = true;
-        connectingTime2 = 20; //sec
+        versionConnectingTime = 20; //sec
     }
 
 	public void SendUserInfo () {
