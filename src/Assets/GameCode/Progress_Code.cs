@@ -859,7 +859,7 @@ public class Progress3DResourceManager : UnityEngine.MonoBehaviour
 			m_prefabDictionary_Armor.Add(resource_name, returnObject);
 		}
 		
-		return UnityEngine.Object.Instantiate(returnObject, _position, _rotation) as UnityEngine.GameObject;
+		return UnityEngine.Object.Instantiate(returnObject, _position, _rotation);
 	}
 
 	public UnityEngine.GameObject getEquipDataHelmet_Prefab(ProgressPlayerJob _job,string _name,UnityEngine.Vector3 _position,UnityEngine.Quaternion _rotation)
@@ -877,7 +877,7 @@ public class Progress3DResourceManager : UnityEngine.MonoBehaviour
 			m_prefabDictionary_Helmet.Add(resource_name, returnObject);
 		}
 		
-		return UnityEngine.Object.Instantiate(returnObject, _position, _rotation) as UnityEngine.GameObject;
+		return UnityEngine.Object.Instantiate(returnObject, _position, _rotation);
 	}
 
 	public UnityEngine.GameObject getEquipData_Prefab(string _name,UnityEngine.Vector3 _position,UnityEngine.Quaternion _rotation)
@@ -894,7 +894,7 @@ public class Progress3DResourceManager : UnityEngine.MonoBehaviour
 			m_prefabDictionary.Add(resourceName, returnObject);
 		}
 		
-		return UnityEngine.Object.Instantiate(returnObject, _position, _rotation) as UnityEngine.GameObject;
+		return UnityEngine.Object.Instantiate(returnObject, _position, _rotation);
 	}
 }
 
