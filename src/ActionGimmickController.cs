@@ -38,8 +38,8 @@ public class ActionGimmickController : MonoBehaviour {
         {
             anim.SetBool("Open", true);
 
-            GameObject EFX_FireWork_1 = mEFXManager.instance.GetEffectInitiate(VFXType.eHit, 5, this.transform.position, Quaternion.Euler(-90, 0, 0));
-            GameObject EFX_FireWork = mEFXManager.instance.GetEffectInitiate(VFXType.eHit, 6, this.transform.position, Quaternion.identity);
+            mEFXManager.instance.GetEffectInitiate(VFXType.eHit, 5, this.transform.position, Quaternion.Euler(-90, 0, 0));
+            mEFXManager.instance.GetEffectInitiate(VFXType.eHit, 6, this.transform.position, Quaternion.identity);
             chestState = ChestState.eOpened;
             chestVFX.SetActive(false);
 
