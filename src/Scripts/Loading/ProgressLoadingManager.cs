@@ -17,8 +17,7 @@ public class ProgressLoadingManager : MonoBehaviour {
     
     IEnumerator Loading()
     {
-        AsyncOperation async = null;
-        async = Application.LoadLevelAsync("Scene_ProgressQuest");
+        AsyncOperation async = Application.LoadLevelAsync("Scene_ProgressQuest");
 
         while (!async.isDone)
         {
