@@ -63,7 +63,6 @@ namespace UnityEngine
         public static int height => s_Height;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static Resolution currentResolution => new Resolution { width = s_Width, height = s_Height, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
         public static void SetResolution(int width, int height, bool fullscreen) { s_Width = width; s_Height = height; }
     }
 

@@ -42,8 +42,6 @@ public class SystemResolutionManager
 
     public int Init()
     {
-        Resolution[] list = Screen.resolutions;
-
         Resolution dev = Screen.currentResolution;
 
         deviceScreenWidth = dev.width;
