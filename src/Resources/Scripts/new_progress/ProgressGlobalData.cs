@@ -1319,7 +1319,7 @@ public class ProgressGlobalData : MonoBehaviour
 		{
 			packetHeroList[j].ProcessCostumeEnchant();
 		}
-		ProgressManager.instance.playerCharacters[3].RefreshSkillCooltime_Magician();
+		ProgressManager.instance.playerCharacters[(int)ProgressPlayerJob.Magician].RefreshSkillCooltime_Magician();
 	}
 
 	public void LevelUpPassive(int index, int updateLevel = 1)
