@@ -68,8 +68,7 @@ public partial class ProgressTitleManager : MonoBehaviour
     }
     void SetSize()
     {
-        float uiSizeValue = uiCamera.aspect;
-        string aspectStr = uiSizeValue.ToString("F2");
+        string aspectStr = uiCamera.aspect.ToString("F2");
         if (aspectStr == "0.56")
         {
             imgGameLogo.transform.localPosition = new Vector3(-0.5f, 0.0f, 0);
@@ -205,8 +204,7 @@ public partial class ProgressTitleManager : MonoBehaviour
         {
             return;
         }
-        bool isFirstTouch = false;
-        isFirstTouch = UpdateTouchController();
+        UpdateTouchController();
         dtState += Time.deltaTime * currentSpeed;
 
         switch (state)
@@ -297,11 +295,11 @@ public partial class ProgressTitleManager : MonoBehaviour
                         titleButtons.SetActive(true);
                         if (ProgressUserAccountManager.instance.isSavedInClient && ProgressGlobalData.instance.showPrologue)
                         {
-                            titleButtonbar.Set(2);
+                            titleButtonbar.Set((int)TitleButtonBar.Mode.ContinuGame);
                         }
                         else
                         {
-                            titleButtonbar.Set(1);
+                            titleButtonbar.Set((int)TitleButtonBar.Mode.LoadGame);
                         }
                         langSelector.SetActive(true);
                         dtState = 0.0f;
@@ -313,11 +311,11 @@ public partial class ProgressTitleManager : MonoBehaviour
                         titleButtons.SetActive(true);
                         if (ProgressUserAccountManager.instance.isSavedInClient && ProgressGlobalData.instance.showPrologue)
                         {
-                            titleButtonbar.Set(2);
+                            titleButtonbar.Set((int)TitleButtonBar.Mode.ContinuGame);
                         }
                         else
                         {
-                            titleButtonbar.Set(1);
+                            titleButtonbar.Set((int)TitleButtonBar.Mode.LoadGame);
                         }
                         dtState = 0.0f;
                         state = TitleState.eWaitExit;
@@ -349,7 +347,7 @@ public partial class ProgressTitleManager : MonoBehaviour
                 loadingDelay -= Time.deltaTime;
                 if (loadingDelay <= 0.0f)
                 {
-                    AndroidMessage popup = AndroidMessage.Create(ProgressStringSet.instance.GetString(87), ProgressStringSet.instance.GetString(244), ProgressStringSet.instance.GetString(148));
+                    AndroidMessage.Create(ProgressStringSet.instance.GetString(87), ProgressStringSet.instance.GetString(244), ProgressStringSet.instance.GetString(148));
                     labelAnyKey.gameObject.SetActive(false);
                     titleButtons.SetActive(true);
                     ProgressSaveManager.instance.SetActivityIndicator(false);
