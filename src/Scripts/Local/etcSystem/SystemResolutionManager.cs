@@ -102,11 +102,11 @@ public class SystemResolutionManager
         {
             if(currentStep==1 && bLockFPS == false)
             {
-                ProgressManager.instance.ShowToastMessage(string.Format(ProgressStringSet.instance.GetString(498), currentWidth, currentHeight), ProgressToast.ToastType.ToastType_2sec);
+                ProgressManager.instance.ShowToastMessage(string.Format(ProgressStringSet.instance.GetString(498), currentWidth, currentHeight), ProgressToastMessageType.Green);
             }
             else
             {
-                ProgressManager.instance.ShowToastMessage(string.Format(ProgressStringSet.instance.GetString(499), currentWidth, currentHeight), ProgressToast.ToastType.ToastType_2sec);
+                ProgressManager.instance.ShowToastMessage(string.Format(ProgressStringSet.instance.GetString(499), currentWidth, currentHeight), ProgressToastMessageType.Green);
             }
         }
         
