@@ -4,7 +4,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// The hero jobs run in the game scene: the example's builder, screens opened from the main menu's tabs, taps.
+// The hero screens run in the game scene: the example's builder, screens opened from the main menu's tabs, taps.
 public abstract class HeroGameTest : GameTest
 {
 	protected ProgressManager pm;

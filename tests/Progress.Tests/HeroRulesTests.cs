@@ -2,7 +2,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// The rules the hero jobs rest on, without a scene: how a hero's figures follow elite levels, crafted items
+// The hero rules, without a scene: how a hero's figures follow elite levels, crafted items
 // (from the hero's own weapon table), passives and badges.
 public class HeroRulesTests : GameTest
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules the reward jobs rest on, without a scene: achievement counters and claims, daily quests, the monster book record.
+// The reward rules, without a scene: achievement counters and claims, daily quests, the monster book record.
 public class RewardRulesTests : GameTest
 {
 	static ProgressGlobalData Restart() { ObscuredPrefs.Save(); StandInHost.Reset(); return ProgressGlobalData.instance; }

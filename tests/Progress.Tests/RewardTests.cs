@@ -4,8 +4,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using Xunit;
 
-// The reward jobs through the game scene: achievements, the monster book, the profile icon, the party balloons
-// (daily quests: DailyQuestTests, with the server's clock).
+// Rewards through the game scene: achievements, the monster book, the profile icon, the party balloons
+// (daily quests: RewardsWithServerTests, with the server's clock).
 public class RewardTests : GameTest
 {
 
